@@ -1,0 +1,31 @@
+// ReSharper disable once CheckNamespace
+internal sealed class ChoiceSaveStep : JobBase
+{
+	private readonly ChoiceSetting setting;
+
+	protected override string Caption()
+	{
+		return string.Concat(new string[]
+		{
+			ResourceLoader.LookupString(52948),
+			this.bs_,
+			ResourceLoader.LookupString(50254),
+			ChoiceMap.Instance[this.setting.choice],
+			ResourceLoader.LookupString(50228)
+		});
+	}
+
+	public override void Execute()
+	{
+		if (this.bd_)
+		{
+			return;
+		}
+		base.aw();
+		base.al(this.setting.ToMarkup(), null);
+		// Passed to ht.b.f only after al returns, so a failed write leaves that record unchanged.
+		ht.b.f(this.ha, this.bs_, this.setting.choice);
+		base.ax(ResourceLoader.LookupString(50226) + this.bs_ + ResourceLoader.LookupString(50033) +
+			ChoiceMap.Instance[this.setting.choice] + ResourceLoader.LookupString(50044));
+	}
+}

@@ -1,0 +1,73 @@
+using System.Linq;
+using System.Xml.Serialization;
+
+internal sealed class ContentRequest : JobBase, INamedFlag
+{
+	protected override string Describe()
+	{
+		return ResourceLoader.LookupString(65479) + this.bs_ + ResourceLoader.LookupString(65446) + this.bt_;
+	}
+
+	public ConditionSet Content
+	{
+		get
+		{
+			return this.content;
+		}
+		private set
+		{
+			this.content = value;
+		}
+	}
+
+	public string Label
+	{
+		get
+		{
+			ConditionSet content = this.Content;
+			// Returns an empty string, never null, before Execute has loaded content.
+			return ((content != null) ? content.BuildMessage() : null) ?? string.Empty;
+		}
+	}
+
+	public bool IsEnabled
+	{
+		get
+		{
+			ConditionSet content = this.Content;
+			Condition[] conditions = (content != null) ? content.Conditions : null;
+			// True only when at least one condition has a Target whose k_ is 1 or 2. Null
+			// conditions and null targets are skipped, not thrown on.
+			return conditions != null && conditions.Any((Condition condition) => 2 == condition?.Target?.k_ || 1 == condition?.Target?.k_);
+		}
+	}
+
+	public ContentRequest(string path)
+	{
+		this.bs_ = path;
+	}
+
+	public ContentRequest(string path, SessionToken bucketRegion)
+	{
+		this.bs_ = path;
+		this.bt_ = ((bucketRegion != null) ? bucketRegion.Key : null);
+		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
+	}
+
+	public override void Execute()
+	{
+		// g runs before the bd_ check, so it happens even when the job then returns early.
+		this.g(ResourceLoader.LookupString(65444));
+		if (base.bd_)
+		{
+			return;
+		}
+		this.aw();
+		// Content stays null if bd_ ends the job early. Label and IsEnabled then return their
+		// empty or false values.
+		this.Content = ConditionSet.Parse(this.aj(null, null));
+		this.ax(ResourceLoader.LookupString(65129) + this.bs_ + ResourceLoader.LookupString(65057) + this.bt_);
+	}
+
+	private ConditionSet content;
+}

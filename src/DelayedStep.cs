@@ -1,0 +1,21 @@
+using System.Threading;
+
+internal sealed partial class DelayedStep : ConnectionChecker
+{
+    protected override string GetStateError()
+    {
+        return string.Concat(new string[]
+        {
+            ResourceLoader.LookupString(59183), SourceName,
+            ResourceLoader.LookupString(59145), TargetName,
+            ResourceLoader.LookupString(59383), this.Endpoint.Address,
+            ResourceLoader.LookupString(59378)
+        });
+    }
+
+    public override void CheckConnection()
+    {
+        Thread.Sleep(this.delay);
+        base.CheckConnection();
+    }
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Writes an unset AuthInfo to the bucket.
+/// </summary>
+internal sealed class ExistenceCheck : JobBase
+{
+    protected override string Label() => ResourceLoader.LookupString(80296) + BucketName;
+
+    public override void Execute()
+    {
+        if (WasFailed) return;
+
+        FillRequest();
+
+        // An AuthInfo built from false and two nulls is the unset form.
+        PutContent(new AuthInfo(false, null, null).ToMarkup());
+
+        AddInfo(ResourceLoader.LookupString(79971) + BucketName);
+    }
+}

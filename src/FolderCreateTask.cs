@@ -1,0 +1,30 @@
+/// <summary>
+/// Service request that creates one folder by name.
+/// </summary>
+internal sealed class FolderCreateTask : ServiceRequest
+{
+    private readonly string folderName;
+
+    protected override string GetLabel()
+    {
+        return ResourceLoader.LookupString(58094) + folderName + ResourceLoader.LookupString(57755);
+    }
+
+    public FolderCreateTask(string name) : base(ResourceLoader.LookupString(57734))
+    {
+        folderName = name;
+    }
+
+    public override void Execute()
+    {
+		// The request runs only while bd_ is false; otherwise Execute does nothing.
+		if(bd_ == false)
+		{
+			aw();
+			// The folder name is attached as a request value before the call is sent.
+			h(ResourceLoader.LookupString(57417), folderName);
+			aj(null, null);
+        	ax(ResourceLoader.LookupString(57461) + folderName);
+		}
+	}
+}

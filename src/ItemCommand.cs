@@ -1,0 +1,38 @@
+internal sealed class ItemCommand : SyncJob
+{
+	protected override string Title()
+	{
+		return ResourceLoader.LookupString(47907) + this.bs_ + ResourceLoader.LookupString(47913) + this.bt_;
+	}
+	/// <summary>
+	/// A null token leaves the key and label null, and Execute then skips the send.
+	/// </summary>
+	public ItemCommand(string name, SessionToken token)
+	{
+		this.bs_ = name;
+		this.bt_ = ((null == token) ? null : token.Key);
+		this.bu_ = ((null == token) ? null : token.Label);
+	}
+	public override void Execute()
+	{
+		// The base run comes first, and bk_ is checked only after it, so the base can stop this
+		// job early.
+		base.Execute();
+		if (this.bk_)
+		{
+			return;
+		}
+		this.aw();
+		if (!string.IsNullOrEmpty(this.bt_))
+		{
+			SessionToken[] array = new SessionToken[]
+			{
+				new SessionToken(this.bt_, this.bu_)
+			};
+			this.SendAndWait(this.bs_, array);
+		}
+		this.ProcessFiltered();
+		this.ak(null);
+		this.ax(ResourceLoader.LookupString(47895) + this.bs_ + ResourceLoader.LookupString(48064) + this.bt_);
+	}
+}

@@ -1,0 +1,165 @@
+using System;
+using System.Linq;
+
+/// <summary>
+/// Groups the helpers that open items and report them, each started job holding one reference on a
+/// shared counter until it finishes.
+/// </summary>
+internal static class ItemSyncHelper
+{
+    public static void StartSync(string pageName, SessionToken[] tokens, AutoReleaseRefCounted tracker = null, bool isActive = false, bool isSelective = false)
+    {
+        AutoReleaseRefCounted counter = tracker;
+        // Without a caller tracker, a private counter is made whose release handler runs once
+        // every job started here has dropped its reference.
+        if (counter == null)
+        {
+            counter = new AutoReleaseRefCounted();
+            counter.Released = (sender, args) =>
+            {
+                Logger.a();
+                AppEvents.RaiseEmptyMessage();
+            };
+        }
+
+        // Valid tokens are first fetched page by page, and each loaded page is opened through the
+        // same counter.
+        EnumerableExtensions.ForEach(tokens.Where(token => token.IsValid), token =>
+        {
+            PagedFetchCommand command = new PagedFetchCommand(pageName, token.Key);
+            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.k, args.Source.ha, counter, isActive, isSelective);
+            command.ft = (sender, args) => Logger.a();
+            StateBindings.FourthState.Dispatch(command);
+        });
+
+        // Invalid tokens are opened directly in groups of at most 1000, so 2500 tokens make three
+        // batches.
+        EnumerableExtensions.ForEach(
+            EnumerableExtensions.Batch(tokens.Where(token => !token.IsValid), 1000),
+            batch => OpenBatch(pageName, batch.ToArray(), ProfileStore.ActiveItem, counter, isActive, isSelective));
+
+        Logger.a();
+    }
+
+    private static void OpenBatch(string pageName, SessionToken[] tokens, AccountBase account, RefCounted counter, bool isActive, bool isSelective)
+    {
+        SessionToken[] unpinned;
+        SessionToken[] pinned;
+        SplitPinned(tokens, out unpinned, out pinned);
+
+        // One reference per pinned item plus one for the whole unpinned collection, taken before
+        // anything is queued so the counter cannot reach zero while work is still being added.
+        counter.Add(pinned.Count() + (unpinned.Any() ? 1 : 0));
+
+        ItemCommand[] commands = pinned
+            .Select(token => CreateItem(pageName, token, account, counter, isActive, isSelective))
+            .ToArray();
+        StateBindings.FourthState.EnqueueAll(commands, true);
+
+        if (unpinned.Any())
+        {
+            ItemCollection collection = new ItemCollection(pageName, unpinned)
+            {
+                ha = account,
+                aa = counter,
+                IsActive = isActive,
+                IsSelective = isSelective,
+                ft = OnItemDone
+            };
+            StateBindings.FourthState.Dispatch(collection);
+        }
+    }
+
+    private static ItemCommand CreateItem(string pageName, SessionToken token, AccountBase account, RefCounted counter, bool isActive, bool isSelective)
+    {
+        return new ItemCommand(pageName, token)
+        {
+            ha = account,
+            aa = counter,
+            IsActive = isActive,
+            IsSelective = isSelective,
+            ft = OnItemDone
+        };
+    }
+
+    private static void SplitPinned(SessionToken[] tokens, out SessionToken[] unpinned, out SessionToken[] pinned)
+    {
+        unpinned = new SessionToken[0];
+        pinned = tokens;
+        // A single token, or an account with VerifySsl off, keeps every token pinned and leaves
+        // the unpinned set empty.
+        if (tokens.Length == 1 || !ProfileStore.ActiveItem.VerifySsl)
+        {
+            return;
+        }
+        unpinned = tokens.Where(token => !sq.a(token.Key)).ToArray();
+        pinned = tokens.Where(token => sq.a(token.Key)).ToArray();
+    }
+
+    private static void OnItemDone(object sender, EventArgs e)
+    {
+        JobBase job = (JobBase)sender;
+        if (job.bm_)
+        {
+            AppEvents.RaiseOwnerChanged(job);
+        }
+    }
+
+    public static bool TryOpen(BucketEntry entry, fz filter, AutoReleaseRefCounted tracker = null)
+    {
+        // A missing entry, or one flagged by dr_, is logged and refused without touching the
+        // counter.
+        if (entry == null || entry.dr_)
+        {
+            LogWriter.LogWarning(ResourceLoader.LookupString(73606));
+            return false;
+        }
+
+        ItemEventArgs itemArgs = new ItemEventArgs();
+        itemArgs.Payload = entry;
+        // The filter can veto the entry, and in that case nothing is acquired or queued.
+        if (!filter(null, itemArgs))
+        {
+            return false;
+        }
+
+        AutoReleaseRefCounted counter = tracker;
+        if (counter == null)
+        {
+            counter = new AutoReleaseRefCounted();
+            counter.Released = (sender, args) =>
+            {
+                AppEvents.RaiseStateChanged(true);
+                Logger.a();
+            };
+        }
+        // Taken before enqueueing so the release cannot fire before the command has run.
+        counter.Acquire();
+
+        ig command = new ig(entry);
+        command.aa = counter;
+        StateBindings.FourthState.EnqueueWithHandler(command, OnItemClosed);
+        Logger.a();
+        return true;
+    }
+
+    public static void OnItemClosed(object sender, EventArgs e)
+    {
+        JobBase job = sender as JobBase;
+        // Only ig jobs that have bm_ set go on to report.
+        if (job == null || !job.bm_ || !(job is ig))
+        {
+            return;
+        }
+
+        job.bh();
+        if (job.aa != null)
+        {
+            // The report command shares the job's counter, so it takes its own reference before
+            // being dispatched.
+            job.aa.Acquire();
+        }
+        StateBindings.FourthState.Dispatch(new ReportCommand(job.bs_) { ha = job.ha, aa = job.aa });
+        Logger.a();
+    }
+}

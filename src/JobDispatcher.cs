@@ -1,0 +1,94 @@
+using System;
+
+internal static class JobDispatcher
+{
+    public static EventHandler Completed;
+    /// <summary>
+    /// One counter per batch; once every acquired job releases it, the log is flushed and Completed
+    /// fires once for the batch.
+    /// </summary>
+    private static ValidationCache CreateCounter()
+    {
+        return new ValidationCache
+        {
+            AutoRelease = true,
+            Released = delegate
+            {
+                Logger.Flush();
+                AppEvents.RaiseEmptyMessage();
+                if (Completed != null)
+                {
+                    Completed(new object(), EventArgs.Empty);
+                }
+            }
+        };
+    }
+    public static void QueueRequest(string sourceConnection, BucketEntry target, bool verify)
+    {
+        QueueListing(null, CreateCounter(), new RequestInfo(sourceConnection, null, target.ConnectionName, target.Path, verify));
+    }
+    public static void DispatchBatch(SessionToken[] items, BucketEntry source, BucketEntry target, bool verify)
+    {
+        ValidationCache counter = CreateCounter();
+        SessionToken[] array = items;
+        foreach (SessionToken item in array)
+        {
+            // Valid items are listed and expanded under target path plus their resolved source
+            // path; others are copied directly with the plain paths.
+            if (item.IsValid)
+            {
+                QueueListing(item.Key, counter, new RequestInfo(source.ConnectionName, item.Key, target.ConnectionName, target.Path + item.Resolve(source.Path), verify));
+            }
+            else
+            {
+                ExecuteItem(item, new RequestInfo(source.ConnectionName, source.Path, target.ConnectionName, target.Path, verify), null, counter);
+            }
+        }
+    }
+    private static void QueueListing(string path, RefCounted counter, RequestInfo info, AccountBase account = null)
+    {
+        StateBindings.FourthState.Dispatch(new PagedFetchCommand(info.SourceConnection, path)
+        {
+            Account = account,
+            Info = info,
+            Counter = counter,
+            PageLoaded = delegate (object sender, ConnectionEventArgs args)
+            {
+                JobBase job = (JobBase)sender;
+                // Each loaded page is fanned out using the listing job's own info, account and
+                // counter, so every item joins the same batch.
+                EnumerableExtensions.ForEach(args.Target.Items, delegate (SessionToken item)
+                {
+                    ExecuteItem(item, (RequestInfo)job.Info, job.Account, (ValidationCache)job.Counter);
+                });
+            },
+            Finished = delegate
+            {
+                Logger.Flush();
+            }
+        });
+    }
+    public static void ExecuteItem(SessionToken item, RequestInfo info, AccountBase account = null, ValidationCache counter = null)
+    {
+        // Skipped items never acquire the counter, so they cannot hold a batch open.
+        if (info.IsSkipped)
+        {
+            return;
+        }
+        // Acquired before dispatch so the counter cannot reach zero and release while this job is
+        // still pending.
+        counter?.Acquire();
+        // Verify picks the validated copy job; both share the same constructor arguments.
+        TransferJobBase job = ((!info.Verify) ? ((TransferJobBase)new DirectCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))) : ((TransferJobBase)new ValidatedCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))));
+        job.Account = account;
+        job.Counter = counter;
+        job.Finished = delegate (object sender, EventArgs args)
+        {
+            if (((JobBase)sender).NotifyOwner)
+            {
+                AppEvents.RaiseOwnerChanged((JobBase)sender);
+            }
+        };
+        StateBindings.FourthState.Dispatch(job);
+    }
+}

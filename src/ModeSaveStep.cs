@@ -1,0 +1,36 @@
+// ReSharper disable once CheckNamespace
+internal sealed class ModeSaveStep : JobBase
+{
+	private readonly ModeSetting3 setting;
+
+	protected override string Caption()
+	{
+		return string.Concat(new string[]
+		{
+			ResourceLoader.LookupString(53942),
+			this.bs_,
+			ResourceLoader.LookupString(53888),
+			BoolLabelMap.Instance[this.setting.Mode],
+			ResourceLoader.LookupString(53903)
+		});
+	}
+
+	public override void Execute()
+	{
+		if (this.bd_)
+		{
+			return;
+		}
+		base.aw();
+		// The body is built from Describe(), so the same mode map serves both reading and writing.
+		base.al(this.setting.Describe(), null);
+		base.ax(string.Concat(new string[]
+		{
+			ResourceLoader.LookupString(53607),
+			this.bs_,
+			ResourceLoader.LookupString(53532),
+			BoolLabelMap.Instance[this.setting.Mode],
+			ResourceLoader.LookupString(53531)
+		}));
+	}
+}

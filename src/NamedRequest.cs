@@ -1,0 +1,39 @@
+internal sealed class NamedRequest : LocalCopyTask
+{
+	protected override string GetStateError()
+	{
+		return ResourceLoader.LookupString(49166) + this.bs_ + ResourceLoader.LookupString(49335) + this.bt_ + ResourceLoader.LookupString(49285);
+	}
+
+	/// <summary>
+	/// The region is passed through StringUtil.b before it is stored. The other request types take
+	/// it from a SessionToken instead.
+	/// </summary>
+	public NamedRequest(string bucket, string region)
+	{
+		this.bs_ = bucket;
+		this.bt_ = StringUtil.b(region);
+	}
+
+	public override void Execute()
+	{
+		if (base.bd_)
+		{
+			return;
+		}
+		this.aw();
+		// ge is set before ar and the read from offset 0, so the transfer starts from the
+		// beginning.
+		this.ge = true;
+		this.ar();
+		this.ShowInfo(this.bt_);
+		this.ReadFrom(0L);
+		this.al(null, null);
+		this.ax(ResourceLoader.LookupString(65392) + this.bs_ + ResourceLoader.LookupString(65386) + this.bt_);
+	}
+
+	public override string ToString()
+	{
+		return ResourceLoader.LookupString(65335) + this.bs_ + ResourceLoader.LookupString(65497) + this.bt_;
+	}
+}

@@ -1,0 +1,22 @@
+// ReSharper disable once CheckNamespace
+internal sealed class NamedStep : JobBase
+{
+	private readonly string name;
+
+	protected override string Caption()
+	{
+		// The caption carries both the name and the bucket.
+		return ResourceLoader.LookupString(52667) + this.name + ResourceLoader.LookupString(52620) + this.bs_;
+	}
+
+	public override void Execute()
+	{
+		if (this.bd_)
+		{
+			return;
+		}
+		base.aw();
+		base.ak(null);
+		base.ax(ResourceLoader.LookupString(52344) + this.name + ResourceLoader.LookupString(52411) + this.bs_ + ResourceLoader.LookupString(52082));
+	}
+}

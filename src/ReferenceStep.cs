@@ -1,0 +1,26 @@
+internal sealed partial class ReferenceStep : ServiceRequest
+{
+    private ItemSummary Summary
+    {
+        set
+        {
+            this.summary = value;
+        }
+    }
+
+    protected override string BuildDescription()
+    {
+        return string.Concat(ResourceLoader.LookupString(60893), this.name);
+    }
+
+    public override void Execute()
+    {
+        if (IsCancelled)
+        {
+            return;
+        }
+        PrepareRequest();
+        SetParameter(ResourceLoader.LookupString(60846), this.name);
+        Summary = ItemInfoResult.Parse(GetResponse(null, null)).Summary;
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+internal sealed class ReportCommand : JobBase
+{
+    protected override string Title()
+    {
+        return ResourceLoader.LookupString(48421) + this.bs_ + ResourceLoader.LookupString(48427);
+    }
+    public ReportCommand(string name)
+    {
+        this.bs_ = name;
+    }
+    /// <summary>
+    /// Runs the paged fetch first, with each page running one ItemCommand per token. Then it runs
+    /// one ItemCommand with no token, which skips the send and only does the filtered processing.
+    /// </summary>
+    public override void Execute()
+    {
+        if (this.bd_)
+        {
+            return;
+        }
+        this.aw();
+        new PagedFetchCommand(bs_)
+        {
+            ha = this.ha,
+            PageLoaded = new EventHandler<ConnectionEventArgs>(this.OnPageLoaded)
+        }.Execute();
+        new ItemCommand(bs_, null)
+        {
+            ha = this.ha
+        }.Execute();
+        this.ax(ResourceLoader.LookupString(48389) + this.bs_ + ResourceLoader.LookupString(47940));
+    }
+
+    private void OnPageLoaded(object sender, ConnectionEventArgs e)
+    {
+        // This is called once per loaded page, and its items run one after another on the caller's
+        // thread.
+        EnumerableExtensions.ForEach<SessionToken>(e.Target.k, new Action<SessionToken>(this.RunItem));
+    }
+
+    private void RunItem(SessionToken token)
+    {
+        new ItemCommand(bs_, token)
+        {
+            ha = this.ha
+        }.Execute();
+    }
+}

@@ -1,0 +1,19 @@
+// ReSharper disable once CheckNamespace
+internal sealed class ReportStep : JobBase
+{
+	protected override string Caption()
+	{
+		return ResourceLoader.LookupString(63223) + this.bs_;
+	}
+
+	public override void Execute()
+	{
+		if (this.bd_)
+		{
+			return;
+		}
+		base.aw();
+		base.ak(null);
+		base.ax(ResourceLoader.LookupString(62813) + this.bs_ + ResourceLoader.LookupString(62578));
+	}
+}

@@ -1,0 +1,20 @@
+internal sealed partial class ResultStep : ServiceRequest
+{
+    protected override string BuildDescription()
+    {
+        return string.Concat(ResourceLoader.LookupString(58161), this.name, ResourceLoader.LookupString(58125));
+    }
+
+    public override void Execute()
+    {
+        if (IsCancelled)
+        {
+            return;
+        }
+        PrepareRequest();
+        SetParameter(ResourceLoader.LookupString(58120), this.name);
+        SetParameter(ResourceLoader.LookupString(58309), this.option);
+        InfoConfig config = InfoConfig.Load(GetResponse(null, null));
+        ReportResult(string.Format(ResourceLoader.LookupString(58365), config.Info));
+    }
+}

@@ -1,0 +1,28 @@
+internal sealed partial class SelectionStep : ServiceRequest
+{
+    public string RequestPath
+    {
+        get
+        {
+            return this.path;
+        }
+    }
+
+    protected override string BuildDescription()
+    {
+        return string.Concat(ResourceLoader.LookupString(64296), RequestPath, ResourceLoader.LookupString(61615), this.selection);
+    }
+
+    public override void Execute()
+    {
+        if (IsCancelled)
+        {
+            return;
+        }
+        PrepareRequest();
+        SetParameter(ResourceLoader.LookupString(61310), RequestPath);
+        SetParameter(ResourceLoader.LookupString(61591), this.selection);
+        SingleItemDocument document = SingleItemDocument.Parse(GetResponse(null, null));
+        ReportResult(string.Format(ResourceLoader.LookupString(61584), document.Item));
+    }
+}

@@ -1,0 +1,336 @@
+using System;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// One part of a multi-part upload; parts on the same Worker share one upload id held in
+/// Worker.Title.
+/// </summary>
+internal sealed class SharedDownload : FileDownloadBase
+{
+    private bool isHashing;
+
+    public EventHandler Finished;
+
+    protected override string GetStateError()
+    {
+        if (base.GetStateError() != null)
+            return base.GetStateError();
+
+        if (this.isHashing)
+            return ResourceLoader.LookupString(65297) + this.SourcePath;
+
+        // The arguments are Size, Offset, path, bucket and key, in that order; the lookup string's
+        // placeholders rely on it.
+        if (!this.IsLoading)
+            return string.Format(ResourceLoader.LookupString(65286), new object[] { this.Size, Offset, this.SourcePath, BucketName, ObjectKey });
+
+        return string.Format(ResourceLoader.LookupString(65504), this.Size, Offset, this.SourcePath);
+    }
+
+    public override bool IsFinished
+    {
+        get
+        {
+            return this.Group.IsStopping || this.Worker.IsBusy;
+        }
+    }
+
+    public SharedDownload(string bucket, string key, string file, long resumeOffset, long totalSize, long size, long offset, long limit)
+    {
+        BucketName = bucket;
+        ObjectKey = key;
+        LocalPath = file;
+        this.ResumeOffset = resumeOffset;
+        this.TotalSize = totalSize;
+        this.Size = size;
+        Offset = offset;
+        Limit = limit;
+        this.Completed += new EventHandler(this.OnPartCompleted);
+    }
+
+    public override void DownloadToFile()
+    {
+        if (this.IsReady)
+        {
+            LocalCopyTask.Validate(this.Metadata);
+        }
+
+        // The first part to take the lock decides, once, whether the shared upload is locked, then
+        // starts it or reloads its finished parts.
+        lock (this.Worker)
+        {
+            if (!this.Worker.IsPinned)
+            {
+                this.Worker.IsLocked = !this.IsPrepared;
+                this.Worker.IsPinned = true;
+
+                if (this.Worker.IsLocked)
+                    this.LogInfo(string.Concat(new string[] { ResourceLoader.LookupString(65468), BucketName, ResourceLoader.LookupString(65440), ObjectKey, ResourceLoader.LookupString(65454) }));
+            }
+
+            if (this.Worker.IsLocked)
+                return;
+
+            if (!this.Worker.IsEnabled)
+            {
+                // An empty Title means no upload exists yet, so one is started; otherwise the
+                // parts already sent are loaded so they are not sent again.
+                if (string.IsNullOrEmpty(this.Worker.Title))
+                {
+                    this.NotifyStarted();
+                    this.Worker.SetOwner(this.Owner);
+                    this.InitiateUpload();
+                }
+                else
+                {
+                    foreach (ItemRecord2 entry in this.ListUploadedParts())
+                    {
+                        this.Worker.AddEntry(entry);
+                    }
+                }
+
+                this.Worker.IsEnabled = true;
+            }
+        }
+
+        // Priority 3 and 2 come from the state of the start request; either one ends this part
+        // without sending it.
+        if (3 == this.Worker.Priority)
+        {
+            this.Initialize();
+            return;
+        }
+
+        if (2 == this.Worker.Priority)
+        {
+            this.MarkSkipped();
+            return;
+        }
+
+        if (string.IsNullOrEmpty(this.Worker.Title))
+            throw new Exception(ResourceLoader.LookupString(65103));
+
+        // Skips a part that is already recorded, for example one loaded from the listing on
+        // resume.
+        if (this.Worker.ContainsEntry(this.Size, this.TotalSize))
+            return;
+
+        // Size is used as the part number query value, and the upload id is signed with V4 only
+        // when the connection uses it.
+        this.AddQueryParameter(ResourceLoader.LookupString(65271), this.Size.ToString());
+        this.AddSignedQueryParameter(ResourceLoader.LookupString(65274), this.Worker.Title, cylelin.lib.Sig.V4 == this.Connection.SignatureVersion);
+
+        this.BeginRequest();
+
+        if (TertiaryEntries.Any())
+        {
+            this.ReportTertiary(TertiaryEntries.First());
+        }
+
+        base.DownloadToFile();
+
+        if (IsCancelled)
+            return;
+
+        this.LogSuccess(string.Format(ResourceLoader.LookupString(64484), this.Size) + string.Format(ResourceLoader.LookupString(64452), new object[] { Offset, this.SourcePath, BucketName, ObjectKey }));
+    }
+
+    private void InitiateUpload()
+    {
+        // A cancelled hash stores the current State as the Worker priority, so other parts read it
+        // and stop.
+        HashValue hash = this.ComputeLocalHash();
+
+        if (IsCancelled)
+        {
+            this.Worker.Priority = this.State;
+            return;
+        }
+
+        SegmentDownload request = new SegmentDownload(BucketName, ObjectKey, LocalPath, this.SourcePath, this.TotalSize, hash, null)
+        {
+            Connection = this.Connection,
+            Owner = this.Owner,
+            Context = this.Context
+        };
+
+        if (this.IsReady)
+        {
+            request.Metadata = this.Metadata;
+            request.WriteHeader();
+        }
+
+        request.DownloadToFile();
+
+        // The start request's id, visibility and state are copied to the shared Worker so every
+        // part uses them.
+        this.Worker.Title = request.Worker.Title;
+        this.Worker.SetVisibility(request.IsVisible);
+        this.Worker.Priority = request.State;
+    }
+
+    private HashValue ComputeLocalHash()
+    {
+        if (!IsBlocked)
+            return null;
+
+        // TotalSize is set to the file's size only while hashing runs, then restored in finally,
+        // even on error.
+        long previousSize = this.TotalSize;
+        this.TotalSize = LongPathFile.GetFileSize(LocalPath);
+        this.isHashing = true;
+
+        try
+        {
+            using (FileStream stream = LongPathFile.OpenReadStream(LocalPath, FileShare.ReadWrite))
+            {
+                return this.CreateFileHash(AppSettings.Instance.ColumnCount, stream, stream.Length);
+            }
+        }
+        catch (Exception ex)
+        {
+            this.ErrorTitle = ResourceLoader.LookupString(64192);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63614), LocalPath, ex);
+            this.LogError(this.ErrorMessage);
+        }
+        finally
+        {
+            this.isHashing = false;
+            this.TotalSize = previousSize;
+        }
+
+        // Reached only after a failed read; the error is kept in ErrorTitle and ErrorMessage, and
+        // null means no hash.
+        return null;
+    }
+
+    private ItemRecord2[] ListUploadedParts()
+    {
+        EntryListFetcher fetcher = new EntryListFetcher(BucketName, ObjectKey, this.Worker.Title) { Connection = this.Connection };
+
+        // A failed listing returns an empty array, so all parts get sent again and the error is
+        // kept on this task.
+        if (!WorkerPool.TryExecute(fetcher))
+        {
+            this.ErrorTitle = fetcher.ErrorTitle;
+            this.ErrorMessage = fetcher.ErrorMessage;
+            return new ItemRecord2[0];
+        }
+
+        return fetcher.Results;
+    }
+
+    private void OnPartCompleted(object sender, EventArgs e)
+    {
+        try
+        {
+            this.RegisterPart((SharedDownload)sender);
+        }
+        catch (Exception ex)
+        {
+            this.ErrorTitle = ResourceLoader.LookupString(63498);
+            this.ErrorMessage = ex.Message;
+
+            lock (this.Group.SyncRoot)
+            {
+                if (!IsCancelled)
+                    this.State = 4;
+            }
+
+            this.LogError(string.Format(ResourceLoader.LookupString(63459), ex));
+        }
+        finally
+        {
+            // Every completion reschedules this part, even when recording it failed; finished
+            // parts are detached first.
+            if (IsDone)
+                this.Worker.Detach(this);
+
+            this.Worker.Schedule(this);
+        }
+    }
+
+    private void RegisterPart(SharedDownload part)
+    {
+        if (!part.Succeeded)
+            return;
+
+        // The early checks skip failed parts, a locked upload and a completion that has already
+        // started.
+        if (this.Worker.IsLocked)
+            return;
+
+        lock (this.Worker)
+        {
+            if (IsCancelled || this.Worker.IsStarted)
+                return;
+
+            // Revision holds the first generation that completed the set; completions from any
+            // other generation are ignored.
+            if (this.Worker.Revision > 0 && Generation != this.Worker.Revision)
+                return;
+
+            this.Worker.AddEntry(new ItemRecord2(this.Size, this.TotalSize, part.Title));
+
+            if (!this.Worker.IsComplete)
+                return;
+
+            this.Worker.Revision = Generation;
+            this.State = 1;
+            StateBindings.OnMessage(this);
+
+            // Completion is tried at most three times, and a cancel between tries stops the rest.
+            bool started = this.TryStartAlone()
+                || (!IsCancelled && this.TryStartAlone())
+                || (!IsCancelled && this.TryStartAlone());
+
+            if (!started)
+            {
+                // State 4 marks a failed completion, but a cancel keeps its own state.
+                if (!IsCancelled)
+                    this.State = 4;
+                return;
+            }
+
+            this.IsActive = true;
+            this.NotifyCompleted();
+        }
+    }
+
+    protected bool TryStartAlone()
+    {
+        this.LogSuccess(string.Concat(new string[] { ResourceLoader.LookupString(63360), BucketName, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
+
+        this.ResetHeaders();
+        this.ResetQuery();
+        // The query and headers are cleared first so part-request values are not sent with the
+        // completion request.
+        this.AddSignedQueryParameter(ResourceLoader.LookupString(62078), this.Worker.Title, cylelin.lib.Sig.V4 == this.Connection.SignatureVersion);
+
+        try
+        {
+            this.SendAndRead(this.Worker.Describe(), new int?(-1));
+        }
+        catch (Exception ex)
+        {
+            this.ErrorTitle = ResourceLoader.LookupString(62055);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(62038), BucketName, ObjectKey, ex);
+            this.LogError(this.ErrorMessage);
+            return false;
+        }
+
+        this.LogSuccess(ResourceLoader.LookupString(60369) + BucketName + ResourceLoader.LookupString(63046) + ObjectKey);
+
+        // Setting State 5 is done under the group lock so it cannot race with a cancel.
+        lock (this.Group.SyncRoot)
+        {
+            if (IsCancelled)
+                return false;
+
+            this.State = 5;
+        }
+
+        return true;
+    }
+}

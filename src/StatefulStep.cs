@@ -1,0 +1,47 @@
+internal sealed partial class StatefulStep : TransferJobBase
+{
+    protected override string GetStateError()
+    {
+        return string.Concat(ResourceLoader.LookupString(71329), SourceName, ResourceLoader.LookupString(71327), TargetName);
+    }
+
+    public SettingValue Target
+    {
+        get
+        {
+            return this.target;
+        }
+    }
+
+    public override void Execute()
+    {
+        if (IsCancelled)
+        {
+            return;
+        }
+        base.Execute();
+        ReportResult(string.Concat(ResourceLoader.LookupString(68046), SourceName, ResourceLoader.LookupString(68014), TargetName));
+    }
+
+    protected override void CheckStatus()
+    {
+        WriteHeader();
+        switch (Target.Kind)
+        {
+            case 0:
+                ReportNoPrimary();
+                return;
+            case 1:
+                ReportSecondary(Target as LiteralValue);
+                return;
+            case 2:
+                ReportTertiary(Target as BinaryValue);
+                return;
+            case 3:
+                return;
+            default:
+                ReportWarning(string.Format(ResourceLoader.LookupString(68012), Target.Kind));
+                return;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+internal sealed partial class StatusStep2 : ServiceRequest
+{
+    protected override string BuildDescription()
+    {
+        return string.Concat(ResourceLoader.LookupString(58314), this.name, ResourceLoader.LookupString(58254));
+    }
+
+    public override void Execute()
+    {
+        if (IsCancelled)
+        {
+            return;
+        }
+        PrepareRequest();
+        SetParameter(ResourceLoader.LookupString(57864), this.name);
+        SetParameter(ResourceLoader.LookupString(57876), this.option);
+        GetResponse(null, null);
+        ReportResult(string.Concat(ResourceLoader.LookupString(58253), this.name));
+    }
+}

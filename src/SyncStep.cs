@@ -1,0 +1,20 @@
+// ReSharper disable once CheckNamespace
+internal sealed class SyncStep : JobBase
+{
+	protected override string Caption()
+	{
+		return ResourceLoader.LookupString(72442) + this.bs_;
+	}
+
+	public override void Execute()
+	{
+		// A step flagged by bd_ runs nothing and logs nothing.
+		if (this.bd_)
+		{
+			return;
+		}
+		base.aw();
+		base.ak(null);
+		base.ax(ResourceLoader.LookupString(72380) + this.bs_);
+	}
+}

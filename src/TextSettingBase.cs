@@ -1,0 +1,13 @@
+internal abstract class TextSettingBase : SettingsCommandBase
+{
+    /// <summary>
+    /// Every text setting reports a fresh SettingsGroup as its definition.
+    /// </summary>
+    protected override CommandBase2 Definition
+    {
+        get
+        {
+            return new SettingsGroup();
+        }
+    }
+}

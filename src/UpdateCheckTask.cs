@@ -1,0 +1,92 @@
+/// <summary>
+/// Sends the current release info to the service and records whether a newer version is reported.
+/// </summary>
+internal sealed class UpdateCheckTask : FileTask
+{
+    public ReleaseInfo RemoteInfo = new ReleaseInfo();
+
+
+    protected override string GetLabel()
+    {
+        // While bl_ is true, the label is empty.
+        if(bl_ == false)
+        {
+            return ResourceLoader.LookupString(73694);
+        }
+        else
+        {
+            return string.Empty;
+        }
+    }
+
+    public ReleaseInfo CurrentInfo
+    {
+        get
+        {
+            return new ReleaseInfo
+            {
+                cjf = DebugFlags.alz.i,
+                cjg = DebugFlags.alz.f,
+                cjl = System.Version.Parse(ResourceLoader.LookupString(73563))
+            };
+        }
+    }
+
+    public bool IsUpdateAvailable
+    {
+        get
+        {
+            // Compares the remote version against a fixed local version string. With no reply yet,
+            // the remote version comes from a default ReleaseInfo.
+            return RemoteInfo.cjl > System.Version.Parse(ResourceLoader.LookupString(73687));
+        }
+    }
+
+    public override void Execute()
+    {
+		if(bd_ == false)
+		{
+			aw();
+			System.Net.WebRequest request = System.Net.WebRequest.Create(global::RequestUrls.RootUrls.RootPath);
+			request.Method = ResourceLoader.LookupString(73648);
+			ProxyOptions.ConfigureRequest((System.Net.HttpWebRequest)request, null, true);
+			// The current info is serialised and sent as UTF-8.
+			byte[] body = System.Text.Encoding.UTF8.GetBytes(CurrentInfo.a(ReleaseInfo.amy.b));
+			request.ContentLength = body.Length;
+			System.IO.Stream requestStream = request.GetRequestStream();
+			try
+			{
+				requestStream.Write(body, 0, body.Length);
+			}
+			finally
+			{
+				if(requestStream != null)
+				{
+					requestStream.Dispose();
+				}
+			}
+			System.Net.WebResponse response = request.GetResponse();
+			try
+			{
+				RemoteInfo = ReleaseInfo.e(response.GetResponseStream());
+			}
+			finally
+			{
+				if(response != null)
+				{
+					response.Dispose();
+				}
+			}
+			// If the reply is flagged as unsuccessful, its message is logged and then thrown.
+			if(RemoteInfo.o == false)
+			{
+				ax(RemoteInfo.cjh);
+				throw new System.Exception(RemoteInfo.cjh);
+			}
+			if(IsUpdateAvailable)
+			{
+				ax(string.Format(ResourceLoader.LookupString(73661), ResourceLoader.LookupString(73619), RemoteInfo.cjl));
+			}
+		}
+	}
+}

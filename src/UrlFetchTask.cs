@@ -1,0 +1,33 @@
+/// <summary>
+/// Fetches JSON text at the API prefix itself, with no further path.
+/// </summary>
+internal sealed class UrlFetchTask : ApiFetcher
+{
+    private string content = string.Empty;
+
+    protected override string GetLabel()
+    {
+        return ResourceLoader.LookupString(70050);
+    }
+
+    public UrlFetchTask(string value)
+    {
+        n(ResourceLoader.LookupString(70042), value);
+    }
+
+    public string Content
+    {
+        get{return content;}
+        private set{this.content = value;}
+    }
+
+    public override void Execute()
+    {
+		if(bd_ == false)
+		{
+			aw();
+			Content = DownloadJson(null);
+			ax(ResourceLoader.LookupString(69747) + Content);
+		}
+	}
+}
