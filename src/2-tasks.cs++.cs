@@ -5,7 +5,7 @@ using System.Threading;
 
 internal abstract class FileListCommand : ConsoleRunner
 {
-    protected override void LogListing()
+    protected override void PrintUsage()
     {
         ConsoleWriter.WriteMarkup(
             ResourceLoader.LookupString(4272) + ((ICommandHost)this).c + ResourceLoader.LookupString(3850) +
@@ -32,7 +32,7 @@ internal abstract class FileListCommand : ConsoleRunner
             ResourceLoader.LookupString(3022));
     }
 
-    protected override uint Code
+    protected override uint RequiredArgumentCount
     {
         get { return 5; }
     }

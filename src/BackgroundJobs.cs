@@ -74,7 +74,7 @@ internal static class BackgroundJobs
 
         // Chunked transfer applies only when UseCompression is on and the file is larger than
         // MaxCacheBytes.
-        bool useParts = AppSettings.Instance.UseCompression.k && LongPathFile.GetFileSize(localPath) > AppSettings.Instance.MaxCacheBytes.j;
+        bool useParts = AppSettings.Instance.UseCompression.Value && LongPathFile.GetFileSize(localPath) > AppSettings.Instance.MaxCacheBytes.LongValue;
         // Acquired once per started download, and released by whichever handler finishes it.
         cache.Acquire();
 
@@ -220,7 +220,7 @@ internal static class BackgroundJobs
     /// </summary>
     public static long ComputeChunkSize(long fileSize)
     {
-        long size = AppSettings.Instance.MaxCacheBytes.j;
+        long size = AppSettings.Instance.MaxCacheBytes.LongValue;
         long partCount = fileSize / size;
         bool adjusted = false;
 

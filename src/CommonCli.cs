@@ -13,6 +13,8 @@ abstract class CommandBase<T> : Command
 
     public abstract void WriteValue(T target, string value);
 
+    protected abstract uint ExecuteAction(Action action, string[] args);
+
     protected override void PrintUsage()
     {
         ConsoleWriter.WriteMarkup(string.Empty +

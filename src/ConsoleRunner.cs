@@ -23,7 +23,7 @@ abstract class ConsoleRunner : Command
 
     protected abstract UInt32 Execute(String[] args);
 
-    protected override CommandBase2 Context
+    protected override CommandBase2 Definition
     {
         get => new ModuleCatalog();
     }
@@ -38,7 +38,7 @@ abstract class ConsoleRunner : Command
         UInt32 result;
         // Argument validation runs before anything touches the console or subscribes events; 160
         // is returned without any logging.
-        if (!this.a(args, this.f))
+        if (!IsParametersCountValid(args, RequiredArgumentCount))
             return 160U;
         // Set before any output so account names and paths with non-ASCII characters print
         // correctly.

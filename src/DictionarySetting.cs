@@ -9,7 +9,7 @@ sealed class DictionarySetting : BucketCommandsBase
         map = descriptions;
     }
 
-    public override string Label
+    public override string Name
     {
         get
         {
@@ -19,7 +19,7 @@ sealed class DictionarySetting : BucketCommandsBase
 
     }
 
-    protected override string Hint
+    protected override string Label
     {
         get
         {

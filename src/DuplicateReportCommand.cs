@@ -6,11 +6,11 @@ using cylelin.lib;
 
 internal sealed class DuplicateReportCommand : ConsoleRunner
 {
-    public override string Title => ResourceLoader.LookupString(5521);
+    public override string Name => ResourceLoader.LookupString(5521);
 
     protected override LogVerbosity GetVerbosity(string[] args) => LogVerbosity.WarningsAndErrors;
 
-    protected override void PrintSummary() => ConsoleWriter.WriteMarkup(string.Concat(new[]
+    protected override void PrintUsage() => ConsoleWriter.WriteMarkup(string.Concat(new[]
     {
         ResourceLoader.LookupString(5513),
         FormatUsage(ResourceLoader.LookupString(5308)),
@@ -45,7 +45,7 @@ internal sealed class DuplicateReportCommand : ConsoleRunner
         }
     }
 
-    protected override uint SkipCount => 4u;
+    protected override uint RequiredArgumentCount => 4u;
 
     protected override uint Execute(string[] arguments)
     {

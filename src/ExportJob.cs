@@ -5,15 +5,15 @@ using System.Threading;
 
 internal sealed class ExportJob : ConsoleRunner
 {
-    public override string Title => ResourceLoader.LookupString(19957);
+    public override string Name => ResourceLoader.LookupString(19957);
 
-    protected override void ShowSummary()
+    protected override void PrintUsage()
     {
         string b = ResourceLoader.LookupString(19960) + this.Title + ResourceLoader.LookupString(19895) + this.FormatUsage(ResourceLoader.LookupString(19314)) + ResourceLoader.LookupString(18392) + LineBreak + ResourceLoader.LookupString(18110) + LineBreak + ResourceLoader.LookupString(32182) + LineBreak + ResourceLoader.LookupString(31786) + LineBreak + ResourceLoader.LookupString(31992);
         ConsoleWriter.WriteMarkup(b);
     }
 
-    protected override uint Order => 5U;
+    protected override uint RequiredArgumentCount => 5U;
 
     protected override uint Execute(string[] mainargs)
     {

@@ -18,7 +18,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
     {
         get
         {
-            return this.IsRunning || AppSettings.Instance.CheckForUpdates.Enabled;
+            return this.IsRunning || AppSettings.Instance.CheckForUpdates.Value;
         }
     }
 

@@ -108,7 +108,7 @@ internal sealed class FileSyncJob : JobBase
     /// </summary>
     private void LoadContent()
     {
-        if (AppSettings.Instance.Encrypted.Enabled && CachedContent == null)
+        if (AppSettings.Instance.Encrypted.Value && CachedContent == null)
         {
             ContentRequest request = new ContentRequest(ConnectionName)
             {

@@ -8,7 +8,7 @@ using cylelin.lib;
 /// </summary>
 internal sealed class ImportCommand : ArgumentParser {
     /// <inheritdoc />
-    public override string CommandName {
+    public override string Name {
         get { return ResourceLoader.LookupString(8392); }
     }
 

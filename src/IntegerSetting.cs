@@ -1,6 +1,6 @@
 sealed class IntegerSetting : BucketCommandsBase
 {
-    public override string Label
+    public override string Name
     {
         get
         {
@@ -10,7 +10,7 @@ sealed class IntegerSetting : BucketCommandsBase
 
     }
 
-    protected override string Hint
+    protected override string Label
     {
         get
         {
@@ -44,11 +44,11 @@ sealed class IntegerSetting : BucketCommandsBase
 
     public override string ReadValue(AppSettings settings)
     {
-        return settings.HistoryLimit.Value.ToString();
+        return settings.HistoryLimit.IntValue.ToString();
     }
 
     public override void WriteValue(AppSettings settings, string v)
     {
-        settings.HistoryLimit.Value = int.Parse(v);
+        settings.HistoryLimit.IntValue = int.Parse(v);
     }
 }

@@ -37,7 +37,7 @@ internal static class ItemTransfer
     {
         // The part-based transfer is used only when AllowRoaming is on and the token revision
         // exceeds the MaxLogBytes threshold.
-        bool useParts = AppSettings.Instance.AllowRoaming.k && token.Revision > AppSettings.Instance.MaxLogBytes.j;
+        bool useParts = AppSettings.Instance.AllowRoaming.Value && token.Revision > AppSettings.Instance.MaxLogBytes.LongValue;
 
         // The reference is taken before dispatch, so the completion handler is expected to release
         // it.

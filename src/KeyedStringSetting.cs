@@ -1,7 +1,7 @@
 sealed class KeyedStringSetting : BucketCommandsBase
 {
 
-    protected override string Hint
+    protected override string Label
     {
         get
         {
@@ -32,7 +32,7 @@ sealed class KeyedStringSetting : BucketCommandsBase
 
 
 
-    public override string Label
+    public override string Name
     {
         get
         {
@@ -42,12 +42,12 @@ sealed class KeyedStringSetting : BucketCommandsBase
 
     public override string ReadValue(AppSettings settings)
     {
-        return SecondTextConverter.Instance[settings.ConfirmExit.Enabled];
+        return SecondTextConverter.Instance[settings.ConfirmExit.Value];
     }
 
     public override void WriteValue(AppSettings settings, string v)
     {
-        settings.ConfirmExit.Enabled = SecondTextConverter.Instance[v];
+        settings.ConfirmExit.Value = SecondTextConverter.Instance[v];
     }
 
 }

@@ -1,7 +1,7 @@
 sealed class LanguageSetting2 : BucketCommandsBase
 {
 
-    protected override string Hint
+    protected override string Label
     {
         get
         {
@@ -32,7 +32,7 @@ sealed class LanguageSetting2 : BucketCommandsBase
 
 
 
-    public override string Label
+    public override string Name
     {
         get
         {
@@ -42,12 +42,12 @@ sealed class LanguageSetting2 : BucketCommandsBase
 
     public override string ReadValue(AppSettings settings)
     {
-        return SecondTextConverter.Instance[settings.ReadOnlyMode.Enabled];
+        return SecondTextConverter.Instance[settings.ReadOnlyMode.Value];
     }
 
     public override void WriteValue(AppSettings settings, string v)
     {
-        settings.ReadOnlyMode.Enabled = SecondTextConverter.Instance[v];
+        settings.ReadOnlyMode.Value = SecondTextConverter.Instance[v];
     }
 
 }

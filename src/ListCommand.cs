@@ -20,7 +20,7 @@ internal sealed class ListCommand : ConsoleRunner {
     }
 
     /// <inheritdoc />
-    public override string CommandName {
+    public override string Name {
         get { return ResourceLoader.LookupString(14567); }
     }
 

@@ -134,7 +134,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         this.BytesDone = 1L;
         // When signature checking is enabled, copies run without the shared lock. Otherwise only
         // one task at a time packs or copies.
-        if (AppSettings.Instance.CheckSignature.Enabled)
+        if (AppSettings.Instance.CheckSignature.Value)
         {
             this.RunMode(Options.code);
             return;

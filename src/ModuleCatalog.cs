@@ -9,7 +9,7 @@ internal sealed class ModuleCatalog : CommandBase2
     /// A new array and new command instances are built on every read, so callers should not expect
     /// the same objects twice.
     /// </summary>
-    public override Command[] Commands => new Command[]
+    public override Command[] Subcommands => new Command[]
     {
         new ExportJob(),
         new TransferCommand(),

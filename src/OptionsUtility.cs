@@ -4,7 +4,7 @@ using System.Linq;
 
 internal sealed class ThemeSetting : TextSettingBase
 {
-    public override string Value => ResourceLoader.LookupString(19885);
+    public override string Name => ResourceLoader.LookupString(19885);
 
     protected override string Label => ResourceLoader.LookupString(19571);
 
@@ -25,7 +25,7 @@ internal sealed class ThemeSetting : TextSettingBase
 
 internal sealed class LanguageSetting : TextSettingBase
 {
-    public override string Value => ResourceLoader.LookupString(19162);
+    public override string Name => ResourceLoader.LookupString(19162);
 
     protected override string Label => ResourceLoader.LookupString(28625);
 
@@ -46,7 +46,7 @@ internal sealed class LanguageSetting : TextSettingBase
 
 internal sealed class LogLevelSetting : ProbeCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(19288);
+    public override string Name => ResourceLoader.LookupString(19288);
 
     protected override string Label => ResourceLoader.LookupString(19452);
 
@@ -67,7 +67,7 @@ internal sealed class LogLevelSetting : ProbeCommandsBase
 
 internal sealed class SortOrderSetting : ProbeCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(19376);
+    public override string Name => ResourceLoader.LookupString(19376);
 
     protected override string Label => ResourceLoader.LookupString(18968);
 
@@ -90,7 +90,7 @@ internal sealed class ColumnOptionSetting : ProbeCommandsBase
 {
     private KindLookup kinds;
 
-    public override string Value => ResourceLoader.LookupString(19013);
+    public override string Name => ResourceLoader.LookupString(19013);
 
     protected override string Label => ResourceLoader.LookupString(19022);
 
@@ -134,7 +134,7 @@ internal sealed class ColumnOptionSetting : ProbeCommandsBase
 
 internal sealed class PortSetting : ListCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(18762);
+    public override string Name => ResourceLoader.LookupString(18762);
 
     protected override string Label => ResourceLoader.LookupString(18738);
 
@@ -155,7 +155,7 @@ internal sealed class PortSetting : ListCommandsBase
 
 internal sealed class TimeoutSetting : ListCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(18490);
+    public override string Name => ResourceLoader.LookupString(18490);
 
     protected override string Label => ResourceLoader.LookupString(32124);
 
@@ -176,7 +176,7 @@ internal sealed class TimeoutSetting : ListCommandsBase
 
 internal sealed class RetryCountSetting : ListCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(31812);
+    public override string Name => ResourceLoader.LookupString(31812);
 
     protected override string Label => ResourceLoader.LookupString(28813);
 
@@ -197,7 +197,7 @@ internal sealed class RetryCountSetting : ListCommandsBase
 
 internal sealed class FontNameSetting : SyncCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(18608);
+    public override string Name => ResourceLoader.LookupString(18608);
 
     protected override string Label => ResourceLoader.LookupString(18607);
 
@@ -218,7 +218,7 @@ internal sealed class FontNameSetting : SyncCommandsBase
 
 internal sealed class CacheSizeSetting : SyncCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(18194);
+    public override string Name => ResourceLoader.LookupString(18194);
 
     protected override string Label => ResourceLoader.LookupString(18423);
 
@@ -239,7 +239,7 @@ internal sealed class CacheSizeSetting : SyncCommandsBase
 
 internal sealed class ProxySetting : SyncCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(17729);
+    public override string Name => ResourceLoader.LookupString(17729);
 
     protected override string Label => ResourceLoader.LookupString(17722);
 
@@ -260,7 +260,7 @@ internal sealed class ProxySetting : SyncCommandsBase
 
 internal sealed class BufferSizeSetting : SyncCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(17837);
+    public override string Name => ResourceLoader.LookupString(17837);
 
     protected override string Label => ResourceLoader.LookupString(17804);
 
@@ -283,7 +283,7 @@ internal sealed class ColumnLabelSetting : SyncCommandsBase
 {
     private ResultLookup2 results;
 
-    public override string Value => ResourceLoader.LookupString(17438);
+    public override string Name => ResourceLoader.LookupString(17438);
 
     protected override string Label => ResourceLoader.LookupString(17655);
 
@@ -321,7 +321,7 @@ internal sealed class ColumnLabelSetting : SyncCommandsBase
 
 internal sealed class IconSetting : PolicyCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(17383);
+    public override string Name => ResourceLoader.LookupString(17383);
 
     protected override string Label => ResourceLoader.LookupString(17365);
 
@@ -342,7 +342,7 @@ internal sealed class IconSetting : PolicyCommandsBase
 
 internal sealed class ShortcutSetting : PolicyCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(17028);
+    public override string Name => ResourceLoader.LookupString(17028);
 
     protected override string Label => ResourceLoader.LookupString(16766);
 
@@ -363,7 +363,7 @@ internal sealed class ShortcutSetting : PolicyCommandsBase
 
 internal sealed class FlagAlphaSetting : PageCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(16456);
+    public override string Name => ResourceLoader.LookupString(16456);
 
     protected override string Label => ResourceLoader.LookupString(16416);
 
@@ -384,7 +384,7 @@ internal sealed class FlagAlphaSetting : PageCommandsBase
 
 internal sealed class FlagBetaSetting : PageCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32706);
+    public override string Name => ResourceLoader.LookupString(32706);
 
     protected override string Label => ResourceLoader.LookupString(32320);
 
@@ -407,7 +407,7 @@ internal sealed class TagListSetting : TagCommandsBase
 {
     private VerbosityNames names;
 
-    public override string Value => ResourceLoader.LookupString(16442);
+    public override string Name => ResourceLoader.LookupString(16442);
 
     protected override string Label => ResourceLoader.LookupString(16617);
 
@@ -433,7 +433,7 @@ internal sealed class TagListSetting : TagCommandsBase
 
 internal sealed class ExtensionSetting : TagCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(16577);
+    public override string Name => ResourceLoader.LookupString(16577);
 
     protected override string Label => ResourceLoader.LookupString(16572);
 
@@ -454,7 +454,7 @@ internal sealed class ExtensionSetting : TagCommandsBase
 
 internal sealed class NameSetting : TagCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32722);
+    public override string Name => ResourceLoader.LookupString(32722);
 
     protected override string Label => ResourceLoader.LookupString(32702);
 
@@ -475,7 +475,7 @@ internal sealed class NameSetting : TagCommandsBase
 
 internal sealed class DepthSetting : TagCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32361);
+    public override string Name => ResourceLoader.LookupString(32361);
 
     protected override string Label => ResourceLoader.LookupString(29959);
 
@@ -498,7 +498,7 @@ internal sealed class ItemListSetting : UserCommandsBase
 {
     private ProxyModeNames modes;
 
-    public override string Value => ResourceLoader.LookupString(32494);
+    public override string Name => ResourceLoader.LookupString(32494);
 
     protected override string Label => ResourceLoader.LookupString(32479);
 
@@ -527,7 +527,7 @@ internal sealed class ItemListSetting : UserCommandsBase
 
 internal sealed class PathSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32436);
+    public override string Name => ResourceLoader.LookupString(32436);
 
     protected override string Label => ResourceLoader.LookupString(32400);
 
@@ -548,7 +548,7 @@ internal sealed class PathSetting : UserCommandsBase
 
 internal sealed class CountSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(40016);
+    public override string Name => ResourceLoader.LookupString(40016);
 
     protected override string Label => ResourceLoader.LookupString(40029);
 
@@ -569,7 +569,7 @@ internal sealed class CountSetting : UserCommandsBase
 
 internal sealed class ModeSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32397);
+    public override string Name => ResourceLoader.LookupString(32397);
 
     protected override string Label => ResourceLoader.LookupString(32072);
 
@@ -590,7 +590,7 @@ internal sealed class ModeSetting : UserCommandsBase
 
 internal sealed class StatusSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(32067);
+    public override string Name => ResourceLoader.LookupString(32067);
 
     protected override string Label => ResourceLoader.LookupString(32022);
 
@@ -611,7 +611,7 @@ internal sealed class StatusSetting : UserCommandsBase
 
 internal sealed class TitleSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(31904);
+    public override string Name => ResourceLoader.LookupString(31904);
 
     protected override string Label => ResourceLoader.LookupString(31614);
 
@@ -632,7 +632,7 @@ internal sealed class TitleSetting : UserCommandsBase
 
 internal sealed class AuthorSetting : UserCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(31548);
+    public override string Name => ResourceLoader.LookupString(31548);
 
     protected override string Label => ResourceLoader.LookupString(31525);
 
@@ -653,7 +653,7 @@ internal sealed class AuthorSetting : UserCommandsBase
 
 internal sealed class ColorSetting : QuotaCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(31671);
+    public override string Name => ResourceLoader.LookupString(31671);
 
     protected override string Label => ResourceLoader.LookupString(31310);
 
@@ -674,7 +674,7 @@ internal sealed class ColorSetting : QuotaCommandsBase
 
 internal sealed class IndexSetting : QuotaCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30724);
+    public override string Name => ResourceLoader.LookupString(30724);
 
     protected override string Label => ResourceLoader.LookupString(30966);
 
@@ -695,7 +695,7 @@ internal sealed class IndexSetting : QuotaCommandsBase
 
 internal sealed class ZoneSetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30545);
+    public override string Name => ResourceLoader.LookupString(30545);
 
     protected override string Label => ResourceLoader.LookupString(30539);
 
@@ -716,7 +716,7 @@ internal sealed class ZoneSetting : BucketCommandsBase
 
 internal sealed class OwnerSetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30631);
+    public override string Name => ResourceLoader.LookupString(30631);
 
     protected override string Label => ResourceLoader.LookupString(30623);
 
@@ -737,7 +737,7 @@ internal sealed class OwnerSetting : BucketCommandsBase
 
 internal sealed class EndpointSetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30233);
+    public override string Name => ResourceLoader.LookupString(30233);
 
     protected override string Label => ResourceLoader.LookupString(30455);
 
@@ -758,7 +758,7 @@ internal sealed class EndpointSetting : BucketCommandsBase
 
 internal sealed class StepSizeSetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30363);
+    public override string Name => ResourceLoader.LookupString(30363);
 
     protected override string Label => ResourceLoader.LookupString(30079);
 
@@ -780,7 +780,7 @@ internal sealed class StepSizeSetting : BucketCommandsBase
 
 internal sealed class SlotSetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(30157);
+    public override string Name => ResourceLoader.LookupString(30157);
 
     protected override string Label => ResourceLoader.LookupString(30120);
 
@@ -801,7 +801,7 @@ internal sealed class SlotSetting : BucketCommandsBase
 
 internal sealed class DelaySetting : BucketCommandsBase
 {
-    public override string Value => ResourceLoader.LookupString(29735);
+    public override string Name => ResourceLoader.LookupString(29735);
 
     protected override string Label => ResourceLoader.LookupString(29641);
 

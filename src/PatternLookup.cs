@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 internal abstract class PatternLookup : Command
 {
-	protected override CommandBase2 ProviderFactory
+	protected override CommandBase2 Definition
 	{
 		get
 		{

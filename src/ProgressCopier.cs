@@ -40,7 +40,7 @@ internal abstract class ProgressCopier : JobBase
     /// Zero when the setting is off. The copy loop pushes this value to the throttled stream as its
     /// limit, and a value of 64 becomes 65536.
     /// </summary>
-    protected int BufferSize => AppSettings.Instance.SkipIntro.k ? AppSettings.Instance.BufferSize.i * 1024 : 0;
+    protected int BufferSize => AppSettings.Instance.SkipIntro.Value ? AppSettings.Instance.BufferSize.IntValue * 1024 : 0;
 
     protected System.Timers.Timer ProgressTimer
     {
@@ -160,7 +160,7 @@ internal abstract class ProgressCopier : JobBase
 
         // When this setting is on, hashes run in parallel. Otherwise all hashing is serialised
         // through one lock.
-        if (AppSettings.Instance.CheckSignature.k)
+        if (AppSettings.Instance.CheckSignature.Value)
             return new HashValue(kind, ComputeHash(hashAlgorithm, file, length));
 
         lock (HashLock)

@@ -34,7 +34,7 @@ internal sealed class ProxyOptions
                 case 2:
                     return true;
                 default:
-                    return AppSettings.Instance.ShowToolbar.IgnoreCertificateErrors;
+                    return AppSettings.Instance.ShowToolbar.Value;
             }
         }
     }
@@ -61,7 +61,7 @@ internal sealed class ProxyOptions
     /// <param name="useProxyIfConfigured"></param>
     public static void ConfigureRequest(HttpWebRequest request, ProxyOptions settings = null, bool useProxyIfConfigured = true)
     {
-        var ignoreCertificateErrors = settings != null ? settings.IgnoreCertificateErrors : AppSettings.Instance.ShowToolbar.IgnoreCertificateErrors;
+        var ignoreCertificateErrors = settings != null ? settings.IgnoreCertificateErrors : AppSettings.Instance.ShowToolbar.Value;
         request.ServerCertificateValidationCallback = ignoreCertificateErrors
             ? BlindCertificateValidationCallback
             : CertificateValidationCallback;

@@ -5,9 +5,9 @@ using System.Threading;
 
 internal sealed class SearchCommand: ConsoleRunner
 {
-   public override string   CommandName { get { return ResourceLoader.LookupString(3408); } }
+   public override string   Name { get { return ResourceLoader.LookupString(3408); } }
 
-   protected override void ShowHelp()
+   protected override void PrintUsage()
    {
       ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(3419) + CommandName + ResourceLoader.LookupString(3523) + FormatUsage(ResourceLoader.LookupString(3516))
          + ResourceLoader.LookupString(3094) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(2947) + LineBreak
@@ -17,7 +17,7 @@ internal sealed class SearchCommand: ConsoleRunner
          + ResourceLoader.LookupString(2747));
    }
 
-   protected override uint MinArgumentCount { get { return 4u; } }
+   protected override uint RequiredArgumentCount { get { return 4u; } }
 
    /// <summary>
    /// Returns 31 when any job was reported through OwnerChanged and 0 otherwise; the call blocks

@@ -4,7 +4,7 @@ using System.Text;
 
 internal sealed class SearchCommand2 : Command
 {
-    protected override CommandBase2 Group
+    protected override CommandBase2 Definition
     {
         get
         {

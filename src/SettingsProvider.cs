@@ -1,6 +1,6 @@
 internal sealed class SettingsProvider : CommandBase2
 {
-	public override string DisplayName
+	public override string Name
 	{
 		get
 		{
@@ -11,7 +11,7 @@ internal sealed class SettingsProvider : CommandBase2
 	/// <summary>
 	/// A new set of handlers is built on every read.
 	/// </summary>
-	public override Command[] Handlers
+	public override Command[] Subcommands
 	{
 		get
 		{

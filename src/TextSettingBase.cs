@@ -1,13 +1,13 @@
 internal abstract class TextSettingBase : SettingsCommandBase
 {
     /// <summary>
-    /// Every text setting reports a fresh SettingsGroup as its definition.
+    /// Every text setting reports a fresh StorageCommands as its definition.
     /// </summary>
     protected override CommandBase2 Definition
     {
         get
         {
-            return new SettingsGroup();
+            return new StorageCommands();
         }
     }
 }

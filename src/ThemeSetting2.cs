@@ -1,7 +1,7 @@
 sealed class ThemeSetting2 : BucketCommandsBase
 {
 
-    protected override string Hint
+    protected override string Label
     {
         get
         {
@@ -33,7 +33,7 @@ sealed class ThemeSetting2 : BucketCommandsBase
 
 
 
-    public override string Label
+    public override string Name
     {
         get
         {
@@ -43,12 +43,12 @@ sealed class ThemeSetting2 : BucketCommandsBase
 
     public override string ReadValue(AppSettings settings)
     {
-        return SecondTextConverter.Instance[settings.DebugLogging.Enabled];
+        return SecondTextConverter.Instance[settings.DebugLogging.Value];
     }
 
     public override void WriteValue(AppSettings settings, string v)
     {
-        settings.DebugLogging.Enabled = SecondTextConverter.Instance[v];
+        settings.DebugLogging.Value = SecondTextConverter.Instance[v];
     }
 
 }

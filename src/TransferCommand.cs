@@ -7,7 +7,7 @@ using cylelin.lib;
 
 internal sealed class TransferCommand: ConsoleRunner
 {
-   public override string   CommandName { get { return ResourceLoader.LookupString(1510); } }
+   public override string   Name { get { return ResourceLoader.LookupString(1510); } }
 
    protected override LogVerbosity GetVerbosity(string[] args)
    {
@@ -16,7 +16,7 @@ internal sealed class TransferCommand: ConsoleRunner
       return new FilterParser(args.Skip(5)).IsEnabled ? LogVerbosity.WarningsAndErrors : base.GetVerbosity(args);
    }
 
-   protected override void ShowHelp()
+   protected override void PrintUsage()
    {
       ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(1069) + CommandName + ResourceLoader.LookupString(1277)
                   + FormatUsage(ResourceLoader.LookupString(1239))
@@ -28,7 +28,7 @@ internal sealed class TransferCommand: ConsoleRunner
                   + ResourceLoader.LookupString(14061));
    }
 
-   protected override uint MinArgumentCount { get { return 5u; } }
+   protected override uint RequiredArgumentCount { get { return 5u; } }
 
    protected override uint Execute(string[] args)
    {

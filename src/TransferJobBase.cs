@@ -37,7 +37,7 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         get
         {
-            if (this.FileLength <= AppSettings.Instance.MaxCacheBytes.SplitThreshold)
+            if (this.FileLength <= AppSettings.Instance.MaxCacheBytes.LongValue)
             {
                 return false;
             }
@@ -55,7 +55,7 @@ internal abstract class TransferJobBase : LocalCopyTask
 
             if (this.Account is AmazonProvider)
             {
-                return AppSettings.Instance.UseCompression.Enabled;
+                return AppSettings.Instance.UseCompression.Value;
             }
 
             return this.Account.UseChunkedEncoding;

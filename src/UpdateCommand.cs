@@ -5,7 +5,7 @@ using cylelin.lib;
 /// </summary>
 internal sealed class UpdateCommand : ArgumentParser {
     /// <inheritdoc />
-    public override string CommandName {
+    public override string Name {
         get { return ResourceLoader.LookupString(21654); }
     }
 

@@ -1,4 +1,4 @@
-internal sealed class SettingsGroup : CommandBase2
+internal sealed class StorageCommands : CommandBase2
 {
     public override string Name
     {
@@ -12,7 +12,7 @@ internal sealed class SettingsGroup : CommandBase2
     /// A new array and new commands are built on every read; only Show and Apply are given this
     /// group as Owner.
     /// </summary>
-    public override Command[] Commands
+    public override Command[] Subcommands
     {
         get
         {
