@@ -53,6 +53,11 @@ internal abstract class Command : ICommandHost
         Console.WriteLine(FullCommand);
     }
 
+    public void WriteUsage()
+    {
+        PrintUsage();
+    }
+
     /// <summary>
     /// Too few arguments print the command's usage.
     /// </summary>
