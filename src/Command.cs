@@ -6,7 +6,7 @@ using System.Linq;
 /// </summary>
 internal abstract class Command : ICommandHost
 {
-    protected static readonly string b_ = Environment.NewLine;
+    protected static readonly string Separator = Environment.NewLine;
 
     protected virtual string Label
     {

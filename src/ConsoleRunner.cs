@@ -30,7 +30,7 @@ abstract class ConsoleRunner : Command
 
     protected override String FormatUsage(String text)
     {
-        return ResourceLoader.LookupString(11945) + b_ + ResourceLoader.LookupString(11910) + text + ResourceLoader.LookupString(11633);
+        return ResourceLoader.LookupString(11945) + Separator + ResourceLoader.LookupString(11910) + text + ResourceLoader.LookupString(11633);
     }
 
     public override UInt32 Run(String[] args)

@@ -9,7 +9,7 @@ internal sealed class ExportJob : ConsoleRunner
 
     protected override void PrintUsage()
     {
-        string b = ResourceLoader.LookupString(19960) + this.Title + ResourceLoader.LookupString(19895) + this.FormatUsage(ResourceLoader.LookupString(19314)) + ResourceLoader.LookupString(18392) + LineBreak + ResourceLoader.LookupString(18110) + LineBreak + ResourceLoader.LookupString(32182) + LineBreak + ResourceLoader.LookupString(31786) + LineBreak + ResourceLoader.LookupString(31992);
+        string b = ResourceLoader.LookupString(19960) + this.Name + ResourceLoader.LookupString(19895) + this.FormatUsage(ResourceLoader.LookupString(19314)) + ResourceLoader.LookupString(18392) + Separator + ResourceLoader.LookupString(18110) + Separator + ResourceLoader.LookupString(32182) + Separator + ResourceLoader.LookupString(31786) + Separator + ResourceLoader.LookupString(31992);
         ConsoleWriter.WriteMarkup(b);
     }
 

@@ -14,7 +14,7 @@ internal sealed class ImportCommand : ArgumentParser {
 
     /// <inheritdoc />
     protected override void PrintUsage() {
-        ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(8355) + this.CommandName + ResourceLoader.LookupString(24411)
+        ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(8355) + this.Name + ResourceLoader.LookupString(24411)
             + this.FormatUsage(ResourceLoader.LookupString(24385)) + ResourceLoader.LookupString(24491)
             + Separator + ResourceLoader.LookupString(23027) + Separator + ResourceLoader.LookupString(22988)
             + Separator + ResourceLoader.LookupString(22917) + Separator + ResourceLoader.LookupString(22599)

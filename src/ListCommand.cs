@@ -31,7 +31,7 @@ internal sealed class ListCommand : ConsoleRunner {
 
     /// <inheritdoc />
     protected override void PrintUsage() {
-        ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(14528) + this.CommandName + ResourceLoader.LookupString(13787)
+        ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(14528) + this.Name + ResourceLoader.LookupString(13787)
             + this.FormatUsage(ResourceLoader.LookupString(13424)) + ResourceLoader.LookupString(13389) + FilterArgumentParser.Keyword
             + ResourceLoader.LookupString(12438) + Separator + ResourceLoader.LookupString(11850) + Separator + ResourceLoader.LookupString(11785)
             + Separator + ResourceLoader.LookupString(11387) + Separator + ResourceLoader.LookupString(11268) + Separator + ResourceLoader.LookupString(11077)

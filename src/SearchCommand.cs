@@ -9,11 +9,11 @@ internal sealed class SearchCommand: ConsoleRunner
 
    protected override void PrintUsage()
    {
-      ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(3419) + CommandName + ResourceLoader.LookupString(3523) + FormatUsage(ResourceLoader.LookupString(3516))
-         + ResourceLoader.LookupString(3094) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(2947) + LineBreak
-         + ResourceLoader.LookupString(2683) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(2655) + LineBreak
-         + ResourceLoader.LookupString(2610) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(2560) + LineBreak
-         + ResourceLoader.LookupString(2808) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(2753) + LineBreak
+      ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(3419) + Name + ResourceLoader.LookupString(3523) + FormatUsage(ResourceLoader.LookupString(3516))
+         + ResourceLoader.LookupString(3094) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(2947) + Separator
+         + ResourceLoader.LookupString(2683) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(2655) + Separator
+         + ResourceLoader.LookupString(2610) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(2560) + Separator
+         + ResourceLoader.LookupString(2808) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(2753) + Separator
          + ResourceLoader.LookupString(2747));
    }
 

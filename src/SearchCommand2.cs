@@ -22,9 +22,9 @@ internal sealed class SearchCommand2 : Command
 
     protected override void PrintUsage()
     {
-        ConsoleWriter.WriteMarkup("Tip: you may want to provide a custom regex to filter results (-Regex " + this.FormatUsage(ResourceLoader.LookupString(10141)) + ")" + b_
-            + ResourceLoader.LookupString(9958) + b_ + "If found, machtes are printed (one per line) in json format:"
-            + b_ + "[{\"name\":\"AWS-ProdDataSet\",\"path:\\AWS\\AWS - Transfers\\AWS-ProdDataSet\"}]");
+        ConsoleWriter.WriteMarkup("Tip: you may want to provide a custom regex to filter results (-Regex " + this.FormatUsage(ResourceLoader.LookupString(10141)) + ")" + Separator
+            + ResourceLoader.LookupString(9958) + Separator + "If found, machtes are printed (one per line) in json format:"
+            + Separator + "[{\"name\":\"AWS-ProdDataSet\",\"path:\\AWS\\AWS - Transfers\\AWS-ProdDataSet\"}]");
     }
 
     /// <summary>

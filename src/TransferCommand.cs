@@ -18,13 +18,13 @@ internal sealed class TransferCommand: ConsoleRunner
 
    protected override void PrintUsage()
    {
-      ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(1069) + CommandName + ResourceLoader.LookupString(1277)
+      ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(1069) + Name + ResourceLoader.LookupString(1277)
                   + FormatUsage(ResourceLoader.LookupString(1239))
-                  + ResourceLoader.LookupString(1159) + FilterArgumentParser.Keyword + ResourceLoader.LookupString(929) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(373) + LineBreak
-                  + ResourceLoader.LookupString(14507) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(14206) + LineBreak
-                  + ResourceLoader.LookupString(14165) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(14127) + LineBreak
-                  + ResourceLoader.LookupString(14087) + StringExtensions.Capitalize(CommandName) + ResourceLoader.LookupString(14247) + LineBreak
-                  + ResourceLoader.LookupString(14237) + LineBreak
+                  + ResourceLoader.LookupString(1159) + FilterArgumentParser.Keyword + ResourceLoader.LookupString(929) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(373) + Separator
+                  + ResourceLoader.LookupString(14507) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(14206) + Separator
+                  + ResourceLoader.LookupString(14165) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(14127) + Separator
+                  + ResourceLoader.LookupString(14087) + StringExtensions.Capitalize(Name) + ResourceLoader.LookupString(14247) + Separator
+                  + ResourceLoader.LookupString(14237) + Separator
                   + ResourceLoader.LookupString(14061));
    }
 
