@@ -12,23 +12,23 @@ internal abstract class FileListCommand : ConsoleRunner
             this.FormatUsage(ResourceLoader.LookupString(4074)) +
             ResourceLoader.LookupString(3973) + StringExtensions.Capitalize(((ICommandHost)this).c) +
             ResourceLoader.LookupString(3454) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(3362) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(3574) +
             StringExtensions.Capitalize(((ICommandHost)this).c) +
             ResourceLoader.LookupString(3479) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(3459) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(3155) +
             StringExtensions.Capitalize(((ICommandHost)this).c) +
             ResourceLoader.LookupString(2866) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(2858) +
             StringExtensions.Capitalize(((ICommandHost)this).c) +
             ResourceLoader.LookupString(3031) +
-            b_ +
+            Separator +
             ResourceLoader.LookupString(3022));
     }
 
