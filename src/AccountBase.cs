@@ -485,7 +485,7 @@ internal abstract partial class AccountBase
 		if (Enumerable.Count<BucketEntry>(this.Rules) > 0)
 		{
 			stringBuilder.AppendFormat(ResourceLoader.LookupString(39237), ResourceLoader.LookupString(38606));
-			stringBuilder.Append(string.Join(null, Enumerable.Select<BucketEntry, string>(this.Rules, (BucketEntry rule) => rule.ToXml())));
+			stringBuilder.Append(string.Join(null, Enumerable.Select<BucketEntry, string>(this.Rules, (BucketEntry rule) => rule.ToXmlElement())));
 			stringBuilder.AppendFormat(ResourceLoader.LookupString(38590), ResourceLoader.LookupString(38606));
 		}
 		if (AccountType.Compatible == this.AccountKind)
@@ -581,7 +581,7 @@ internal abstract partial class AccountBase
 		account.Note = ((noteElement == null) ? null : noteElement.InnerText);
 		if (root[ResourceLoader.LookupString(48460)] != null)
 		{
-			account.Rules = Enumerable.ToArray<BucketEntry>(Enumerable.Select<XmlNode, BucketEntry>(Enumerable.Cast<XmlNode>(root[ResourceLoader.LookupString(48460)].ChildNodes), (XmlNode node) => BucketEntry.FromXml(node)));
+			account.Rules = Enumerable.ToArray<BucketEntry>(Enumerable.Select<XmlNode, BucketEntry>(Enumerable.Cast<XmlNode>(root[ResourceLoader.LookupString(48460)].ChildNodes), (XmlNode node) => BucketEntry.FromXmlNode(node)));
 		}
 		// The host is read only for CompatibleProvider instances, matching ToXml, which writes it
 		// only for that kind.
@@ -614,7 +614,7 @@ internal abstract partial class AccountBase
 			dictionary[ResourceLoader.LookupString(45246)] = this.MaskSecret(this.EncryptionKey, true);
 		}
 		dictionary[ResourceLoader.LookupString(45216)] = this.ConstantTable;
-		dictionary[ResourceLoader.LookupString(45041)] = ValueTable.Items[this.ClientOptions.StatusCode];
+		dictionary[ResourceLoader.LookupString(45041)] = ValueTable.Instance[this.ClientOptions.StatusCode];
 		ServerConfig proxy = this.ClientOptions.Proxy;
 		string proxyText = (proxy == null) ? null : proxy.Describe(hideSecrets);
 		// A missing proxy or an empty description falls back to a fixed text, so the entry is

@@ -14,8 +14,10 @@ internal sealed class AccountTypeCodes
         : base(
                new Dictionary<AccountType, string>(),
                AccountType.Unknown,
-               type => ((int)type).ToString())
+               null)
     { }
+
+    public override string GetValue(AccountType type) => ((int)type).ToString();
 
     private static readonly Lazy<AccountTypeCodes> lazyInstance = new Lazy<AccountTypeCodes>(() => new AccountTypeCodes());
 }

@@ -6,7 +6,7 @@ internal class CaseAwareMap<TKey> : DictionaryMap<TKey, string>
 {
     public bool throwOnMissing;
     public bool ignoreCase;
-    public CaseAwareMap(global::System.Collections.Generic.Dictionary<TKey, string> dictionary, TKey defaultKey, string defaultValue)
+    public CaseAwareMap(global::System.Collections.Generic.Dictionary<TKey, string> dictionary, TKey defaultKey = default(TKey), string defaultValue = null)
         : base(dictionary, defaultKey, defaultValue)
     {
     }

@@ -118,7 +118,7 @@ internal sealed class SearchCommand: ConsoleRunner
    {
       // The pause before the prompt runs on every confirmation.
       Thread.Sleep(1000);
-      string name = ProfileStore.ActiveItem.Entries.Contains(e.Payload) ? String.Format(ResourceLoader.LookupString(2233), e.Payload) : String.Format(ResourceLoader.LookupString(2067), e.Payload);
+      string name = ProfileStore.ActiveItem.Rules.Contains(e.Payload) ? String.Format(ResourceLoader.LookupString(2233), e.Payload) : String.Format(ResourceLoader.LookupString(2067), e.Payload);
 
       ConsoleWriter.WriteWarning(ResourceLoader.LookupString(1888) + name + ResourceLoader.LookupString(1887));
       Console.Write(ResourceLoader.LookupString(2202));

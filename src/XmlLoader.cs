@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+
+/// <summary>
+/// An XML document read from text or from a file, with its root element and the root's children.
+/// </summary>
+internal sealed class XmlLoader : XmlDocument
+{
+	public XmlElement Root
+	{
+		get
+		{
+			return this.DocumentElement;
+		}
+	}
+
+	public XmlElement gu_
+	{
+		get
+		{
+			return this.DocumentElement;
+		}
+	}
+
+	public XmlElement RootElement
+	{
+		get
+		{
+			return this.DocumentElement;
+		}
+	}
+
+	public XmlElement doc
+	{
+		get
+		{
+			return this.DocumentElement;
+		}
+	}
+
+	public XmlDocument Document
+	{
+		get
+		{
+			return this;
+		}
+	}
+
+	public IEnumerable<XmlNode> Nodes
+	{
+		get
+		{
+			return this.DocumentElement.ChildNodes.Cast<XmlNode>();
+		}
+	}
+
+	public IEnumerable<XmlNode> gv_
+	{
+		get
+		{
+			return this.Nodes;
+		}
+	}
+
+	public static XmlLoader Parse(string xml)
+	{
+		XmlLoader loader = new XmlLoader();
+		((XmlDocument)loader).LoadXml(xml);
+		return loader;
+	}
+
+	public static XmlLoader c(string xml)
+	{
+		return XmlLoader.Parse(xml);
+	}
+
+	public static XmlLoader LoadXmlString(string xml)
+	{
+		return XmlLoader.Parse(xml);
+	}
+
+	public static new XmlLoader LoadXml(string xml)
+	{
+		return XmlLoader.Parse(xml);
+	}
+
+	/// <summary>
+	/// Text that starts with '&lt;' is parsed as XML; anything else is a file path.
+	/// </summary>
+	public static new XmlLoader Load(string source)
+	{
+		if (source.TrimStart().StartsWith("<"))
+		{
+			return XmlLoader.Parse(source);
+		}
+		XmlLoader loader = new XmlLoader();
+		((XmlDocument)loader).Load(source);
+		return loader;
+	}
+
+	/// <summary>
+	/// An empty document whose root element has the given name.
+	/// </summary>
+	public static XmlLoader Create(string rootName)
+	{
+		XmlLoader loader = new XmlLoader();
+		loader.AppendChild(loader.CreateElement(rootName));
+		return loader;
+	}
+}
