@@ -242,7 +242,7 @@ internal abstract class AccountConfigBase: PatternLookup {
         account.Note = value;
         break;
       case Property.SessionDuration:
-        ((RefreshableCredentials)account).SessionDuration = UInt32.Parse(value);
+        ((RefreshableCredentials)account).DurationSeconds = UInt32.Parse(value);
         break;
       case Property.SessionName:
         ((AssumeRoleCredentials)account).ExternalId = value;

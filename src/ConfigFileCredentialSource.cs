@@ -163,32 +163,32 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
             // IsActive false.
             if (AccountLoader.TryAcquireToken(settings, targetProfileName, out ServerStatus serverStatus, this.ClientOptions))
             {
-                this.AccessKey = serverStatus.Message;
-                this.SecretKey = serverStatus.Link;
+                this.accessKey = serverStatus.Message;
+                this.secretKey = serverStatus.Link;
                 this.Region = serverStatus.Owner;
-                this.Expiration = serverStatus.ExpiresAt;
+                this.expiration = serverStatus.ExpiresAt;
                 this.IsActive = false;
             }
             else
             {
-                this.AccessKey = null;
-                this.SecretKey = null;
+                this.accessKey = null;
+                this.secretKey = null;
                 this.Region = null;
-                this.Expiration = DateTime.MinValue;
+                this.expiration = DateTime.MinValue;
                 this.IsActive = true;
             }
             // Token-based profiles return here and never read static keys from the file.
             return;
         }
-        this.AccessKey = settings.GetValue(targetProfileName, "aws_access_key_id");
-        bool flag3 = string.IsNullOrEmpty(this.AccessKey);
+        this.accessKey = settings.GetValue(targetProfileName, "aws_access_key_id");
+        bool flag3 = string.IsNullOrEmpty(this.accessKey);
         if (flag3)
         {
             // A missing key is only logged, and loading continues with a null or empty value.
             LogWriter.LogWarning("Could not find AWS access key in " + text);
         }
-        this.SecretKey = settings.GetValue(targetProfileName, "aws_secret_access_key");
-        bool flag4 = string.IsNullOrEmpty(this.SecretKey);
+        this.secretKey = settings.GetValue(targetProfileName, "aws_secret_access_key");
+        bool flag4 = string.IsNullOrEmpty(this.secretKey);
         if (flag4)
         {
             LogWriter.LogWarning("Could not find AWS secret key in " + text);

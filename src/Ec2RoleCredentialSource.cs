@@ -19,10 +19,10 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
     {
         // Expiration comes from the fetched role data, so it sets when this source refreshes.
         ResourceData resourceData = this.FetchRoleData();
-        this.AccessKey = resourceData.AccessKeyId;
-        this.SecretKey = resourceData.SecretAccessKey;
+        this.accessKey = resourceData.AccessKeyId;
+        this.secretKey = resourceData.SecretAccessKey;
         this.Region = resourceData.Region;
-        this.Expiration = resourceData.Expiration;
+        this.expiration = resourceData.Expiration;
     }
 
     private ResourceData FetchRoleData()

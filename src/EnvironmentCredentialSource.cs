@@ -19,27 +19,27 @@ internal sealed class EnvironmentCredentialSource : RefreshableCredentials
     {
         get
         {
-            return DateTime.Now > this.Expiration;
+            return DateTime.Now > this.expiration;
         }
     }
 
     public override void Load()
     {
-        this.AccessKey = Environment.GetEnvironmentVariable("AWS_ACCESS_KEY_ID");
-        this.SecretKey = Environment.GetEnvironmentVariable("AWS_SECRET_ACCESS_KEY");
-        bool flag = string.IsNullOrEmpty(this.AccessKey);
+        this.accessKey = Environment.GetEnvironmentVariable("AWS_ACCESS_KEY_ID");
+        this.secretKey = Environment.GetEnvironmentVariable("AWS_SECRET_ACCESS_KEY");
+        bool flag = string.IsNullOrEmpty(this.accessKey);
         if (flag)
         {
             LogWriter.LogWarning("Could not fetch the AWS_ACCESS_KEY_ID environment variable");
         }
-        bool flag2 = string.IsNullOrEmpty(this.SecretKey);
+        bool flag2 = string.IsNullOrEmpty(this.secretKey);
         if (flag2)
         {
             LogWriter.LogWarning("Could not fetch the AWS_SECRET_ACCESS_KEY environment variable");
         }
         this.Region = Environment.GetEnvironmentVariable("AWS_REGION");
         // A 3 second lifetime, so a refresh after 3 seconds picks up changed variables.
-        this.Expiration = DateTime.Now.AddSeconds(3.0);
+        this.expiration = DateTime.Now.AddSeconds(3.0);
     }
 
     /// <summary>

@@ -10,6 +10,18 @@ abstract class RefreshableCredentials : AmazonProvider
 
     protected abstract void Deserialize(string value);
 
+    /// <summary>
+    /// Fetches new keys and their expiry; sources that read keys from somewhere override Load.
+    /// </summary>
+    public virtual void Refresh()
+    {
+        Load();
+    }
+
+    public virtual void Load()
+    {
+    }
+
     public override bool Validate(bool strict)
     {
         return true;
@@ -85,4 +97,5 @@ abstract class RefreshableCredentials : AmazonProvider
     protected DateTime expiration = DateTime.Now;
     private readonly object syncRoot = new object();
     public uint DurationSeconds = 3600u;
+    public string Region;
 }

@@ -5,12 +5,12 @@ using cylelin.lib;
 /// account instance.
 /// </summary>
 internal sealed class GovCloudSsoAccount : SsoAccount {
-    public override AccountType Kind => AccountType.GovCloudSSO;
-    protected override AccountBase Account => _ed;
+    public override AccountType AccountKind => AccountType.GovCloudSSO;
+    protected override AccountBase Delegate => _ed;
     private readonly AccountBase _ed = new GovCloudAccount();
 }
 internal sealed class GovCloudFipsSsoAccount : SsoAccount {
-    public override AccountType Kind => AccountType.GovCloudFipsSSO;
-    protected override AccountBase Account => _ed;
+    public override AccountType AccountKind => AccountType.GovCloudFipsSSO;
+    protected override AccountBase Delegate => _ed;
     private readonly AccountBase _ed = new GovCloudFipsAccount();
 }
