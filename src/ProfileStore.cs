@@ -329,7 +329,7 @@ static class ProfileStore
         var dir = Path.GetDirectoryName(path);
         for (int i = 1; ; i++)
         {
-            var tmpFileName = LongPathFile.Combine(dir, LongPathFile.GetFileName(path) + ResourceLoader.LookupString(37499) + Guid.NewGuid().ToString(ResourceLoader.LookupString(37447)) + ResourceLoader.LookupString(37443));
+            var tmpFileName = LongPathFile.Combine(dir, LongPathFile.GetFileName(path) + ResourceLoader.LookupString(37499) + Guid.NewGuid().ToString() + ResourceLoader.LookupString(37443));
             try
             {
                 xml.Save(tmpFileName);
@@ -341,7 +341,7 @@ static class ProfileStore
                     }
                     else
                     {
-                        var fileReplaceBackup = LongPathFile.Combine(dir, LongPathFile.GetFileName(pathMirror) + ResourceLoader.LookupString(37499) + Guid.NewGuid().ToString(ResourceLoader.LookupString(37447)) + ResourceLoader.LookupString(37443));
+                        var fileReplaceBackup = LongPathFile.Combine(dir, LongPathFile.GetFileName(pathMirror) + ResourceLoader.LookupString(37499) + Guid.NewGuid().ToString() + ResourceLoader.LookupString(37443));
                         try
                         {
                             // File.Replace leaves the previous contents in the backup file, which
