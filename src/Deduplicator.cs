@@ -58,7 +58,7 @@ internal sealed class Deduplicator : JobBase2
         this.gt = 0u;
         this.hk = false;
         this.gi = false;
-        this.a(ResourceLoader.DecodeString2(77823), false);
+        this.SetStatus(ResourceLoader.DecodeString2(77823), false);
     }
 
     public override void Cancel()
@@ -95,7 +95,7 @@ internal sealed class Deduplicator : JobBase2
             ConditionGroup[] groups = this.planner.EnabledRoots;
             if (groups.Length != 0)
             {
-                this.a(ResourceLoader.DecodeString2(77740), true);
+                this.SetStatus(ResourceLoader.DecodeString2(77740), true);
                 this.FindDuplicates(this.sourceRoot, this.targetRoot, groups);
             }
             if (this.bk_)
@@ -103,9 +103,9 @@ internal sealed class Deduplicator : JobBase2
             this.planner.ProcessPending(() => this.bk_);
             if (this.bk_)
             { return; }
-            if (!this.bm.d)
+            if (!this.options.d)
             {
-                this.a(ResourceLoader.DecodeString2(74690), true);
+                this.SetStatus(ResourceLoader.DecodeString2(74690), true);
                 this.planner.Sync(this.sourceRoot, () => this.bk_);
             }
             if (this.bk_)
@@ -246,7 +246,7 @@ internal sealed class Deduplicator : JobBase2
         try
         {
             // The second argument is true only on the first hash of the instance.
-            this.a(ResourceLoader.DecodeString2(74162) + node.FullPath, !this.statusShown);
+            this.SetStatus(ResourceLoader.DecodeString2(74162) + node.FullPath, !this.statusShown);
             this.statusShown = true;
             HashValue hash;
             // Local trees are read from disk; for any other root the hash stored on the node is
@@ -284,14 +284,10 @@ internal sealed class Deduplicator : JobBase2
             this.av(ResourceLoader.DecodeString2(90084) + node.FullPath + ResourceLoader.DecodeString2(90063) + ex.Message);
             node.State = Priority.High;
             node.Name = ex.Message;
-            EventHandler<NodeEventArgs> handler = this.ik;
-            if (handler != null)
+            this.RaiseError(ex.Message, new FsNode(node)
             {
-                handler(this, new NodeEventArgs(new FsNode(node)
-                {
-                    Content = node.FullPath
-                }));
-            }
+                Content = node.FullPath
+            });
             return null;
         }
     }

@@ -8,13 +8,13 @@ internal abstract class ArgumentParser : ConsoleRunner
     private delegate uint OperationDelegate(FsNode node, EntryAttributes attributes, string folder, string caption);
 
     /// <summary>
-    /// Returns the first argument after the offset that has no "=="; null when there is none.
+    /// Returns the first argument after the required ones that has no "="; null when there is none.
     /// </summary>
     protected string FindValue(string[] args)
     {
         return args
-            .Skip((int)offset)
-            .FirstOrDefault(arg => !arg.Contains("=="));
+            .Skip((int)RequiredArgumentCount)
+            .FirstOrDefault(arg => !arg.Contains("="));
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ internal abstract class ArgumentParser : ConsoleRunner
     {
         return
         args
-            .Skip((int)offset)
+            .Skip((int)RequiredArgumentCount)
             .Where(arg => arg.StartsWith(name + "=", StringComparison.OrdinalIgnoreCase))
             .Select(arg => arg.Substring(name.Length + 1))
             .FirstOrDefault();
@@ -46,7 +46,7 @@ internal abstract class ArgumentParser : ConsoleRunner
             // A bare "sync" word with no value leaves transferOption null, falls past this block
             // and is rejected below.
             if (!arguments
-                .Skip((int)offset)
+                .Skip((int)RequiredArgumentCount)
                 .Any(arg => string.Equals(arg, "sync", StringComparison.OrdinalIgnoreCase))
                 )
             {
@@ -77,7 +77,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         if (transferOption == null)
         {
             if (!arguments
-                .Skip((int)offset)
+                .Skip((int)RequiredArgumentCount)
                 .Any(arg => string.Equals(arg, "shared", StringComparison.OrdinalIgnoreCase))
                 )
             {
@@ -184,7 +184,7 @@ internal abstract class ArgumentParser : ConsoleRunner
             result = 0u;
             WorkerPool pool = StateBindings.FourthState;
             Deduplicator deduplicator = new Deduplicator(source, destination, record.options, planner);
-            deduplicator.il = (sender, e) => WriteStatus(((JobBase)sender).ca_);
+            deduplicator.StatusChanged += (sender, e) => WriteStatus(((JobBase)sender).ca_);
             deduplicator.ft = delegate (object sender, EventArgs e)
             {
                 Deduplicator job = (Deduplicator)sender;
@@ -258,7 +258,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         uint result = 0u;
         WorkerPool pool = new WorkerPool(1);
         ui job = new ui(node, attributes);
-        job.il = (sender, e) => WriteStatus((sender as JobBase).ca_);
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).ca_);
         job.ft = delegate (object sender, EventArgs e)
         {
             EndStatus(false, false);
@@ -319,7 +319,7 @@ internal abstract class ArgumentParser : ConsoleRunner
                 }
             }
         };
-        job.il = (sender, e) => WriteStatus((sender as JobBase).ca_);
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).ca_);
         pool.Dispatch(job);
         done.WaitOne();
         return result;
@@ -363,9 +363,8 @@ internal abstract class ArgumentParser : ConsoleRunner
         List<Tuple<string, string>> changes = new List<Tuple<string, string>>();
         bool failed = false;
         AutoResetEvent done = new AutoResetEvent(false);
-        new WorkerPool(1).Dispatch(new ul(source, destination, record, folder)
+        ul run = new ul(source, destination, record, folder)
         {
-            ik = (sender, e) => changes.Add(new Tuple<string, string>(e.Node.FullPath, e.Node.Name)),
             ft = delegate (object sender, EventArgs e)
             {
                 JobBase job = (JobBase)sender;
@@ -376,7 +375,9 @@ internal abstract class ArgumentParser : ConsoleRunner
                 }
                 done.Set();
             }
-        });
+        };
+        run.ErrorRaised += (sender, e) => changes.Add(new Tuple<string, string>(e.Node.FullPath, e.Node.Name));
+        new WorkerPool(1).Dispatch(run);
         done.WaitOne();
         if (changes.Count > 0)
         {
