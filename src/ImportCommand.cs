@@ -16,10 +16,10 @@ internal sealed class ImportCommand : ArgumentParser {
     protected override void PrintUsage() {
         ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(8355) + this.Name + ResourceLoader.LookupString(24411)
             + this.FormatUsage(ResourceLoader.LookupString(24385)) + ResourceLoader.LookupString(24491)
-            + b_ + ResourceLoader.LookupString(23027) + b_ + ResourceLoader.LookupString(22988)
-            + b_ + ResourceLoader.LookupString(22917) + b_ + ResourceLoader.LookupString(22599)
-            + b_ + ResourceLoader.LookupString(22776) + b_ + ResourceLoader.LookupString(22701)
-            + b_ + ResourceLoader.LookupString(22352));
+            + Separator + ResourceLoader.LookupString(23027) + Separator + ResourceLoader.LookupString(22988)
+            + Separator + ResourceLoader.LookupString(22917) + Separator + ResourceLoader.LookupString(22599)
+            + Separator + ResourceLoader.LookupString(22776) + Separator + ResourceLoader.LookupString(22701)
+            + Separator + ResourceLoader.LookupString(22352));
     }
 
     /// <inheritdoc />

@@ -12,9 +12,9 @@ internal sealed class UpdateCommand : ArgumentParser {
     /// <inheritdoc />
     protected override void PrintUsage() {
         ConsoleWriter.WriteMarkup(ResourceLoader.LookupString(21659) + this.FormatUsage(ResourceLoader.LookupString(21341))
-            + ResourceLoader.LookupString(21498) + b_ + ResourceLoader.LookupString(20014)
-            + b_ + ResourceLoader.LookupString(19973) + b_ + ResourceLoader.LookupString(20194)
-            + b_ + ResourceLoader.LookupString(20163) + b_ + ResourceLoader.LookupString(20120));
+            + ResourceLoader.LookupString(21498) + Separator + ResourceLoader.LookupString(20014)
+            + Separator + ResourceLoader.LookupString(19973) + Separator + ResourceLoader.LookupString(20194)
+            + Separator + ResourceLoader.LookupString(20163) + Separator + ResourceLoader.LookupString(20120));
     }
 
     /// <inheritdoc />
