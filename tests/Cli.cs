@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// Runs the built program as a child process under Mono, with HOME and XDG_CONFIG_HOME in a
+/// folder of the test's own, as a user would start it.
+/// </summary>
+internal static class Cli
+{
+    public static string T(int id) => ResourceLoader.LookupString(id);
+
+    public static string NewHome()
+    {
+        string home = Path.Combine(Path.GetTempPath(), "cylelin-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(home);
+        return home;
+    }
+
+    public static int Run(string home, out string output, params string[] args)
+    {
+        return RunWithInput(home, null, out output, args);
+    }
+
+    public static int RunWithInput(string home, string input, out string output, params string[] args)
+    {
+        var start = new ProcessStartInfo("mono", "\"" + typeof(ICommandHost).Assembly.Location + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+        {
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        start.EnvironmentVariables["HOME"] = home;
+        start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+        start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local");
+        using (var process = Process.Start(start))
+        {
+            process.StandardInput.Write(input ?? string.Empty);
+            process.StandardInput.Close();
+            var error = process.StandardError.ReadToEndAsync();
+            output = process.StandardOutput.ReadToEnd() + error.Result;
+            if (!process.WaitForExit(60000))
+            {
+                process.Kill();
+            }
+            return process.ExitCode;
+        }
+    }
+}
