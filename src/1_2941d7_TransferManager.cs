@@ -244,7 +244,7 @@ internal sealed partial class WorkerPool
     private static void ExtractErrorCode(JobBase a)
     {
         int num;
-        if (string.IsNullOrEmpty(a.hc))
+        if (string.IsNullOrEmpty(a.ErrorMessage))
         {
             num = 0;
         }
@@ -256,18 +256,18 @@ internal sealed partial class WorkerPool
         {
             return;
         }
-        int num1 = a.hc.IndexOf(':');
+        int num1 = a.ErrorMessage.IndexOf(':');
         if (num1 <= 0)
         {
             return;
         }
-        string str = a.hc.Substring(0, num1).Trim();
+        string str = a.ErrorMessage.Substring(0, num1).Trim();
         if (!WorkerPool.IsKnownScheme(str))
         {
             return;
         }
         a.hb = str;
-        a.hc = a.hc.Substring(num1 + 1).TrimStart(new char[0]);
+        a.ErrorMessage = a.ErrorMessage.Substring(num1 + 1).TrimStart(new char[0]);
     }
 
     private static void HandleWebException(JobBase a, System.Net.WebException b)
@@ -275,7 +275,7 @@ internal sealed partial class WorkerPool
         a.an(b);
         if (ResourceLoader.LookupString(69588) == a.hb)
         {
-            a.hc = a.hc.Replace(ResourceLoader.LookupString(69549), ResourceLoader.LookupString(69513));
+            a.ErrorMessage = a.ErrorMessage.Replace(ResourceLoader.LookupString(69549), ResourceLoader.LookupString(69513));
         }
         // Under this condition gf is cleared and the method returns without logging, so a matching
         // error is only handled this way once.

@@ -138,7 +138,7 @@ internal abstract class FileListCommand : ConsoleRunner
             // The cast assumes every job reported through OwnerChanged is a TransferJobBase. Any
             // other type throws InvalidCastException here.
             TransferJobBase me = (TransferJobBase)val;
-            return ResourceLoader.LookupString(4071) + me.SourcePath2 + ResourceLoader.LookupString(4036) + me.SourceItem.Key + ResourceLoader.LookupString(4034) + me.bs_ + ResourceLoader.LookupString(4036) + me.bt_ + ResourceLoader.LookupString(4042) + me.bz_ + ResourceLoader.LookupString(4030);
+            return ResourceLoader.LookupString(4071) + me.SourcePath2 + ResourceLoader.LookupString(4036) + me.SourceItem.Key + ResourceLoader.LookupString(4034) + me.bs_ + ResourceLoader.LookupString(4036) + me.ObjectKey + ResourceLoader.LookupString(4042) + me.bz_ + ResourceLoader.LookupString(4030);
         });
     }
 }

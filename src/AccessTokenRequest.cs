@@ -11,7 +11,7 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
         {
             return;
         }
-        MarkStarted();
+        aw();
         string key = AppSettings.Instance.Language.PrimaryKey;
         if (string.IsNullOrEmpty(key))
         {
@@ -29,7 +29,7 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
             {
                 // When encodeValues is set, the value is stored encoded instead of as received.
                 resultValue = (encodeValues ? global::AppContext.TextNormalizer.Encode(value2.ToString()) : value2.ToString());
-                LogInfo(ResourceLoader.LookupString(67456));
+                ax(ResourceLoader.LookupString(67456));
                 return;
             }
         }
@@ -41,7 +41,7 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
         {
             if (dictionary.TryGetValue(ResourceLoader.LookupString(81668), out var value))
             {
-                ErrorType = value.ToString();
+                hb = value.ToString();
             }
             if (dictionary.TryGetValue(ResourceLoader.LookupString(81911), out value))
             {
@@ -52,15 +52,15 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
         }
         // Fallbacks keep the thrown summary non-empty even when the reply is not JSON or lacks the
         // fields.
-        if (string.IsNullOrEmpty(ErrorType))
+        if (string.IsNullOrEmpty(hb))
         {
-            ErrorType = ResourceLoader.LookupString(81915);
+            hb = ResourceLoader.LookupString(81915);
         }
         if (string.IsNullOrEmpty(ErrorMessage))
         {
             ErrorMessage = response;
         }
         // Always throws, so a malformed success reply also ends the job with an error.
-        throw new Exception(ResourceLoader.LookupString(81900) + ErrorSummary);
+        throw new Exception(ResourceLoader.LookupString(81900) + ErrorMessage);
     }
 }

@@ -1,6 +1,6 @@
 internal sealed partial class BoundsStep : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(70598), this.content.Kind, ResourceLoader.LookupString(70336), this.content.Id);
     }
@@ -11,11 +11,11 @@ internal sealed partial class BoundsStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(70287), this.content.Kind);
         SetParameter(ResourceLoader.LookupString(69448), this.content.Id);
         SetParameter(ResourceLoader.LookupString(69425), this.content.Label);
-        PostRequest(null, null);
-        ReportResult(string.Concat(ResourceLoader.LookupString(69408), this.content.Kind, ResourceLoader.LookupString(69381), this.content.Id));
+        SendAndRead(null, null);
+        ax(string.Concat(ResourceLoader.LookupString(69408), this.content.Kind, ResourceLoader.LookupString(69381), this.content.Id));
     }
 }

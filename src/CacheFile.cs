@@ -42,7 +42,7 @@ internal static class CacheFile
 
     public static CacheItem[] Query(int kind, string key, string value)
     {
-        return Load().Where(item => item.azv && kind == item.Kind && item.m_.a(key) && item.n_.a(value)).ToArray();
+        return Load().Where(item => item.azv && kind == item.ValueType && item.m_.a(key) && item.n_.a(value)).ToArray();
     }
 
     /// <summary>

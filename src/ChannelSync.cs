@@ -16,9 +16,9 @@ internal sealed class ChannelSync : LocalCopyTask
     private readonly SortedDictionary<string, string> metadata;
     private readonly SettingPair[] headers;
 
-    protected override string GetStateError()
+    protected override string Label()
     {
-        return string.Format(ResourceLoader.LookupString(50083), Size, Offset, sourceBucket, sourceObject.Key, BucketName, ObjectKey);
+        return string.Format(ResourceLoader.LookupString(50083), Size, Offset, sourceBucket, sourceObject.Key, bs_, ObjectKey);
     }
 
     /// <param name="sourceBucket">Source bucket</param>
@@ -43,12 +43,12 @@ internal sealed class ChannelSync : LocalCopyTask
         Size = size;
         this.rangeEnd = rangeEnd;
         this.metadata = metadata;
-        BucketName = bucketName;
+        bs_ = bucketName;
         ObjectKey = objectKey;
 
         // Completion of this part drives the final step of the whole multipart upload in the
         // handler below.
-        Finished += this.OnFinished;
+        ft += this.OnFinished;
     }
 
     public override void Execute()
@@ -65,7 +65,7 @@ internal sealed class ChannelSync : LocalCopyTask
             {
                 if (string.IsNullOrEmpty(Worker.Title))
                 {
-                    Prepare();
+                    aw();
                     Worker.SetOwner(Owner);
                     InitiateUpload();
                 }
@@ -93,12 +93,12 @@ internal sealed class ChannelSync : LocalCopyTask
         // A part already present with the same number and length is not copied again.
         if (!Worker.ContainsEntry(Size, ContentLength))
         {
-            if (IsSkipped) return;
+            if (IsCancelled) return;
 
-            BeginRequest();
+            aw();
 
             SetParameter(ResourceLoader.LookupString(49726), Size.ToString());
-            AddQueryParameter(ResourceLoader.LookupString(49611), Worker.Title, Sig.V4 == Config.SignatureVersion);
+            SetParameter(ResourceLoader.LookupString(49611), Worker.Title);
 
             string objectPath = StringUtil.UrlEncode(ResourceLoader.LookupString(49663) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key) + sourceObject.PrefixedLabel;
             SetHeader(ResourceLoader.LookupString(49584), objectPath);
@@ -107,9 +107,9 @@ internal sealed class ChannelSync : LocalCopyTask
 
             // The value read from the response is kept as this part's title and later recorded
             // with the part when the job finishes.
-            Title = XmlLoader.Parse(ReadResponse(null, -1)).Root[ResourceLoader.LookupString(49701)].InnerText;
+            Title = XmlLoader.Parse(al(null)).Root[ResourceLoader.LookupString(49701)].InnerText;
 
-            Log(string.Format(ResourceLoader.LookupString(49661), Size, Offset) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key + ResourceLoader.LookupString(49614) + BucketName + ResourceLoader.LookupString(49663) +
+            ax(string.Format(ResourceLoader.LookupString(49661), Size, Offset) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key + ResourceLoader.LookupString(49614) + bs_ + ResourceLoader.LookupString(49663) +
                ObjectKey);
         }
     }
@@ -120,10 +120,10 @@ internal sealed class ChannelSync : LocalCopyTask
     /// <returns>True, if successful</returns>
     private bool InitiateUpload()
     {
-        Log(ResourceLoader.LookupString(49333) + BucketName + ResourceLoader.LookupString(49280) + ObjectKey + ResourceLoader.LookupString(49294) + ByteSizeFormatter.FormatBytes(Limit));
-        SegmentDownload lp = new SegmentDownload(BucketName, ObjectKey, null, null, ContentLength, HashValue.Empty, headers)
+        ax(ResourceLoader.LookupString(49333) + bs_ + ResourceLoader.LookupString(49280) + ObjectKey + ResourceLoader.LookupString(49294) + ByteSizeFormatter.FormatBytes(Limit));
+        SegmentDownload lp = new SegmentDownload(bs_, ObjectKey, null, null, ContentLength, HashValue.Empty, headers)
         {
-            Config = Config,
+            ha = ha,
             Owner = Owner
         };
 
@@ -138,7 +138,7 @@ internal sealed class ChannelSync : LocalCopyTask
         if (!WorkerPool.TryExecute(lp))
         {
             ErrorMessage = lp.ErrorMessage;
-            ErrorCode = lp.ErrorCode;
+            hb = lp.hb;
             return false;
         }
 
@@ -156,17 +156,17 @@ internal sealed class ChannelSync : LocalCopyTask
     /// <returns>Uploaded parts</returns>
     private ItemRecord2[] ListParts()
     {
-        Log(ResourceLoader.LookupString(65366) + BucketName + ResourceLoader.LookupString(65313) + ObjectKey + ResourceLoader.LookupString(65327) + Worker.Title + ResourceLoader.LookupString(65299));
-        EntryListFetcher lp = new EntryListFetcher(BucketName, ObjectKey, Worker.Title)
+        ax(ResourceLoader.LookupString(65366) + bs_ + ResourceLoader.LookupString(65313) + ObjectKey + ResourceLoader.LookupString(65327) + Worker.Title + ResourceLoader.LookupString(65299));
+        EntryListFetcher lp = new EntryListFetcher(bs_, ObjectKey, Worker.Title)
         {
-            Config = Config
+            ha = ha
         };
 
         // On failure the error is copied up and no parts are returned, so every part is copied.
         if (!WorkerPool.TryExecute(lp))
         {
             ErrorMessage = lp.ErrorMessage;
-            ErrorCode = lp.ErrorCode;
+            hb = lp.hb;
             return new ItemRecord2[0];
         }
         return lp.Results;
@@ -220,29 +220,29 @@ internal sealed class ChannelSync : LocalCopyTask
 
     protected bool FetchRemote()
     {
-        Log(ResourceLoader.LookupString(62864) + BucketName + ResourceLoader.LookupString(62576) + ObjectKey + ResourceLoader.LookupString(62590) + Worker.Title + ResourceLoader.LookupString(62589));
+        ax(ResourceLoader.LookupString(62864) + bs_ + ResourceLoader.LookupString(62576) + ObjectKey + ResourceLoader.LookupString(62590) + Worker.Title + ResourceLoader.LookupString(62589));
 
         // The request is reset before each attempt so a retry does not carry parameters from the
         // one before.
         ResetRequest();
-        PrepareRequest();
+        aw();
 
-        AddQueryParameter(ResourceLoader.LookupString(62587), Worker.Title, Sig.V4 == Config.SignatureVersion);
+        SetParameter(ResourceLoader.LookupString(62587), Worker.Title);
 
         try
         {
             // The body comes from the worker's recorded parts.
-            SendBody(Worker.Describe());
+            SendAndRead(Worker.Describe());
         }
         catch (Exception e)
         {
-            ErrorCode = ResourceLoader.LookupString(62560);
-            ErrorMessage = string.Format(ResourceLoader.LookupString(62547), BucketName, ObjectKey, e);
+            hb = ResourceLoader.LookupString(62560);
+            ErrorMessage = string.Format(ResourceLoader.LookupString(62547), bs_, ObjectKey, e);
             LogError(ErrorMessage);
             return false;
         }
 
-        Log(ResourceLoader.LookupString(62483) + BucketName + ResourceLoader.LookupString(62576) + ObjectKey);
+        ax(ResourceLoader.LookupString(62483) + bs_ + ResourceLoader.LookupString(62576) + ObjectKey);
         Connected?.Invoke(this, EventArgs.Empty);
 
         return true;

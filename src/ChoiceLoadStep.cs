@@ -13,7 +13,7 @@ internal sealed class ChoiceLoadStep : JobBase
 		}
 	}
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(50408) + this.bs_;
 	}
@@ -26,7 +26,7 @@ internal sealed class ChoiceLoadStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -3,7 +3,7 @@ internal sealed class ChoiceSaveStep : JobBase
 {
 	private readonly ChoiceSetting setting;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return string.Concat(new string[]
 		{
@@ -17,7 +17,7 @@ internal sealed class ChoiceSaveStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

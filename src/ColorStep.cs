@@ -1,6 +1,6 @@
 internal sealed partial class ColorStep : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(58781), this.option, ResourceLoader.LookupString(58437), this.name);
     }
@@ -11,10 +11,10 @@ internal sealed partial class ColorStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(58399), this.option);
         SetParameter(ResourceLoader.LookupString(58373), this.name);
-        GetResponse(null, null);
-        ReportResult(string.Concat(ResourceLoader.LookupString(58441), this.option, ResourceLoader.LookupString(58411), this.name));
+        aj(null, null);
+        ax(string.Concat(ResourceLoader.LookupString(58441), this.option, ResourceLoader.LookupString(58411), this.name));
     }
 }

@@ -12,7 +12,7 @@ internal sealed class CompositeCheck : JobBase
 
     private string _targetValue;
 
-    protected override string Label() => ResourceLoader.LookupString(79950) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(79950) + bs_;
 
     /// <summary>
     /// Lazily read once; an empty or null result is re-read on every access.
@@ -23,7 +23,7 @@ internal sealed class CompositeCheck : JobBase
         {
             if (string.IsNullOrEmpty(_sourceValue))
             {
-                var read = new XmlValueRead(BucketName) { Instance = Instance };
+                var read = new XmlValueRead(bs_) { ha = ha };
                 read.Execute();
 
                 _sourceValue = read.Value;
@@ -39,7 +39,7 @@ internal sealed class CompositeCheck : JobBase
         {
             if (string.IsNullOrEmpty(_targetValue))
             {
-                var read = new XmlValueRead(_auth.First) { Instance = Instance };
+                var read = new XmlValueRead(_auth.First) { ha = ha };
                 read.Execute();
 
                 _targetValue = read.Value;
@@ -51,15 +51,15 @@ internal sealed class CompositeCheck : JobBase
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // The configuration is written before Verify, so a failed check throws after the write has
         // been made.
-        PutContent(_auth.ToMarkup());
+        al(_auth.ToMarkup());
 
-        AddInfo(ResourceLoader.LookupString(80082) + BucketName);
+        ax(ResourceLoader.LookupString(80082) + bs_);
 
         Verify();
     }
@@ -67,7 +67,7 @@ internal sealed class CompositeCheck : JobBase
     private void EnsureFlagEnabled()
     {
         // Checks the bucket named by _auth.First, not BucketName.
-        var check = new FlagCheck(_auth.First) { Instance = Instance };
+        var check = new FlagCheck(_auth.First) { ha = ha };
         check.Execute();
 
         if (!check.IsEnabled)
@@ -78,7 +78,7 @@ internal sealed class CompositeCheck : JobBase
 
     private void EnsureConditions()
     {
-        var request = new ContentRequest(_auth.First) { Instance = Instance };
+        var request = new ContentRequest(_auth.First) { ha = ha };
         request.Execute();
 
         // Nothing is written when both kinds already exist for node type 3.
@@ -97,7 +97,7 @@ internal sealed class CompositeCheck : JobBase
             .ToArray();
 
         // Writes the whole content back, including the existing conditions.
-        new ContentUpdateRequest(_auth.First, request.Content) { Instance = Instance }.Execute();
+        new ContentUpdateRequest(_auth.First, request.Content) { Instance = ha }.Execute();
     }
 
     private bool HasBothKinds(Condition[] conditions)

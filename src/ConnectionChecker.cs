@@ -2,9 +2,9 @@ using cylelin.lib;
 
 internal class ConnectionChecker : LocalCopyTask
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
-        return ResourceLoader.LookupString(51168) + BucketName + ResourceLoader.LookupString(51126) + ObjectKey + ResourceLoader.LookupString(51124) + Worker.Title + ResourceLoader.LookupString(51123);
+        return ResourceLoader.LookupString(51168) + bs_ + ResourceLoader.LookupString(51126) + ObjectKey + ResourceLoader.LookupString(51124) + Worker.Title + ResourceLoader.LookupString(51123);
     }
 
     /// <summary>
@@ -15,7 +15,7 @@ internal class ConnectionChecker : LocalCopyTask
     /// <param name="uploadId">multipart upload id</param>
     public ConnectionChecker(string bucketName, string objectKey, string uploadId)
     {
-        BucketName = bucketName;
+        bs_ = bucketName;
         ObjectKey = objectKey;
         Worker.Title = uploadId;
     }
@@ -23,26 +23,26 @@ internal class ConnectionChecker : LocalCopyTask
     /// <summary>
     /// Aborts multipart upload
     /// </summary>
-    public override void CheckConnection()
+    public override void Execute()
     {
-        if (IsSkipped) return;
+        if (IsCancelled) return;
 
-        BeginRequest();
+        aw();
         // The upload ID stored in the worker title selects which multipart upload the request
         // applies to.
-        AddQueryParameter(ResourceLoader.LookupString(51102), Worker.Title, Sig.V4 == Config.SignatureVersion);
+        SetParameter(ResourceLoader.LookupString(51102), Worker.Title);
         try
         {
-            Send(-1);
+            ak();
         }
         catch (System.Net.WebException e)
         {
-            HandleWebException(e);
+            an(e);
             // Only the one error code compared here is tolerated and the log line still runs; any
             // other web error is rethrown.
-            if (ResourceLoader.LookupString(64875) != ErrorCode) throw;
+            if (ResourceLoader.LookupString(64875) != hb) throw;
         }
 
-        Log(ResourceLoader.LookupString(64860) + BucketName + ResourceLoader.LookupString(64802) + ObjectKey);
+        ax(ResourceLoader.LookupString(64860) + bs_ + ResourceLoader.LookupString(64802) + ObjectKey);
     }
 }

@@ -427,7 +427,7 @@ abstract class ConsoleRunner : Command
         }
         catch (Exception ex)
         {
-            ErrorLog.a(ex);
+            ErrorLog.IgnoreException(ex);
         }
 
         return ResourceLoader.LookupString(21781);

@@ -5,16 +5,16 @@ internal sealed class ContentLengthCheck : JobBase
     /// <summary>
     /// _content must be non-null; even the label reads its length.
     /// </summary>
-    protected override string Label() => string.Format(ResourceLoader.LookupString(41158), BucketName, _content.Length);
+    protected override string Label() => string.Format(ResourceLoader.LookupString(41158), bs_, _content.Length);
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
-        PutContent(_content);
+        al(_content);
 
-        AddInfo(string.Format(ResourceLoader.LookupString(41111), BucketName, _content.Length));
+        ax(string.Format(ResourceLoader.LookupString(41111), bs_, _content.Length));
     }
 }

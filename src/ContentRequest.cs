@@ -3,9 +3,9 @@ using System.Xml.Serialization;
 
 internal sealed class ContentRequest : JobBase, INamedFlag
 {
-	protected override string Describe()
+	protected override string Label()
 	{
-		return ResourceLoader.LookupString(65479) + this.bs_ + ResourceLoader.LookupString(65446) + this.bt_;
+		return ResourceLoader.LookupString(65479) + this.bs_ + ResourceLoader.LookupString(65446) + this.ObjectKey;
 	}
 
 	public ConditionSet Content
@@ -20,7 +20,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 		}
 	}
 
-	public string Label
+	string INamedFlag.Label
 	{
 		get
 		{
@@ -50,7 +50,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 	public ContentRequest(string path, SessionToken bucketRegion)
 	{
 		this.bs_ = path;
-		this.bt_ = ((bucketRegion != null) ? bucketRegion.Key : null);
+		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
 		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
 	}
 
@@ -58,7 +58,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 	{
 		// g runs before the bd_ check, so it happens even when the job then returns early.
 		this.g(ResourceLoader.LookupString(65444));
-		if (base.bd_)
+		if (base.IsCancelled)
 		{
 			return;
 		}
@@ -66,7 +66,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 		// Content stays null if bd_ ends the job early. Label and IsEnabled then return their
 		// empty or false values.
 		this.Content = ConditionSet.Parse(this.aj(null, null));
-		this.ax(ResourceLoader.LookupString(65129) + this.bs_ + ResourceLoader.LookupString(65057) + this.bt_);
+		this.ax(ResourceLoader.LookupString(65129) + this.bs_ + ResourceLoader.LookupString(65057) + this.ObjectKey);
 	}
 
 	private ConditionSet content;

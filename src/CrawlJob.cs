@@ -14,25 +14,25 @@ sealed class CrawlJob : JobBase
     public string SeedUrl { get { return this._SeedUrl; } private set { this._SeedUrl = value; } }
     public string Category { get { return this._Category; } private set { this._Category = value; } }
 
-    protected override string Describe()
+    protected override string Label()
     {
-        return ResourceLoader.LookupString(65858) + TargetName + ResourceLoader.LookupString(65829) + this.SeedUrl + ResourceLoader.LookupString(65994);
+        return ResourceLoader.LookupString(65858) + bs_ + ResourceLoader.LookupString(65829) + this.SeedUrl + ResourceLoader.LookupString(65994);
     }
 
     public CrawlJob(string name, string seedUrl, string category)
     {
-        TargetName = name;
+        bs_ = name;
         this.SeedUrl = seedUrl;
         this.Category = category;
         // Normalization happens only when a category is given; otherwise the seed URL is sent as
         // passed in.
-        if (!string.IsNullOrEmpty(this.Category)) this.SeedUrl = StringUtil.Normalize(this.SeedUrl);
+        if (!string.IsNullOrEmpty(this.Category)) this.SeedUrl = StringUtil.AppendSlash(this.SeedUrl);
     }
 
     public override void Execute()
     {
-        this.Prepare();
-        if (base.Aborted) return;
+        this.aw();
+        if (base.IsCancelled) return;
         int round = 0;
         this.ActiveCount = 0L;
         this.FinishedCount = 0L;
@@ -44,19 +44,19 @@ sealed class CrawlJob : JobBase
             // Limits are checked before a request, so totals can overshoot a limit by up to one
             // page's entries.
             if (this.ActiveCount >= this.MaxActive || this.FinishedCount >= this.MaxFinished) break;
-            this.Report(string.Format(ResourceLoader.LookupString(65993), TargetName, this.SeedUrl, ++round));
-            this.SetResource(ResourceLoader.LookupString(65949));
+            this.ax(string.Format(ResourceLoader.LookupString(65993), bs_, this.SeedUrl, ++round));
+            this.g(ResourceLoader.LookupString(65949));
             // Every parameter is either set or removed each round so a value from an earlier round
             // cannot linger when the new response lacks it.
             if (!string.IsNullOrEmpty(this.SeedUrl)) this.SetParameter(ResourceLoader.LookupString(65922), this.SeedUrl);
-            else this.RemoveParameter(ResourceLoader.LookupString(65922));
+            else this.j(ResourceLoader.LookupString(65922));
             if (!string.IsNullOrEmpty(manifest.Path)) this.SetParameter(ResourceLoader.LookupString(65933), manifest.Path);
-            else this.RemoveParameter(ResourceLoader.LookupString(65933));
+            else this.j(ResourceLoader.LookupString(65933));
             if (!string.IsNullOrEmpty(manifest.Owner)) this.SetParameter(ResourceLoader.LookupString(65648), manifest.Owner);
-            else this.RemoveParameter(ResourceLoader.LookupString(65648));
+            else this.j(ResourceLoader.LookupString(65648));
             if (!string.IsNullOrEmpty(this.Category)) this.SetParameter(ResourceLoader.LookupString(65646), this.Category);
-            else this.RemoveParameter(ResourceLoader.LookupString(65646));
-            manifest = Manifest.FromXml(this.SendRequest(null, null));
+            else this.j(ResourceLoader.LookupString(65646));
+            manifest = Manifest.FromXml(this.aj(null, null));
             // Counts accumulate across rounds; they were reset to zero above so a rerun starts
             // fresh.
             this.ActiveCount += manifest.Pages.Count(x => !x.Done);
@@ -68,7 +68,7 @@ sealed class CrawlJob : JobBase
             // A response without Enabled set to true ends the loop; this is the last-page
             // condition.
             if (!manifest.Enabled) break;
-        } while (!Cancelled);
-        this.Report(string.Format(ResourceLoader.LookupString(65620), this.ActiveCount) + string.Format(ResourceLoader.LookupString(65584), this.FinishedCount, TargetName, this.SeedUrl));
+        } while (!bk_);
+        this.ax(string.Format(ResourceLoader.LookupString(65620), this.ActiveCount) + string.Format(ResourceLoader.LookupString(65584), this.FinishedCount, bs_, this.SeedUrl));
     }
 }

@@ -82,7 +82,7 @@ internal sealed class Deduplicator : JobBase2
             base.Cancel();
             return;
         }
-        if (base.bd_)
+        if (base.IsCancelled)
         { return; }
         this.aw();
         try
@@ -281,7 +281,7 @@ internal sealed class Deduplicator : JobBase2
             // Any failure marks the job failed and flags the node, but scanning continues with the
             // remaining files.
             this.HasFailed = true;
-            this.av(ResourceLoader.DecodeString2(90084) + node.FullPath + ResourceLoader.DecodeString2(90063) + ex.Message);
+            this.LogError(ResourceLoader.DecodeString2(90084) + node.FullPath + ResourceLoader.DecodeString2(90063) + ex.Message);
             node.State = Priority.High;
             node.Name = ex.Message;
             EventHandler<NodeEventArgs> handler = this.ik;

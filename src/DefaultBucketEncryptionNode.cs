@@ -51,7 +51,7 @@ internal sealed class ModeTable : CaseAwareMap<int>
 
 internal sealed class DownloadRequest : JobBase
 {
-    protected override string BuildLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(55058) + bs_;
     }
@@ -66,7 +66,7 @@ internal sealed class DownloadRequest : JobBase
 
     public override void Execute()
     {
-        if (bd_) return;
+        if (IsCancelled) return;
         aw();
         try
         {
@@ -96,7 +96,7 @@ internal sealed class UploadRequest : JobBase
 {
     private readonly iz configuration;
 
-    protected override string BuildLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(55008) + bs_;
     }
@@ -110,7 +110,7 @@ internal sealed class UploadRequest : JobBase
 
     public override void Execute()
     {
-        if (bd_) return;
+        if (IsCancelled) return;
         aw();
         al(configuration.a());
         // The local cache is updated only after al() returns, so a failed upload leaves the cached
@@ -129,16 +129,16 @@ internal sealed class ItemRequest : JobBase
         set { result = value; }
     }
 
-    protected override string BuildLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(54462) + bs_ +
-               ResourceLoader.LookupString(54095) + bt_;
+               ResourceLoader.LookupString(54095) + ObjectKey;
     }
 
     public override void Execute()
     {
         // Skipping when bd_ is set must come before aw(); the same guard opens every Execute here.
-        if (!bd_) aw();
+        if (!IsCancelled) aw();
         else return;
         try
         {
@@ -153,7 +153,7 @@ internal sealed class ItemRequest : JobBase
             throw;
         }
         ax(ResourceLoader.LookupString(52530) + bs_ +
-           ResourceLoader.LookupString(52671) + bt_ +
+           ResourceLoader.LookupString(52671) + ObjectKey +
            ResourceLoader.LookupString(52669));
     }
 }
@@ -162,20 +162,20 @@ internal sealed class UpdateRequest : JobBase
 {
     public jh Target;
 
-    protected override string BuildLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(44761) + bs_ +
-               ResourceLoader.LookupString(44369) + bt_;
+               ResourceLoader.LookupString(44369) + ObjectKey;
     }
 
     public override void Execute()
     {
-        if (!bd_) aw();
+        if (!IsCancelled) aw();
         else return;
         // Target must be assigned before Execute; it is a public field with no default.
         al(Target.a());
         ax(ResourceLoader.LookupString(44383) + bs_ +
-           ResourceLoader.LookupString(44478) + bt_ +
+           ResourceLoader.LookupString(44478) + ObjectKey +
            ResourceLoader.LookupString(44476));
     }
 }
@@ -257,7 +257,7 @@ internal sealed class LevelSetting
 
 internal sealed class LevelRequest : JobBase
 {
-    protected override string BuildLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(42088) + bs_;
     }
@@ -272,7 +272,7 @@ internal sealed class LevelRequest : JobBase
 
     public override void Execute()
     {
-        if (bd_) return;
+        if (IsCancelled) return;
         aw();
         try
         {

@@ -2,20 +2,20 @@ using System.Threading;
 
 internal sealed partial class DelayedStep : ConnectionChecker
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
         return string.Concat(new string[]
         {
             ResourceLoader.LookupString(59183), SourceName,
-            ResourceLoader.LookupString(59145), TargetName,
+            ResourceLoader.LookupString(59145), bs_,
             ResourceLoader.LookupString(59383), this.Endpoint.Address,
             ResourceLoader.LookupString(59378)
         });
     }
 
-    public override void CheckConnection()
+    public override void Execute()
     {
         Thread.Sleep(this.delay);
-        base.CheckConnection();
+        base.Execute();
     }
 }

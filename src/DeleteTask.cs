@@ -1,6 +1,6 @@
 internal sealed class DeleteTask : JobBase
 {
-    protected override string DescribeDelete() {
+    protected override string Label() {
         return ResourceLoader.LookupString(42133) + bs_;
     }
 
@@ -17,9 +17,9 @@ internal sealed class DeleteTask : JobBase
     /// Skipped when bd_ is set; the server delete runs first, so a failing call leaves the cached
     /// entry in place.
     /// </summary>
-    public override void RunDelete()
+    public override void Execute()
     {
-        if (bd_)
+        if (IsCancelled)
         {
             return;
         }

@@ -1,6 +1,6 @@
 internal sealed partial class DetailedReportStep : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(new string[]
         {
@@ -17,12 +17,12 @@ internal sealed partial class DetailedReportStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(57674), this.summary.Kind);
         SetParameter(ResourceLoader.LookupString(60421), this.summary.Url);
         SetParameter(ResourceLoader.LookupString(60388), this.summary.Title);
-        GetResponse(null, null);
-        ReportResult(string.Concat(new string[]
+        aj(null, null);
+        ax(string.Concat(new string[]
         {
             ResourceLoader.LookupString(60655), this.summary.Kind,
             ResourceLoader.LookupString(60637), this.summary.Url,

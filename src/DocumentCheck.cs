@@ -7,29 +7,29 @@ internal sealed class DocumentCheck : JobBase
 {
     public EntryList Document { get; private set; }
 
-    protected override string Label() => ResourceLoader.LookupString(55921) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(55921) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         try
         {
-            Document = EntryList.Parse(GetResponse());
+            Document = EntryList.Parse(aj());
         }
         catch (WebException ex)
         {
-            HandleError(ex);
+            an(ex);
 
-            if (ResourceLoader.LookupString(55837) != ErrorCode)
+            if (ResourceLoader.LookupString(55837) != hb)
             {
                 throw;
             }
         }
 
         // After the tolerated error Document is null, so reading Entries throws here.
-        AddInfo(string.Format(ResourceLoader.LookupString(56062), Document.Entries.Length, BucketName));
+        ax(string.Format(ResourceLoader.LookupString(56062), Document.Entries.Length, bs_));
     }
 }

@@ -1,6 +1,6 @@
 internal sealed class DownloadFlagsTask : JobBase
 {
-    protected override string DescribeDownload() {
+    protected override string Label() {
         return ResourceLoader.LookupString(52741) + bs_;
     }
 
@@ -15,9 +15,9 @@ internal sealed class DownloadFlagsTask : JobBase
         g(ResourceLoader.LookupString(52902));
     }
 
-    public override void RunDownload()
+    public override void Execute()
     {
-        if (bd_)
+        if (IsCancelled)
         {
             return;
         }

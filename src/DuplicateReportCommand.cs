@@ -120,7 +120,7 @@ internal sealed class DuplicateReportCommand : ConsoleRunner
 
         if (!WorkerPool.TryExecute(job))
         {
-            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(15713) + job.LastError + ResourceLoader.LookupString(15689));
+            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(15713) + job.ErrorMessage + ResourceLoader.LookupString(15689));
 
             return 31u;
         }

@@ -12,7 +12,7 @@ internal sealed class EntryListFetcher : LocalCopyTask
         private set { results = value; }
     }
 
-    protected override string GetStateError()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(51452) + Worker.Title;
     }
@@ -25,7 +25,7 @@ internal sealed class EntryListFetcher : LocalCopyTask
     /// <param name="uploadId">Multipart upload ID</param>
     public EntryListFetcher(string bucketName, string objectKey, string uploadId)
     {
-        BucketName = bucketName;
+        bs_ = bucketName;
         ObjectKey = objectKey;
         Worker.Title = uploadId;
     }
@@ -33,16 +33,16 @@ internal sealed class EntryListFetcher : LocalCopyTask
     /// <summary>
     /// Lists the parts of a multipart upload
     /// </summary>
-    public override void FetchEntries()
+    public override void Execute()
     {
-        if (IsSkipped) return;
+        if (IsCancelled) return;
 
-        BeginRequest();
+        aw();
 
         List<ItemRecord2> lstMP = new List<ItemRecord2>();
         // The upload ID travels as a query parameter for every page request, so it is added once
         // before the loop.
-        AddQueryParameter(ResourceLoader.LookupString(51419), Worker.Title, Sig.V4 == Config.SignatureVersion);
+        SetParameter(ResourceLoader.LookupString(51419), Worker.Title);
         ItemSet mplist = new ItemSet();
         do
         {
@@ -50,9 +50,9 @@ internal sealed class EntryListFetcher : LocalCopyTask
             // first pass and whenever the last page left it empty.
             if (!string.IsNullOrEmpty(mplist.Region))
                 SetParameter(ResourceLoader.LookupString(51060), mplist.Region);
-            else RemoveParameter(ResourceLoader.LookupString(51060));
+            else j(ResourceLoader.LookupString(51060));
 
-            mplist = ItemSet.Load(SendAndRead(-1));
+            mplist = ItemSet.Load(aj(-1));
             lstMP.AddRange(mplist.Items);
             // The loop stops once the page reports it is not active or the job is cancelled; items
             // from that last page are already collected.
@@ -60,6 +60,6 @@ internal sealed class EntryListFetcher : LocalCopyTask
         } while (true);
 
         Results = lstMP.ToArray();
-        Log(string.Format(ResourceLoader.LookupString(51043), lstMP.Count, Worker.Title));
+        ax(string.Format(ResourceLoader.LookupString(51043), lstMP.Count, Worker.Title));
     }
 }

@@ -3,17 +3,17 @@
 /// </summary>
 internal sealed class ExistenceCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(80296) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(80296) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // An AuthInfo built from false and two nulls is the unset form.
-        PutContent(new AuthInfo(false, null, null).ToMarkup());
+        al(new AuthInfo(false, null, null).ToMarkup());
 
-        AddInfo(ResourceLoader.LookupString(79971) + BucketName);
+        ax(ResourceLoader.LookupString(79971) + bs_);
     }
 }

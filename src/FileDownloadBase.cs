@@ -22,21 +22,21 @@ internal abstract class FileDownloadBase : LocalCopyTask
         }
     }
 
-    public override void DownloadToFile()
+    public override void Execute()
     {
-        if (IsAborted)
+        if (IsCancelled)
             return;
 
         // Refuses anything over 5 GiB (5 * 1024^3 = 5,368,709,120 bytes) before any hashing or
         // network work starts.
-        if (this.TotalSize > 5L * 1024L * 1024L * 1024L)
+        if (this.hg > 5L * 1024L * 1024L * 1024L)
             throw new Exception(ResourceLoader.LookupString(52080) + this.SourcePath + ResourceLoader.LookupString(52014));
 
         // Default sent when no hash is computed; replaced by the hex digest only when the checksum
         // header is off.
         string file_hash = ResourceLoader.LookupString(52179);
 
-        if (this.TotalSize > 0L)
+        if (this.hg > 0L)
         {
             // Hashing happens only when this is true, so an empty file or an unblocked task sends
             // the default value.
@@ -51,15 +51,15 @@ internal abstract class FileDownloadBase : LocalCopyTask
 
                         // Kind 4 is used when the checksum header is off, because the digest then
                         // travels as file_hash instead of a header.
-                        var hashKind = this.Connection.UseChecksumHeader ? AppSettings.Instance.ColumnCount : 4;
+                        var hashKind = this.ha.UseChecksumHeader ? AppSettings.Instance.ColumnCount : 4;
 
-                        HashValue hash = this.CreateFileHash(hashKind, fileStream, this.TotalSize);
+                        HashValue hash = this.CreateFileHash(hashKind, fileStream, this.hg);
 
                         if (!this.Worker.HasTitle)
-                            this.AddHeader(RecordParser.FindPrimaryEntry(hash));
+                            this.SetHeader(RecordParser.FindPrimaryEntry(hash));
 
-                        if (this.Connection.UseChecksumHeader)
-                            this.AddHeader(RecordParser.FindSecondaryEntry(hash));
+                        if (this.ha.UseChecksumHeader)
+                            this.SetHeader(RecordParser.FindSecondaryEntry(hash));
                         else
                             file_hash = hash.HexString;
                     }
@@ -86,7 +86,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
         HttpWebRequest req = this.SendRequest(ResourceLoader.LookupString(64618), file_hash, new int?(-1), null);
         // The declared length is the full TotalSize, so the bytes copied from the file must match
         // it exactly.
-        req.ContentLength = this.TotalSize;
+        req.ContentLength = this.hg;
         this.IsSaving = true;
 
         using (FileStream f = LongPathFile.OpenReadStream(LocalPath, FileShare.ReadWrite))
@@ -97,7 +97,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
             {
                 // A file that changed size since TotalSize was taken would send a body that
                 // disagrees with ContentLength, so it fails here first.
-                if (!this.Worker.HasTitle && f.CanSeek && f.Length != this.TotalSize)
+                if (!this.Worker.HasTitle && f.CanSeek && f.Length != this.hg)
                     throw new Exception(ResourceLoader.LookupString(64601));
 
                 this.CopyStream(f, ss, true);

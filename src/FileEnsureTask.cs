@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class FileEnsureTask : FileTask
 {
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(73717) + bv_;
     }
@@ -15,7 +15,7 @@ internal sealed class FileEnsureTask : FileTask
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			if(LongPathFile.DirectoryExists(bv_))

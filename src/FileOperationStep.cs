@@ -8,7 +8,7 @@ internal sealed partial class FileOperationStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(61029), FilePath);
     }
@@ -19,9 +19,9 @@ internal sealed partial class FileOperationStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(61168), FilePath);
-        GetResponse(null, null);
+        aj(null, null);
         EnsureFolder();
         ProcessSummaries();
         ProcessItemRecords();
@@ -30,7 +30,7 @@ internal sealed partial class FileOperationStep : ServiceRequest
         ProcessAnchors();
         ProcessTags();
         ProcessEntries();
-        ReportResult(string.Concat(ResourceLoader.LookupString(61008), FilePath, ResourceLoader.LookupString(60988)));
+        ax(string.Concat(ResourceLoader.LookupString(61008), FilePath, ResourceLoader.LookupString(60988)));
     }
 
     private void EnsureFolder()
@@ -107,7 +107,7 @@ internal sealed partial class FileOperationStep : ServiceRequest
 
     private void FetchItemRecord(ItemRecord record)
     {
-        new DualKeyRequest(FilePath, record.Key).Fetch();
+        new DualKeyRequest(FilePath, record.ObjectKey).Fetch();
     }
 
     private void FetchRecordEntry(RecordEntry entry)

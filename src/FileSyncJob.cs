@@ -10,13 +10,13 @@ internal sealed class FileSyncJob : JobBase
     public EventHandler<DetailedTextEventArgs> ItemFailed;
     private readonly string targetFolder;
     private readonly string[] sourcePaths;
-    protected override string Describe()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(73322);
     }
     public FileSyncJob(string connectionName, string targetFolder, string[] sourcePaths)
     {
-        ConnectionName = connectionName;
+        bs_ = connectionName;
         this.targetFolder = targetFolder;
         this.sourcePaths = sourcePaths;
     }
@@ -27,7 +27,7 @@ internal sealed class FileSyncJob : JobBase
             return;
         }
         // Cancellation before start returns without marking the job started or loading content.
-        MarkStarted();
+        aw();
         LoadContent();
         // Recursion rebuilds the target path one name at a time, so each child lands under its
         // parent's target folder.
@@ -37,15 +37,15 @@ internal sealed class FileSyncJob : JobBase
     {
         // Checked again at each level and per entry so a stop request ends deep recursion without
         // finishing the current folder.
-        if (StopRequested)
+        if (bk_)
         {
             return;
         }
-        string targetPrefix = StringUtil.EnsureTrailingSlash(folder);
+        string targetPrefix = StringUtil.AppendSlash(folder);
         string[] array = entries;
         foreach (string sourcePath in array)
         {
-            if (StopRequested)
+            if (bk_)
             {
                 return;
             }
@@ -65,7 +65,7 @@ internal sealed class FileSyncJob : JobBase
                 continue;
             }
 
-            LogInfo(ResourceLoader.LookupString(73410) + sourcePath);
+            ax(ResourceLoader.LookupString(73410) + sourcePath);
             // Folders raise ItemFailed, not ItemCompleted, before their contents are walked.
             if (ItemFailed != null)
             {
@@ -84,20 +84,20 @@ internal sealed class FileSyncJob : JobBase
                 // A folder that cannot be listed becomes its own job with status 4 and the
                 // exception's details, sharing this job's account, counter, info, content and
                 // handlers, so it is reported without stopping sibling entries.
-                FileSyncJob retryJob = new FileSyncJob(ConnectionName, targetPrefix, new string[1] { sourcePath })
+                FileSyncJob retryJob = new FileSyncJob(bs_, targetPrefix, new string[1] { sourcePath })
                 {
-                    Account = Account,
-                    Counter = Counter,
+                    ha = ha,
+                    aa = aa,
                     Info = Info,
                     CachedContent = CachedContent,
                     ItemFailed = ItemFailed,
                     ItemCompleted = ItemCompleted
                 };
                 retryJob.Status = 4;
-                retryJob.ErrorType = ex.GetType().ToString();
+                retryJob.hb = ex.GetType().ToString();
                 retryJob.ErrorMessage = ex.Message;
                 FileSyncJob failedJob = retryJob;
-                LogError(ResourceLoader.LookupString(72999) + sourcePath + ResourceLoader.LookupString(72968) + failedJob.ErrorSummary + ResourceLoader.LookupString(73207));
+                LogError(ResourceLoader.LookupString(72999) + sourcePath + ResourceLoader.LookupString(72968) + failedJob.ErrorMessage + ResourceLoader.LookupString(73207));
                 global::StateBindings.OnMessage(failedJob);
             }
         }
@@ -110,9 +110,9 @@ internal sealed class FileSyncJob : JobBase
     {
         if (AppSettings.Instance.Encrypted.Value && CachedContent == null)
         {
-            ContentRequest request = new ContentRequest(ConnectionName)
+            ContentRequest request = new ContentRequest(bs_)
             {
-                Account = Account
+                ha = ha
             };
             if (WorkerPool.TryExecute(request))
             {

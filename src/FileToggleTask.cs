@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class FileToggleTask : FileTask
 {
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(57479) + bv_;
     }
@@ -15,7 +15,7 @@ internal sealed class FileToggleTask : FileTask
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			if(LongPathFile.IsDirectory(bv_))

@@ -3,29 +3,29 @@
 /// </summary>
 internal sealed class FlagCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(54876) + BucketName + ResourceLoader.LookupString(54850);
+    protected override string Label() => ResourceLoader.LookupString(54876) + bs_ + ResourceLoader.LookupString(54850);
 
     public FlagCheck(string bucketName)
     {
-        BucketName = bucketName;
+        bs_ = bucketName;
     }
 
     public bool IsEnabled { get; private set; }
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
-        var fetch = new PagedFetchCommand(BucketName) { PageSize = 1, MaxPages = 1, Instance = Instance };
+        var fetch = new PagedFetchCommand(bs_) { PageSize = 1, MaxPages = 1, ha = ha };
         // IsEnabled is just whether the fetch succeeded, so any failure reads as disabled.
         IsEnabled = WorkerPool.TryExecute(fetch);
 
         // The fetch's error details are copied so callers see why the check failed.
-        ErrorCode = fetch.ErrorCode;
+        hb = fetch.hb;
         ErrorMessage = fetch.ErrorMessage;
 
-        AddInfo(ResourceLoader.LookupString(54832) + BucketName + ResourceLoader.LookupString(54984) + (IsEnabled ? ResourceLoader.LookupString(54969) : ResourceLoader.LookupString(54966)));
+        ax(ResourceLoader.LookupString(54832) + bs_ + ResourceLoader.LookupString(54984) + (IsEnabled ? ResourceLoader.LookupString(54969) : ResourceLoader.LookupString(54966)));
     }
 }

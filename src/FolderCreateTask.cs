@@ -5,7 +5,7 @@ internal sealed class FolderCreateTask : ServiceRequest
 {
     private readonly string folderName;
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(58094) + folderName + ResourceLoader.LookupString(57755);
     }
@@ -18,11 +18,11 @@ internal sealed class FolderCreateTask : ServiceRequest
     public override void Execute()
     {
 		// The request runs only while bd_ is false; otherwise Execute does nothing.
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			// The folder name is attached as a request value before the call is sent.
-			h(ResourceLoader.LookupString(57417), folderName);
+			SetParameter(ResourceLoader.LookupString(57417), folderName);
 			aj(null, null);
         	ax(ResourceLoader.LookupString(57461) + folderName);
 		}

@@ -17,16 +17,16 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		}
 	}
 
-	protected override string Describe()
+	protected override string Label()
 	{
-		return ResourceLoader.LookupString(49710) + this.bs_ + ResourceLoader.LookupString(49883) + this.bt_;
+		return ResourceLoader.LookupString(49710) + this.bs_ + ResourceLoader.LookupString(49883) + this.ObjectKey;
 	}
 
 	public HttpFetchOperation(string bucket, SessionToken bucketRegion, BinaryValue endPoint = null)
 	{
 		this.response = new HttpResponseData();
 		this.bs_ = bucket;
-		this.bt_ = ((bucketRegion != null) ? bucketRegion.Key : null);
+		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
 		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
 		this.fallbackEndpoint = endPoint;
 	}
@@ -37,7 +37,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 	/// </summary>
 	public override void Execute()
 	{
-		if (base.bd_)
+		if (base.IsCancelled)
 		{
 			return;
 		}
@@ -48,7 +48,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		}
 		if (this.ha.@as)
 		{
-			this.n(ResourceLoader.LookupString(49881), ResourceLoader.LookupString(49845));
+			this.SetHeader(ResourceLoader.LookupString(49881), ResourceLoader.LookupString(49845));
 		}
 		try
 		{
@@ -63,7 +63,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 			}
 			if (null != this.fallbackEndpoint)
 			{
-				this.au(ResourceLoader.LookupString(49824) + this.bs_ + ResourceLoader.LookupString(49800) + this.bt_);
+				this.au(ResourceLoader.LookupString(49824) + this.bs_ + ResourceLoader.LookupString(49800) + this.ObjectKey);
 				this.ReportTertiary(this.fallbackEndpoint);
 				try
 				{
@@ -91,7 +91,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		}
 		// Copied after every successful path. When the header gave no length it is -1.
 		this.hg = this.Response.ContentLength;
-		this.ax(ResourceLoader.LookupString(49260) + this.bs_ + ResourceLoader.LookupString(49800) + this.bt_);
+		this.ax(ResourceLoader.LookupString(49260) + this.bs_ + ResourceLoader.LookupString(49800) + this.ObjectKey);
 	}
 
 	private HttpResponseData FetchResponse()

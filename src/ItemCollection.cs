@@ -4,14 +4,14 @@ using System.Xml;
 
 internal sealed class ItemCollection : SyncJob {
   public ItemCollection( string id, SessionToken[] items ) {
-    this.ID = id;
+    this.bw_ = id;
     this.items = items;
   }
 
   public ItemCollection( string id, ConfigSource[] items ) {
-    this.ID = id;
+    this.bw_ = id;
     // Only BucketName and FileName carry over to each token.
-    this.items = Array.ConvertAll( items, _ => new SessionToken( _.BucketName, _.FileName ) );
+    this.items = Array.ConvertAll( items, _ => new SessionToken( _.bs_, _.FileName ) );
   }
 
   /// <summary>
@@ -54,7 +54,7 @@ internal sealed class ItemCollection : SyncJob {
     return result;
   }
 
-  protected override string Describe() {
+  protected override string Label() {
     return string.Format( ResourceLoader.LookupString( 48639 ), this.items.Length );
   }
 
@@ -67,23 +67,23 @@ internal sealed class ItemCollection : SyncJob {
 
   public override void Execute() {
     base.Execute();
-    if( Cancelled ) {
+    if( bk_ ) {
       return;
     }
-    this.WaitUntilCtrlInitialized();
+    this.aw();
     SessionToken[] filesResult = this.ActiveItems;
     // With nothing active, nothing is sent and no status is shown.
     if( !( filesResult.Length != 0 ) ) {
       return;
     }
-    this.SendAndWait( ID, filesResult );
+    this.SendAndWait( bw_, filesResult );
     this.ProcessFiltered();
     this.ReportProgress( ResourceLoader.LookupString( 48605 ) );
     // A false result has already reported the failure, and the exception then stops the job.
     if( !this.CheckXml( this.Request( MakeItemsDictionary( filesResult ), null ) ) ) {
       throw new Exception( ResourceLoader.LookupString( 48250 ) );
     }
-    this.ShowStatus( ResourceLoader.LookupString( 48552 ) );
+    this.ax( ResourceLoader.LookupString( 48552 ) );
   }
 
   private static string MakeItemsDictionary(

@@ -1,8 +1,8 @@
 internal sealed class ItemCommand : SyncJob
 {
-	protected override string Title()
+	protected override string Label()
 	{
-		return ResourceLoader.LookupString(47907) + this.bs_ + ResourceLoader.LookupString(47913) + this.bt_;
+		return ResourceLoader.LookupString(47907) + this.bs_ + ResourceLoader.LookupString(47913) + this.ObjectKey;
 	}
 	/// <summary>
 	/// A null token leaves the key and label null, and Execute then skips the send.
@@ -10,7 +10,7 @@ internal sealed class ItemCommand : SyncJob
 	public ItemCommand(string name, SessionToken token)
 	{
 		this.bs_ = name;
-		this.bt_ = ((null == token) ? null : token.Key);
+		this.ObjectKey = ((null == token) ? null : token.Key);
 		this.bu_ = ((null == token) ? null : token.Label);
 	}
 	public override void Execute()
@@ -23,16 +23,16 @@ internal sealed class ItemCommand : SyncJob
 			return;
 		}
 		this.aw();
-		if (!string.IsNullOrEmpty(this.bt_))
+		if (!string.IsNullOrEmpty(this.ObjectKey))
 		{
 			SessionToken[] array = new SessionToken[]
 			{
-				new SessionToken(this.bt_, this.bu_)
+				new SessionToken(this.ObjectKey, this.bu_)
 			};
 			this.SendAndWait(this.bs_, array);
 		}
 		this.ProcessFiltered();
 		this.ak(null);
-		this.ax(ResourceLoader.LookupString(47895) + this.bs_ + ResourceLoader.LookupString(48064) + this.bt_);
+		this.ax(ResourceLoader.LookupString(47895) + this.bs_ + ResourceLoader.LookupString(48064) + this.ObjectKey);
 	}
 }

@@ -5,7 +5,7 @@ using System.Linq;
 // ReSharper disable once CheckNamespace
 internal sealed class ItemListLoadStep : JobBase
 {
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(52486) + this.bs_;
 	}
@@ -24,7 +24,7 @@ internal sealed class ItemListLoadStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}
@@ -36,7 +36,7 @@ internal sealed class ItemListLoadStep : JobBase
 		{
 			if (!string.IsNullOrEmpty(page.c))
 			{
-				base.h(ResourceLoader.LookupString(52672), page.c);
+				base.SetParameter(ResourceLoader.LookupString(52672), page.c);
 			}
 			// -1 is passed to aj as is; each page's items are appended in order.
 			page = rh.a(base.aj(-1, null));

@@ -3,14 +3,14 @@ internal sealed class ItemSaveStep : JobBase
 {
 	private readonly rg item;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(52386) + this.bs_;
 	}
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

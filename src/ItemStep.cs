@@ -12,7 +12,7 @@ internal sealed partial class ItemStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(59918), RequestPath.Kind, ResourceLoader.LookupString(59690), RequestPath.Id);
     }
@@ -23,10 +23,10 @@ internal sealed partial class ItemStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(59837), RequestPath.Kind);
         SetParameter(ResourceLoader.LookupString(59808), RequestPath.Id);
-        RequestPath = ContentResult.Parse(GetResponse(null, null)).Content;
-        ReportResult(string.Concat(ResourceLoader.LookupString(59673), RequestPath.Kind, ResourceLoader.LookupString(59830), RequestPath.Id));
+        RequestPath = ContentResult.Parse(aj(null, null)).Content;
+        ax(string.Concat(ResourceLoader.LookupString(59673), RequestPath.Kind, ResourceLoader.LookupString(59830), RequestPath.Id));
     }
 }

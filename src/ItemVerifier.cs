@@ -9,15 +9,15 @@ internal sealed class ItemVerifier : JobBase
     public bool Succeeded;
     public HttpResponseData Result;
 
-    protected override string Describe()
+    protected override string Label()
     {
-        return ResourceLoader.LookupString(64965) + this.TargetKey;
+        return ResourceLoader.LookupString(64965) + this.ObjectKey;
     }
 
     public ItemVerifier(string bucket, string key, BinaryValue expected = null)
     {
-        this.TargetBucket = bucket;
-        this.TargetKey = key;
+        this.bs_ = bucket;
+        this.ObjectKey = key;
         this.expected = expected;
     }
 
@@ -28,16 +28,16 @@ internal sealed class ItemVerifier : JobBase
             return;
         }
 
-        HttpFetchOperation fetch = new HttpFetchOperation(this.TargetBucket, new SessionToken(this.TargetKey), this.expected)
+        HttpFetchOperation fetch = new HttpFetchOperation(this.bs_, new SessionToken(this.ObjectKey), this.expected)
         {
-            Account = this.Account
+            ha = this.ha
         };
 
         // One particular error code is tolerated, leaving Succeeded false; any other failure
         // throws.
         if (!WorkerPool.TryExecute(fetch))
         {
-            if (ResourceLoader.LookupString(64971) != fetch.ErrorCode)
+            if (ResourceLoader.LookupString(64971) != fetch.hb)
             {
                 throw new Exception(fetch.ErrorMessage ?? "");
             }
@@ -46,6 +46,6 @@ internal sealed class ItemVerifier : JobBase
         this.Result = fetch.Response;
         // A negative FileLength from the fetch means no object was found.
         this.Succeeded = fetch.FileLength >= 0L;
-        this.WriteComment(ResourceLoader.LookupString(64944) + this.TargetKey + ResourceLoader.LookupString(64954) + (this.Succeeded ? ResourceLoader.LookupString(63758) : ResourceLoader.LookupString(64952)));
+        this.ax(ResourceLoader.LookupString(64944) + this.ObjectKey + ResourceLoader.LookupString(64954) + (this.Succeeded ? ResourceLoader.LookupString(63758) : ResourceLoader.LookupString(64952)));
     }
 }

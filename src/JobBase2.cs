@@ -20,7 +20,7 @@ internal abstract class JobBase2 : ProgressCopier
     protected readonly string KeySuffix;
     private JobBase currentJob;
 
-    protected override string GetStatus()
+    protected override string Label()
     {
         return this.status;
     }
@@ -69,7 +69,7 @@ internal abstract class JobBase2 : ProgressCopier
     
     /// <summary>
     /// The text is always stored, but StatusChanged is raised only when forced or stale. This
-    /// throttles events to about two a second while GetStatus still returns the latest text.
+    /// throttles events to about two a second while Label still returns the latest text.
     /// </summary>
     protected void SetStatus(string text, bool force = false)
     {
@@ -106,7 +106,7 @@ internal abstract class JobBase2 : ProgressCopier
     protected void RecordError(Exception exception, string path)
     {
         this.hb = exception.GetType().ToString();
-        this.hc = exception.Message;
+        this.ErrorMessage = exception.Message;
         this.ReportError(this.bz_, path);
     }
 
@@ -168,7 +168,7 @@ internal abstract class JobBase2 : ProgressCopier
         }
         catch (Exception exception)
         {
-            this.av(exception.Message);
+            this.LogError(exception.Message);
             return new PageCache();
         }
     }
@@ -196,12 +196,12 @@ internal abstract class JobBase2 : ProgressCopier
             }
             catch (Exception innerException)
             {
-                this.av(innerException.Message);
+                this.LogError(innerException.Message);
             }
         }
         catch (Exception exception)
         {
-            this.av(exception.Message);
+            this.LogError(exception.Message);
         }
         finally
         {
@@ -315,7 +315,7 @@ internal abstract class JobBase2 : ProgressCopier
 
     private PageCache FailWithEmpty(string message)
     {
-        this.av(message);
+        this.LogError(message);
         return new PageCache();
     }
 
@@ -389,7 +389,7 @@ internal abstract class JobBase2 : ProgressCopier
                     done.WaitOne();
                     if (this.currentJob.bm_)
                     {
-                        this.av(this.currentJob.bz_);
+                        this.LogError(this.currentJob.bz_);
                     }
                 }
             }
@@ -399,7 +399,7 @@ internal abstract class JobBase2 : ProgressCopier
         }
         catch (Exception exception)
         {
-            this.av(exception.Message);
+            this.LogError(exception.Message);
             return;
         }
         finally

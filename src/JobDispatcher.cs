@@ -59,7 +59,7 @@ internal static class JobDispatcher
                 // counter, so every item joins the same batch.
                 EnumerableExtensions.ForEach(args.Target.Items, delegate (SessionToken item)
                 {
-                    ExecuteItem(item, (RequestInfo)job.Info, job.Account, (ValidationCache)job.Counter);
+                    ExecuteItem(item, (RequestInfo)job.Info, job.ha, (ValidationCache)job.aa);
                 });
             },
             Finished = delegate
@@ -80,9 +80,9 @@ internal static class JobDispatcher
         counter?.Acquire();
         // Verify picks the validated copy job; both share the same constructor arguments.
         TransferJobBase job = ((!info.Verify) ? ((TransferJobBase)new DirectCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))) : ((TransferJobBase)new ValidatedCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))));
-        job.Account = account;
-        job.Counter = counter;
-        job.Finished = delegate (object sender, EventArgs args)
+        job.ha = account;
+        job.aa = counter;
+        job.ft = delegate (object sender, EventArgs args)
         {
             if (((JobBase)sender).NotifyOwner)
             {

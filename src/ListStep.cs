@@ -14,7 +14,7 @@ internal sealed partial class ListStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(59089), this.name);
     }
@@ -25,7 +25,7 @@ internal sealed partial class ListStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(58737), this.name);
         List<LinkEntry> collected = new List<LinkEntry>();
         ItemDocument document = new ItemDocument();
@@ -37,17 +37,17 @@ internal sealed partial class ListStep : ServiceRequest
             }
             else
             {
-                ClearParameter(ResourceLoader.LookupString(58721));
+                j(ResourceLoader.LookupString(58721));
             }
-            document = ItemDocument.Load(GetResponse(-1, null));
+            document = ItemDocument.Load(aj(-1, null));
             collected.AddRange(document.Items);
             if (!document.Enabled)
             {
                 break;
             }
         }
-        while (!IsStopRequested);
+        while (!bk_);
         RequestPath = collected.ToArray();
-        ReportResult(string.Format(ResourceLoader.LookupString(58728), RequestPath.Length, this.name));
+        ax(string.Format(ResourceLoader.LookupString(58728), RequestPath.Length, this.name));
     }
 }

@@ -29,7 +29,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
     }
 
-    protected override string GetStateError()
+    protected override string Label()
     {
         if (this.IsOpen && !this.IsLocked)
             return ResourceLoader.LookupString(64707) + this.SourcePath;
@@ -95,7 +95,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         if (this.IsReady)
             return;
 
-        Options = RecordPayload.Find(BucketName, Key);
+        Options = RecordPayload.Find(bs_, ObjectKey);
         if (!Options.HasStatus && !Options.HasMessage)
             return;
 
@@ -115,8 +115,8 @@ internal abstract class LocalCopyTask : ProgressCopier
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(64061);
-            this.ErrorText = string.Format(ResourceLoader.LookupString(64044), ex);
-            this.LogError(this.ErrorText);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(64044), ex);
+            this.LogError(this.ErrorMessage);
             throw;
         }
         finally
@@ -131,7 +131,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         base.ResetCounters();
         // BytesDone is set to 1 and not 0, likely so progress shows the task has started before
         // any bytes are copied.
-        this.BytesDone = 1L;
+        this.he = 1L;
         // When signature checking is enabled, copies run without the shared lock. Otherwise only
         // one task at a time packs or copies.
         if (AppSettings.Instance.CheckSignature.Value)
@@ -216,21 +216,21 @@ internal abstract class LocalCopyTask : ProgressCopier
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(63979);
-            this.ErrorText = string.Format(ResourceLoader.LookupString(63920), ex);
-            this.LogError(this.ErrorText);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63920), ex);
+            this.LogError(this.ErrorMessage);
             throw;
         }
         finally
         {
             // Counters, the timer and the open/locked flags are cleared on every exit path.
-            // Without this, GetStateError would keep reporting a stale state.
+            // Without this, Label would keep reporting a stale state.
             base.ResetCounters();
             ProgressTimer.Enabled = false;
             this.IsOpen = false;
             this.IsLocked = false;
         }
 
-        this.BytesDone = 1L;
+        this.he = 1L;
         try
         {
             this.IsBusy = true;
@@ -244,8 +244,8 @@ internal abstract class LocalCopyTask : ProgressCopier
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(63979);
-            this.ErrorText = string.Format(ResourceLoader.LookupString(63541), ex);
-            this.LogError(this.ErrorText);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63541), ex);
+            this.LogError(this.ErrorMessage);
             throw;
         }
         finally
@@ -283,7 +283,7 @@ internal abstract class LocalCopyTask : ProgressCopier
                         if (read < 1)
                             break;
                         writer.Write(buffer, 0, read);
-                        this.BytesDone += read;
+                        this.he += read;
                     }
                 }
             }
@@ -293,8 +293,8 @@ internal abstract class LocalCopyTask : ProgressCopier
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(63274);
-            this.ErrorText = string.Format(ResourceLoader.LookupString(63236), ex);
-            this.LogError(this.ErrorText);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63236), ex);
+            this.LogError(this.ErrorMessage);
             throw;
         }
         finally
@@ -305,7 +305,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             this.IsLocked = false;
         }
 
-        this.BytesDone = 1L;
+        this.he = 1L;
         this.Metadata = metadata;
         this.IsReady = true;
     }
@@ -392,7 +392,7 @@ internal abstract class LocalCopyTask : ProgressCopier
 
     private void LoadStoredHeaders()
     {
-        EnumerableExtensions.ForEach<CacheItem>(CacheFile.Query(0, BucketName, Key), this.ApplyStoredHeader);
+        EnumerableExtensions.ForEach<CacheItem>(CacheFile.Query(0, bs_, ObjectKey), this.ApplyStoredHeader);
     }
 
     private void AddModifiedTime(string path)
@@ -408,14 +408,14 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         if (this.IsRequested)
             return;
-        CacheItem item = CacheFile.Query(4, BucketName, Key).FirstOrDefault();
+        CacheItem item = CacheFile.Query(4, bs_, ObjectKey).FirstOrDefault();
         if (item != null)
             this.SetHeader(ResourceLoader.LookupString(78325), ModeConverter.ToText(((SelectorValue)item).Selected));
     }
 
     private void AddSettingPairs()
     {
-        CacheItem[] items = CacheFile.Query(1, BucketName, Key);
+        CacheItem[] items = CacheFile.Query(1, bs_, ObjectKey);
         // Every kind-1 item is assumed to be an EncodedSettingPair. Any other type gives null here
         // and fails on .Pair.
         SettingPair[] pairs = items.Select(item => (item as EncodedSettingPair).Pair).ToArray();
@@ -425,25 +425,25 @@ internal abstract class LocalCopyTask : ProgressCopier
 
     private void AddRetention()
     {
-        CacheItem[] items = CacheFile.Query(5, BucketName, Key);
+        CacheItem[] items = CacheFile.Query(5, bs_, ObjectKey);
         BitTable table = items.Select(item => (BitTable)item).FirstOrDefault();
         if (table != null)
         {
             if (table.Mode != 0)
             {
-                this.AddHeader(ResourceLoader.LookupString(78263), ResultKindTable.Instance[table.Mode]);
+                this.SetHeader(ResourceLoader.LookupString(78263), ResultKindTable.Instance[table.Mode]);
                 // DateTime.MinValue means no fixed date was set. Day and year periods are counted
                 // from the local time now, and each adds its own header under the same name.
                 if (DateTime.MinValue != table.RetainUntil)
-                    this.AddHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(table.RetainUntil));
+                    this.SetHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(table.RetainUntil));
                 if (table.RetainDays > 0)
-                    this.AddHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(DateTime.Now.AddDays(table.RetainDays)));
+                    this.SetHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(DateTime.Now.AddDays(table.RetainDays)));
                 if (table.RetainYears > 0)
-                    this.AddHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(DateTime.Now.AddYears(table.RetainYears)));
+                    this.SetHeader(ResourceLoader.LookupString(77522), ClockSync.FormatIsoUtc(DateTime.Now.AddYears(table.RetainYears)));
             }
             // Legal hold is applied even when the retention mode is 0.
             if (table.LegalHold)
-                this.AddHeader(ResourceLoader.LookupString(77486), ResourceLoader.LookupString(77032));
+                this.SetHeader(ResourceLoader.LookupString(77486), ResourceLoader.LookupString(77032));
         }
     }
 
@@ -451,7 +451,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         // Checksums are only sent for buckets whose settings ask for them. With no target path, a
         // fixed header value is sent.
-        if (!ItemLoader.Instance.Lookup(this.AccountId, BucketName).HasChecksums)
+        if (!ItemLoader.Instance.Lookup(this.AccountId, bs_).HasChecksums)
             return;
         if (string.IsNullOrEmpty(TargetPath))
         {
@@ -473,8 +473,8 @@ internal abstract class LocalCopyTask : ProgressCopier
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(76971);
-            this.ErrorText = string.Format(ResourceLoader.LookupString(76241), TargetPath, offset, this.TargetSize, ex);
-            this.LogError(this.ErrorText);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(76241), TargetPath, offset, this.TargetSize, ex);
+            this.LogError(this.ErrorMessage);
             throw;
         }
         finally
@@ -495,14 +495,14 @@ internal abstract class LocalCopyTask : ProgressCopier
         // it again.
         if (this.Worker.HasTitle)
         {
-            StateBindings.FirstState.Post(new ConnectionChecker(BucketName, Key, this.Worker.Title));
+            StateBindings.FirstState.Post(new ConnectionChecker(bs_, ObjectKey, this.Worker.Title));
             this.Worker.Title = null;
         }
     }
 
     private void OnWriterProgress(object sender, ProgressEventArgs e)
     {
-        this.BytesDone = e.BytesTransferred;
+        this.he = e.BytesTransferred;
         // Setting Cancel from IsCancelled lets the archive writer stop partway through a save.
         e.Cancel = IsCancelled;
     }

@@ -824,7 +824,7 @@ public static class LongPathFile
     /// <returns>valid path</returns>
     public static string Normalize(string path)
     {
-        var normalized = StringUtil.e(path); int index;
+        var normalized = StringUtil.NormalizeSlashes(path); int index;
         
         // Colons after index 1 are replaced, so the drive colon in "C:\" stays and later colons
         // become the looked-up text. The loop repeats until only the drive colon is left.

@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class ModeCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(56311) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(56311) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
-        SendRequest();
+        ak();
 
-        AddInfo(ResourceLoader.LookupString(56285) + BucketName);
+        ax(ResourceLoader.LookupString(56285) + bs_);
     }
 }

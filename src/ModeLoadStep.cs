@@ -13,7 +13,7 @@ internal sealed class ModeLoadStep : JobBase
 		}
 	}
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(54621) + this.bs_;
 	}
@@ -26,7 +26,7 @@ internal sealed class ModeLoadStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -3,7 +3,7 @@ internal sealed class ModeSaveStep : JobBase
 {
 	private readonly ModeSetting3 setting;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return string.Concat(new string[]
 		{
@@ -17,7 +17,7 @@ internal sealed class ModeSaveStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -1,23 +1,23 @@
 internal sealed class NamedRequest : LocalCopyTask
 {
-	protected override string GetStateError()
+	protected override string Label()
 	{
-		return ResourceLoader.LookupString(49166) + this.bs_ + ResourceLoader.LookupString(49335) + this.bt_ + ResourceLoader.LookupString(49285);
+		return ResourceLoader.LookupString(49166) + this.bs_ + ResourceLoader.LookupString(49335) + this.ObjectKey + ResourceLoader.LookupString(49285);
 	}
 
 	/// <summary>
-	/// The region is passed through StringUtil.b before it is stored. The other request types take
+	/// The region is passed through StringUtil.AppendSlash before it is stored. The other request types take
 	/// it from a SessionToken instead.
 	/// </summary>
 	public NamedRequest(string bucket, string region)
 	{
 		this.bs_ = bucket;
-		this.bt_ = StringUtil.b(region);
+		this.ObjectKey = StringUtil.AppendSlash(region);
 	}
 
 	public override void Execute()
 	{
-		if (base.bd_)
+		if (base.IsCancelled)
 		{
 			return;
 		}
@@ -26,14 +26,14 @@ internal sealed class NamedRequest : LocalCopyTask
 		// beginning.
 		this.ge = true;
 		this.ar();
-		this.ShowInfo(this.bt_);
+		this.ShowInfo(this.ObjectKey);
 		this.ReadFrom(0L);
 		this.al(null, null);
-		this.ax(ResourceLoader.LookupString(65392) + this.bs_ + ResourceLoader.LookupString(65386) + this.bt_);
+		this.ax(ResourceLoader.LookupString(65392) + this.bs_ + ResourceLoader.LookupString(65386) + this.ObjectKey);
 	}
 
 	public override string ToString()
 	{
-		return ResourceLoader.LookupString(65335) + this.bs_ + ResourceLoader.LookupString(65497) + this.bt_;
+		return ResourceLoader.LookupString(65335) + this.bs_ + ResourceLoader.LookupString(65497) + this.ObjectKey;
 	}
 }

@@ -3,7 +3,7 @@ internal sealed class NamedStep : JobBase
 {
 	private readonly string name;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		// The caption carries both the name and the bucket.
 		return ResourceLoader.LookupString(52667) + this.name + ResourceLoader.LookupString(52620) + this.bs_;
@@ -11,7 +11,7 @@ internal sealed class NamedStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

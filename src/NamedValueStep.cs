@@ -1,12 +1,12 @@
 internal sealed partial class NamedValueStep : TransferJobBase
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
         return string.Concat(new string[]
         {
             ResourceLoader.LookupString(67680), Name,
             ResourceLoader.LookupString(80138), SourceName,
-            ResourceLoader.LookupString(80377), TargetName
+            ResourceLoader.LookupString(80377), bs_
         });
     }
 
@@ -25,11 +25,11 @@ internal sealed partial class NamedValueStep : TransferJobBase
             return;
         }
         base.Execute();
-        ReportResult(string.Concat(new string[]
+        ax(string.Concat(new string[]
         {
             ResourceLoader.LookupString(80359), Name,
             ResourceLoader.LookupString(80349), SourceName,
-            ResourceLoader.LookupString(80027), TargetName
+            ResourceLoader.LookupString(80027), bs_
         }));
     }
 

@@ -1,6 +1,6 @@
 internal sealed class NullSource : FileTask
 {
-    protected override string GetDisplayName()
+    protected override string Label()
     {
         return null;
     }

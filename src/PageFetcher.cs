@@ -11,19 +11,19 @@ internal sealed class PageFetcher : JobBase
         set { this.records = value; }
     }
 
-    protected override string DescribePages()
+    protected override string Label()
     {
-        return ResourceLoader.LookupString(63531) + BucketName;
+        return ResourceLoader.LookupString(63531) + bs_;
     }
 
     /// <summary>
     /// Lists the objects of the bucket, page by page.
     /// </summary>
-    public override void FetchAllPages()
+    public override void Execute()
     {
-        if (IsSkipped) return;
+        if (IsCancelled) return;
 
-        BeginRequest();
+        aw();
 
         List<SourceRecord> lstObjects = new List<SourceRecord>();
         ManifestData objlist = new ManifestData();
@@ -34,12 +34,12 @@ internal sealed class PageFetcher : JobBase
             // when a page leaves them empty.
             if (!string.IsNullOrEmpty(objlist.Checksum))
                 SetParameter(ResourceLoader.LookupString(63712), objlist.Checksum);
-            else RemoveParameter(ResourceLoader.LookupString(63712));
+            else j(ResourceLoader.LookupString(63712));
             if (!string.IsNullOrEmpty(objlist.Path))
                 SetParameter(ResourceLoader.LookupString(63695), objlist.Path);
-            else RemoveParameter(ResourceLoader.LookupString(63695));
+            else j(ResourceLoader.LookupString(63695));
 
-            objlist = ManifestData.Parse(SendAndRead(-1));
+            objlist = ManifestData.Parse(aj(-1));
             lstObjects.AddRange(objlist.Entries);
             // Entries of the final page are kept before leaving; the loop ends when the parsed
             // page reports it is not valid or the job is cancelled.
@@ -47,6 +47,6 @@ internal sealed class PageFetcher : JobBase
         } while (true);
 
         Records = lstObjects.ToArray();
-        Log(string.Format(ResourceLoader.LookupString(63355), lstObjects.Count, BucketName));
+        ax(string.Format(ResourceLoader.LookupString(63355), lstObjects.Count, bs_));
     }
 }

@@ -2,17 +2,17 @@ internal sealed class PairCheck : JobBase
 {
     public EntryList Pair;
 
-    protected override string Label() => ResourceLoader.LookupString(55606) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(55606) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // Pair must be set before Execute.
-        PutContent(Pair.ToMarkup());
+        al(Pair.ToMarkup());
 
-        AddInfo(ResourceLoader.LookupString(55558) + BucketName);
+        ax(ResourceLoader.LookupString(55558) + bs_);
     }
 }

@@ -7,37 +7,37 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
 {
     private ParsedResult _result;
 
-    protected override string Label() => ResourceLoader.LookupString(57266) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(57266) + bs_;
 
     string INamedFlag.Label => ResourceLoader.LookupString(57232);
 
     /// <summary>
     /// Throws if Execute has not set _result, including after the tolerated error.
     /// </summary>
-    public bool IsEnabled => _result.Flagged && !PolicyStore.Current.GetValue(Instance, BucketName).IsLocked;
+    public bool IsEnabled => _result.Flagged && !PolicyStore.Current.GetValue(ha, bs_).IsLocked;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         try
         {
-            _result = ParsedResult.Parse(GetResponse());
+            _result = ParsedResult.Parse(aj());
         }
         catch (WebException ex)
         {
-            HandleError(ex);
+            an(ex);
 
-            if (ResourceLoader.LookupString(56903) != ErrorCode)
+            if (ResourceLoader.LookupString(56903) != hb)
             {
                 throw;
             }
         }
 
         // _result is still null after the tolerated error, so this line throws.
-        AddInfo(ResourceLoader.LookupString(56894) + BucketName + ResourceLoader.LookupString(56846) + string.Format(ResourceLoader.LookupString(56844), _result.Flagged));
+        ax(ResourceLoader.LookupString(56894) + bs_ + ResourceLoader.LookupString(56846) + string.Format(ResourceLoader.LookupString(56844), _result.Flagged));
     }
 
     private class ParsedResult

@@ -12,7 +12,7 @@ internal sealed partial class PathStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(71121), RequestPath.Title, ResourceLoader.LookupString(70476), RequestPath.Id);
     }
@@ -23,10 +23,10 @@ internal sealed partial class PathStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(70609), RequestPath.Title);
         SetParameter(ResourceLoader.LookupString(70540), RequestPath.Flags);
-        RequestPath = RecordConfig.Load(GetResponse(null, null)).Record;
-        ReportResult(string.Format(ResourceLoader.LookupString(70412), RequestPath));
+        RequestPath = RecordConfig.Load(aj(null, null)).Record;
+        ax(string.Format(ResourceLoader.LookupString(70412), RequestPath));
     }
 }

@@ -17,14 +17,14 @@ internal sealed class ProfileLoadStep : JobBase
 		}
 	}
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(50042) + this.bs_;
 	}
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

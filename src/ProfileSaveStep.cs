@@ -3,14 +3,14 @@ internal sealed class ProfileSaveStep : JobBase
 {
 	private readonly SettingValue profile;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(49508) + this.bs_;
 	}
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

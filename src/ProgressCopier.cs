@@ -30,7 +30,7 @@ internal abstract class ProgressCopier : JobBase
     {
     }
 
-    public override RefCounted Host
+    public override RefCounted aa
     {
         get { return validationCache; }
         set { validationCache = (ValidationCache) value; }
@@ -255,17 +255,17 @@ internal abstract class ProgressCopier : JobBase
     {
         get
         {
-            if (Host != null)
+            if (aa != null)
             {
                 bool exists;
 
-                if (!((ValidationCache) Host).TryResolve(ha, bs_, bt_, bv_, out exists))
+                if (!((ValidationCache) aa).TryResolve(ha, bs_, ObjectKey, bv_, out exists))
                     return false;
 
                 // On a name conflict the target name is changed in place, and false means
                 // resolution failed.
                 if (exists)
-                    bt_ = AppendSuffixToName(bt_);
+                    ObjectKey = AppendSuffixToName(ObjectKey);
             }
 
             return true;
@@ -291,7 +291,7 @@ internal abstract class ProgressCopier : JobBase
     /// <summary>
     /// Each access re-queries the cache, so every typed view runs its own query.
     /// </summary>
-    protected CacheItem[] AllEntries => CacheFile.Query(3, bs_, bt_).ToArray();
+    protected CacheItem[] AllEntries => CacheFile.Query(3, bs_, ObjectKey).ToArray();
 
     protected NullValue[] PrimaryEntries => AllEntries.OfType<NullValue>().ToArray();
 
@@ -315,37 +315,37 @@ internal abstract class ProgressCopier : JobBase
     {
         WriteHeader();
 
-        n(ResourceLoader.LookupString(46934), ResourceLoader.LookupString(46910));
+        SetHeader(ResourceLoader.LookupString(46934), ResourceLoader.LookupString(46910));
     }
 
     protected virtual void ReportSecondary(LiteralValue value)
     {
         WriteHeader();
 
-        n(ResourceLoader.LookupString(47097), ResourceLoader.LookupString(47066));
+        SetHeader(ResourceLoader.LookupString(47097), ResourceLoader.LookupString(47066));
 
         if (value.Number != 0)
-            n(ResourceLoader.LookupString(47042), value.Text);
+            SetHeader(ResourceLoader.LookupString(47042), value.Text);
 
-        n(ResourceLoader.LookupString(46996), value.Flag.ToString().ToLower());
+        SetHeader(ResourceLoader.LookupString(46996), value.Flag.ToString().ToLower());
     }
 
     protected virtual void ReportTertiary(BinaryValue value)
     {
         WriteHeader();
 
-        n(ResourceLoader.LookupString(46678), ResourceLoader.LookupString(46621));
-        n(ResourceLoader.LookupString(46825), value.Base64);
-        n(ResourceLoader.LookupString(46783), value.Checksum);
+        SetHeader(ResourceLoader.LookupString(46678), ResourceLoader.LookupString(46621));
+        SetHeader(ResourceLoader.LookupString(46825), value.Base64);
+        SetHeader(ResourceLoader.LookupString(46783), value.Checksum);
     }
 
     protected void WriteHeader()
     {
-        p(ResourceLoader.LookupString(46721));
-        p(ResourceLoader.LookupString(46363));
-        p(ResourceLoader.LookupString(46414));
-        p(ResourceLoader.LookupString(46305));
-        p(ResourceLoader.LookupString(46159));
-        p(ResourceLoader.LookupString(46097));
+        RemoveHeader(ResourceLoader.LookupString(46721));
+        RemoveHeader(ResourceLoader.LookupString(46363));
+        RemoveHeader(ResourceLoader.LookupString(46414));
+        RemoveHeader(ResourceLoader.LookupString(46305));
+        RemoveHeader(ResourceLoader.LookupString(46159));
+        RemoveHeader(ResourceLoader.LookupString(46097));
     }
 }

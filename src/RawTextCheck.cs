@@ -7,28 +7,28 @@ internal sealed class RawTextCheck : JobBase
 {
     public string Text;
 
-    protected override string Label() => ResourceLoader.LookupString(55366) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(55366) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         try
         {
-            Text = GetResponse();
+            Text = aj();
         }
         catch (WebException ex)
         {
-            HandleError(ex);
+            an(ex);
 
-            if (ResourceLoader.LookupString(55334) != ErrorCode)
+            if (ResourceLoader.LookupString(55334) != hb)
             {
                 throw;
             }
         }
 
-        AddInfo(ResourceLoader.LookupString(50974) + BucketName);
+        ax(ResourceLoader.LookupString(50974) + bs_);
     }
 }

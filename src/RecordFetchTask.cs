@@ -12,7 +12,7 @@ internal sealed class RecordFetchTask : ServiceRequest
     }
     private RecordItem[] records = new RecordItem[0];
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(71916);
     }
@@ -23,7 +23,7 @@ internal sealed class RecordFetchTask : ServiceRequest
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
         	// The first page object has no cursor, so the first request goes out without one.
@@ -35,7 +35,7 @@ internal sealed class RecordFetchTask : ServiceRequest
         		// the next page.
         		if(string.IsNullOrEmpty(page.Cursor) == false)
         		{
-         			h(ResourceLoader.LookupString(71031), page.Cursor);
+         			SetParameter(ResourceLoader.LookupString(71031), page.Cursor);
          		}
 
    		        page = RecordList.Load(aj(-1, null));

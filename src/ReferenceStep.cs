@@ -8,7 +8,7 @@ internal sealed partial class ReferenceStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(60893), this.name);
     }
@@ -19,8 +19,8 @@ internal sealed partial class ReferenceStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(60846), this.name);
-        Summary = ItemInfoResult.Parse(GetResponse(null, null)).Summary;
+        Summary = ItemInfoResult.Parse(aj(null, null)).Summary;
     }
 }

@@ -10,7 +10,7 @@ internal sealed class RefreshTokenRequest : RemoteJsonJob
         {
             return;
         }
-        MarkStarted();
+        aw();
         string key = AppSettings.Instance.Language.SecondaryKey;
         if (string.IsNullOrEmpty(key))
         {
@@ -26,7 +26,7 @@ internal sealed class RefreshTokenRequest : RemoteJsonJob
     {
         Dictionary<string, object> dictionary = new JavaScriptSerializer().DeserializeObject(response) as Dictionary<string, object>;
         resultValue = dictionary[ResourceLoader.LookupString(81643)].ToString();
-        LogInfo(ResourceLoader.LookupString(81409));
+        ax(ResourceLoader.LookupString(81409));
     }
     /// <summary>
     /// Requires both error keys; if either is missing, the lookup exception replaces the intended
@@ -35,8 +35,8 @@ internal sealed class RefreshTokenRequest : RemoteJsonJob
     private void OnFailure(string response)
     {
         Dictionary<string, object> dictionary = new JavaScriptSerializer().DeserializeObject(response) as Dictionary<string, object>;
-        ErrorType = dictionary[ResourceLoader.LookupString(81624)].ToString();
+        hb = dictionary[ResourceLoader.LookupString(81624)].ToString();
         ErrorMessage = dictionary[ResourceLoader.LookupString(81620)].ToString();
-        throw new Exception(ResourceLoader.LookupString(81600) + ErrorSummary);
+        throw new Exception(ResourceLoader.LookupString(81600) + ErrorMessage);
     }
 }

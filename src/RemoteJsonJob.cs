@@ -14,7 +14,7 @@ internal abstract class RemoteJsonJob : JobBase
     protected int statusIndex;
     protected readonly bool encodeValues;
     public string resultValue;
-    protected override string Describe()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(73723) + StatusLookup.Instance[statusIndex];
     }
@@ -50,7 +50,7 @@ internal abstract class RemoteJsonJob : JobBase
     {
         try
         {
-            using (WebResponse response = request.GetResponse())
+            using (WebResponse response = request.aj())
             {
                 onSuccess(ReadBody(response));
             }

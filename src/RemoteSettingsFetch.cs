@@ -7,25 +7,25 @@ using System.Net;
 sealed class RemoteSettingsFetch : JobBase {
 	public SettingPair[] FetchedPairs { get { return _fetchedPairs; } private set { _fetchedPairs = value; } }
 
-	protected override string Describe() {
-		return ResourceLoader.LookupString(71292) + BucketName + ResourceLoader.LookupString(71274) + SessionKey;
+	protected override string Label() {
+		return ResourceLoader.LookupString(71292) + bs_ + ResourceLoader.LookupString(71274) + ObjectKey;
 	}
 
 	private SettingPair[] _fetchedPairs = new SettingPair[0];
 
 	public RemoteSettingsFetch(string bucketName, SessionToken token) {
-		BucketName = bucketName;
+		bs_ = bucketName;
 		if (token != null) {
-			SessionKey = token.Key;
+			ObjectKey = token.Key;
 			SessionLabel = token.Label;
 		}
-		UpdateTabPageText(ResourceLoader.LookupString(71272));
+		g(ResourceLoader.LookupString(71272));
 	}
 
-	public override void DoRun() {
+	public override void Execute() {
 		if (IsCancelled) return;
 
-		StartLogging();
+		aw();
 		try {
 			HttpWebRequest request = SendRequest(ResourceLoader.LookupString(71261), null, null, null);
 			// Only the first 16384 bytes (0 through 16383 inclusive) are requested, so a longer
@@ -38,14 +38,14 @@ sealed class RemoteSettingsFetch : JobBase {
 			}
 		}
 		catch (WebException ex) {
-			HandleWebException(ex);
+			an(ex);
 			// One specific error code is tolerated and leaves FetchedPairs empty; any other web
 			// error is rethrown after handling.
-			if (ResourceLoader.LookupString(71222) != ErrorCode)
+			if (ResourceLoader.LookupString(71222) != hb)
 				throw;
 		}
 
 		// Logged on success and on the tolerated error, with a count of zero in that case.
-		Log(String.Format(ResourceLoader.LookupString(71227), FetchedPairs.Count(), BucketName, SessionKey));
+		ax(String.Format(ResourceLoader.LookupString(71227), FetchedPairs.Count(), bs_, ObjectKey));
 	}
 }

@@ -1,5 +1,5 @@
 internal sealed class RemoveTask : JobBase {
-    protected override string DescribeTarget() {
+    protected override string Label() {
         return ResourceLoader.LookupString(41909) + bs_;
     }
 
@@ -7,8 +7,8 @@ internal sealed class RemoveTask : JobBase {
     /// Does nothing when bd_ is set; otherwise the remote call runs before the cached entry is
     /// dropped.
     /// </summary>
-    public override void RunOperation() {
-        if (bd_) {
+    public override void Execute() {
+        if (IsCancelled) {
             return;
         }
 

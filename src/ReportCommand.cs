@@ -2,7 +2,7 @@ using System;
 
 internal sealed class ReportCommand : JobBase
 {
-    protected override string Title()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(48421) + this.bs_ + ResourceLoader.LookupString(48427);
     }
@@ -16,7 +16,7 @@ internal sealed class ReportCommand : JobBase
     /// </summary>
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }

@@ -1,14 +1,14 @@
 // ReSharper disable once CheckNamespace
 internal sealed class ReportStep : JobBase
 {
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(63223) + this.bs_;
 	}
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -81,8 +81,8 @@ internal static class RequestSigner2 {
 
         fullRequest.Append(httpMethod + ResourceLoader.LookupString(54250));
         // Amazon hosts sign the path exactly as it appears in the URI; other hosts decode it first
-        // and re-encode it through StringUtil.j, so the signed path follows that encoding.
-        var uri = (endpoint == null) ? ResourceLoader.LookupString(54150) : account.IsAmazonHost ? endpoint.AbsolutePath : StringUtil.j(HttpUtility.UrlDecode(endpoint.AbsolutePath), false);
+        // and re-encode it through StringUtil.UrlEncodeWithOptions, so the signed path follows that encoding.
+        var uri = (endpoint == null) ? ResourceLoader.LookupString(54150) : account.IsAmazonHost ? endpoint.AbsolutePath : StringUtil.UrlEncodeWithOptions(HttpUtility.UrlDecode(endpoint.AbsolutePath), false);
         fullRequest.Append(uri + ResourceLoader.LookupString(54250));
         // The query parameters must already be encoded by the caller, because keys and values are
         // joined here without escaping.

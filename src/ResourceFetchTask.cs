@@ -7,7 +7,7 @@ internal sealed class ResourceFetchTask : ApiFetcher
 
     private ResourceData data = new ResourceData();
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(69720);
     }
@@ -15,7 +15,7 @@ internal sealed class ResourceFetchTask : ApiFetcher
     public ResourceFetchTask(string path, string value)
     {
         resourcePath = path;
-        n(ResourceLoader.LookupString(69651), value);
+        SetHeader(ResourceLoader.LookupString(69651), value);
     }
 
     public ResourceData Data
@@ -27,13 +27,13 @@ internal sealed class ResourceFetchTask : ApiFetcher
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			// The parsed data replaces the empty default only once both the download and the parse
 			// succeed.
 			Data = ResourceData.d(DownloadJson(resourcePath));
-			ax(string.Format(ResourceLoader.LookupString(69880), Data.h));
+			ax(string.Format(ResourceLoader.LookupString(69880), Data.SetParameter));
 		}
 	}
 }

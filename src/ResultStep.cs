@@ -1,6 +1,6 @@
 internal sealed partial class ResultStep : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(58161), this.name, ResourceLoader.LookupString(58125));
     }
@@ -11,10 +11,10 @@ internal sealed partial class ResultStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(58120), this.name);
         SetParameter(ResourceLoader.LookupString(58309), this.option);
-        InfoConfig config = InfoConfig.Load(GetResponse(null, null));
-        ReportResult(string.Format(ResourceLoader.LookupString(58365), config.Info));
+        InfoConfig config = InfoConfig.Load(aj(null, null));
+        ax(string.Format(ResourceLoader.LookupString(58365), config.Info));
     }
 }

@@ -91,13 +91,13 @@ public class ApiRequestFactory {
         return (long)(date.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
     }
 }
-internal sealed class ListFetchCommand : JobBase { public PageResult Result { get { return result; } private set { result = value; } } protected override string GetDisplayName() { return ResourceLoader.LookupString(59877); }
-    public override void Execute() { if (bd_) return;
+internal sealed class ListFetchCommand : JobBase { public PageResult Result { get { return result; } private set { result = value; } } protected override string Label() { return ResourceLoader.LookupString(59877); }
+    public override void Execute() { if (IsCancelled) return;
         aw();
         // Per-endpoint listing applies only to multi-endpoint compatible providers when transfer
         // acceleration is on.
         Result = UsePerEndpointListing ? FetchPerEndpoint() : FetchAll();
-        if (bd_) return;
+        if (IsCancelled) return;
         ax(string.Format(ResourceLoader.LookupString(59507), Result.bmh.Length));
     }
     private bool UsePerEndpointListing { get { var provider = ha as CompatibleProvider; if (provider != null) { if (ha.HasMultipleEndpoints) { if (provider.account.g) { return ha.UseTransferAcceleration; } } } return false; } }
@@ -111,7 +111,7 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
         for (; index < endpoints.Length; index++) {
             // Cancellation discards everything gathered so far and returns an empty result instead
             // of a partial one.
-            if (bd_) return new PageResult();
+            if (IsCancelled) return new PageResult();
             CacheKey endpoint = endpoints[index]; au(ResourceLoader.LookupString(59455) + endpoint.ObjectKey + ResourceLoader.LookupString(59417) + endpoint.BucketName + ResourceLoader.LookupString(59396));
             PageResult page = FetchAll(endpoint.BucketName); entries.AddRange(page.bmh); lastEndpoint = page.c;
         }
@@ -122,14 +122,14 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
     private PageResult FetchAll(string bucketName = null) {
         j(ResourceLoader.LookupString(57885)); j(ResourceLoader.LookupString(58097));
 
-        if (!(ha is CompatibleProvider)) { h(ResourceLoader.LookupString(58097), ResourceLoader.LookupString(58085)); }
+        if (!(ha is CompatibleProvider)) { SetParameter(ResourceLoader.LookupString(58097), ResourceLoader.LookupString(58085)); }
 
         var entries = new List<MatchedEntry>();
         var seen = new HashSet<string>(StringComparer.Ordinal);
         var lastEndpoint = new Endpoint();
 
         while (true) {
-            if (bd_) return new PageResult();
+            if (IsCancelled) return new PageResult();
 
             // Each request sends the marker set at the end of the previous iteration; the first
             // request has none because it is cleared above.
@@ -139,7 +139,7 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
             if (string.IsNullOrEmpty(page.b)) break;
             // A marker that repeats means the server is looping; throwing stops endless paging.
             if (!seen.Add(page.b)) throw new System.IO.InvalidDataException(ResourceLoader.LookupString(58063));
-            h(ResourceLoader.LookupString(57885), page.b);
+            SetParameter(ResourceLoader.LookupString(57885), page.b);
         }
 
         return new PageResult { c = lastEndpoint, bmh = entries.ToArray() };
@@ -164,7 +164,7 @@ internal sealed class PagedFetchCommand : JobBase {
     public int MaxPages { set { maxPages = value > 0 ? value : int.MaxValue; } }
     private bool CursorMissing { set { cursorMissing = value; } }
 
-    protected override string GetDisplayName() { return ResourceLoader.LookupString(42728) + bs_ + ResourceLoader.LookupString(42689) + QueryName; }
+    protected override string Label() { return ResourceLoader.LookupString(42728) + bs_ + ResourceLoader.LookupString(42689) + QueryName; }
 
     private int pageSize = 1000, maxPages = int.MaxValue;
 
@@ -183,16 +183,16 @@ internal sealed class PagedFetchCommand : JobBase {
         Scope = scope;
 
         // The query name is transformed only when a scope is set.
-        if (!string.IsNullOrEmpty(Scope)) QueryName = StringUtil.b(QueryName);
+        if (!string.IsNullOrEmpty(Scope)) QueryName = StringUtil.AppendSlash(QueryName);
     }
 
     public override void Execute() {
-        if (bd_) return;
+        if (IsCancelled) return;
         int page = 0; FetchState state = new FetchState();
 
         // When the server reports more data but gives no cursor, the last returned key is used to
         // continue the listing.
-        do { ax(string.Format(ResourceLoader.LookupString(42703), bs_, QueryName, ++page)); h(ResourceLoader.LookupString(42337), pageSize.ToString()); h(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) j(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else h(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) h(ResourceLoader.LookupString(42316), Scope); else j(ResourceLoader.LookupString(42316)); state = FetchState.a(aj(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.i) { NextCursor = state.c; if (string.IsNullOrEmpty(NextCursor)) { if (state.k.Any()) { NextCursor = state.k.Last().Key; } } }
+        do { ax(string.Format(ResourceLoader.LookupString(42703), bs_, QueryName, ++page)); SetParameter(ResourceLoader.LookupString(42337), pageSize.ToString()); SetParameter(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) j(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else SetParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) SetParameter(ResourceLoader.LookupString(42316), Scope); else j(ResourceLoader.LookupString(42316)); state = FetchState.a(aj(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.i) { NextCursor = state.c; if (string.IsNullOrEmpty(NextCursor)) { if (state.k.Any()) { NextCursor = state.k.Last().Key; } } }
 
             // The page event is skipped once the job is stopped, so no one sees a page after the
             // stop.
@@ -210,13 +210,13 @@ internal sealed class ObjectSyncCommand : JobBase {
     private readonly string targetKey;
     private readonly TaskOptions options;
 
-    protected override string GetDisplayName() { return ResourceLoader.LookupString(42401) + bs_ + ResourceLoader.LookupString(42111) + targetKey; }
+    protected override string Label() { return ResourceLoader.LookupString(42401) + bs_ + ResourceLoader.LookupString(42111) + targetKey; }
 
     public override void Execute() {
-        if (bd_) return;
+        if (IsCancelled) return;
         aw(); hp.b.f(ha, bs_, targetKey);
-        if (options.a.bct) n(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
-        if (!options.b) n(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
+        if (options.a.bct) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
+        if (!options.b) SetHeader(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
         // A changed endpoint passes a value built from the target key; otherwise null is passed.
         if (ha.IsEndpointChanged(targetKey)) al(ro.a(targetKey));else al(null);
         ax(ResourceLoader.LookupString(55416) + bs_ + ResourceLoader.LookupString(55389) + targetKey);

@@ -1,7 +1,7 @@
 internal sealed class SaveFlagsTask : JobBase
 {
     private readonly FeatureFlags flags;
-    protected override string DescribeSave() {
+    protected override string Label() {
         return ResourceLoader.LookupString(43506) + bs_;
     }
 
@@ -9,9 +9,9 @@ internal sealed class SaveFlagsTask : JobBase
     /// Sends the serialized flags first and updates the cache only after the call returns without
     /// throwing.
     /// </summary>
-    public override void RunSave()
+    public override void Execute()
     {
-        if (bd_)
+        if (IsCancelled)
         {
             return;
         }

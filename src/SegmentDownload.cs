@@ -3,43 +3,43 @@
 /// </summary>
 internal sealed class SegmentDownload : LocalCopyTask
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
-        if (base.GetStateError() != null)
-            return base.GetStateError();
+        if (base.Label() != null)
+            return base.Label();
 
         if (LocalPath != null)
-            return ResourceLoader.LookupString(51458) + BucketName + ResourceLoader.LookupString(51676) + ObjectKey;
+            return ResourceLoader.LookupString(51458) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
 
-        return ResourceLoader.LookupString(51674) + BucketName + ResourceLoader.LookupString(51676) + ObjectKey;
+        return ResourceLoader.LookupString(51674) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
     }
 
     public SegmentDownload(string bucket, string key, string file, string sourcePath, long totalSize, HashValue hash, SettingPair[] headers)
     {
-        BucketName = bucket;
+        bs_ = bucket;
         ObjectKey = key;
         LocalPath = file;
         this.SourcePath = sourcePath;
-        this.TotalSize = totalSize;
+        this.hg = totalSize;
 
         // Only a hash with content becomes a header.
         if (!HashValue.IsNullOrEmpty(hash))
-            this.AddHeader(RecordParser.FindPrimaryEntry(hash));
+            this.SetHeader(RecordParser.FindPrimaryEntry(hash));
 
         // The extra headers are joined into one header value.
         if (!EnumerableExtensions.IsNullOrEmpty(headers))
             this.SetHeader(ResourceLoader.LookupString(51641), new SettingPairSet(headers).ToJoinedText());
     }
 
-    public override void DownloadToFile()
+    public override void Execute()
     {
-        if (IsAborted)
+        if (IsCancelled)
             return;
 
-        this.BeginRequest();
+        this.aw();
 
         this.IsActive = true;
-        this.AddSubresource(ResourceLoader.LookupString(51598));
+        this.g(ResourceLoader.LookupString(51598));
 
         // An existing content type header is kept; otherwise one is derived from the key.
         if (!this.HasHeader(ResourceLoader.LookupString(64184)))
@@ -52,6 +52,6 @@ internal sealed class SegmentDownload : LocalCopyTask
         this.Worker.Title = SyncSession.ReadNodeText(this.SendAndRead(null, null));
         this.IsActive = false;
 
-        this.LogSuccess(string.Concat(new string[] { ResourceLoader.LookupString(63805), BucketName, ResourceLoader.LookupString(63922), ObjectKey, ResourceLoader.LookupString(63903), this.Worker.Title }));
+        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(63805), bs_, ResourceLoader.LookupString(63922), ObjectKey, ResourceLoader.LookupString(63903), this.Worker.Title }));
     }
 }

@@ -8,7 +8,7 @@ internal sealed partial class SelectionStep : ServiceRequest
         }
     }
 
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(64296), RequestPath, ResourceLoader.LookupString(61615), this.selection);
     }
@@ -19,10 +19,10 @@ internal sealed partial class SelectionStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(61310), RequestPath);
         SetParameter(ResourceLoader.LookupString(61591), this.selection);
-        SingleItemDocument document = SingleItemDocument.Parse(GetResponse(null, null));
-        ReportResult(string.Format(ResourceLoader.LookupString(61584), document.Item));
+        SingleItemDocument document = SingleItemDocument.Parse(aj(null, null));
+        ax(string.Format(ResourceLoader.LookupString(61584), document.Item));
     }
 }

@@ -4,7 +4,7 @@ internal sealed class SelectorValue : CacheItem
 {
     public AccessLevel Selected = AccessLevel.bja;
 
-    public override int Kind
+    public override int ValueType
     {
         get { return 4; }
     }
@@ -14,7 +14,7 @@ internal sealed class SelectorValue : CacheItem
         get { return ModeConverter.Current[Selected]; }
     }
 
-    protected override string FormatValue()
+    protected override string Serialize()
     {
         // A negative r is written as the prefix plus the mode name, and any other value is written
         // as the number.
@@ -25,7 +25,7 @@ internal sealed class SelectorValue : CacheItem
         return Selected.r.ToString();
     }
 
-    protected override void ParseValue(string value)
+    protected override void Deserialize(string value)
     {
         // Input with the prefix is parsed as a mode name, and anything else must be an integer or
         // int.Parse throws.

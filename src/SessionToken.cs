@@ -97,7 +97,7 @@ internal class SessionToken {
 
     public bool IsValid {
         get {
-            return StringUtil.IsValidKey(Key);
+            return StringUtil.EndsWithLiteral(Key);
         }
     }
 

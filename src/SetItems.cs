@@ -27,7 +27,7 @@ public class SettingPair : EntryKind {
 	}
 
 	public string FormatPair() {
-		return StringUtil.Quote(Key) + ResourceLoader.LookupString(71560) + StringUtil.Quote(Value);
+		return StringUtil.UrlEncode(Key) + ResourceLoader.LookupString(71560) + StringUtil.UrlEncode(Value);
 	}
 
 	public static SettingPair ParseXmlString(string xml) {
@@ -49,20 +49,20 @@ public class SettingPair : EntryKind {
 }
 
 sealed class EncodedSettingPair : CacheItem {
-	public override int FormatVersion { get { return 1; } }
+	public override int ValueType { get { return 1; } }
 
 
-	protected override string EncodeState() {
-		// The pair is stored as Base64 of its UTF-8 XML, so DecodeState must reverse both steps in
+	protected override string Serialize() {
+		// The pair is stored as Base64 of its UTF-8 XML, so Deserialize must reverse both steps in
 		// the opposite order.
 		return Convert.ToBase64String(new UTF8Encoding().GetBytes(Pair.ToXmlString()));
 	}
 
-	protected override void DecodeState(string str) {
+	protected override void Deserialize(string str) {
 		Pair = SettingPair.ParseXmlString(new UTF8Encoding().GetString(Convert.FromBase64String(str)));
 	}
 
-	public override string DisplayName {
+	public override string Label {
 		get { return Pair.Title; }
 	}
 

@@ -4,32 +4,32 @@ using System.Linq;
 sealed class SettingPairSender : JobBase {
 	private readonly SettingPairSet pairs;
 
-	protected override string Describe() {
-		return ResourceLoader.LookupString(71182) + BucketName + ResourceLoader.LookupString(71419) + SessionKey;
+	protected override string Label() {
+		return ResourceLoader.LookupString(71182) + bs_ + ResourceLoader.LookupString(71419) + ObjectKey;
 	}
 
-	public override void DoRun() {
+	public override void Execute() {
 		if (IsCancelled) return;
 
-		StartLogging();
+		aw();
 		// The whole set is sent as one block with an opening and closing wrapper around the pairs'
 		// XML.
-		UploadContent(pairs.ToBlockText(), null);
-		Log(String.Concat(ResourceLoader.LookupString(71417), BucketName, ResourceLoader.LookupString(67421), SessionKey));
+		al(pairs.ToBlockText(), null);
+		ax(String.Concat(ResourceLoader.LookupString(71417), bs_, ResourceLoader.LookupString(67421), ObjectKey));
 	}
 }
 
 sealed class PendingSettingSync : JobBase {
-	protected override string Describe() {
-		return ResourceLoader.LookupString(67392) + BucketName + ResourceLoader.LookupString(67360) + SessionKey;
+	protected override string Label() {
+		return ResourceLoader.LookupString(67392) + bs_ + ResourceLoader.LookupString(67360) + ObjectKey;
 	}
 
-	public override void DoRun() {
+	public override void Execute() {
 		if (IsCancelled) return;
 
-		StartLogging();
+		aw();
 		// The stored list is removed entirely; nothing is uploaded in its place.
-		DeleteContent(null);
-		Log(String.Concat(ResourceLoader.LookupString(67374), BucketName, ResourceLoader.LookupString(67338), SessionKey));
+		ak(null);
+		ax(String.Concat(ResourceLoader.LookupString(67374), bs_, ResourceLoader.LookupString(67338), ObjectKey));
 	}
 }

@@ -12,10 +12,10 @@ internal sealed class SharedDownload : FileDownloadBase
 
     public EventHandler Finished;
 
-    protected override string GetStateError()
+    protected override string Label()
     {
-        if (base.GetStateError() != null)
-            return base.GetStateError();
+        if (base.Label() != null)
+            return base.Label();
 
         if (this.isHashing)
             return ResourceLoader.LookupString(65297) + this.SourcePath;
@@ -23,7 +23,7 @@ internal sealed class SharedDownload : FileDownloadBase
         // The arguments are Size, Offset, path, bucket and key, in that order; the lookup string's
         // placeholders rely on it.
         if (!this.IsLoading)
-            return string.Format(ResourceLoader.LookupString(65286), new object[] { this.Size, Offset, this.SourcePath, BucketName, ObjectKey });
+            return string.Format(ResourceLoader.LookupString(65286), new object[] { this.Size, Offset, this.SourcePath, bs_, ObjectKey });
 
         return string.Format(ResourceLoader.LookupString(65504), this.Size, Offset, this.SourcePath);
     }
@@ -38,18 +38,18 @@ internal sealed class SharedDownload : FileDownloadBase
 
     public SharedDownload(string bucket, string key, string file, long resumeOffset, long totalSize, long size, long offset, long limit)
     {
-        BucketName = bucket;
+        bs_ = bucket;
         ObjectKey = key;
         LocalPath = file;
         this.ResumeOffset = resumeOffset;
-        this.TotalSize = totalSize;
+        this.hg = totalSize;
         this.Size = size;
         Offset = offset;
         Limit = limit;
-        this.Completed += new EventHandler(this.OnPartCompleted);
+        this.ft += new EventHandler(this.OnPartCompleted);
     }
 
-    public override void DownloadToFile()
+    public override void Execute()
     {
         if (this.IsReady)
         {
@@ -66,7 +66,7 @@ internal sealed class SharedDownload : FileDownloadBase
                 this.Worker.IsPinned = true;
 
                 if (this.Worker.IsLocked)
-                    this.LogInfo(string.Concat(new string[] { ResourceLoader.LookupString(65468), BucketName, ResourceLoader.LookupString(65440), ObjectKey, ResourceLoader.LookupString(65454) }));
+                    this.ax(string.Concat(new string[] { ResourceLoader.LookupString(65468), bs_, ResourceLoader.LookupString(65440), ObjectKey, ResourceLoader.LookupString(65454) }));
             }
 
             if (this.Worker.IsLocked)
@@ -113,27 +113,27 @@ internal sealed class SharedDownload : FileDownloadBase
 
         // Skips a part that is already recorded, for example one loaded from the listing on
         // resume.
-        if (this.Worker.ContainsEntry(this.Size, this.TotalSize))
+        if (this.Worker.ContainsEntry(this.Size, this.hg))
             return;
 
         // Size is used as the part number query value, and the upload id is signed with V4 only
         // when the connection uses it.
-        this.AddQueryParameter(ResourceLoader.LookupString(65271), this.Size.ToString());
-        this.AddSignedQueryParameter(ResourceLoader.LookupString(65274), this.Worker.Title, cylelin.lib.Sig.V4 == this.Connection.SignatureVersion);
+        this.SetParameter(ResourceLoader.LookupString(65271), this.Size.ToString());
+        this.SetParameter(ResourceLoader.LookupString(65274), this.Worker.Title);
 
-        this.BeginRequest();
+        this.aw();
 
         if (TertiaryEntries.Any())
         {
             this.ReportTertiary(TertiaryEntries.First());
         }
 
-        base.DownloadToFile();
+        base.Execute();
 
         if (IsCancelled)
             return;
 
-        this.LogSuccess(string.Format(ResourceLoader.LookupString(64484), this.Size) + string.Format(ResourceLoader.LookupString(64452), new object[] { Offset, this.SourcePath, BucketName, ObjectKey }));
+        this.ax(string.Format(ResourceLoader.LookupString(64484), this.Size) + string.Format(ResourceLoader.LookupString(64452), new object[] { Offset, this.SourcePath, bs_, ObjectKey }));
     }
 
     private void InitiateUpload()
@@ -148,9 +148,9 @@ internal sealed class SharedDownload : FileDownloadBase
             return;
         }
 
-        SegmentDownload request = new SegmentDownload(BucketName, ObjectKey, LocalPath, this.SourcePath, this.TotalSize, hash, null)
+        SegmentDownload request = new SegmentDownload(bs_, ObjectKey, LocalPath, this.SourcePath, this.hg, hash, null)
         {
-            Connection = this.Connection,
+            ha = this.ha,
             Owner = this.Owner,
             Context = this.Context
         };
@@ -161,7 +161,7 @@ internal sealed class SharedDownload : FileDownloadBase
             request.WriteHeader();
         }
 
-        request.DownloadToFile();
+        request.Execute();
 
         // The start request's id, visibility and state are copied to the shared Worker so every
         // part uses them.
@@ -177,8 +177,8 @@ internal sealed class SharedDownload : FileDownloadBase
 
         // TotalSize is set to the file's size only while hashing runs, then restored in finally,
         // even on error.
-        long previousSize = this.TotalSize;
-        this.TotalSize = LongPathFile.GetFileSize(LocalPath);
+        long previousSize = this.hg;
+        this.hg = LongPathFile.GetFileSize(LocalPath);
         this.isHashing = true;
 
         try
@@ -197,7 +197,7 @@ internal sealed class SharedDownload : FileDownloadBase
         finally
         {
             this.isHashing = false;
-            this.TotalSize = previousSize;
+            this.hg = previousSize;
         }
 
         // Reached only after a failed read; the error is kept in ErrorTitle and ErrorMessage, and
@@ -207,7 +207,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
     private ItemRecord2[] ListUploadedParts()
     {
-        EntryListFetcher fetcher = new EntryListFetcher(BucketName, ObjectKey, this.Worker.Title) { Connection = this.Connection };
+        EntryListFetcher fetcher = new EntryListFetcher(bs_, ObjectKey, this.Worker.Title) { ha = this.ha };
 
         // A failed listing returns an empty array, so all parts get sent again and the error is
         // kept on this task.
@@ -271,7 +271,7 @@ internal sealed class SharedDownload : FileDownloadBase
             if (this.Worker.Revision > 0 && Generation != this.Worker.Revision)
                 return;
 
-            this.Worker.AddEntry(new ItemRecord2(this.Size, this.TotalSize, part.Title));
+            this.Worker.AddEntry(new ItemRecord2(this.Size, this.hg, part.Title));
 
             if (!this.Worker.IsComplete)
                 return;
@@ -300,13 +300,13 @@ internal sealed class SharedDownload : FileDownloadBase
 
     protected bool TryStartAlone()
     {
-        this.LogSuccess(string.Concat(new string[] { ResourceLoader.LookupString(63360), BucketName, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
+        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(63360), bs_, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
 
         this.ResetHeaders();
         this.ResetQuery();
         // The query and headers are cleared first so part-request values are not sent with the
         // completion request.
-        this.AddSignedQueryParameter(ResourceLoader.LookupString(62078), this.Worker.Title, cylelin.lib.Sig.V4 == this.Connection.SignatureVersion);
+        this.SetParameter(ResourceLoader.LookupString(62078), this.Worker.Title);
 
         try
         {
@@ -315,12 +315,12 @@ internal sealed class SharedDownload : FileDownloadBase
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(62055);
-            this.ErrorMessage = string.Format(ResourceLoader.LookupString(62038), BucketName, ObjectKey, ex);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(62038), bs_, ObjectKey, ex);
             this.LogError(this.ErrorMessage);
             return false;
         }
 
-        this.LogSuccess(ResourceLoader.LookupString(60369) + BucketName + ResourceLoader.LookupString(63046) + ObjectKey);
+        this.ax(ResourceLoader.LookupString(60369) + bs_ + ResourceLoader.LookupString(63046) + ObjectKey);
 
         // Setting State 5 is done under the group lock so it cannot race with a cancel.
         lock (this.Group.SyncRoot)

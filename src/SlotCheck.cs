@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class SlotCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(55773) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(55773) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
-        SendRequest();
+        ak();
 
-        AddInfo(ResourceLoader.LookupString(55698) + BucketName);
+        ax(ResourceLoader.LookupString(55698) + bs_);
     }
 }

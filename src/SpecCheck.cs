@@ -7,29 +7,29 @@ internal sealed class SpecCheck : JobBase
 {
     public ItemSpec Spec;
 
-    protected override string Label() => ResourceLoader.LookupString(53397) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(53397) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         try
         {
             // Only the error code from resource 53102 is tolerated.
-            Spec = ItemSpec.FromXml(GetResponse());
+            Spec = ItemSpec.FromXml(aj());
         }
         catch (WebException ex)
         {
-            HandleError(ex);
+            an(ex);
 
-            if (ResourceLoader.LookupString(53102) != ErrorCode)
+            if (ResourceLoader.LookupString(53102) != hb)
             {
                 throw;
             }
         }
 
-        AddInfo(ResourceLoader.LookupString(53061) + BucketName);
+        ax(ResourceLoader.LookupString(53061) + bs_);
     }
 }

@@ -1,8 +1,8 @@
 internal sealed partial class StatefulStep : TransferJobBase
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
-        return string.Concat(ResourceLoader.LookupString(71329), SourceName, ResourceLoader.LookupString(71327), TargetName);
+        return string.Concat(ResourceLoader.LookupString(71329), SourceName, ResourceLoader.LookupString(71327), bs_);
     }
 
     public SettingValue Target
@@ -20,7 +20,7 @@ internal sealed partial class StatefulStep : TransferJobBase
             return;
         }
         base.Execute();
-        ReportResult(string.Concat(ResourceLoader.LookupString(68046), SourceName, ResourceLoader.LookupString(68014), TargetName));
+        ax(string.Concat(ResourceLoader.LookupString(68046), SourceName, ResourceLoader.LookupString(68014), bs_));
     }
 
     protected override void CheckStatus()

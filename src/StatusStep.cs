@@ -1,7 +1,7 @@
 // ReSharper disable once CheckNamespace
 internal sealed class StatusStep : JobBase
 {
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(53010) + this.bs_;
 	}
@@ -15,7 +15,7 @@ internal sealed class StatusStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -1,6 +1,6 @@
 internal sealed partial class StatusStep2 : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(ResourceLoader.LookupString(58314), this.name, ResourceLoader.LookupString(58254));
     }
@@ -11,10 +11,10 @@ internal sealed partial class StatusStep2 : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(57864), this.name);
         SetParameter(ResourceLoader.LookupString(57876), this.option);
-        GetResponse(null, null);
-        ReportResult(string.Concat(ResourceLoader.LookupString(58253), this.name));
+        aj(null, null);
+        ax(string.Concat(ResourceLoader.LookupString(58253), this.name));
     }
 }

@@ -1,7 +1,7 @@
 // ReSharper disable once CheckNamespace
 internal sealed class SyncStep : JobBase
 {
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(72442) + this.bs_;
 	}
@@ -9,7 +9,7 @@ internal sealed class SyncStep : JobBase
 	public override void Execute()
 	{
 		// A step flagged by bd_ runs nothing and logs nothing.
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -7,20 +7,20 @@ internal sealed class SyncWorker : LocalCopyTask
 {
     private bool isWaiting;
 
-    protected override string GetStateError()
+    protected override string Label()
     {
         if (IsLoading)
             return ResourceLoader.LookupString(50512) + SourcePath;
 
-        if (base.GetStateError() != null)
+        if (base.Label() != null)
         {
             if (!isWaiting)
             {
-                return base.GetStateError();
+                return base.Label();
             }
             // While waiting for queue room, the base state error gets a prefix so the delay shows
             // up in the reported state.
-            return ResourceLoader.LookupString(59242) + base.GetStateError();
+            return ResourceLoader.LookupString(59242) + base.Label();
         }
         return null;
     }
@@ -30,7 +30,7 @@ internal sealed class SyncWorker : LocalCopyTask
     /// <param name="sourcePath">Path to file</param>
     public SyncWorker(string bucketName, string objectKey, string sourcePath)
     {
-        BucketName = bucketName;
+        bs_ = bucketName;
         ObjectKey = objectKey;
 
         SourcePath = sourcePath;
@@ -45,19 +45,19 @@ internal sealed class SyncWorker : LocalCopyTask
         {
         }
 
-        RecordPayload record = RecordPayload.Find(BucketName, ObjectKey);
+        RecordPayload record = RecordPayload.Find(bs_, ObjectKey);
         IsOpen = record.HasStatus;
         IsLocked = record.HasMessage;
     }
 
-    public override void RunSyncLoop()
+    public override void Execute()
     {
         if (!IsReady)
         {
             LocalCopyTask.Validate(Metadata);
         }
 
-        if (IsSkipped)
+        if (IsCancelled)
         {
             return;
         }

@@ -15,7 +15,7 @@ internal sealed class TagLoadStep : JobBase
 		}
 	}
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(53477) + this.bs_;
 	}
@@ -28,7 +28,7 @@ internal sealed class TagLoadStep : JobBase
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

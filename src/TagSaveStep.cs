@@ -3,14 +3,14 @@ internal sealed class TagSaveStep : JobBase
 {
 	private readonly TagCollection tags;
 
-	protected override string Caption()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(65071) + this.bs_;
 	}
 
 	public override void Execute()
 	{
-		if (this.bd_)
+		if (this.IsCancelled)
 		{
 			return;
 		}

@@ -2,17 +2,17 @@ internal sealed class TargetCheck : JobBase
 {
     private readonly string _target;
 
-    protected override string Label() => ResourceLoader.LookupString(51121) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(51121) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // Writes _target as the whole body.
-        PutContent(_target);
+        al(_target);
 
-        AddInfo(ResourceLoader.LookupString(51079) + BucketName);
+        ax(ResourceLoader.LookupString(51079) + bs_);
     }
 }

@@ -4,30 +4,30 @@ internal sealed class TextFetch : JobBase
 {
     public string Body;
 
-    protected override string Label() => ResourceLoader.LookupString(41008) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(41008) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         try
         {
             // Only one error code is tolerated; any other WebException is rethrown.
-            Body = GetResponse();
+            Body = aj();
         }
         catch (WebException ex)
         {
-            HandleError(ex);
+            an(ex);
 
-            if (ResourceLoader.LookupString(40981) != ErrorCode)
+            if (ResourceLoader.LookupString(40981) != hb)
             {
                 throw;
             }
         }
 
         // With the tolerated error Body stays null, so Body.Length throws here.
-        AddInfo(string.Format(ResourceLoader.LookupString(40960), BucketName, Body.Length));
+        ax(string.Format(ResourceLoader.LookupString(40960), bs_, Body.Length));
     }
 }

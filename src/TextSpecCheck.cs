@@ -2,17 +2,17 @@ internal sealed class TextSpecCheck : JobBase
 {
     private readonly ItemSpec _spec;
 
-    protected override string Label() => ResourceLoader.LookupString(56366) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(56366) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // _spec must be non-null.
-        PutContent(_spec.Render());
+        al(_spec.Render());
 
-        AddInfo(ResourceLoader.LookupString(56557) + BucketName);
+        ax(ResourceLoader.LookupString(56557) + bs_);
     }
 }

@@ -42,7 +42,7 @@ internal abstract class TransferJobBase : LocalCopyTask
                 return false;
             }
 
-            if (!this.Account.UseChunkedEncoding)
+            if (!this.ha.UseChunkedEncoding)
             {
                 return false;
             }
@@ -53,12 +53,12 @@ internal abstract class TransferJobBase : LocalCopyTask
                 return true;
             }
 
-            if (this.Account is AmazonProvider)
+            if (this.ha is AmazonProvider)
             {
                 return AppSettings.Instance.UseCompression.Value;
             }
 
-            return this.Account.UseChunkedEncoding;
+            return this.ha.UseChunkedEncoding;
         }
     }
 
@@ -76,7 +76,7 @@ internal abstract class TransferJobBase : LocalCopyTask
                 {
                     HttpFetchOperation fetch = new HttpFetchOperation(this.SourcePath2, this.SourceItem, null)
                     {
-                        Account = this.Account
+                        ha = this.ha
                     };
                     fetch.Execute();
                     this.cachedResult = fetch.Response;
@@ -94,8 +94,8 @@ internal abstract class TransferJobBase : LocalCopyTask
         // The token's Revision is used as the object length, which later drives the split decision
         // and chunk sizes.
         this.FileLength = sourceItem.Revision;
-        this.TargetBucket = targetBucket;
-        this.TargetKey = targetKey;
+        this.bs_ = targetBucket;
+        this.ObjectKey = targetKey;
         this.SetHeader(ResourceLoader.LookupString(59701), ResourceLoader.LookupString(59665));
     }
 
@@ -106,14 +106,14 @@ internal abstract class TransferJobBase : LocalCopyTask
             return;
         }
 
-        this.MarkStarted();
+        this.aw();
 
         // On the first run the job only initializes, reports and returns; the transfer itself
         // happens on a later run once IsPrepared holds.
         if (!this.IsPrepared)
         {
             this.Initialize();
-            this.WriteMessage(string.Concat(new string[] { ResourceLoader.LookupString(59899), this.TargetBucket, ResourceLoader.LookupString(59868), this.TargetKey, ResourceLoader.LookupString(59866) }));
+            this.ax(string.Concat(new string[] { ResourceLoader.LookupString(59899), this.bs_, ResourceLoader.LookupString(59868), this.ObjectKey, ResourceLoader.LookupString(59866) }));
             return;
         }
 
@@ -152,7 +152,7 @@ internal abstract class TransferJobBase : LocalCopyTask
 
         ContentRequest request = new ContentRequest(this.SourcePath2, this.SourceItem)
         {
-            Account = this.Account
+            ha = this.ha
         };
 
         // A failed fetch is not an error here; SourceContent simply stays null.
@@ -177,7 +177,7 @@ internal abstract class TransferJobBase : LocalCopyTask
         string copySource = string.Concat(StringUtil.UrlEncode(string.Concat(ResourceLoader.LookupString(59394), this.SourcePath2, ResourceLoader.LookupString(59394), this.SourceItem.Key)), this.SourceItem.PrefixedLabel);
         this.SetHeader(ResourceLoader.LookupString(59392), copySource);
         // A -1 length means no request body is sent.
-        this.SubmitRequest(null, -1);
+        this.al(null);
     }
 
     public void ResetCounters()
@@ -222,16 +222,16 @@ internal abstract class TransferJobBase : LocalCopyTask
             long size = index == chunkCount ? this.FileLength - (index - 1) * chunkSize : chunkSize;
 
             // One host slot is reserved per chunk before the chunk is created.
-            this.Host.Reserve();
-            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.TargetBucket, this.TargetKey, ((JobBase)this).QueryParameters, blocks)
+            this.aa.Reserve();
+            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.bs_, this.ObjectKey, ((JobBase)this).QueryParameters, blocks)
             {
                 SourceContent = this.SourceContent,
-                Account = this.Account,
-                Host = this.Host
+                ha = this.ha,
+                aa = this.aa
             };
             chunk.Synchronized = onSynchronized;
             chunk.Connected = onConnected;
-            chunk.Cancelled += onCancelled;
+            chunk.bk_ += onCancelled;
             chunks.Add(chunk);
         }
 
@@ -257,7 +257,7 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         RemoteSettingsFetch fetch = new RemoteSettingsFetch(this.SourcePath2, this.SourceItem)
         {
-            Account = this.Account
+            ha = this.ha
         };
 
         if (!WorkerPool.TryExecute(fetch))
@@ -312,8 +312,8 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         this.WriteHeader();
 
-        string sourceLocation = BucketLocator.Instance.GetLocation(this.Account, this.SourcePath2);
-        string targetLocation = BucketLocator.Instance.GetLocation(this.Account, this.TargetBucket);
+        string sourceLocation = BucketLocator.Instance.GetLocation(this.ha, this.SourcePath2);
+        string targetLocation = BucketLocator.Instance.GetLocation(this.ha, this.bs_);
 
         // These headers are added only when both buckets resolve to the same location.
         if (sourceLocation == targetLocation)

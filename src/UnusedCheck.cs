@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class UnusedCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(57169) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(57169) + bs_;
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
-        SendRequest();
+        ak();
 
-        AddInfo(ResourceLoader.LookupString(57139) + BucketName);
+        ax(ResourceLoader.LookupString(57139) + bs_);
     }
 }

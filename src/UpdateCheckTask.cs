@@ -6,7 +6,7 @@ internal sealed class UpdateCheckTask : FileTask
     public ReleaseInfo RemoteInfo = new ReleaseInfo();
 
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         // While bl_ is true, the label is empty.
         if(bl_ == false)
@@ -44,7 +44,7 @@ internal sealed class UpdateCheckTask : FileTask
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			System.Net.WebRequest request = System.Net.WebRequest.Create(global::RequestUrls.RootUrls.RootPath);
@@ -65,7 +65,7 @@ internal sealed class UpdateCheckTask : FileTask
 					requestStream.Dispose();
 				}
 			}
-			System.Net.WebResponse response = request.GetResponse();
+			System.Net.WebResponse response = request.aj();
 			try
 			{
 				RemoteInfo = ReleaseInfo.e(response.GetResponseStream());

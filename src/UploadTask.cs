@@ -4,14 +4,14 @@
 internal sealed class UploadTask : FileTask
 {
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(57485);
     }
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			System.Net.WebRequest request = System.Net.WebRequest.Create(global::RequestUrls.BasePath);
@@ -37,7 +37,7 @@ internal sealed class UploadTask : FileTask
 					requestStream.Dispose();
 				}
 			}
-			System.Net.WebResponse response = request.GetResponse();
+			System.Net.WebResponse response = request.aj();
 			try
 			{
 				System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());

@@ -3,45 +3,45 @@
 /// </summary>
 internal sealed class UrlDownload : FileDownloadBase
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
         // Any base state error takes priority over this type's own messages.
-        if (base.GetStateError() != null)
-            return base.GetStateError();
+        if (base.Label() != null)
+            return base.Label();
 
         if (!this.IsLoading)
-            return ResourceLoader.LookupString(52099) + this.SourcePath + ResourceLoader.LookupString(51751) + BucketName + ResourceLoader.LookupString(51744) + ObjectKey;
+            return ResourceLoader.LookupString(52099) + this.SourcePath + ResourceLoader.LookupString(51751) + bs_ + ResourceLoader.LookupString(51744) + ObjectKey;
 
         return ResourceLoader.LookupString(51758) + this.SourcePath;
     }
 
     public UrlDownload(string bucket, string key, string file)
     {
-        BucketName = bucket;
+        bs_ = bucket;
         ObjectKey = key;
         this.SourcePath = file;
         LocalPath = file;
-        // A size read failure is ignored here; DownloadToFile reads the size again before sending.
+        // A size read failure is ignored here; Execute reads the size again before sending.
         try
         {
-            this.TotalSize = LongPathFile.GetFileSize(file);
+            this.hg = LongPathFile.GetFileSize(file);
         }
         catch { }
     }
 
-    public override void DownloadToFile()
+    public override void Execute()
     {
         if (this.IsReady)
         {
             LocalCopyTask.Validate(this.Metadata);
         }
 
-        this.BeginRequest();
+        this.aw();
 
         // When preparation fails, an info line is logged and nothing is sent.
         if (!this.IsPrepared)
         {
-            this.LogInfo(string.Concat(new string[] { ResourceLoader.LookupString(49604), BucketName, ResourceLoader.LookupString(49582), ObjectKey, ResourceLoader.LookupString(49579) }));
+            this.ax(string.Concat(new string[] { ResourceLoader.LookupString(49604), bs_, ResourceLoader.LookupString(49582), ObjectKey, ResourceLoader.LookupString(49579) }));
             return;
         }
 
@@ -51,9 +51,9 @@ internal sealed class UrlDownload : FileDownloadBase
 
         // With metadata ready, the size comes from the metadata; otherwise it comes from the
         // source file.
-        this.TotalSize = this.IsReady ? this.Metadata.Length : LongPathFile.GetFileSize(this.SourcePath);
+        this.hg = this.IsReady ? this.Metadata.Length : LongPathFile.GetFileSize(this.SourcePath);
 
-        if (this.IsReady || this.TotalSize > 0L)
+        if (this.IsReady || this.hg > 0L)
         {
             try
             {
@@ -72,7 +72,7 @@ internal sealed class UrlDownload : FileDownloadBase
             {
                 // WriteHeader can change the local file, so its size is read again for the request
                 // length.
-                this.WriteHeader(); this.TotalSize = LongPathFile.GetFileSize(LocalPath);
+                this.WriteHeader(); this.hg = LongPathFile.GetFileSize(LocalPath);
             }
         }
 
@@ -81,7 +81,7 @@ internal sealed class UrlDownload : FileDownloadBase
         this.ShowInfo(this.SourcePath);
 
         // The content type is set before this call so it goes out with the request.
-        base.DownloadToFile();
+        base.Execute();
 
         if (IsCancelled)
             return;
@@ -89,11 +89,11 @@ internal sealed class UrlDownload : FileDownloadBase
         // Runs only after an upload that was not cancelled.
         this.SwitchPath();
 
-        this.LogSuccess(string.Concat(new string[] { ResourceLoader.LookupString(49544), this.SourcePath, ResourceLoader.LookupString(49251), BucketName, ResourceLoader.LookupString(49582), ObjectKey }));
+        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(49544), this.SourcePath, ResourceLoader.LookupString(49251), bs_, ResourceLoader.LookupString(49582), ObjectKey }));
     }
 
     public override string ToString()
     {
-        return ResourceLoader.LookupString(49300) + LocalPath + ResourceLoader.LookupString(65384) + BucketName + ResourceLoader.LookupString(65353) + ObjectKey;
+        return ResourceLoader.LookupString(49300) + LocalPath + ResourceLoader.LookupString(65384) + bs_ + ResourceLoader.LookupString(65353) + ObjectKey;
     }
 }

@@ -5,14 +5,14 @@ internal sealed class UrlFetchTask : ApiFetcher
 {
     private string content = string.Empty;
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(70050);
     }
 
     public UrlFetchTask(string value)
     {
-        n(ResourceLoader.LookupString(70042), value);
+        SetHeader(ResourceLoader.LookupString(70042), value);
     }
 
     public string Content
@@ -23,7 +23,7 @@ internal sealed class UrlFetchTask : ApiFetcher
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			Content = DownloadJson(null);

@@ -6,9 +6,9 @@ using System.Linq;
 /// </summary>
 internal sealed class ValidatedCopyJob : TransferJobBase
 {
-    protected override string GetStateError()
+    protected override string Label()
     {
-        return ResourceLoader.LookupString(77377) + this.SourcePath2 + ResourceLoader.LookupString(75854) + this.SourceItem.Key + ResourceLoader.LookupString(75799) + this.TargetBucket + ResourceLoader.LookupString(75854) + this.TargetKey;
+        return ResourceLoader.LookupString(77377) + this.SourcePath2 + ResourceLoader.LookupString(75854) + this.SourceItem.Key + ResourceLoader.LookupString(75799) + this.bs_ + ResourceLoader.LookupString(75854) + this.ObjectKey;
     }
 
     public ValidatedCopyJob(string sourcePath, SessionToken sourceItem, string targetBucket, string targetKey) : base(sourcePath, sourceItem, targetBucket, targetKey)
@@ -27,7 +27,7 @@ internal sealed class ValidatedCopyJob : TransferJobBase
         }
 
         this.VerifyTarget();
-        this.WriteComment(ResourceLoader.LookupString(76016) + this.SourcePath2 + ResourceLoader.LookupString(75978) + this.SourceItem.Key + ResourceLoader.LookupString(75957) + this.TargetBucket + ResourceLoader.LookupString(75978) + this.TargetKey);
+        this.ax(ResourceLoader.LookupString(76016) + this.SourcePath2 + ResourceLoader.LookupString(75978) + this.SourceItem.Key + ResourceLoader.LookupString(75957) + this.bs_ + ResourceLoader.LookupString(75978) + this.ObjectKey);
     }
 
     protected override void CheckStatus()
@@ -40,9 +40,9 @@ internal sealed class ValidatedCopyJob : TransferJobBase
         // relies on existence alone.
         BinaryValue expected = this.FileEntries.FirstOrDefault();
 
-        ItemVerifier verifier = new ItemVerifier(this.TargetBucket, this.TargetKey, expected)
+        ItemVerifier verifier = new ItemVerifier(this.bs_, this.ObjectKey, expected)
         {
-            Account = this.Account
+            ha = this.ha
         };
         verifier.Execute();
 
@@ -54,7 +54,7 @@ internal sealed class ValidatedCopyJob : TransferJobBase
         // Runs only after verification passes, so a failed check leaves the source untouched.
         new ItemCommand(this.SourcePath2, this.SourceItem)
         {
-            Account = this.Account
+            ha = this.ha
         }.Execute();
     }
 }

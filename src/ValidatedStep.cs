@@ -1,6 +1,6 @@
 internal sealed partial class ValidatedStep : ServiceRequest
 {
-    protected override string BuildDescription()
+    protected override string Label()
     {
         return string.Concat(new string[]
         {
@@ -16,7 +16,7 @@ internal sealed partial class ValidatedStep : ServiceRequest
         {
             return;
         }
-        PrepareRequest();
+        aw();
         SetParameter(ResourceLoader.LookupString(61373), this.name);
         if (!string.IsNullOrEmpty(this.firstOption))
         {
@@ -26,7 +26,7 @@ internal sealed partial class ValidatedStep : ServiceRequest
         {
             SetParameter(ResourceLoader.LookupString(61334), this.secondOption);
         }
-        ItemDetailDocument document = ItemDetailDocument.Parse(GetResponse(null, null));
-        ReportResult(string.Format(ResourceLoader.LookupString(61342), document.Detail));
+        ItemDetailDocument document = ItemDetailDocument.Parse(aj(null, null));
+        ax(string.Format(ResourceLoader.LookupString(61342), document.Detail));
     }
 }

@@ -10,9 +10,9 @@ internal sealed class ValueMismatchReport : JobBase
     private readonly SessionToken target;
     private readonly int operation;
 
-    protected override string Describe()
+    protected override string Label()
     {
-        return string.Concat(ResourceLoader.LookupString(64735), OperationNames.Labels[this.operation].ToLower(), ResourceLoader.LookupString(64677), string.Format(ResourceLoader.LookupString(64675), this.TargetBucket, this.TargetKey, this.code));
+        return string.Concat(ResourceLoader.LookupString(64735), OperationNames.Labels[this.operation].ToLower(), ResourceLoader.LookupString(64677), string.Format(ResourceLoader.LookupString(64675), this.bs_, this.ObjectKey, this.code));
     }
 
     private string RequestBody
@@ -38,8 +38,8 @@ internal sealed class ValueMismatchReport : JobBase
             return;
         }
 
-        this.MarkStarted();
-        this.SubmitContent(this.RequestBody, null);
-        this.WriteMessage(string.Concat(new string[] { OperationNames.Labels[this.operation], ResourceLoader.LookupString(63703), this.TargetBucket, ResourceLoader.LookupString(60901), this.TargetKey }));
+        this.aw();
+        this.SendAndRead(this.RequestBody, null);
+        this.ax(string.Concat(new string[] { OperationNames.Labels[this.operation], ResourceLoader.LookupString(63703), this.bs_, ResourceLoader.LookupString(60901), this.ObjectKey }));
     }
 }

@@ -5,7 +5,7 @@ internal sealed class VersionFetchTask : WebFetcher
 {
     private string version = string.Empty;
 
-    protected override string GetLabel()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(73180);
     }
@@ -13,7 +13,7 @@ internal sealed class VersionFetchTask : WebFetcher
     public VersionFetchTask(System.UInt32 build)
     {
         // The build number is sent as a formatted request value.
-        n(ResourceLoader.LookupString(73148), string.Format(ResourceLoader.LookupString(73113), build));
+        SetHeader(ResourceLoader.LookupString(73148), string.Format(ResourceLoader.LookupString(73113), build));
     }
 
     public string Version
@@ -24,7 +24,7 @@ internal sealed class VersionFetchTask : WebFetcher
 
     public override void Execute()
     {
-		if(bd_ == false)
+		if(IsCancelled == false)
 		{
 			aw();
 			Version = DownloadXml(ResourceLoader.LookupString(72787));

@@ -8,8 +8,8 @@ internal abstract class WebRequestSender : JobBase
 
     protected WebRequestSender(string targetBucket, string targetKey)
     {
-        this.SetOption(ResourceLoader.LookupString(60839), targetBucket);
-        this.SetOption(ResourceLoader.LookupString(60823), targetKey);
+        this.SetParameter(ResourceLoader.LookupString(60839), targetBucket);
+        this.SetParameter(ResourceLoader.LookupString(60823), targetKey);
     }
 
     /// <summary>
@@ -28,14 +28,14 @@ internal abstract class WebRequestSender : JobBase
         this.SetSignedHeader(ResourceLoader.LookupString(60532), UiText.HelpUrl);
         this.SetSignedHeader(ResourceLoader.LookupString(60539), JobBase.EmptyPayloadHash);
 
-        if (!string.IsNullOrEmpty(this.Account.SessionToken))
+        if (!string.IsNullOrEmpty(this.ha.SessionToken))
         {
-            this.SetHeader(ResourceLoader.LookupString(60658), this.Account.SessionToken);
+            this.SetHeader(ResourceLoader.LookupString(60658), this.ha.SessionToken);
         }
 
         // Signed over the empty-payload hash; the session token header must already be set before
         // this point.
-        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.Account, this.Account.PrimaryEndpoint.Region, this.RequestPath, objectKey, null, this.SignedHeaders, d, this.QueryParameters, JobBase.EmptyPayloadHash));
+        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.ha, this.ha.PrimaryEndpoint.Region, this.RequestPath, objectKey, null, this.SignedHeaders, d, this.QueryParameters, JobBase.EmptyPayloadHash));
 
         // These two headers are only needed for signing and are removed before the request is
         // built.

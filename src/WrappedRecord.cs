@@ -3,7 +3,7 @@ using System.Text;
 
 internal sealed class WrappedRecord : CacheItem
 {
-	public override int Kind
+	public override int ValueType
 	{
 		get
 		{
@@ -14,15 +14,15 @@ internal sealed class WrappedRecord : CacheItem
 	/// The payload XML is stored as UTF-8 bytes in Base64, so its markup cannot clash with the
 	/// cache file's own XML.
 	/// </summary>
-	protected override string EncodeBody()
+	protected override string Serialize()
 	{
 		return Convert.ToBase64String(new UTF8Encoding().GetBytes(this.payload.ToXml()));
 	}
-	protected override void DecodeBody(string a)
+	protected override void Deserialize(string a)
 	{
 		this.payload = RecordPayload.FromXml(new UTF8Encoding().GetString(Convert.FromBase64String(a)));
 	}
-	public override string Summary
+	public override string Label
 	{
 		get
 		{

@@ -5,37 +5,37 @@ internal sealed class XmlValueRead : JobBase
 {
     public string Value { get; private set; }
 
-    protected override string Label() => ResourceLoader.LookupString(55326) + BucketName;
+    protected override string Label() => ResourceLoader.LookupString(55326) + bs_;
 
     public XmlValueRead(string bucketName)
     {
-        BucketName = bucketName;
+        bs_ = bucketName;
 
-        SetResource(ResourceLoader.LookupString(55304));
+        g(ResourceLoader.LookupString(55304));
     }
 
     public override void Execute()
     {
-        if (WasFailed) return;
+        if (IsCancelled) return;
 
-        FillRequest();
+        aw();
 
         // The cache is checked first, so a cached value is never re-fetched.
-        Value = Host.Sdb.ContainsS(Instance, BucketName)
-            ? Host.Sdb.GetValue(Instance, BucketName)
-            : XmlLoader.Load(GetResponse()).InnerText;
+        Value = aa.Sdb.ContainsS(ha, bs_)
+            ? aa.Sdb.GetValue(ha, bs_)
+            : XmlLoader.Load(aj()).InnerText;
 
         // A null or empty read falls back to the account's default bucket.
         if (string.IsNullOrEmpty(Value))
         {
-            Value = Instance.Account.DefaultBucket;
+            Value = ha.ha.DefaultBucket;
         }
 
         // The value cached is the one after the default fallback but before the substitution
         // below.
-        if (!Host.Sdb.ContainsS(Instance, BucketName))
+        if (!aa.Sdb.ContainsS(ha, bs_))
         {
-            Host.Sdb.SetValue(Instance, BucketName, Value);
+            aa.Sdb.SetValue(ha, bs_, Value);
         }
 
         // One looked-up value is swapped for another only in the reported Value, never in the
@@ -45,6 +45,6 @@ internal sealed class XmlValueRead : JobBase
             Value = ResourceLoader.LookupString(55503);
         }
 
-        AddInfo(ResourceLoader.LookupString(55477) + BucketName + ResourceLoader.LookupString(55427) + Value + ResourceLoader.LookupString(54878));
+        ax(ResourceLoader.LookupString(55477) + bs_ + ResourceLoader.LookupString(55427) + Value + ResourceLoader.LookupString(54878));
     }
 }

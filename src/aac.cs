@@ -493,6 +493,11 @@ internal sealed class StringUtil
         return true;
     }
 
+    public static string Decode(string str)
+    {
+        return System.Web.HttpUtility.UrlDecode(str);
+    }
+
     public static string UrlEncode(string str)
     {
         return StringUtil.UrlEncodeWithOptions(str, false);

@@ -75,7 +75,7 @@ internal sealed class FetchItemsTask : ServiceRequest
         }
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(62176) + this.source;
     }
@@ -83,12 +83,12 @@ internal sealed class FetchItemsTask : ServiceRequest
     public override void Execute()
     {
         // When bd_ is set, nothing is sent and RequestPath keeps its empty array.
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(61823), this.source);
+        this.SetParameter(ResourceLoader.LookupString(61823), this.source);
         // Items from every page are gathered in reply order; duplicates across pages are kept.
         System.Collections.Generic.List<AnchorEntry> list = new System.Collections.Generic.List<AnchorEntry>();
         ItemPage page = new ItemPage();
@@ -98,7 +98,7 @@ internal sealed class FetchItemsTask : ServiceRequest
             // token from the previous reply. An empty token is treated like a missing one.
             if (!string.IsNullOrEmpty(page.NextToken))
             {
-                this.h(ResourceLoader.LookupString(61784), page.NextToken);
+                this.SetParameter(ResourceLoader.LookupString(61784), page.NextToken);
             }
             else
             {
@@ -134,20 +134,20 @@ internal sealed class UpdateItemTask : ServiceRequest
         this.name = name;
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(61939) + this.name + ResourceLoader.LookupString(61893) + this.key;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(61865), this.key);
-        this.h(ResourceLoader.LookupString(61860), this.name);
+        this.SetParameter(ResourceLoader.LookupString(61865), this.key);
+        this.SetParameter(ResourceLoader.LookupString(61860), this.name);
         // The reply is discarded; only success of the call matters before the report.
         this.aj(null, null);
         this.ax(ResourceLoader.LookupString(61854) + this.name + ResourceLoader.LookupString(61563) + this.key);
@@ -168,19 +168,19 @@ internal sealed class DeleteItemTask : ServiceRequest
         this.name = name;
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(61504) + this.name;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(61465), this.name);
+        this.SetParameter(ResourceLoader.LookupString(61465), this.name);
         this.aj(null, null);
         this.ax(string.Concat(ResourceLoader.LookupString(61450), this.name));
     }
@@ -286,19 +286,19 @@ internal sealed class FetchEntriesTask : ServiceRequest
         }
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(59347) + this.source;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(59287), this.source);
+        this.SetParameter(ResourceLoader.LookupString(59287), this.source);
         System.Collections.Generic.List<ItemEntry> list = new System.Collections.Generic.List<ItemEntry>();
         EntryPage page = new EntryPage();
         do
@@ -306,7 +306,7 @@ internal sealed class FetchEntriesTask : ServiceRequest
             // The cursor goes out only once a previous reply has supplied one.
             if (!string.IsNullOrEmpty(page.Cursor))
             {
-                this.h(ResourceLoader.LookupString(59264), page.Cursor);
+                this.SetParameter(ResourceLoader.LookupString(59264), page.Cursor);
             }
             else
             {
@@ -336,20 +336,20 @@ internal sealed class UpdateEntryTask : ServiceRequest
         this.value = value;
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(61651) + this.key + ResourceLoader.LookupString(61646) + this.value;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(61274), this.key);
-        this.h(ResourceLoader.LookupString(61287), this.value);
+        this.SetParameter(ResourceLoader.LookupString(61274), this.key);
+        this.SetParameter(ResourceLoader.LookupString(61287), this.value);
         this.aj(null, null);
         this.ax(
             string.Concat(ResourceLoader.LookupString(61260), this.key, ResourceLoader.LookupString(61040), this.value));
@@ -528,19 +528,19 @@ internal sealed class FetchTagsTask : ServiceRequest
         }
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(70757) + this.RequestPath;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(70698), this.RequestPath);
+        this.SetParameter(ResourceLoader.LookupString(70698), this.RequestPath);
         System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
         TagPage page = new TagPage();
         do
@@ -549,7 +549,7 @@ internal sealed class FetchTagsTask : ServiceRequest
             // on the first pass.
             if (!string.IsNullOrEmpty(page.Name))
             {
-                this.h(ResourceLoader.LookupString(70827), page.Name);
+                this.SetParameter(ResourceLoader.LookupString(70827), page.Name);
             }
             else
             {
@@ -621,20 +621,20 @@ internal sealed class CreateTagTask : ServiceRequest
         this.Value = value;
     }
 
-    protected override string BuildTitle()
+    protected override string Label()
     {
         return ResourceLoader.LookupString(59817) + this.Value + ResourceLoader.LookupString(59788) + this.key;
     }
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         {
             return;
         }
         this.aw();
-        this.h(ResourceLoader.LookupString(59446), this.key);
-        this.h(ResourceLoader.LookupString(59410), this.Value);
+        this.SetParameter(ResourceLoader.LookupString(59446), this.key);
+        this.SetParameter(ResourceLoader.LookupString(59410), this.Value);
         // The reply is ignored; the report echoes the inputs, not the server's answer.
         this.aj(null, null);
         this.ax(

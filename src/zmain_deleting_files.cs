@@ -3,7 +3,7 @@ internal class ValidationCache : RefCounted {
 	protected virtual bool RunCheck(AccountBase account,string scope,string target,string extra)
 	{
 		ItemVerifier kt=new ItemVerifier(scope,target,null);
-		kt.Account=account;
+		kt.ha=account;
 		kt.Execute();
 		return kt.Succeeded;
 	}
@@ -64,7 +64,7 @@ internal class ValidationCache : RefCounted {
 	public delegate int LookupHandler(string target,out bool failed);
 }
 internal sealed class ConfigFileLoader : ProgressCopier {
-	protected override string Describe()
+	protected override string Label()
 	{
 		return ResourceLoader.LookupString(52343)+HashTypeName+ResourceLoader.LookupString(52225)+FilePath;
 	}
@@ -82,11 +82,11 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 		FilePath=a;
 		this.hashType=b;
 	}
-	public override void Checks()
+	public override void Execute()
 	{
 		if(IsCancelled)
 			return ;
-		BeginRun();
+		aw();
 		if(!LongPathFile.FileExists(this.FilePath))
 			throw new System.Exception(ResourceLoader.LookupString(52464)+this.FilePath+ResourceLoader.LookupString(52030));
 		// ReadWrite sharing lets the hash be taken while another process still has the file open
@@ -104,6 +104,6 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 		// Checked after the stream is disposed, so a bad length never leaves the file open.
 		if(!Result.HasValidLength)
 			throw new System.Exception(ResourceLoader.LookupString(52160));
-		ReportStatus(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.FilePath);
+		ax(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.FilePath);
 	}
 }

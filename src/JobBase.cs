@@ -1,0 +1,619 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml;
+
+/// <summary>
+/// One request or job against an account: the bucket, key, query and headers of its request, the
+/// signed send, the reply, the error taken from a failed reply, and the flags and events a
+/// WorkerPool and the commands drive it by.
+/// </summary>
+internal abstract class JobBase
+{
+    /// <summary>
+    /// Hex SHA-256 of an empty body, the payload hash of every request without one.
+    /// </summary>
+    public static readonly string EmptyPayloadHash = HashValue.FromText(4, string.Empty).HexString.ToLowerInvariant();
+
+    private static int lastId;
+
+    public readonly int bw_ = Interlocked.Increment(ref lastId);
+
+    public AccountBase ha;
+
+    public ProxyOptions fu;
+
+    public ConditionSet gh;
+
+    public WorkerPool gm;
+
+    public EventHandler ft;
+
+    public string bs_;
+
+    public string ObjectKey;
+
+    public string bu_;
+
+    public string bv_;
+
+    public string hb;
+
+    public string ErrorMessage;
+
+    public string ErrorTitle;
+
+    public long he;
+
+    public long hf;
+
+    public long hg = -1L;
+
+    public int gj;
+
+    public uint gt = 2u;
+
+    public uint gu;
+
+    public bool ge = true;
+
+    public bool gf = true;
+
+    public bool gi;
+
+    public bool gy = true;
+
+    public bool hk;
+
+    public string TargetPath;
+
+    public long TargetSize;
+
+    public readonly RunGuard fv = new RunGuard();
+
+    public readonly SortedDictionary<string, string> QueryParameters = new SortedDictionary<string, string>(StringComparer.Ordinal);
+
+    private readonly SortedDictionary<string, string> headers = new SortedDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+    private readonly SortedDictionary<string, string> signedHeaders = new SortedDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+    private RefCounted host;
+
+    private volatile bool cancelled;
+
+    private volatile bool stopRequested;
+
+    private volatile bool failed;
+
+    private bool initialized;
+
+    private DateTime started;
+
+    public virtual void Execute()
+    {
+    }
+
+    protected virtual string Label()
+    {
+        return GetType().Name;
+    }
+
+    public virtual RefCounted aa
+    {
+        get
+        {
+            return host;
+        }
+        set
+        {
+            host = value;
+        }
+    }
+
+    /// <summary>
+    /// The job was cancelled; Execute returns at once and loops stop.
+    /// </summary>
+    public bool IsCancelled
+    {
+        get
+        {
+            return cancelled;
+        }
+    }
+
+    /// <summary>
+    /// A stop was asked for (or the job was cancelled); copy loops end at the next block.
+    /// </summary>
+    public bool bk_
+    {
+        get
+        {
+            return cancelled || stopRequested;
+        }
+    }
+
+    /// <summary>
+    /// The job ended with an error.
+    /// </summary>
+    public bool bm_
+    {
+        get
+        {
+            return failed;
+        }
+    }
+
+    public bool IsInitialized
+    {
+        get
+        {
+            return initialized;
+        }
+    }
+
+    public virtual bool IsFinished
+    {
+        get
+        {
+            return gj == 2;
+        }
+    }
+
+    public string bz_
+    {
+        get
+        {
+            return string.IsNullOrEmpty(ErrorMessage) ? Label() : ErrorMessage;
+        }
+    }
+
+    public SortedDictionary<string, string> SignedHeaders
+    {
+        get
+        {
+            return signedHeaders;
+        }
+    }
+
+    public virtual void Initialize()
+    {
+        initialized = true;
+    }
+
+    /// <summary>
+    /// Marks the job running: clears the last error and logs its start.
+    /// </summary>
+    public void aw()
+    {
+        Initialize();
+        started = DateTime.Now;
+        gj = 1;
+        hb = null;
+        ErrorMessage = null;
+        failed = false;
+        if (gy)
+            LogWriter.LogVerbose(Label());
+    }
+
+    public virtual void Cancel()
+    {
+        cancelled = true;
+    }
+
+    public virtual void Stop()
+    {
+        stopRequested = true;
+    }
+
+    public virtual void Suspend()
+    {
+    }
+
+    public virtual void Resume()
+    {
+    }
+
+    public virtual void Reset()
+    {
+        cancelled = false;
+        stopRequested = false;
+        failed = false;
+        gj = 0;
+    }
+
+    public virtual void StopTimer()
+    {
+    }
+
+    public virtual void RunOnDispatcher(Action a)
+    {
+        a();
+    }
+
+    protected virtual void TryResolve()
+    {
+    }
+
+    protected virtual bool IsAvailable
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Called by WorkerPool before a job is queued or run.
+    /// </summary>
+    public void a()
+    {
+        stopRequested = false;
+    }
+
+    /// <summary>
+    /// Cancelled by the pool before it ran.
+    /// </summary>
+    public void bh()
+    {
+        Cancel();
+    }
+
+    /// <summary>
+    /// Stopped by the pool before it ran.
+    /// </summary>
+    public void bj()
+    {
+        Stop();
+        gj = 2;
+    }
+
+    /// <summary>
+    /// Cleanup after the run: the job is finished and its completion handler runs once.
+    /// </summary>
+    public void bg()
+    {
+        StopTimer();
+        gj = 2;
+        EventHandler handler = Interlocked.Exchange(ref ft, null);
+        if (handler != null)
+            handler(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Marks the job failed with the given error code.
+    /// </summary>
+    public void az(string code)
+    {
+        failed = true;
+        hb = code;
+        LogError(bz_);
+    }
+
+    public void ax(string text)
+    {
+        LogWriter.LogInfo(text);
+    }
+
+    public void LogError(string text)
+    {
+        LogWriter.LogError(text);
+    }
+
+    public void g(string subresource)
+    {
+        QueryParameters[subresource] = string.Empty;
+    }
+
+    /// <summary>
+    /// Sets a query parameter; name and value are sent and signed URL-encoded.
+    /// </summary>
+    public void SetParameter(string name, string value)
+    {
+        QueryParameters[StringUtil.UrlEncodeWithOptions(name, true)] = StringUtil.UrlEncodeWithOptions(value, true) ?? string.Empty;
+    }
+
+    public void j(string name)
+    {
+        QueryParameters.Remove(StringUtil.UrlEncodeWithOptions(name, true));
+    }
+
+    public void SetHeader(string name, string value)
+    {
+        headers[name] = value;
+    }
+
+    public void RemoveHeader(string name)
+    {
+        headers.Remove(name);
+        signedHeaders.Remove(name);
+    }
+
+    /// <summary>
+    /// A header that is signed but sent only if the request builder keeps it.
+    /// </summary>
+    public void SetSignedHeader(string name, string value)
+    {
+        signedHeaders[name] = value;
+    }
+
+    public bool HasHeader(string name)
+    {
+        return headers.ContainsKey(name);
+    }
+
+    /// <summary>
+    /// The URL of the job's request: the account's scheme and host, the bucket in the path or in
+    /// the host as StringUtil.UsePathStyleAddressing decides, the key, then the query.
+    /// </summary>
+    public Uri BuildUri(string region = null)
+    {
+        string host = ha.ResolveHost(region ?? string.Empty);
+        string path = ResourceLoader.LookupString(51800);
+        if (!string.IsNullOrEmpty(bs_))
+        {
+            if (StringUtil.UsePathStyleAddressing(ha, host, bs_, null))
+                path += bs_ + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : ResourceLoader.LookupString(51800));
+            else
+                host = bs_ + ResourceLoader.LookupString(42252) + host;
+        }
+        path += StringUtil.UrlEncode(ObjectKey ?? string.Empty);
+        string query = string.Join(ResourceLoader.LookupString(51273), QueryParameters.Select(x => x.Value.Length == 0 && !x.Key.Contains('=') ? x.Key : x.Key + ResourceLoader.LookupString(50993) + x.Value));
+        return new Uri(ha.DefaultScheme + Uri.SchemeDelimiter + host + path + (query.Length > 0 ? ResourceLoader.LookupString(51279) + query : string.Empty));
+    }
+
+    /// <summary>
+    /// Builds and signs the request: date, host, payload hash and session token are set, every
+    /// header is signed (SigV4 through RequestSigner2) and the proxy and certificate options of
+    /// the account are applied.
+    /// </summary>
+    protected virtual HttpWebRequest SendRequest(string method, string payloadHash, int? contentLength = default, string region = null)
+    {
+        Uri uri = BuildUri(region);
+        DateTime date = ClockSync.ApplyOffset(DateTime.Now);
+        string hash = string.IsNullOrEmpty(payloadHash) ? EmptyPayloadHash : payloadHash;
+        SetHeader(ResourceLoader.LookupString(60801), ClockSync.ToLocalUtcString(date));
+        SetHeader(ResourceLoader.LookupString(60539), hash);
+        if (!string.IsNullOrEmpty(ha.SessionToken))
+            SetHeader(ResourceLoader.LookupString(60658), ha.SessionToken);
+        SortedDictionary<string, string> signed = new SortedDictionary<string, string>(signedHeaders, StringComparer.OrdinalIgnoreCase);
+        foreach (KeyValuePair<string, string> header in headers)
+            signed[header.Key] = header.Value;
+        signed[ResourceLoader.LookupString(60425)] = EnumerableExtensions.HostAndPort(uri);
+        string region2 = string.IsNullOrEmpty(region) ? ha.PrimaryEndpoint.BucketName : region;
+        string authorization = RequestSigner2.BuildSignature(ha, region2, ResourceLoader.LookupString(51768), method, uri, QueryParameters, date, signed, hash);
+        HttpWebRequest request = CreateRequest(uri, method, false);
+        foreach (KeyValuePair<string, string> header in headers)
+            AddRequestHeader(request, header.Key, header.Value);
+        request.Headers[ResourceLoader.LookupString(60831)] = authorization;
+        if (contentLength.HasValue && contentLength.Value >= 0)
+            request.ContentLength = contentLength.Value;
+        return request;
+    }
+
+    /// <summary>
+    /// A request for the URL with the account's proxy and certificate options; with withHeaders
+    /// the job's headers are copied onto it.
+    /// </summary>
+    protected HttpWebRequest CreateRequest(Uri uri, string method, bool withHeaders)
+    {
+        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
+        request.Method = method;
+        request.UserAgent = UiText.UserAgent;
+        request.AllowWriteStreamBuffering = false;
+        request.Timeout = Timeout.Infinite;
+        request.ReadWriteTimeout = 300000;
+        ProxyOptions.ConfigureRequest(request, fu ?? (ha != null ? ha.ClientOptions : null));
+        if (withHeaders)
+        {
+            foreach (KeyValuePair<string, string> header in headers)
+                AddRequestHeader(request, header.Key, header.Value);
+        }
+        return request;
+    }
+
+    private static void AddRequestHeader(HttpWebRequest request, string name, string value)
+    {
+        if (string.Equals(name, HttpRequestHeader.ContentType.ToString(), StringComparison.OrdinalIgnoreCase) || string.Equals(name, "Content-Type", StringComparison.OrdinalIgnoreCase))
+            request.ContentType = value;
+        else
+            request.Headers[name] = value;
+    }
+
+    /// <summary>
+    /// Sends the request; a failed reply comes back as WebException after its error code and
+    /// message have been read into hb and ErrorMessage.
+    /// </summary>
+    public HttpWebResponse GetResponse(HttpWebRequest request)
+    {
+        try
+        {
+            return (HttpWebResponse)request.GetResponse();
+        }
+        catch (WebException ex)
+        {
+            an(ex);
+            throw;
+        }
+    }
+
+    /// <summary>
+    /// GET: the reply body as text. A positive limit asks for that many bytes only.
+    /// </summary>
+    public string aj(int? limit = null, string region = null)
+    {
+        HttpWebRequest request = SendRequest(WebRequestMethods.Http.Get, null, null, region);
+        if (limit.HasValue && limit.Value > 0)
+            request.AddRange(0L, limit.Value - 1L);
+        return ReadText(request);
+    }
+
+    /// <summary>
+    /// DELETE, no body; the reply body as text.
+    /// </summary>
+    public string ak(string region = null)
+    {
+        return ReadText(SendRequest("DELETE", null, 0, region));
+    }
+
+    /// <summary>
+    /// PUT with a text body (none when null); the reply body as text.
+    /// </summary>
+    public string al(string body = null, string contentType = null)
+    {
+        return SendText(WebRequestMethods.Http.Put, body, contentType);
+    }
+
+    /// <summary>
+    /// POST with a text body (none when null); the reply body as text.
+    /// </summary>
+    public string SendAndRead(string body, int? limit = null)
+    {
+        return SendText(WebRequestMethods.Http.Post, body, null);
+    }
+
+    /// <summary>
+    /// PUT of a stream: length bytes from its current position.
+    /// </summary>
+    public string PutStream(Stream source, long length, string payloadHash = null)
+    {
+        hg = length;
+        he = 0L;
+        HttpWebRequest request = SendRequest(WebRequestMethods.Http.Put, payloadHash ?? UnsignedPayload, null, null);
+        request.ContentLength = length;
+        using (Stream stream = request.GetRequestStream())
+        {
+            byte[] buffer = new byte[32768];
+            while (he < length && !bk_)
+            {
+                int read = source.Read(buffer, 0, (int)Math.Min(buffer.Length, length - he));
+                if (read <= 0)
+                    break;
+                stream.Write(buffer, 0, read);
+                he += read;
+            }
+        }
+        if (bk_)
+        {
+            request.Abort();
+            return null;
+        }
+        return ReadText(request);
+    }
+
+    /// <summary>
+    /// PUT of part of a file: length bytes from offset.
+    /// </summary>
+    public string PutFile(string path, long offset, long length)
+    {
+        using (FileStream stream = LongPathFile.OpenReadStream(path, FileShare.ReadWrite))
+        {
+            stream.Position = offset;
+            return PutStream(stream, length);
+        }
+    }
+
+    /// <summary>
+    /// GET as a stream; the caller disposes the response.
+    /// </summary>
+    public HttpWebResponse af(HttpWebRequest request)
+    {
+        return GetResponse(request);
+    }
+
+    private static string UnsignedPayload
+    {
+        get
+        {
+            return ResourceLoader.LookupString(42271);
+        }
+    }
+
+    private string SendText(string method, string body, string contentType)
+    {
+        byte[] data = body == null ? new byte[0] : new UTF8Encoding(false).GetBytes(body);
+        if (!string.IsNullOrEmpty(contentType))
+            SetHeader("Content-Type", contentType);
+        HttpWebRequest request = SendRequest(method, HashValue.Compute(4, data).HexString.ToLowerInvariant(), data.Length, null);
+        request.ContentLength = data.Length;
+        if (data.Length > 0)
+        {
+            using (Stream stream = request.GetRequestStream())
+                stream.Write(data, 0, data.Length);
+        }
+        return ReadText(request);
+    }
+
+    private string ReadText(HttpWebRequest request)
+    {
+        using (HttpWebResponse response = GetResponse(request))
+        using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+        {
+            return reader.ReadToEnd();
+        }
+    }
+
+    /// <summary>
+    /// Reads a failed reply: the code and message elements of its XML body, or the HTTP status
+    /// when the body has none. A clock-skew reply resets ClockSync from the server's date.
+    /// </summary>
+    public void an(WebException ex)
+    {
+        hb = ex.Status.ToString();
+        ErrorMessage = ex.Message;
+        HttpWebResponse response = ex.Response as HttpWebResponse;
+        if (response == null)
+            return;
+        hb = ((int)response.StatusCode).ToString();
+        ErrorMessage = response.StatusDescription;
+        try
+        {
+            string body;
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                body = reader.ReadToEnd();
+            if (!string.IsNullOrEmpty(body))
+            {
+                XmlDocument document = new XmlDocument();
+                document.LoadXml(body);
+                XmlElement root = document.DocumentElement;
+                if (root["Code"] != null)
+                    hb = root["Code"].InnerText;
+                if (root["Message"] != null)
+                    ErrorMessage = root["Message"].InnerText;
+            }
+        }
+        catch (XmlException)
+        {
+        }
+        catch (IOException)
+        {
+        }
+        if (ResourceLoader.LookupString(69188) == hb && !string.IsNullOrEmpty(response.Headers[HttpResponseHeader.Date]))
+            ClockSync.SetOffsetFromText(response.Headers[HttpResponseHeader.Date]);
+    }
+
+    /// <summary>
+    /// Lets one caller at a time start the job; c() lets the next one in.
+    /// </summary>
+    internal sealed class RunGuard
+    {
+        private int running;
+
+        public bool a(Action prepare)
+        {
+            if (Interlocked.CompareExchange(ref running, 1, 0) != 0)
+                return false;
+            if (prepare != null)
+                prepare();
+            return true;
+        }
+
+        public void c()
+        {
+            Interlocked.Exchange(ref running, 0);
+        }
+    }
+}
