@@ -50,7 +50,7 @@ internal abstract class FileListCommand : ConsoleRunner
         // queued, or early jobs would be missed.
         AppEvents.OwnerChanged += delegate(object sender, EntryEventArgs e)
         {
-            list.Add(e.a);
+            list.Add(e.Job);
         };
         // The wait below is released only by this handler or by the no-match path in ListWildcard.
         JobDispatcher.Completed += delegate

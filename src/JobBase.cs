@@ -295,7 +295,7 @@ internal abstract class JobBase
 
     public void ax(string text)
     {
-        LogWriter.LogInfo(text);
+        LogWriter.LogSummary(text);
     }
 
     public void LogError(string text)

@@ -495,7 +495,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         // it again.
         if (this.Worker.HasTitle)
         {
-            StateBindings.FirstState.Post(new ConnectionChecker(bs_, ObjectKey, this.Worker.Title));
+            StateBindings.FirstState.Dispatch(new ConnectionChecker(bs_, ObjectKey, this.Worker.Title));
             this.Worker.Title = null;
         }
     }

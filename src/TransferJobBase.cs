@@ -242,7 +242,7 @@ internal abstract class TransferJobBase : LocalCopyTask
         // Every chunk must share the session before any is queued, so each has its worker set when
         // it starts.
         chunks.ForEach(item => item.Worker = session);
-        chunks.ForEach(item => StateBindings.FirstState.Enqueue(item));
+        chunks.ForEach(item => StateBindings.FirstState.Dispatch(item));
 
         // Blocks with no timeout until a chunk signals completion or a final cancel.
         done.WaitOne();

@@ -35,7 +35,7 @@ internal abstract class WebRequestSender : JobBase
 
         // Signed over the empty-payload hash; the session token header must already be set before
         // this point.
-        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.ha, this.ha.PrimaryEndpoint.Region, this.RequestPath, objectKey, null, this.SignedHeaders, d, this.QueryParameters, JobBase.EmptyPayloadHash));
+        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.ha, this.ha.PrimaryEndpoint.BucketName, this.RequestPath, objectKey, null, this.QueryParameters, d, this.SignedHeaders, JobBase.EmptyPayloadHash));
 
         // These two headers are only needed for signing and are removed before the request is
         // built.
