@@ -64,6 +64,17 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
         }
     }
 
+    public static AccessLevel[] All
+    {
+        get
+        {
+            lock (known)
+            {
+                return known.ToArray();
+            }
+        }
+    }
+
     public int r
     {
         get

@@ -21,7 +21,7 @@ sealed class Manifest
     private ConfigSource[] _Pages = new ConfigSource[0];
 
     /// <summary>
-    /// Rebuilt on every read; keys keep first-seen order and each group is sorted by SortKey
+    /// Rebuilt on every read; keys keep first-seen order and each group is sorted by Expires
     /// descending, largest first. Duplicate keys merge into one group.
     /// </summary>
     public KeyValuePair<string, List<ConfigSource>>[] PagesGroupedByKey
@@ -39,8 +39,8 @@ sealed class Manifest
             // 降順にする
             foreach (KeyValuePair<string, List<ConfigSource>> boardAddValue in dict)
             {
-                // Comparing b to a reverses the order, so SortKey 9 comes before 3.
-                boardAddValue.Value.Sort((a, b) => b.SortKey.CompareTo(a.SortKey));
+                // Comparing b to a reverses the order, so the latest date comes first.
+                boardAddValue.Value.Sort((a, b) => b.Expires.CompareTo(a.Expires));
             }
             return dict.ToArray();
         }

@@ -91,8 +91,8 @@ internal sealed class CompositeCheck : JobBase
         request.Content.Conditions = request.Content.Conditions
             .Concat(new[]
             {
-                new Condition { Target = new ConditionTarget(), Kind = 1 },
-                new Condition { Target = new ConditionTarget(), Kind = 2 }
+                new Condition { Target = new Endpoint(), Kind = 1 },
+                new Condition { Target = new Endpoint(), Kind = 2 }
             })
             .ToArray();
 
@@ -103,7 +103,7 @@ internal sealed class CompositeCheck : JobBase
     private bool HasBothKinds(Condition[] conditions)
     {
         // Only conditions whose target has node type 3 count.
-        var matching = conditions.Where(condition => 3 == condition.Target.NodeType);
+        var matching = conditions.Where(condition => 3 == condition.Target.Type);
 
         bool hasFirst = matching.Any(condition => 1 == condition.Kind);
         bool hasSecond = matching.Any(condition => 2 == condition.Kind);

@@ -38,7 +38,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 			Condition[] conditions = (content != null) ? content.Conditions : null;
 			// True only when at least one condition has a Target whose k_ is 1 or 2. Null
 			// conditions and null targets are skipped, not thrown on.
-			return conditions != null && conditions.Any((Condition condition) => 2 == condition?.Target?.k_ || 1 == condition?.Target?.k_);
+			return conditions != null && conditions.Any((Condition condition) => 2 == condition?.Target?.Type || 1 == condition?.Target?.Type);
 		}
 	}
 

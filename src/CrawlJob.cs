@@ -59,8 +59,8 @@ sealed class CrawlJob : JobBase
             manifest = Manifest.FromXml(this.aj(null, null));
             // Counts accumulate across rounds; they were reset to zero above so a rerun starts
             // fresh.
-            this.ActiveCount += manifest.Pages.Count(x => !x.Done);
-            this.FinishedCount += manifest.Pages.Count(x => x.Done);
+            this.ActiveCount += manifest.Pages.Count(x => !x.IsFlagged);
+            this.FinishedCount += manifest.Pages.Count(x => x.IsFlagged);
             // Copying the handler to a local avoids a race if it is cleared between the null check
             // and the call.
             EventHandler<ManifestEventArgs> handler = this.PageLoaded;

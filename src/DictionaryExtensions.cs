@@ -4,12 +4,12 @@ using System.Linq;
 
 internal static class DictionaryExtensions
 {
-    public static bool ContainsKeyIgnoreCase<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+    public static bool ContainsKeyIgnoreCase<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
     {
         return dictionary.Keys.Any(k => string.Equals(Convert.ToString(k), Convert.ToString(key), StringComparison.OrdinalIgnoreCase));
     }
 
-    public static TValue GetValueIgnoreCase<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+    public static TValue GetValueIgnoreCase<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
     {
         return dictionary.FirstOrDefault(pair => string.Equals(Convert.ToString(pair.Key), Convert.ToString(key), StringComparison.OrdinalIgnoreCase)).Value;
     }

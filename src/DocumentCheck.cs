@@ -5,7 +5,7 @@ using System.Net;
 /// </summary>
 internal sealed class DocumentCheck : JobBase
 {
-    public EntryList Document { get; private set; }
+    public TagCollection Document { get; private set; }
 
     protected override string Label() => ResourceLoader.LookupString(55921) + bs_;
 
@@ -17,7 +17,7 @@ internal sealed class DocumentCheck : JobBase
 
         try
         {
-            Document = EntryList.Parse(aj());
+            Document = TagCollection.FromXml(aj());
         }
         catch (WebException ex)
         {

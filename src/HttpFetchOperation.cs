@@ -46,7 +46,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		{
 			this.ReportTertiary(this.TertiaryEntries.First<BinaryValue>());
 		}
-		if (this.ha.@as)
+		if (this.ha.IsSecure)
 		{
 			this.SetHeader(ResourceLoader.LookupString(49881), ResourceLoader.LookupString(49845));
 		}

@@ -298,6 +298,11 @@ internal abstract class JobBase
         LogWriter.LogSummary(text);
     }
 
+    public void au(string text)
+    {
+        LogWriter.LogWarning(text);
+    }
+
     public void LogError(string text)
     {
         LogWriter.LogError(text);
@@ -391,6 +396,16 @@ internal abstract class JobBase
         request.Headers[ResourceLoader.LookupString(60831)] = authorization;
         if (contentLength.HasValue && contentLength.Value >= 0)
             request.ContentLength = contentLength.Value;
+        return request;
+    }
+
+    /// <summary>
+    /// A GET of an absolute URL that accepts the given format.
+    /// </summary>
+    protected HttpWebRequest s(Uri uri, string accept, bool withHeaders)
+    {
+        HttpWebRequest request = CreateRequest(uri, WebRequestMethods.Http.Get, withHeaders);
+        request.Accept = accept;
         return request;
     }
 

@@ -19,7 +19,7 @@ sealed class LineSet
     /// Entries are joined with comma and CRLF; the constructor splits on CR and LF, so the commas
     /// stay inside each entry on reparse.
     /// </summary>
-    public string Text { get { return string.Join(",\r\n", entries.Select(x => x.q)); } }
+    public string Text { get { return string.Join(",\r\n", entries.Select(x => x.Name)); } }
 
     public LineSet() : this(0, string.Empty) { }
 
@@ -56,7 +56,7 @@ sealed class LineSet
             }
             catch (ArgumentOutOfRangeException)
             {
-                throw new FormatException(IN_REGION + region.q + NOT_SUPPORT);
+                throw new FormatException(IN_REGION + region.Name + NOT_SUPPORT);
             }
         }
 

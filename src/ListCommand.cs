@@ -152,7 +152,7 @@ internal sealed class ListCommand : ConsoleRunner {
         // Widths are taken over the whole page, including folder entries, so that all columns line
         // up.
         int keyWidth = entries.Max(e => e.Key.Length);
-        int nameWidth = entries.Max(e => StringUtil.GetLastSegment(e.Key).Length);
+        int nameWidth = entries.Max(e => StringUtil.GetFileName(e.Key).Length);
         int sizeWidth = entries.Max(e => e.Revision.ToString().Length);
         int sizeTextWidth = entries.Max(e => ByteSizeFormatter.FormatBytes(e.Revision).Length);
         int dateWidth = entries.Max(e => e.Expires.ToString(ResourceLoader.LookupString(32269)).Length);

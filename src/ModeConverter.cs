@@ -111,7 +111,7 @@ internal sealed partial class ModeConverter : CaseAwareMap<AccessLevel>
 		if (provider == null)
 			return modes;
 
-		return provider.options.Filter(modes);
+		return provider.options.MergeWith(modes);
 	}
 
 	public AccessLevel[] Modes

@@ -36,7 +36,8 @@ internal static class NativeFileApi
         public FileAttributes FileAttributes;
         public FileTimeStruct CreationTime;
         public FileTimeStruct LastAccessTime;
-        public FileTimeStruct LastWriteTime;
+        public int LastWriteTimeLow;
+        public int LastWriteTimeHigh;
         public int FileSizeHigh;
         public int FileSizeLow;
         public int Reserved0;
@@ -75,7 +76,7 @@ internal static class NativeFileApi
     public static extern bool d(string path, IntPtr securityAttributes);
 
     [DllImport("kernel32.dll", EntryPoint = "GetFileAttributesW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern int e(string path);
+    public static extern uint e(string path);
 
     [DllImport("kernel32.dll", EntryPoint = "SetFileAttributesW", CharSet = CharSet.Unicode, SetLastError = true)]
     public static extern bool f(string path, uint attributes);

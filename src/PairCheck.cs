@@ -1,6 +1,6 @@
 internal sealed class PairCheck : JobBase
 {
-    public EntryList Pair;
+    public TagCollection Pair;
 
     protected override string Label() => ResourceLoader.LookupString(55606) + bs_;
 

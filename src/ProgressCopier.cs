@@ -244,11 +244,11 @@ internal abstract class ProgressCopier : JobBase
         // Only the file-name part is checked for a dot, so a dot in a directory name does not
         // split the name. Otherwise the suffix goes before the last extension.
         if (!LongPathFile.GetFileName(name).Contains('.'))
-            return name + ResourceLoader.LookupString(46974) + AppContext.a.cid();
+            return name + ResourceLoader.LookupString(46974) + AppContext.Current.GenerateName();
 
         var index = name.LastIndexOf('.');
 
-        return name.Substring(0, index) + ResourceLoader.LookupString(46974) + AppContext.a.cid() + ResourceLoader.LookupString(46968) + name.Substring(index + 1);
+        return name.Substring(0, index) + ResourceLoader.LookupString(46974) + AppContext.Current.GenerateName() + ResourceLoader.LookupString(46968) + name.Substring(index + 1);
     }
 
     protected virtual bool IsPrepared

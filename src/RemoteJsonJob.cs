@@ -50,7 +50,7 @@ internal abstract class RemoteJsonJob : JobBase
     {
         try
         {
-            using (WebResponse response = request.aj())
+            using (WebResponse response = request.GetResponse())
             {
                 onSuccess(ReadBody(response));
             }

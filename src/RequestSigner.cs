@@ -38,7 +38,7 @@ internal static class RequestSigner
             systemTextStringBuilder1.AppendFormat(ResourceLoader.LookupString(43015), bucketSegment);
         }
         // The object key is always appended, even when it is null or empty.
-        systemTextStringBuilder1.AppendFormat(ResourceLoader.LookupString(43015), StringUtil.i(objectKey));
+        systemTextStringBuilder1.AppendFormat(ResourceLoader.LookupString(43015), StringUtil.UrlEncode(objectKey));
 
         var str1 = new System.Text.StringBuilder();
 

@@ -33,7 +33,7 @@ internal sealed class ResourceFetchTask : ApiFetcher
 			// The parsed data replaces the empty default only once both the download and the parse
 			// succeed.
 			Data = ResourceData.d(DownloadJson(resourcePath));
-			ax(string.Format(ResourceLoader.LookupString(69880), Data.SetParameter));
+			ax(string.Format(ResourceLoader.LookupString(69880), Data.h));
 		}
 	}
 }

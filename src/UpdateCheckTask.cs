@@ -65,7 +65,7 @@ internal sealed class UpdateCheckTask : FileTask
 					requestStream.Dispose();
 				}
 			}
-			System.Net.WebResponse response = request.aj();
+			System.Net.WebResponse response = request.GetResponse();
 			try
 			{
 				RemoteInfo = ReleaseInfo.e(response.GetResponseStream());

@@ -37,7 +37,7 @@ internal sealed class UploadTask : FileTask
 					requestStream.Dispose();
 				}
 			}
-			System.Net.WebResponse response = request.aj();
+			System.Net.WebResponse response = request.GetResponse();
 			try
 			{
 				System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());

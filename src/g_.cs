@@ -358,7 +358,7 @@ internal sealed class ConditionSet
 	{
 		Condition[] array = Conditions ?? new Condition[0];
 		IEnumerable<Condition> matching = array.Where((Condition c) => c?.Target?.Type == type);
-		return string.Join(ResourceLoader.LookupString(33106), matching.Select((Condition c) => KindNames.Instance[c.Kind]));
+		return string.Join(ResourceLoader.LookupString(33106), matching.Select((Condition c) => KindNames3.LowercaseValues[c.Kind]));
 	}
 
 	public string Describe()
@@ -433,7 +433,7 @@ internal sealed class Condition
 		{
 			stringBuilder.Append(Target.ToText());
 		}
-		stringBuilder.AppendFormat(ResourceLoader.LookupString(34153), KindNames.Instance[Kind]);
+		stringBuilder.AppendFormat(ResourceLoader.LookupString(34153), KindNames3.LowercaseValues[Kind]);
 		stringBuilder.Append(ResourceLoader.LookupString(34120));
 		return stringBuilder.ToString();
 	}
@@ -451,7 +451,7 @@ internal sealed class Condition
 			}
 			if (ResourceLoader.LookupString(34278) == xmlNode.LocalName)
 			{
-				condition.Kind = KindNames.Instance[xmlNode.InnerText];
+				condition.Kind = KindNames3.LowercaseValues[xmlNode.InnerText];
 			}
 		}
 		return condition;

@@ -1,0 +1,44 @@
+using System.Linq;
+using System.Xml;
+
+/// <summary>
+/// One page of an object listing: its entries, whether more pages follow and the cursor that
+/// asks for the next one.
+/// </summary>
+internal sealed class FetchState
+{
+    public SessionToken[] Items = new SessionToken[0];
+
+    /// <summary>
+    /// More pages follow.
+    /// </summary>
+    public bool i;
+
+    /// <summary>
+    /// The cursor of the next page.
+    /// </summary>
+    public string c;
+
+    /// <summary>
+    /// The cursor came under the continuation name, so the next request sends it under that name.
+    /// </summary>
+    public bool j;
+
+    public static FetchState a(string xml)
+    {
+        XmlElement root = XmlLoader.Parse(xml).Root;
+        FetchState state = new FetchState();
+        state.i = root[ResourceLoader.LookupString(66237)] != null && bool.Parse(root[ResourceLoader.LookupString(66237)].InnerText);
+        state.j = root[ResourceLoader.LookupString(42321)] != null;
+        XmlElement cursor = state.j ? root[ResourceLoader.LookupString(42321)] : root[ResourceLoader.LookupString(42326)];
+        state.c = cursor == null ? null : cursor.InnerText;
+        state.Items = root.ChildNodes.Cast<XmlNode>()
+            .Where(node => node.Name == ResourceLoader.LookupString(66209))
+            .Select(node => SessionToken.FromXml(node))
+            .Concat(root.ChildNodes.Cast<XmlNode>()
+                .Where(node => node.Name == ResourceLoader.LookupString(42316))
+                .Select(node => new SessionToken(node[ResourceLoader.LookupString(67419)].InnerText)))
+            .ToArray();
+        return state;
+    }
+}

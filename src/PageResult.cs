@@ -1,0 +1,49 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+
+/// <summary>
+/// One page of the bucket listing: the buckets, their owner and the marker of the next page.
+/// </summary>
+internal sealed class PageResult
+{
+    public MatchedEntry[] bmh = new MatchedEntry[0];
+
+    public Endpoint c = new Endpoint();
+
+    /// <summary>
+    /// The marker of the next page; empty on the last one.
+    /// </summary>
+    public string b;
+
+    public static PageResult a(string xml)
+    {
+        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement owner = root[ResourceLoader.LookupString(67526)];
+        XmlElement marker = root[ResourceLoader.LookupString(57885)];
+        return new PageResult
+        {
+            c = owner == null ? new Endpoint() : Endpoint.FromXml(owner),
+            b = marker == null ? null : marker.InnerText,
+            bmh = root.ChildNodes.Cast<XmlNode>()
+                .Where(node => node.Name == ResourceLoader.LookupString(68238))
+                .Select(node => new MatchedEntry
+                {
+                    Name = node[ResourceLoader.LookupString(66063)].InnerText,
+                    CreationDate = node[ResourceLoader.LookupString(67391)] == null ? DateTime.MinValue : DateTime.Parse(node[ResourceLoader.LookupString(67391)].InnerText, CultureInfo.InvariantCulture),
+                    Region = node[ResourceLoader.LookupString(55304)] == null ? null : node[ResourceLoader.LookupString(55304)].InnerText
+                })
+                .ToArray()
+        };
+    }
+}
+
+internal sealed class MatchedEntry
+{
+    public string Name;
+
+    public DateTime CreationDate;
+
+    public string Region;
+}
