@@ -45,6 +45,7 @@ internal sealed class AppSettings
     public IntSetting PollIntervalMs = new IntSetting { IntValue = 1000 };
     public IntSetting SessionLifetimeMs = new IntSetting { IntValue = 1000 };
     public IntSetting HistoryLimit = new IntSetting();
+    public IntSetting ConcurrentUploads = new IntSetting();
 
     public LongSetting MaxCacheBytes = new LongSetting { LongValue = 16L * 1024L * 1024L };
     public LongSetting MaxLogBytes = new LongSetting { LongValue = 16L * 1024L * 1024L };

@@ -3,9 +3,9 @@
 /// </summary>
 internal interface IArchiveStream
 {
-    bool CanHandle(ArchiveEntry entry);
+    bool CanHandle(Ionic.Zip.ZipEntry entry);
 
-    bool ShouldSkip(ArchiveEntry entry);
+    bool ShouldSkip(Ionic.Zip.ZipEntry entry);
 
     void Write(byte[] buffer, int offset, int count);
 

@@ -1,10 +1,10 @@
 /// <summary>
-/// Reads and writes the ConcurrentUploads.Limit setting as text; all four labels come from resource
+/// Reads and writes the ConcurrentUploads setting as text; all four labels come from resource
 /// lookups.
 /// </summary>
-internal sealed class IntegerSettingHandler : SettingHandler
+internal sealed class IntegerSettingHandler : SettingsCommandBase
 {
-    public override string DisplayName
+    public override string Name
     {
         get
         {
@@ -12,7 +12,7 @@ internal sealed class IntegerSettingHandler : SettingHandler
         }
     }
 
-    protected override string Caption
+    protected override string Label
     {
         get
         {
@@ -20,7 +20,7 @@ internal sealed class IntegerSettingHandler : SettingHandler
         }
     }
 
-    protected override string Description
+    protected override string CommandName
     {
         get
         {
@@ -28,7 +28,7 @@ internal sealed class IntegerSettingHandler : SettingHandler
         }
     }
 
-    protected override string Hint
+    protected override string Description
     {
         get
         {
@@ -37,20 +37,20 @@ internal sealed class IntegerSettingHandler : SettingHandler
     }
 
     /// <summary>
-    /// Returns the limit as plain decimal text, so what this writes can be read back by SetValue.
+    /// Returns the limit as plain decimal text, so what this writes can be read back by WriteValue.
     /// </summary>
-    public override string GetValue(AppSettings settings)
+    public override string ReadValue(AppSettings settings)
     {
-        return settings.ConcurrentUploads.Limit.ToString();
+        return settings.ConcurrentUploads.IntValue.ToString();
     }
 
     /// <summary>
     /// int.Parse accepts only a whole number in the current culture; null, non-numeric or
-    /// out-of-range text throws and leaves Limit unchanged.
+    /// out-of-range text throws and leaves the value unchanged.
     /// </summary>
-    public override void SetValue(AppSettings settings, string value)
+    public override void WriteValue(AppSettings settings, string value)
     {
-        settings.ConcurrentUploads.Limit = int.Parse(value);
+        settings.ConcurrentUploads.IntValue = int.Parse(value);
     }
 
     public IntegerSettingHandler()

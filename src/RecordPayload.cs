@@ -5,7 +5,7 @@ using System.Xml;
 
 internal sealed class RecordPayload
 {
-	public RecordStatus status;
+	public Ionic.Zlib.CompressionLevel status;
 	public int code;
 	public string message;
 	/// <summary>
@@ -65,7 +65,7 @@ internal sealed class RecordPayload
 		XmlElement documentElement = XmlLoader.c(a).gu_;
 		return new RecordPayload
 		{
-			status = (RecordStatus)int.Parse(documentElement[ResourceLoader.LookupString(42579)].InnerText),
+			status = (Ionic.Zlib.CompressionLevel)int.Parse(documentElement[ResourceLoader.LookupString(42579)].InnerText),
 			code = int.Parse(documentElement[ResourceLoader.LookupString(42544)].InnerText),
 			message = documentElement[ResourceLoader.LookupString(42558)].InnerText
 		};

@@ -1,0 +1,4 @@
+internal sealed class DetailedRecord
+{
+    public string Url;
+}

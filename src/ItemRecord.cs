@@ -1,0 +1,4 @@
+internal sealed class ItemRecord
+{
+    public string ObjectKey;
+}

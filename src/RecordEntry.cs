@@ -1,0 +1,4 @@
+internal sealed class RecordEntry
+{
+    public string Author;
+}

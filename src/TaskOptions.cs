@@ -1,0 +1,12 @@
+/// <summary>
+/// What a new bucket is created with: its object lock document, whether the ownership header is
+/// left out, and whether the follow-up delete is skipped.
+/// </summary>
+internal sealed class TaskOptions
+{
+    public iz a = new iz();
+
+    public bool b;
+
+    public bool c;
+}
