@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Ionic.Zip;
+using Ionic.Zlib;
 
 internal abstract class LocalCopyTask : ProgressCopier
 {
@@ -175,25 +177,25 @@ internal abstract class LocalCopyTask : ProgressCopier
             base.ResetCounters();
             ProgressTimer.Enabled = true;
             TargetPath = CreateTempPath(this.SourcePath);
-            using (ArchiveWriter writer = new ArchiveWriter())
+            using (ZipFile writer = new ZipFile())
             {
-                writer.Level = Options.status;
-                writer.ByteOrder = ByteOrders.LittleEndian;
+                writer.CompressionLevel = Options.status;
+                writer.UseZip64WhenSaving = Zip64Option.AsNecessary;
                 if (!DebugFlags.IsEnabled)
                     writer.Comment = UiText.HelpUrl;
-                writer.Encoding = new UTF8Encoding();
-                writer.Access = AccessModes.ReadWrite;
-                writer.Compression = CompressionModes.Maximum;
+                writer.AlternateEncoding = new UTF8Encoding();
+                writer.AlternateEncodingUsage = ZipOption.AsNecessary;
+                writer.CompressionMethod = CompressionMethod.Deflate;
                 if (Options.HasMessage)
                 {
-                    writer.WriteMode = WriteModes.Encrypted;
-                    writer.Secret = Options.message;
+                    writer.Encryption = EncryptionAlgorithm.WinZipAes256;
+                    writer.Password = Options.message;
                 }
                 // isFirst records compression (a level above 0) and isSecond records encryption.
                 // Both are set before writing, from the writer's settings.
-                metadata.isFirst = (int)writer.Level > 0;
-                metadata.isSecond = writer.WriteMode != 0;
-                writer.Progress += this.OnWriterProgress;
+                metadata.isFirst = (int)writer.CompressionLevel > 0;
+                metadata.isSecond = writer.Encryption != 0;
+                writer.SaveProgress += this.OnWriterProgress;
                 using (FileStream source = LongPathFile.OpenReadStream(this.SourcePath, FileShare.ReadWrite))
                 {
                     // The timestamp field holds the source length in bytes, not a time. Validate
@@ -236,7 +238,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             this.IsBusy = true;
             // The archive is checked again after it is closed. Only a file that passes the check
             // is marked ready.
-            if (!ArchiveWriter.Verify(TargetPath))
+            if (!ZipFile.CheckZip(TargetPath))
                 throw new Exception(ResourceLoader.LookupString(63872));
             this.Metadata = metadata;
             this.IsReady = true;
@@ -270,7 +272,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             using (FileStream source = LongPathFile.OpenReadStream(this.SourcePath, FileShare.ReadWrite))
             {
                 metadata.timestamp = source.Length;
-                using (ChunkWriter writer = new ChunkWriter(LongPathFile.OpenStream(TargetPath, FileMode.OpenOrCreate), ToggleState.Off))
+                using (GZipStream writer = new GZipStream(LongPathFile.OpenStream(TargetPath, FileMode.OpenOrCreate), CompressionMode.Compress))
                 {
                     if (!DebugFlags.IsEnabled)
                         writer.Comment = UiText.HelpUrl;
@@ -500,7 +502,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         }
     }
 
-    private void OnWriterProgress(object sender, ProgressEventArgs e)
+    private void OnWriterProgress(object sender, SaveProgressEventArgs e)
     {
         this.he = e.BytesTransferred;
         // Setting Cancel from IsCancelled lets the archive writer stop partway through a save.

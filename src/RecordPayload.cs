@@ -2,10 +2,11 @@ using System.Linq;
 using System.Security;
 using System.Text;
 using System.Xml;
+using Ionic.Zlib;
 
 internal sealed class RecordPayload
 {
-	public RecordStatus status;
+	public CompressionLevel status;
 	public int code;
 	public string message;
 	/// <summary>
@@ -65,7 +66,7 @@ internal sealed class RecordPayload
 		XmlElement documentElement = XmlLoader.c(a).gu_;
 		return new RecordPayload
 		{
-			status = (RecordStatus)int.Parse(documentElement[ResourceLoader.LookupString(42579)].InnerText),
+			status = (CompressionLevel)int.Parse(documentElement[ResourceLoader.LookupString(42579)].InnerText),
 			code = int.Parse(documentElement[ResourceLoader.LookupString(42544)].InnerText),
 			message = documentElement[ResourceLoader.LookupString(42558)].InnerText
 		};
