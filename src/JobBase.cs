@@ -189,7 +189,6 @@ internal abstract class JobBase
     /// </summary>
     public void aw()
     {
-        Initialize();
         started = DateTime.Now;
         gj = 1;
         hb = null;
