@@ -69,6 +69,11 @@ internal abstract class JobBase
 
     public bool hk;
 
+    /// <summary>
+    /// What the caller that queued the job keeps with it (the copy a listing fans out, the upload a walk feeds).
+    /// </summary>
+    public object Info;
+
     public string TargetPath;
 
     public long TargetSize;
