@@ -23,6 +23,11 @@ internal static class LogWriter
 		}
 	}
 
+	public static void Flush()
+	{
+		LogWriter._signal.Set();
+	}
+
 	public static bool HasPendingEntries()
 	{
 		lock (LogWriter._backlog)
