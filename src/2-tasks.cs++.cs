@@ -8,25 +8,25 @@ internal abstract class FileListCommand : ConsoleRunner
     protected override void PrintUsage()
     {
         ConsoleWriter.WriteMarkup(
-            ResourceLoader.LookupString(4272) + ((ICommandHost)this).c + ResourceLoader.LookupString(3850) +
+            ResourceLoader.LookupString(4272) + ((ICommandHost)this).Name + ResourceLoader.LookupString(3850) +
             this.FormatUsage(ResourceLoader.LookupString(4074)) +
-            ResourceLoader.LookupString(3973) + StringExtensions.Capitalize(((ICommandHost)this).c) +
+            ResourceLoader.LookupString(3973) + StringExtensions.Capitalize(((ICommandHost)this).Name) +
             ResourceLoader.LookupString(3454) +
             Separator +
             ResourceLoader.LookupString(3362) +
             Separator +
             ResourceLoader.LookupString(3574) +
-            StringExtensions.Capitalize(((ICommandHost)this).c) +
+            StringExtensions.Capitalize(((ICommandHost)this).Name) +
             ResourceLoader.LookupString(3479) +
             Separator +
             ResourceLoader.LookupString(3459) +
             Separator +
             ResourceLoader.LookupString(3155) +
-            StringExtensions.Capitalize(((ICommandHost)this).c) +
+            StringExtensions.Capitalize(((ICommandHost)this).Name) +
             ResourceLoader.LookupString(2866) +
             Separator +
             ResourceLoader.LookupString(2858) +
-            StringExtensions.Capitalize(((ICommandHost)this).c) +
+            StringExtensions.Capitalize(((ICommandHost)this).Name) +
             ResourceLoader.LookupString(3031) +
             Separator +
             ResourceLoader.LookupString(3022));
@@ -62,8 +62,8 @@ internal abstract class FileListCommand : ConsoleRunner
 
         // When e is set on the source, the whole source is queued as one request and no wildcard
         // expansion takes place.
-        if (source.e)
-            JobDispatcher.QueueRequest(source.buw, destination, recursive);
+        if (source.HasNoFolder)
+            JobDispatcher.QueueRequest(source.Bucket, destination, recursive);
         else
             FileListCommand.ListWildcard(source, destination, recursive, autoResetEvent);
 
@@ -84,29 +84,29 @@ internal abstract class FileListCommand : ConsoleRunner
     /// </summary>
     private static void ListWildcard(BucketEntry source, BucketEntry destination, bool recursive, AutoResetEvent done)
     {
-        BucketEntry target = new BucketEntry(source.buw, string.Empty);
+        BucketEntry target = new BucketEntry(source.Bucket, string.Empty);
         // The text before the first '*' or '?' is a literal prefix and is used to narrow the
         // server-side listing.
-        int num = source.dq_.IndexOfAny(new char[] { '*', '?' });
+        int num = source.Key.IndexOfAny(new char[] { '*', '?' });
         // A key with no wildcard is dispatched directly as a single item, without any listing.
         if (num < 0)
         {
-            JobDispatcher.DispatchBatch(new SessionToken[] { new SessionToken(source.bux) }, target, destination, recursive);
+            JobDispatcher.DispatchBatch(new SessionToken[] { new SessionToken(source.Key) }, target, destination, recursive);
             return;
         }
-        string text = source.dq_.Substring(0, num);
+        string text = source.Key.Substring(0, num);
         // The delimiter is passed only when the prefix is empty, which keeps a bare pattern to the
         // top level.
         string text2 = (string.IsNullOrEmpty(text) ? ResourceLoader.LookupString(25044) : null);
         // Trailing delimiter characters are trimmed from the key before it becomes a pattern, so
         // the pattern is matched against keys without that trailing character.
-        GlobRegex pattern = new GlobRegex(source.dq_.TrimEnd(new char[] { ResourceLoader.LookupString(25044)[0] }));
+        GlobRegex pattern = new GlobRegex(source.Key.TrimEnd(new char[] { ResourceLoader.LookupString(25044)[0] }));
         bool hasMatches = true;
-        PagedFetchCommand jy = new PagedFetchCommand(source.buw, text, text2)
+        PagedFetchCommand jy = new PagedFetchCommand(source.Bucket, text, text2)
         {
             PageLoaded = delegate(object sender, ConnectionEventArgs e)
             {
-                SessionToken[] array = e.Target.k;
+                SessionToken[] array = e.Target.Items;
                 SessionToken[] array2 = array.Where(val => pattern.IsMatch(val.Key)).ToArray();
                 // The flag starts true and is ANDed per page, so a single page with no matches is
                 // enough to trigger the warning, even if other pages matched.
@@ -119,7 +119,7 @@ internal abstract class FileListCommand : ConsoleRunner
                 // depends on the dispatcher.
                 if (!hasMatches)
                 {
-                    ConsoleWriter.WriteWarning(ResourceLoader.LookupString(4029) + source.dq_ + ResourceLoader.LookupString(3442));
+                    ConsoleWriter.WriteWarning(ResourceLoader.LookupString(4029) + source.Key + ResourceLoader.LookupString(3442));
                     done.Set();
                 }
             }

@@ -17,7 +17,7 @@ internal static class BackgroundJobs
             ItemCompleted = (sender, args) => OnFilteredItem(filter, sender, args),
             ItemFailed = (sender, args) => OnDownloadRequested(filter, sender, args)
         };
-        job.ft = (sender, args) => Logger.a();
+        job.ft = (sender, args) => LogWriter.Flush();
         StateBindings.FirstState.Dispatch(job);
     }
 
@@ -266,7 +266,7 @@ internal static class BackgroundJobs
         }
 
         // This point is reached only by the caller whose release emptied the counter.
-        Logger.a();
+        LogWriter.Flush();
         AppEvents.RaiseEmptyMessage();
         EventHandler completed = AllCompleted;
         if (completed != null)

@@ -87,16 +87,16 @@ internal sealed class DuplicateReportCommand : ConsoleRunner
 
     private uint ReportGroups(BucketEntry entry, int mode, int threshold, ArgumentParser2 options)
     {
-        var wildcard = entry.Path.IndexOfAny(new[] { '*', '?' });
-        var prefix = wildcard >= 0 ? entry.Path.Substring(0, wildcard) : entry.Path;
-        var pattern = new GlobRegex(wildcard >= 0 ? entry.Path : ResourceLoader.LookupString(15715));
+        var wildcard = entry.Key.IndexOfAny(new[] { '*', '?' });
+        var prefix = wildcard >= 0 ? entry.Key.Substring(0, wildcard) : entry.Key;
+        var pattern = new GlobRegex(wildcard >= 0 ? entry.Key : ResourceLoader.LookupString(15715));
         var groups = new Dictionary<string, List<ConfigSource>>(StringComparer.Ordinal);
 
         var job = new CrawlJob(entry.Bucket, prefix, null)
         {
             PageLoaded = (sender, e) =>
             {
-                var matches = e.Manifest.Groups.Where(group => pattern.IsMatch(group.Key)).ToArray();
+                var matches = e.Manifest.PagesGroupedByKey.Where(group => pattern.IsMatch(group.Key)).ToArray();
 
                 if (!options.SortResults)
                 {
@@ -177,9 +177,9 @@ internal sealed class DuplicateReportCommand : ConsoleRunner
         var details = string.Empty;
 
         if (!item.IsPrimary)
-            details = ResourceLoader.LookupString(12347) + item.Time + ResourceLoader.LookupString(12331) + ByteSizeFormatter.FormatBytes(item.Size) + ResourceLoader.LookupString(12524) + ModeConverter.Current[item.StorageClass];
+            details = ResourceLoader.LookupString(12347) + item.Expires + ResourceLoader.LookupString(12331) + ByteSizeFormatter.FormatBytes(item.Revision) + ResourceLoader.LookupString(12524) + ModeConverter.Current[item.Kind];
 
-        Console.WriteLine((withDate ? ResourceLoader.LookupString(12504) + item.Date : string.Empty) + ResourceLoader.LookupString(12494) + text + string.Format(ResourceLoader.LookupString(12479), item.Tag) + details + ResourceLoader.LookupString(11857) + item.Key.Text + ResourceLoader.LookupString(11845) + item.Hash);
+        Console.WriteLine((withDate ? ResourceLoader.LookupString(12504) + item.Date : string.Empty) + ResourceLoader.LookupString(12494) + text + string.Format(ResourceLoader.LookupString(12479), item.Label) + details + ResourceLoader.LookupString(11857) + item.Key + ResourceLoader.LookupString(11845) + item.Text);
     }
 
     private IEnumerable<KeyValuePair<string, List<ConfigSource>>> FilterGroups(int mode, int threshold, KeyValuePair<string, List<ConfigSource>>[] groups)

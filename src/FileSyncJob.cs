@@ -89,11 +89,11 @@ internal sealed class FileSyncJob : JobBase
                     ha = ha,
                     aa = aa,
                     Info = Info,
-                    CachedContent = CachedContent,
+                    gh = gh,
                     ItemFailed = ItemFailed,
                     ItemCompleted = ItemCompleted
                 };
-                retryJob.Status = 4;
+                retryJob.gj = 4;
                 retryJob.hb = ex.GetType().ToString();
                 retryJob.ErrorMessage = ex.Message;
                 FileSyncJob failedJob = retryJob;
@@ -104,11 +104,11 @@ internal sealed class FileSyncJob : JobBase
     }
     /// <summary>
     /// Fetched at most once per job and only when encryption is enabled; a failed fetch leaves
-    /// CachedContent null.
+    /// gh null.
     /// </summary>
     private void LoadContent()
     {
-        if (AppSettings.Instance.Encrypted.Value && CachedContent == null)
+        if (AppSettings.Instance.Encrypted.Value && gh == null)
         {
             ContentRequest request = new ContentRequest(bs_)
             {
@@ -116,7 +116,7 @@ internal sealed class FileSyncJob : JobBase
             };
             if (WorkerPool.TryExecute(request))
             {
-                CachedContent = request.Content;
+                gh = request.Content;
             }
         }
     }

@@ -4,14 +4,14 @@ using System.Xml;
 
 internal sealed class ItemCollection : SyncJob {
   public ItemCollection( string id, SessionToken[] items ) {
-    this.bw_ = id;
+    this.bs_ = id;
     this.items = items;
   }
 
   public ItemCollection( string id, ConfigSource[] items ) {
-    this.bw_ = id;
-    // Only BucketName and FileName carry over to each token.
-    this.items = Array.ConvertAll( items, _ => new SessionToken( _.bs_, _.FileName ) );
+    this.bs_ = id;
+    // Only Key and Label carry over to each token.
+    this.items = Array.ConvertAll( items, _ => new SessionToken( _.Key, _.Label ) );
   }
 
   /// <summary>
@@ -76,11 +76,11 @@ internal sealed class ItemCollection : SyncJob {
     if( !( filesResult.Length != 0 ) ) {
       return;
     }
-    this.SendAndWait( bw_, filesResult );
+    this.SendAndWait( bs_, filesResult );
     this.ProcessFiltered();
     this.ReportProgress( ResourceLoader.LookupString( 48605 ) );
     // A false result has already reported the failure, and the exception then stops the job.
-    if( !this.CheckXml( this.Request( MakeItemsDictionary( filesResult ), null ) ) ) {
+    if( !this.CheckXml( this.SendAndRead( MakeItemsDictionary( filesResult ), null ) ) ) {
       throw new Exception( ResourceLoader.LookupString( 48250 ) );
     }
     this.ax( ResourceLoader.LookupString( 48552 ) );
@@ -157,8 +157,8 @@ internal sealed class ItemCollection : SyncJob {
       }
     }
     if( !result ) {
-      this.LastMessage = string.Format( ResourceLoader.LookupString( 47218 ), ignored, ignored_map );
-      this.ReportFailure( this.LastMessage );
+      this.ErrorMessage = string.Format( ResourceLoader.LookupString( 47218 ), ignored, ignored_map );
+      this.LogError( this.ErrorMessage );
     }
     return result;
   }

@@ -17,7 +17,7 @@ internal static class ItemSyncHelper
             counter = new AutoReleaseRefCounted();
             counter.Released = (sender, args) =>
             {
-                Logger.a();
+                LogWriter.Flush();
                 AppEvents.RaiseEmptyMessage();
             };
         }
@@ -27,8 +27,8 @@ internal static class ItemSyncHelper
         EnumerableExtensions.ForEach(tokens.Where(token => token.IsValid), token =>
         {
             PagedFetchCommand command = new PagedFetchCommand(pageName, token.Key);
-            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.k, args.Source.ha, counter, isActive, isSelective);
-            command.ft = (sender, args) => Logger.a();
+            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.Items, args.Source.ha, counter, isActive, isSelective);
+            command.ft = (sender, args) => LogWriter.Flush();
             StateBindings.FourthState.Dispatch(command);
         });
 
@@ -38,7 +38,7 @@ internal static class ItemSyncHelper
             EnumerableExtensions.Batch(tokens.Where(token => !token.IsValid), 1000),
             batch => OpenBatch(pageName, batch.ToArray(), ProfileStore.ActiveItem, counter, isActive, isSelective));
 
-        Logger.a();
+        LogWriter.Flush();
     }
 
     private static void OpenBatch(string pageName, SessionToken[] tokens, AccountBase account, RefCounted counter, bool isActive, bool isSelective)
@@ -130,7 +130,7 @@ internal static class ItemSyncHelper
             counter.Released = (sender, args) =>
             {
                 AppEvents.RaiseStateChanged(true);
-                Logger.a();
+                LogWriter.Flush();
             };
         }
         // Taken before enqueueing so the release cannot fire before the command has run.
@@ -139,7 +139,7 @@ internal static class ItemSyncHelper
         ig command = new ig(entry);
         command.aa = counter;
         StateBindings.FourthState.EnqueueWithHandler(command, OnItemClosed);
-        Logger.a();
+        LogWriter.Flush();
         return true;
     }
 
@@ -160,6 +160,6 @@ internal static class ItemSyncHelper
             job.aa.Acquire();
         }
         StateBindings.FourthState.Dispatch(new ReportCommand(job.bs_) { ha = job.ha, aa = job.aa });
-        Logger.a();
+        LogWriter.Flush();
     }
 }

@@ -12,7 +12,7 @@ internal static class ItemTransfer
                 continue;
             }
 
-            string path = LongPathFile.Combine(targetFolder, token.Resolve(entry.dq_));
+            string path = LongPathFile.Combine(targetFolder, token.Resolve(entry.Key));
             // Valid tokens produce a directory check only, and a failure there is logged without
             // stopping the loop.
             if (token.IsValid)
@@ -28,7 +28,7 @@ internal static class ItemTransfer
             }
             else
             {
-                CreateTransfer(entry.buw, token, path, progress, account);
+                CreateTransfer(entry.Bucket, token, path, progress, account);
             }
         }
     }

@@ -44,8 +44,8 @@ internal sealed class ItemVerifier : JobBase
         }
 
         this.Result = fetch.Response;
-        // A negative FileLength from the fetch means no object was found.
-        this.Succeeded = fetch.FileLength >= 0L;
+        // A negative length (hg) from the fetch means no object was found.
+        this.Succeeded = fetch.hg >= 0L;
         this.ax(ResourceLoader.LookupString(64944) + this.ObjectKey + ResourceLoader.LookupString(64954) + (this.Succeeded ? ResourceLoader.LookupString(63758) : ResourceLoader.LookupString(64952)));
     }
 }

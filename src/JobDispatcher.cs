@@ -14,7 +14,7 @@ internal static class JobDispatcher
             AutoRelease = true,
             Released = delegate
             {
-                Logger.Flush();
+                LogWriter.Flush();
                 AppEvents.RaiseEmptyMessage();
                 if (Completed != null)
                 {
@@ -25,7 +25,7 @@ internal static class JobDispatcher
     }
     public static void QueueRequest(string sourceConnection, BucketEntry target, bool verify)
     {
-        QueueListing(null, CreateCounter(), new RequestInfo(sourceConnection, null, target.ConnectionName, target.Path, verify));
+        QueueListing(null, CreateCounter(), new RequestInfo(sourceConnection, null, target.Bucket, target.FolderPath, verify));
     }
     public static void DispatchBatch(SessionToken[] items, BucketEntry source, BucketEntry target, bool verify)
     {
@@ -37,11 +37,11 @@ internal static class JobDispatcher
             // path; others are copied directly with the plain paths.
             if (item.IsValid)
             {
-                QueueListing(item.Key, counter, new RequestInfo(source.ConnectionName, item.Key, target.ConnectionName, target.Path + item.Resolve(source.Path), verify));
+                QueueListing(item.Key, counter, new RequestInfo(source.Bucket, item.Key, target.Bucket, target.FolderPath + item.Resolve(source.FolderPath), verify));
             }
             else
             {
-                ExecuteItem(item, new RequestInfo(source.ConnectionName, source.Path, target.ConnectionName, target.Path, verify), null, counter);
+                ExecuteItem(item, new RequestInfo(source.Bucket, source.FolderPath, target.Bucket, target.FolderPath, verify), null, counter);
             }
         }
     }
@@ -49,9 +49,9 @@ internal static class JobDispatcher
     {
         StateBindings.FourthState.Dispatch(new PagedFetchCommand(info.SourceConnection, path)
         {
-            Account = account,
+            ha = account,
             Info = info,
-            Counter = counter,
+            aa = counter,
             PageLoaded = delegate (object sender, ConnectionEventArgs args)
             {
                 JobBase job = (JobBase)sender;
@@ -62,9 +62,9 @@ internal static class JobDispatcher
                     ExecuteItem(item, (RequestInfo)job.Info, job.ha, (ValidationCache)job.aa);
                 });
             },
-            Finished = delegate
+            ft = delegate
             {
-                Logger.Flush();
+                LogWriter.Flush();
             }
         });
     }
@@ -84,7 +84,7 @@ internal static class JobDispatcher
         job.aa = counter;
         job.ft = delegate (object sender, EventArgs args)
         {
-            if (((JobBase)sender).NotifyOwner)
+            if (((JobBase)sender).bm_)
             {
                 AppEvents.RaiseOwnerChanged((JobBase)sender);
             }

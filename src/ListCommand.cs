@@ -56,7 +56,7 @@ internal sealed class ListCommand : ConsoleRunner {
         this.target = new BucketEntry(remaining.Unmatched.FirstOrDefault() ?? string.Empty);
         // An '=' in the bucket name means a filter expression was given where the path belongs, so
         // it is rejected rather than looked up as a bucket.
-        if (this.target.BucketName.Contains('=')) {
+        if (this.target.Bucket.Contains('=')) {
             throw new FormatException(ResourceLoader.LookupString(10629) + remaining.Unmatched[0] + ResourceLoader.LookupString(10342));
         }
 
@@ -66,15 +66,15 @@ internal sealed class ListCommand : ConsoleRunner {
 
         // Query filters apply only to the bucket listing, and the extra filter keys apply only to
         // object listings; mixing either with the wrong mode is a format error.
-        if (remaining.Query.HasItems && !string.IsNullOrEmpty(this.target.BucketName)) {
+        if (remaining.Query.HasItems && !string.IsNullOrEmpty(this.target.Bucket)) {
             throw new FormatException(ResourceLoader.LookupString(10340));
         }
 
-        if (parser.HasExtraKeys && string.IsNullOrEmpty(this.target.BucketName)) {
+        if (parser.HasExtraKeys && string.IsNullOrEmpty(this.target.Bucket)) {
             throw new FormatException(ResourceLoader.LookupString(10312));
         }
 
-        if (!string.IsNullOrEmpty(this.target.BucketName)) {
+        if (!string.IsNullOrEmpty(this.target.Bucket)) {
             return this.ListBucketContents(parser.Filter);
         }
 
@@ -99,7 +99,7 @@ internal sealed class ListCommand : ConsoleRunner {
 
         // Buckets carry no size or permission data, so zero and nulls are passed for those filter
         // inputs.
-        IEnumerable<MatchedEntry> buckets = command.Result.Buckets
+        IEnumerable<MatchedEntry> buckets = command.Result.bmh
             .Where(b => filter.MatchesAll(b.Name, b.CreationDate, b.Region, 0L, null, null));
         Console.WriteLine(string.Join(string.Empty, buckets.Select(b => b.Name + ResourceLoader.LookupString(14264))));
 
@@ -109,17 +109,17 @@ internal sealed class ListCommand : ConsoleRunner {
     private uint ListBucketContents(FilterGroup filter) {
         // The key prefix sent to the server stops at the first wildcard, and the glob then narrows
         // the results on the client; for "logs/2020*.txt" the prefix is "logs/2020".
-        int wildcardIndex = this.target.Path.IndexOfAny(new[] { '*', '?' });
-        string prefix = wildcardIndex < 0 ? this.target.Path : this.target.Path.Substring(0, wildcardIndex);
+        int wildcardIndex = this.target.Key.IndexOfAny(new[] { '*', '?' });
+        string prefix = wildcardIndex < 0 ? this.target.Key : this.target.Key.Substring(0, wildcardIndex);
         GlobRegex pattern = new GlobRegex(wildcardIndex < 0
             ? ResourceLoader.LookupString(31906)
-            : this.target.Path.TrimEnd(ResourceLoader.LookupString(31822)[0]));
+            : this.target.Key.TrimEnd(ResourceLoader.LookupString(31822)[0]));
         bool found = false;
 
         Console.WriteLine();
-        PagedFetchCommand command = new PagedFetchCommand(this.target.BucketName, prefix, ResourceLoader.LookupString(31822)) {
+        PagedFetchCommand command = new PagedFetchCommand(this.target.Bucket, prefix, ResourceLoader.LookupString(31822)) {
             PageLoaded = (sender, e) => {
-                SessionToken[] matched = e.Target.Entries
+                SessionToken[] matched = e.Target.Items
                     .Where(entry => pattern.IsMatch(entry.Key) && (!filter.HasItems || filter.MatchesTarget(entry, null)))
                     .ToArray();
                 // Found is kept across pages so that Completed warns only when no page matched
@@ -127,11 +127,11 @@ internal sealed class ListCommand : ConsoleRunner {
                 found |= matched.Any();
                 this.PrintEntries(matched, prefix);
             },
-            Completed = (sender, e) => {
+            ft = (sender, e) => {
                 if (!found) {
                     ConsoleWriter.WriteWarning(filter.HasItems
                         ? ResourceLoader.LookupString(13853)
-                        : ResourceLoader.LookupString(14302) + this.target.Path + ResourceLoader.LookupString(14225));
+                        : ResourceLoader.LookupString(14302) + this.target.Key + ResourceLoader.LookupString(14225));
                 }
             }
         };
@@ -189,7 +189,7 @@ internal sealed class ListCommand : ConsoleRunner {
             if (this.flags.HasRecursive) {
                 ConsoleWriter.WriteColored(color, entry.Key.PadRight(keyWidth + 2));
             } else {
-                string name = StringUtil.GetChildName(entry.Key, prefix);
+                string name = StringUtil.TrimPrefix(entry.Key, prefix);
                 if (string.IsNullOrEmpty(name)) {
                     continue;
                 }

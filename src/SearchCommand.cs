@@ -37,7 +37,7 @@ internal sealed class SearchCommand: ConsoleRunner
       // started with this counter has let go of it.
       AutoReleaseRefCounted counter = new AutoReleaseRefCounted { Released = delegate (object sender, ReleaseEventArgs e) { done.Set(); } };
 
-      if (entry.IsDirectory)
+      if (entry.HasNoFolder)
       {
          if (!ItemSyncHelper.TryOpen(entry, Confirm, counter))
          {
@@ -51,14 +51,13 @@ internal sealed class SearchCommand: ConsoleRunner
          StartMatching(entry, done, counter);
       }
 
-      // If StartMatching finds matches but none of them take the counter, done is never set.
       done.WaitOne();
 
       if (failedJobs.Count > 0)
       {
          this.PrintList<JobBase>(failedJobs.ToArray(), ResourceLoader.LookupString(2703), delegate (JobBase job)
          {
-            return ResourceLoader.LookupString(1863) + job.Source + ResourceLoader.LookupString(1970) + job.Target
+            return ResourceLoader.LookupString(1863) + job.bs_ + ResourceLoader.LookupString(1970) + job.ObjectKey
                    + ResourceLoader.LookupString(1937) + job.ErrorMessage + ResourceLoader.LookupString(1617);
          });
       }
@@ -70,19 +69,18 @@ internal sealed class SearchCommand: ConsoleRunner
    {
       // Text before the first '*' or '?' becomes the listing prefix, so a path with no wildcard
       // syncs the single key directly.
-      int wildcard = entry.Path.IndexOfAny(new char[] { '*', '?' });
+      int wildcard = entry.Key.IndexOfAny(new char[] { '*', '?' });
 
       if (wildcard < 0)
       {
-         // No counter is passed on this path, so done is never set by it.
-         ItemSyncHelper.StartSync(entry.Bucket, new SessionToken[] { new SessionToken(entry.Key) }, null, false, false);
+         ItemSyncHelper.StartSync(entry.Bucket, new SessionToken[] { new SessionToken(entry.Key) }, counter, false, false);
          return;
       }
 
-      string    prefix    = entry.Path.Substring(0, wildcard);
+      string    prefix    = entry.Key.Substring(0, wildcard);
       // An empty prefix lists with a delimiter; a non-empty prefix lists without one.
       string    delimiter = String.IsNullOrEmpty(prefix) ? ResourceLoader.LookupString(2317) : null;
-      GlobRegex pattern   = new GlobRegex(entry.Path.TrimEnd(ResourceLoader.LookupString(2317)[0]));
+      GlobRegex pattern   = new GlobRegex(entry.Key.TrimEnd(ResourceLoader.LookupString(2317)[0]));
       bool      found     = true;
 
       PagedFetchCommand all_remote_files = new PagedFetchCommand(entry.Bucket, prefix, delimiter)
@@ -96,13 +94,13 @@ internal sealed class SearchCommand: ConsoleRunner
             found &= matches.Any();
             ItemSyncHelper.StartSync(entry.Bucket, matches, counter, false, false);
          },
-         Completed = delegate (object sender, EventArgs e)
+         ft = delegate (object sender, EventArgs e)
          {
             // When found stays true, done depends on the counter being released by the started
             // syncs.
             if (!found)
             {
-               ConsoleWriter.WriteWarning(ResourceLoader.LookupString(1784) + entry.Path + ResourceLoader.LookupString(1519));
+               ConsoleWriter.WriteWarning(ResourceLoader.LookupString(1784) + entry.Key + ResourceLoader.LookupString(1519));
                done.Set();
             }
          }
@@ -111,6 +109,7 @@ internal sealed class SearchCommand: ConsoleRunner
       if (!WorkerPool.TryExecute(all_remote_files))
       {
          ConsoleWriter.WriteWarning(ResourceLoader.LookupString(2539) + all_remote_files.ErrorMessage + ResourceLoader.LookupString(2486));
+         done.Set();
       }
    }
 

@@ -59,7 +59,7 @@ internal sealed class TransferCommand: ConsoleRunner
          {
             // Only jobs tracked by this run's progress are collected, so jobs from other transfers
             // raising the same event are skipped.
-            if (ReferenceEquals(e.Job.Tracker, progress))
+            if (ReferenceEquals(e.Job.aa, progress))
             {
                failedJobs.Enqueue(e.Job);
             }
@@ -90,8 +90,8 @@ internal sealed class TransferCommand: ConsoleRunner
             {
                this.PrintList<JobBase>(failedJobs.ToArray(), ResourceLoader.LookupString(13695), delegate (JobBase job)
                            {
-                              return ResourceLoader.LookupString(365) + job.Source + ResourceLoader.LookupString(250) + job.Target
-                                            + ResourceLoader.LookupString(248) + job.Details + ResourceLoader.LookupString(32491)
+                              return ResourceLoader.LookupString(365) + job.bs_ + ResourceLoader.LookupString(250) + job.ObjectKey
+                                            + ResourceLoader.LookupString(248) + job.TargetPath + ResourceLoader.LookupString(32491)
                                             + job.ErrorMessage + ResourceLoader.LookupString(32462);
                            });
             }
@@ -119,16 +119,16 @@ internal sealed class TransferCommand: ConsoleRunner
 
       // A single key is one that is not a directory, has no wildcard and does not look like a
       // folder path; it is transferred relative to its parent.
-      bool single = !source.IsDirectory && wildcard < 0 && !StringUtil.IsFolderPath(source.Key);
+      bool single = !source.HasNoFolder && wildcard < 0 && !StringUtil.EndsWithLiteral(source.Key);
 
-      BucketEntry baseEntry = single ? new BucketEntry(source.Bucket, StringUtil.GetParentPath(source.Key)) : source;
+      BucketEntry baseEntry = single ? new BucketEntry(source.Bucket, StringUtil.GetDirectoryPart(source.Key)) : source;
       long    count     = 0;
       decimal totalSize = 0;
 
       Action<SessionToken[]> process = delegate (SessionToken[] items)
                   {
                      // When the filter has no conditions, every item is selected.
-                     SessionToken[] selected = items.Where(token => !filter.Filter.HasConditions || filter.Filter.Matches(token, null)).ToArray();
+                     SessionToken[] selected = items.Where(token => !filter.Filter.HasItems || filter.Filter.MatchesTarget(token, null)).ToArray();
                      // Only items with IsValid false are counted and added to the size total, yet
                      // all selected items are passed to TransferAll.
                      foreach (SessionToken item in selected.Where(token => !token.IsValid))
@@ -160,7 +160,7 @@ internal sealed class TransferCommand: ConsoleRunner
          SessionToken item = new SessionToken(source.Key);
          // A head request is made only when filtering or previewing needs the size, date and
          // level; a plain download skips it.
-         if (filter.Filter.HasConditions || filter.IsEnabled)
+         if (filter.Filter.HasItems || filter.IsEnabled)
          {
             HttpFetchOperation head = new HttpFetchOperation(source.Bucket, item, null);
             if (!WorkerPool.TryExecute(head))
@@ -171,7 +171,7 @@ internal sealed class TransferCommand: ConsoleRunner
             }
             item.Revision = head.Response.ContentLength;
             item.Expires  = head.Response.LastModified;
-            item.Kind     = DictionaryExtensions.ContainsKeyIgnoreCase(head.Response.Headers, ResourceLoader.LookupString(13746)) ? head.Response.Level : AccessLevel.Default;
+            item.Kind     = DictionaryExtensions.ContainsKeyIgnoreCase(head.Response.Headers, ResourceLoader.LookupString(13746)) ? head.Response.ContentEncoding : AccessLevel.Default;
          }
          process(new[] { item });
       }
@@ -179,7 +179,7 @@ internal sealed class TransferCommand: ConsoleRunner
       {
          string     prefix    = wildcard >= 0 ? source.Key.Substring(0, wildcard) : source.Key;
          // The delimiter is used only when listing a non-directory entry with an empty prefix.
-         string     delimiter = (source.IsDirectory || !String.IsNullOrEmpty(prefix)) ? null : ResourceLoader.LookupString(13742);
+         string     delimiter = (source.HasNoFolder || !String.IsNullOrEmpty(prefix)) ? null : ResourceLoader.LookupString(13742);
 
          // A wildcard pattern is matched against full keys with its trailing separator trimmed;
          // without a wildcard, a fixed pattern from the resources is used.

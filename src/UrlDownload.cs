@@ -20,7 +20,7 @@ internal sealed class UrlDownload : FileDownloadBase
         bs_ = bucket;
         ObjectKey = key;
         this.SourcePath = file;
-        LocalPath = file;
+        TargetPath = file;
         // A size read failure is ignored here; Execute reads the size again before sending.
         try
         {
@@ -72,7 +72,7 @@ internal sealed class UrlDownload : FileDownloadBase
             {
                 // WriteHeader can change the local file, so its size is read again for the request
                 // length.
-                this.WriteHeader(); this.hg = LongPathFile.GetFileSize(LocalPath);
+                this.WriteHeader(); this.hg = LongPathFile.GetFileSize(TargetPath);
             }
         }
 
@@ -94,6 +94,6 @@ internal sealed class UrlDownload : FileDownloadBase
 
     public override string ToString()
     {
-        return ResourceLoader.LookupString(49300) + LocalPath + ResourceLoader.LookupString(65384) + bs_ + ResourceLoader.LookupString(65353) + ObjectKey;
+        return ResourceLoader.LookupString(49300) + TargetPath + ResourceLoader.LookupString(65384) + bs_ + ResourceLoader.LookupString(65353) + ObjectKey;
     }
 }

@@ -17,11 +17,11 @@ internal sealed class ValidatedCopyJob : TransferJobBase
 
     public override void Execute()
     {
-        // The base may return early or be cancelled; CanceledOrFailed stops verification in those
+        // The base may return early or be cancelled; bk_ and bm_ stop verification in those
         // cases.
         base.Execute();
 
-        if (this.CanceledOrFailed)
+        if (this.bk_ || this.bm_)
         {
             return;
         }
