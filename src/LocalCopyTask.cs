@@ -451,7 +451,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         // Checksums are only sent for buckets whose settings ask for them. With no target path, a
         // fixed header value is sent.
-        if (!ItemLoader.Instance.Lookup(this.AccountId, bs_).HasChecksums)
+        if (!ItemLoader.b.Lookup(ha, bs_).bct)
             return;
         if (string.IsNullOrEmpty(TargetPath))
         {

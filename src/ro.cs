@@ -1,0 +1,12 @@
+/// <summary>
+/// The body that creates a bucket in a given region.
+/// </summary>
+internal static class ro
+{
+    public static string a(string region)
+    {
+        XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97135));
+        document.gu_.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;
+        return document.OuterXml;
+    }
+}
