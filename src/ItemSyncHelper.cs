@@ -107,9 +107,9 @@ internal static class ItemSyncHelper
 
     public static bool TryOpen(BucketEntry entry, fz filter, AutoReleaseRefCounted tracker = null)
     {
-        // A missing entry, or one flagged by dr_, is logged and refused without touching the
+        // A missing entry, or one with no bucket, is logged and refused without touching the
         // counter.
-        if (entry == null || entry.dr_)
+        if (entry == null || entry.HasNoBucket)
         {
             LogWriter.LogWarning(ResourceLoader.LookupString(73606));
             return false;
