@@ -55,7 +55,7 @@ internal static class ItemTransfer
         else
         {
             io partTransfer = new io(source, token, path, 0L, null);
-            partTransfer.z = handler ?? new EventHandler(OnTransferDone);
+            partTransfer.ft = handler ?? new EventHandler(OnTransferDone);
             transfer = partTransfer;
         }
 
