@@ -147,6 +147,17 @@ internal abstract class JobBase
         }
     }
 
+    /// <summary>
+    /// The job ran to its end without an error.
+    /// </summary>
+    public bool bl_
+    {
+        get
+        {
+            return IsFinished && !failed;
+        }
+    }
+
     public bool IsInitialized
     {
         get
