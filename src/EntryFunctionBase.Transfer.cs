@@ -184,7 +184,7 @@ internal abstract class ArgumentParser : ConsoleRunner
             result = 0u;
             WorkerPool pool = StateBindings.FourthState;
             Deduplicator deduplicator = new Deduplicator(source, destination, record.options, planner);
-            deduplicator.StatusChanged += (sender, e) => WriteStatus(((JobBase)sender).ca_);
+            deduplicator.StatusChanged += (sender, e) => WriteStatus(((JobBase)sender).bz_);
             deduplicator.ft = delegate (object sender, EventArgs e)
             {
                 Deduplicator job = (Deduplicator)sender;
@@ -258,7 +258,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         uint result = 0u;
         WorkerPool pool = new WorkerPool(1);
         ui job = new ui(node, attributes);
-        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).ca_);
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).bz_);
         job.ft = delegate (object sender, EventArgs e)
         {
             EndStatus(false, false);
@@ -319,7 +319,7 @@ internal abstract class ArgumentParser : ConsoleRunner
                 }
             }
         };
-        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).ca_);
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).bz_);
         pool.Dispatch(job);
         done.WaitOne();
         return result;

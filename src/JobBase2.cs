@@ -226,9 +226,9 @@ internal abstract class JobBase2 : ProgressCopier
         }
         token = new SessionToken(path)
         {
-            Revision = verifier.Result.bex
+            Revision = verifier.Result.ContentLength
         };
-        bool skip = ModeConverter.IsSupported(verifier.Result.r) && !verifier.Result.s.j;
+        bool skip = ModeConverter.IsSupported(verifier.Result.ContentEncoding) && !verifier.Result.ContentInfo.IsPublic;
         if (!verifier.Succeeded || skip)
         {
             return false;
@@ -266,14 +266,14 @@ internal abstract class JobBase2 : ProgressCopier
                     o = true
                 }, account, null, delegate(object sender, EventArgs args)
                 {
-                    ICancellable cancellable = (ICancellable)sender;
-                    cancellable.bk(delegate
+                    JobBase cancellable = (JobBase)sender;
+                    cancellable.RunOnDispatcher(delegate
                     {
                         try
                         {
                             if (!cancellable.bl_)
                             {
-                                cancellable.ae();
+                                cancellable.Initialize();
                                 new FileLock(tempPath).Dispose();
                             }
                         }
@@ -287,8 +287,8 @@ internal abstract class JobBase2 : ProgressCopier
                 });
                 this.SetStatus(ResourceLoader.LookupString(86653), true);
                 done.WaitOne();
-                // bo_ or bp_ yields an empty cache with no error reported. bm_ reports bz_.
-                if (this.currentJob.bo_ || this.currentJob.bp_)
+                // A stop or cancel (bk_) gives an empty cache and no error; bm_ reports bz_.
+                if (this.currentJob.bk_)
                 {
                     result = new PageCache();
                 }
@@ -359,12 +359,16 @@ internal abstract class JobBase2 : ProgressCopier
                 State = 1
             };
             this.SetStatus(ResourceLoader.LookupString(86122), true);
+            // The JSON is in the temp file and done exists before the upload starts: TryStart
+            // sends no missing file, and its callback sets done.
+            LongPathFile.WriteAllText(tempFile.DirectoryPath, cache.ToJson());
+            done = new ManualResetEvent(false);
             if (BackgroundJobs.TryStart(entry.Bucket, remotePath, tempFile.DirectoryPath, null, null, account, validation, true, true, delegate(object sender, EventArgs args)
             {
                 this.currentJob = (JobBase)sender;
                 try
                 {
-                    ((JobBase)sender).bk(tempFile.Dispose);
+                    ((JobBase)sender).RunOnDispatcher(tempFile.Dispose);
                 }
                 finally
                 {
@@ -376,11 +380,9 @@ internal abstract class JobBase2 : ProgressCopier
                 // below no longer disposes it.
                 this.SetStatus(ResourceLoader.LookupString(86033), true);
                 handedOver = true;
-                LongPathFile.WriteAllText(tempFile.DirectoryPath, cache.ToJson());
-                done = new ManualResetEvent(false);
-                // When ce_ is unset and done is not yet signalled, the temp file is released here
-                // and no wait happens.
-                if (!validation.ce_ && !done.WaitOne(0))
+                // When no reference was taken and done is not yet signalled, the temp file is
+                // released here and no wait happens.
+                if (!validation.HasReferences && !done.WaitOne(0))
                 {
                     tempFile.Dispose();
                 }

@@ -17,7 +17,7 @@ internal sealed class uh : JobBase2
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         { return; }
         this.aw();
         BucketEntry location = this.root.Location;

@@ -17,7 +17,7 @@ internal sealed class ui : JobBase2
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         { return; }
         this.aw();
         if (LongPathFile.DirectoryExists(this.root.FullPath))
@@ -71,7 +71,7 @@ internal sealed class ui : JobBase2
 
     private void MarkUnreadable(FsNode node, Exception ex)
     {
-        this.av(node.FullPath + ": " + ex.Message);
+        this.LogError(node.FullPath + ": " + ex.Message);
         this.RaiseError(ex.Message, node);
     }
 }

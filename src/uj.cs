@@ -18,7 +18,7 @@ internal sealed class uj : JobBase2
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         { return; }
         this.aw();
         this.Compare(this.source, this.target);

@@ -23,7 +23,7 @@ internal sealed class ul : JobBase2
 
     public override void Execute()
     {
-        if (this.bd_)
+        if (this.IsCancelled)
         { return; }
         this.aw();
         LeafNode remoteTarget = this.target as LeafNode;
@@ -198,7 +198,7 @@ internal sealed class ul : JobBase2
 
     private void Fail(FsNode node, string message)
     {
-        this.av(node.FullPath + ": " + message);
+        this.LogError(node.FullPath + ": " + message);
         this.RaiseError(message, new FsNode(node)
         {
             Content = node.FullPath
