@@ -17,7 +17,7 @@ internal static class ItemSyncHelper
             counter = new AutoReleaseRefCounted();
             counter.Released = (sender, args) =>
             {
-                Logger.a();
+                Logger.Flush();
                 AppEvents.RaiseEmptyMessage();
             };
         }
@@ -27,8 +27,8 @@ internal static class ItemSyncHelper
         EnumerableExtensions.ForEach(tokens.Where(token => token.IsValid), token =>
         {
             PagedFetchCommand command = new PagedFetchCommand(pageName, token.Key);
-            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.k, args.Source.ha, counter, isActive, isSelective);
-            command.ft = (sender, args) => Logger.a();
+            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.Items, args.Source.ha, counter, isActive, isSelective);
+            command.ft = (sender, args) => Logger.Flush();
             StateBindings.FourthState.Dispatch(command);
         });
 
@@ -38,7 +38,7 @@ internal static class ItemSyncHelper
             EnumerableExtensions.Batch(tokens.Where(token => !token.IsValid), 1000),
             batch => OpenBatch(pageName, batch.ToArray(), ProfileStore.ActiveItem, counter, isActive, isSelective));
 
-        Logger.a();
+        Logger.Flush();
     }
 
     private static void OpenBatch(string pageName, SessionToken[] tokens, AccountBase account, RefCounted counter, bool isActive, bool isSelective)
@@ -107,9 +107,9 @@ internal static class ItemSyncHelper
 
     public static bool TryOpen(BucketEntry entry, fz filter, AutoReleaseRefCounted tracker = null)
     {
-        // A missing entry, or one flagged by dr_, is logged and refused without touching the
+        // A missing entry, or one with no bucket, is logged and refused without touching the
         // counter.
-        if (entry == null || entry.dr_)
+        if (entry == null || entry.HasNoBucket)
         {
             LogWriter.LogWarning(ResourceLoader.LookupString(73606));
             return false;
@@ -130,7 +130,7 @@ internal static class ItemSyncHelper
             counter.Released = (sender, args) =>
             {
                 AppEvents.RaiseStateChanged(true);
-                Logger.a();
+                Logger.Flush();
             };
         }
         // Taken before enqueueing so the release cannot fire before the command has run.
@@ -139,7 +139,7 @@ internal static class ItemSyncHelper
         ig command = new ig(entry);
         command.aa = counter;
         StateBindings.FourthState.EnqueueWithHandler(command, OnItemClosed);
-        Logger.a();
+        Logger.Flush();
         return true;
     }
 
@@ -160,6 +160,6 @@ internal static class ItemSyncHelper
             job.aa.Acquire();
         }
         StateBindings.FourthState.Dispatch(new ReportCommand(job.bs_) { ha = job.ha, aa = job.aa });
-        Logger.a();
+        Logger.Flush();
     }
 }
