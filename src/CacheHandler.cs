@@ -16,7 +16,7 @@ sealed class CacheHandler : PatternLookup
         }
 
         foreach (var item in CacheFile.Load())
-            Console.WriteLine(item.DisplayName);
+            Console.WriteLine(item.Label);
         return 0u;
     }
 }

@@ -56,7 +56,7 @@ internal sealed class LiteralValue : SettingValue
 	{
 		get
 		{
-			return base.Label + ResourceLoader.LookupString(70898) + StatusMessages2.LowercaseValues.GetMessage(Number) + ResourceLoader.LookupString(70882) + string.Format(ResourceLoader.LookupString(70881), Flag);
+			return base.Label + ResourceLoader.LookupString(70898) + KindNames3.LowercaseValues.NameOf(Number) + ResourceLoader.LookupString(70882) + string.Format(ResourceLoader.LookupString(70881), Flag);
 		}
 	}
 
