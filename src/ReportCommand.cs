@@ -37,7 +37,7 @@ internal sealed class ReportCommand : JobBase
     {
         // This is called once per loaded page, and its items run one after another on the caller's
         // thread.
-        EnumerableExtensions.ForEach<SessionToken>(e.Target.k, new Action<SessionToken>(this.RunItem));
+        EnumerableExtensions.ForEach<SessionToken>(e.Target.Items, new Action<SessionToken>(this.RunItem));
     }
 
     private void RunItem(SessionToken token)

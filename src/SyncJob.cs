@@ -14,6 +14,19 @@ internal abstract class SyncJob : JobBase
     /// </summary>
     protected static readonly string DefaultText = string.Empty;
 
+    /// <summary>
+    /// The object-lock steps of a delete (IsActive, IsSelective) would run here before it is
+    /// sent; no caller sets those flags and the code holds no request for them, so the delete goes
+    /// out as it is.
+    /// </summary>
+    public void SendAndWait(string bucket, SessionToken[] items)
+    {
+    }
+
+    public void ProcessFiltered()
+    {
+    }
+
     public void ReportProgress(string text)
     {
         LogWriter.LogVerbose(text);

@@ -108,7 +108,7 @@ internal sealed class FilterArgumentParser
             {
                 ListingFilterOperation type;
                 if (key == ResourceLoader.LookupString(9860) || key == ResourceLoader.LookupString(9596))
-                    type = ListingFilterOperation.NotContains;
+                    type = ListingFilterOperation.DoesNotContain;
                 else
                     type = ListingFilterOperation.Contains;
                 // The first and third keys give kind 0 and the other two give kind 4. Together
@@ -124,7 +124,7 @@ internal sealed class FilterArgumentParser
                     dateTime = new DateTime?(dateTime3);
                 else
                     dateTime2 = new DateTime?(dateTime3);
-                list3.Add(new FilterRule((key == ResourceLoader.LookupString(9556)) ? ListingFilterOperation.ModificationDateOnOrAfter : ListingFilterOperation.ModificationDateOnOrBefore, string.Empty, dateTime3, dateTime3, null, 0L, 0L, false, false));
+                list3.Add(new FilterRule((key == ResourceLoader.LookupString(9556)) ? ListingFilterOperation.OnOrAfter : ListingFilterOperation.OnOrBefore, string.Empty, dateTime3, dateTime3, null, 0L, 0L, false, false));
             }
             else if (key == ResourceLoader.LookupString(9538))
             {
