@@ -33,8 +33,8 @@ public static class LongPathFile
 
     public static string Combine(string path1, string path2)
     {
-        var first = Normalize(path1).Trim(Path.DirectorySeparatorChar);
-        var combined = Normalize(first + Path.DirectorySeparatorChar + path2).Trim(Path.DirectorySeparatorChar);
+        var first = Normalize(path1).TrimEnd(Path.DirectorySeparatorChar);
+        var combined = Normalize(first + Path.DirectorySeparatorChar + path2).TrimEnd(Path.DirectorySeparatorChar);
 
         if (path1.StartsWith(LongPathPrefix))
             if (!combined.StartsWith(LongPathPrefix))
