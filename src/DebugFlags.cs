@@ -8,4 +8,16 @@ internal static class DebugFlags
     public static readonly bool IsDebug = false;
 
     public static readonly bool dt_ = false;
+
+    /// <summary>
+    /// The two texts the update check reports of this build; nothing sets them.
+    /// </summary>
+    public static readonly Texts alz = new Texts();
+
+    internal sealed class Texts
+    {
+        public string i;
+
+        public string f;
+    }
 }

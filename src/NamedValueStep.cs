@@ -5,7 +5,7 @@ internal sealed partial class NamedValueStep : TransferJobBase
         return string.Concat(new string[]
         {
             ResourceLoader.LookupString(67680), Name,
-            ResourceLoader.LookupString(80138), SourceName,
+            ResourceLoader.LookupString(80138), SourcePath2,
             ResourceLoader.LookupString(80377), bs_
         });
     }
@@ -28,13 +28,13 @@ internal sealed partial class NamedValueStep : TransferJobBase
         ax(string.Concat(new string[]
         {
             ResourceLoader.LookupString(80359), Name,
-            ResourceLoader.LookupString(80349), SourceName,
+            ResourceLoader.LookupString(80349), SourcePath2,
             ResourceLoader.LookupString(80027), bs_
         }));
     }
 
     protected override void CheckStatus()
     {
-        AddEntry(ResourceLoader.LookupString(77418), Name);
+        SetHeader(ResourceLoader.LookupString(77418), Name);
     }
 }

@@ -22,7 +22,7 @@ sealed class OptionsJob : JobBase
         // Missing elements in the response leave Mode at 2 and Enabled false, and that value is
         // what gets cached.
         this.Options = DisplayMode.FromXml(this.aj(null, null));
-        CacheRegistry.Lookup.Store(this.ha, bs_, this.Options);
+        CacheRegistry.Lookup.f(this.ha, bs_, this.Options);
         this.ax(string.Format(ResourceLoader.LookupString(81296), bs_, this.Options));
     }
 }

@@ -14,7 +14,7 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
     /// <summary>
     /// Throws if Execute has not set _result, including after the tolerated error.
     /// </summary>
-    public bool IsEnabled => _result.Flagged && !PolicyStore.Current.GetValue(ha, bs_).IsLocked;
+    public bool IsEnabled => _result.Flagged && !ItemLoader.b.Lookup(ha, bs_).bct;
 
     public override void Execute()
     {

@@ -17,7 +17,7 @@ sealed class RemoteSettingsFetch : JobBase {
 		bs_ = bucketName;
 		if (token != null) {
 			ObjectKey = token.Key;
-			SessionLabel = token.Label;
+			bu_ = token.Label;
 		}
 		g(ResourceLoader.LookupString(71272));
 	}

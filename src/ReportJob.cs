@@ -25,7 +25,7 @@ sealed class ReportJob : SyncJob
         this.al(this._mode.Describe(Enabled), null);
         // Cached only after content is sent and not cancelled, so the cache reflects what was
         // written.
-        CacheRegistry.Lookup.Store(this.ha, bs_, this._mode);
+        CacheRegistry.Lookup.f(this.ha, bs_, this._mode);
         this.ax(string.Format(ResourceLoader.LookupString(81577), bs_, this._mode));
     }
 }

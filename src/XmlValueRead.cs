@@ -1,5 +1,5 @@
 /// <summary>
-/// Reads one bucket value, preferring the cached copy in Host.Sdb and filling the cache on a miss.
+/// Reads one bucket value, preferring the cached copy in hp and filling the cache on a miss.
 /// </summary>
 internal sealed class XmlValueRead : JobBase
 {
@@ -21,21 +21,21 @@ internal sealed class XmlValueRead : JobBase
         aw();
 
         // The cache is checked first, so a cached value is never re-fetched.
-        Value = aa.Sdb.ContainsS(ha, bs_)
-            ? aa.Sdb.GetValue(ha, bs_)
+        Value = hp.b.Lookup(ha, bs_) != null
+            ? hp.b.Lookup(ha, bs_)
             : XmlLoader.Load(aj()).InnerText;
 
         // A null or empty read falls back to the account's default bucket.
         if (string.IsNullOrEmpty(Value))
         {
-            Value = ha.ha.DefaultBucket;
+            Value = ha.PrimaryEndpoint.BucketName;
         }
 
         // The value cached is the one after the default fallback but before the substitution
         // below.
-        if (!aa.Sdb.ContainsS(ha, bs_))
+        if (hp.b.Lookup(ha, bs_) == null)
         {
-            aa.Sdb.SetValue(ha, bs_, Value);
+            hp.b.f(ha, bs_, Value);
         }
 
         // One looked-up value is swapped for another only in the reported Value, never in the

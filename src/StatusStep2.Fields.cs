@@ -1,0 +1,13 @@
+internal sealed partial class StatusStep2
+{
+    // The action's id sat in the missing half; the caller names the action.
+    public StatusStep2(string action, string name, string option) : base(action)
+    {
+        this.name = name;
+        this.option = option;
+    }
+
+    private readonly string name;
+
+    private readonly string option;
+}
