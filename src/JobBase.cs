@@ -159,7 +159,7 @@ internal abstract class JobBase
     {
         get
         {
-            return IsFinished && !failed;
+            return gj == 2 && !failed && !cancelled;
         }
     }
 
@@ -350,6 +350,15 @@ internal abstract class JobBase
     {
         headers.Remove(name);
         signedHeaders.Remove(name);
+    }
+
+    /// <summary>
+    /// Drops every header set so far, so the next request of the job starts without them.
+    /// </summary>
+    public void ResetHeaders()
+    {
+        headers.Clear();
+        signedHeaders.Clear();
     }
 
     /// <summary>
