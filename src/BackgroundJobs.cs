@@ -130,7 +130,7 @@ internal static class BackgroundJobs
         {
             return;
         }
-        RunChunked(worker.bs_, worker.ObjectKey, worker.bv_, worker.gh, worker.ha, worker.aa as ValidationCache, null, worker.IsReady, worker.SourcePath, worker.Content, worker.Metadata, true, worker.IsRunning, handler, worker, worker.Limit, worker.IsRequested);
+        RunChunked(worker.bs_, worker.ObjectKey, worker.TargetPath, worker.gh, worker.ha, worker.aa as ValidationCache, null, worker.IsReady, worker.SourcePath, worker.Content, worker.Metadata, true, worker.IsRunning, handler, worker, worker.Limit, worker.IsRequested);
     }
 
     public static void RunChunked(string source, string key, string localPath, ConditionSet conditions, AccountBase account, ValidationCache cache, string title, bool isReady, string sourcePath, HashValue content, FlagState metadata, bool urgent, bool isRunning, EventHandler handler = null, LocalCopyTask owner = null, long partSize = 0L, bool isRequested = false)
@@ -189,11 +189,11 @@ internal static class BackgroundJobs
         if (owner != null)
         {
             owner.Worker = session;
-            if (owner.bp_)
+            if (owner.IsCancelled)
             {
                 session.Start();
             }
-            else if (owner.bo_)
+            else if (owner.bk_)
             {
                 session.Detach(owner);
             }

@@ -5,7 +5,7 @@ using cylelin.lib;
 
 internal sealed class ChannelSync : LocalCopyTask
 {
-    public EventHandler Connected, Synchronized;
+    public EventHandler Connected, Synchronized, Dropped;
 
     private readonly string sourceBucket;
     private readonly SessionToken sourceObject;
@@ -35,7 +35,7 @@ internal sealed class ChannelSync : LocalCopyTask
     {
         this.sourceBucket = sourceBucket;
         // The range is inclusive at both ends, so bytes 0 to 99 give a length of 100.
-        ContentLength = rangeEnd - rangeStart + 1;
+        hg = rangeEnd - rangeStart + 1;
         this.rangeStart = rangeStart;
         this.headers = headers;
         this.sourceObject = sourceObject;
@@ -66,7 +66,7 @@ internal sealed class ChannelSync : LocalCopyTask
                 if (string.IsNullOrEmpty(Worker.Title))
                 {
                     aw();
-                    Worker.SetOwner(Owner);
+                    Worker.SetOwner(Info);
                     InitiateUpload();
                 }
                 else
@@ -91,7 +91,7 @@ internal sealed class ChannelSync : LocalCopyTask
         }
 
         // A part already present with the same number and length is not copied again.
-        if (!Worker.ContainsEntry(Size, ContentLength))
+        if (!Worker.ContainsEntry(Size, hg))
         {
             if (IsCancelled) return;
 
@@ -121,10 +121,10 @@ internal sealed class ChannelSync : LocalCopyTask
     private bool InitiateUpload()
     {
         ax(ResourceLoader.LookupString(49333) + bs_ + ResourceLoader.LookupString(49280) + ObjectKey + ResourceLoader.LookupString(49294) + ByteSizeFormatter.FormatBytes(Limit));
-        SegmentDownload lp = new SegmentDownload(bs_, ObjectKey, null, null, ContentLength, HashValue.Empty, headers)
+        SegmentDownload lp = new SegmentDownload(bs_, ObjectKey, null, null, hg, HashValue.Empty, headers)
         {
             ha = ha,
-            Owner = Owner
+            Info = Info
         };
 
         if (metadata != null)
@@ -143,7 +143,7 @@ internal sealed class ChannelSync : LocalCopyTask
         }
 
         Worker.Title = lp.Worker.Title;
-        Worker.SetVisibility(lp.IsVisible);
+        Worker.SetVisibility(lp.gy);
 
         Synchronized?.Invoke(this, EventArgs.Empty);
 
@@ -178,20 +178,24 @@ internal sealed class ChannelSync : LocalCopyTask
 
         ChannelSync job = (ChannelSync) sender;
 
-        if (!job.Succeeded) return;
+        if (!job.bl_)
+        {
+            Dropped?.Invoke(this, EventArgs.Empty);
+            return;
+        }
 
         lock (this.Worker)
         {
             // A revision already set by another generation means the upload was completed
             // elsewhere, so this part is ignored.
-            if (Worker.Revision > 0 && Generation != Worker.Revision) return;
+            if (Worker.Revision > 0 && bw_ != Worker.Revision) return;
 
-            Worker.AddEntry(new ItemRecord2(Size, ContentLength, job.Title));
+            Worker.AddEntry(new ItemRecord2(Size, hg, job.Title));
             // Only the job that records the last missing part goes on to complete the upload.
             if (!Worker.IsComplete) return;
-            Worker.Revision = Generation;
+            Worker.Revision = bw_;
 
-            Status = 1;
+            gj = 1;
             StateBindings.OnMessage(this);
 
             succeeded = true;
@@ -207,13 +211,14 @@ internal sealed class ChannelSync : LocalCopyTask
 
             if (!succeeded)
             {
-                Status = 4;
+                gj = 4;
+                Dropped?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Status = 5;
-                IsDone = true;
-                MarkCompleted();
+                gj = 5;
+                IsActive = true;
+                StateBindings.OnMessage(this);
             }
         }
     }
@@ -224,7 +229,8 @@ internal sealed class ChannelSync : LocalCopyTask
 
         // The request is reset before each attempt so a retry does not carry parameters from the
         // one before.
-        ResetRequest();
+        ResetHeaders();
+        QueryParameters.Clear();
         aw();
 
         SetParameter(ResourceLoader.LookupString(62587), Worker.Title);

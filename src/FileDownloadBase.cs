@@ -45,20 +45,20 @@ internal abstract class FileDownloadBase : LocalCopyTask
                 this.IsLoading = true;
                 try
                 {
-                    using (FileStream fileStream = LongPathFile.OpenReadStream(LocalPath, FileShare.ReadWrite))
+                    using (FileStream fileStream = LongPathFile.OpenReadStream(TargetPath, FileShare.ReadWrite))
                     {
                         fileStream.Position = this.ResumeOffset;
 
                         // Kind 4 is used when the checksum header is off, because the digest then
                         // travels as file_hash instead of a header.
-                        var hashKind = this.ha.UseChecksumHeader ? AppSettings.Instance.ColumnCount : 4;
+                        var hashKind = !this.ha.SignPayload ? AppSettings.Instance.ColumnCount : 4;
 
                         HashValue hash = this.CreateFileHash(hashKind, fileStream, this.hg);
 
                         if (!this.Worker.HasTitle)
                             this.SetHeader(RecordParser.FindPrimaryEntry(hash));
 
-                        if (this.ha.UseChecksumHeader)
+                        if (!this.ha.SignPayload)
                             this.SetHeader(RecordParser.FindSecondaryEntry(hash));
                         else
                             file_hash = hash.HexString;
@@ -66,7 +66,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
                 }
                 catch
                 {
-                    this.LogError(ResourceLoader.LookupString(64902) + LocalPath);
+                    this.LogError(ResourceLoader.LookupString(64902) + TargetPath);
                     // Rethrown after logging so the caller still sees the read failure; the
                     // finally clause clears IsLoading either way.
                     throw;
@@ -89,7 +89,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
         req.ContentLength = this.hg;
         this.IsSaving = true;
 
-        using (FileStream f = LongPathFile.OpenReadStream(LocalPath, FileShare.ReadWrite))
+        using (FileStream f = LongPathFile.OpenReadStream(TargetPath, FileShare.ReadWrite))
         {
             f.Position = this.ResumeOffset;
 

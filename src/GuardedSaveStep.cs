@@ -10,7 +10,7 @@ internal sealed partial class GuardedSaveStep : TransferJobBase
 
     protected override string Label()
     {
-        return string.Concat(ResourceLoader.LookupString(64791), SourceName, ResourceLoader.LookupString(71421), bs_);
+        return string.Concat(ResourceLoader.LookupString(64791), SourcePath2, ResourceLoader.LookupString(71421), bs_);
     }
 
     public override void Execute()
@@ -20,7 +20,7 @@ internal sealed partial class GuardedSaveStep : TransferJobBase
             return;
         }
         base.Execute();
-        ax(string.Concat(ResourceLoader.LookupString(71384), SourceName, ResourceLoader.LookupString(71331), bs_));
+        ax(string.Concat(ResourceLoader.LookupString(71384), SourcePath2, ResourceLoader.LookupString(71331), bs_));
     }
 
     protected override void ReportEntries()
@@ -33,6 +33,6 @@ internal sealed partial class GuardedSaveStep : TransferJobBase
 
     protected override void CheckStatus()
     {
-        EnumerableExtensions.ForEach<HttpHeader>(this.headers, header => this.SetHeader(header));
+        EnumerableExtensions.ForEach<HttpHeader>(this.headers, header => this.SetHeader(header.Name, header.Value));
     }
 }

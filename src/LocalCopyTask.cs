@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -18,6 +19,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     protected bool IsLocked;
     protected bool IsBusy;
     public bool IsReady;
+    public bool IsActive;
     public FlagState Metadata;
     public HashValue Content;
     public string SourcePath;
@@ -61,6 +63,32 @@ internal abstract class LocalCopyTask : ProgressCopier
         base.RunOnDispatcher(() => this.Worker.Defer(this, callback));
     }
 
+    /// <summary>
+    /// The job was stopped, not cancelled: it runs again later, so it is not dropped yet.
+    /// </summary>
+    public bool WillRetry
+    {
+        get
+        {
+            return bk_ && !IsCancelled;
+        }
+    }
+
+    protected void SetHeader(KeyValuePair<string, string> header)
+    {
+        this.SetHeader(header.Key, header.Value);
+    }
+
+    /// <summary>
+    /// A stored header line: the name before the first colon, the value after it.
+    /// </summary>
+    protected void ApplyHeaderText(string text)
+    {
+        int index = text.IndexOf(':');
+        if (index > 0)
+            this.SetHeader(text.Substring(0, index).Trim(), text.Substring(index + 1).Trim());
+    }
+
     public RecordPayload Options
     {
         get
@@ -102,7 +130,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             return;
 
         this.IsLoading = true;
-        this.StartProgress();
+        StateBindings.OnMessage(this);
         try
         {
             using (FileStream stream = LongPathFile.OpenReadStream(TargetPath, FileShare.ReadWrite))
@@ -171,7 +199,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         FlagState metadata = new FlagState { info = this.Content, level = 0 };
         this.IsOpen = Options.HasStatus;
         this.IsLocked = Options.HasMessage;
-        this.StartProgress();
+        StateBindings.OnMessage(this);
         try
         {
             base.ResetCounters();
@@ -263,7 +291,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         FlagState metadata = new FlagState { isFirst = true, info = this.Content, level = 1 };
         this.IsOpen = Options.HasStatus;
         this.IsLocked = Options.HasMessage;
-        this.StartProgress();
+        StateBindings.OnMessage(this);
         try
         {
             base.ResetCounters();

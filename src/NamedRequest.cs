@@ -25,7 +25,7 @@ internal sealed class NamedRequest : LocalCopyTask
 		// ge is set before ar and the read from offset 0, so the transfer starts from the
 		// beginning.
 		this.ge = true;
-		this.ar();
+		this.TryResolve();
 		this.ShowInfo(this.ObjectKey);
 		this.ReadFrom(0L);
 		this.al(null, null);

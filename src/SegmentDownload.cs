@@ -8,7 +8,7 @@ internal sealed class SegmentDownload : LocalCopyTask
         if (base.Label() != null)
             return base.Label();
 
-        if (LocalPath != null)
+        if (TargetPath != null)
             return ResourceLoader.LookupString(51458) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
 
         return ResourceLoader.LookupString(51674) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
@@ -18,7 +18,7 @@ internal sealed class SegmentDownload : LocalCopyTask
     {
         bs_ = bucket;
         ObjectKey = key;
-        LocalPath = file;
+        TargetPath = file;
         this.SourcePath = sourcePath;
         this.hg = totalSize;
 

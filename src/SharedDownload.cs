@@ -32,7 +32,7 @@ internal sealed class SharedDownload : FileDownloadBase
     {
         get
         {
-            return this.Group.IsStopping || this.Worker.IsBusy;
+            return this.gm.IsStopping || this.Worker.IsBusy;
         }
     }
 
@@ -40,7 +40,7 @@ internal sealed class SharedDownload : FileDownloadBase
     {
         bs_ = bucket;
         ObjectKey = key;
-        LocalPath = file;
+        TargetPath = file;
         this.ResumeOffset = resumeOffset;
         this.hg = totalSize;
         this.Size = size;
@@ -78,8 +78,8 @@ internal sealed class SharedDownload : FileDownloadBase
                 // parts already sent are loaded so they are not sent again.
                 if (string.IsNullOrEmpty(this.Worker.Title))
                 {
-                    this.NotifyStarted();
-                    this.Worker.SetOwner(this.Owner);
+                    StateBindings.OnMessage(this);
+                    this.Worker.SetOwner(this.Info);
                     this.InitiateUpload();
                 }
                 else
@@ -104,7 +104,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
         if (2 == this.Worker.Priority)
         {
-            this.MarkSkipped();
+            this.gj = 2;
             return;
         }
 
@@ -144,15 +144,15 @@ internal sealed class SharedDownload : FileDownloadBase
 
         if (IsCancelled)
         {
-            this.Worker.Priority = this.State;
+            this.Worker.Priority = this.gj;
             return;
         }
 
-        SegmentDownload request = new SegmentDownload(bs_, ObjectKey, LocalPath, this.SourcePath, this.hg, hash, null)
+        SegmentDownload request = new SegmentDownload(bs_, ObjectKey, TargetPath, this.SourcePath, this.hg, hash, null)
         {
             ha = this.ha,
-            Owner = this.Owner,
-            Context = this.Context
+            Info = this.Info,
+            gh = this.gh
         };
 
         if (this.IsReady)
@@ -166,8 +166,8 @@ internal sealed class SharedDownload : FileDownloadBase
         // The start request's id, visibility and state are copied to the shared Worker so every
         // part uses them.
         this.Worker.Title = request.Worker.Title;
-        this.Worker.SetVisibility(request.IsVisible);
-        this.Worker.Priority = request.State;
+        this.Worker.SetVisibility(request.gy);
+        this.Worker.Priority = request.gj;
     }
 
     private HashValue ComputeLocalHash()
@@ -178,12 +178,12 @@ internal sealed class SharedDownload : FileDownloadBase
         // TotalSize is set to the file's size only while hashing runs, then restored in finally,
         // even on error.
         long previousSize = this.hg;
-        this.hg = LongPathFile.GetFileSize(LocalPath);
+        this.hg = LongPathFile.GetFileSize(TargetPath);
         this.isHashing = true;
 
         try
         {
-            using (FileStream stream = LongPathFile.OpenReadStream(LocalPath, FileShare.ReadWrite))
+            using (FileStream stream = LongPathFile.OpenReadStream(TargetPath, FileShare.ReadWrite))
             {
                 return this.CreateFileHash(AppSettings.Instance.ColumnCount, stream, stream.Length);
             }
@@ -191,7 +191,7 @@ internal sealed class SharedDownload : FileDownloadBase
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(64192);
-            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63614), LocalPath, ex);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(63614), TargetPath, ex);
             this.LogError(this.ErrorMessage);
         }
         finally
@@ -232,10 +232,10 @@ internal sealed class SharedDownload : FileDownloadBase
             this.ErrorTitle = ResourceLoader.LookupString(63498);
             this.ErrorMessage = ex.Message;
 
-            lock (this.Group.SyncRoot)
+            lock (this.gm)
             {
                 if (!IsCancelled)
-                    this.State = 4;
+                    this.gj = 4;
             }
 
             this.LogError(string.Format(ResourceLoader.LookupString(63459), ex));
@@ -244,7 +244,7 @@ internal sealed class SharedDownload : FileDownloadBase
         {
             // Every completion reschedules this part, even when recording it failed; finished
             // parts are detached first.
-            if (IsDone)
+            if (!this.WillRetry)
                 this.Worker.Detach(this);
 
             this.Worker.Schedule(this);
@@ -253,7 +253,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
     private void RegisterPart(SharedDownload part)
     {
-        if (!part.Succeeded)
+        if (!part.bl_)
             return;
 
         // The early checks skip failed parts, a locked upload and a completion that has already
@@ -268,7 +268,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
             // Revision holds the first generation that completed the set; completions from any
             // other generation are ignored.
-            if (this.Worker.Revision > 0 && Generation != this.Worker.Revision)
+            if (this.Worker.Revision > 0 && bw_ != this.Worker.Revision)
                 return;
 
             this.Worker.AddEntry(new ItemRecord2(this.Size, this.hg, part.Title));
@@ -276,8 +276,8 @@ internal sealed class SharedDownload : FileDownloadBase
             if (!this.Worker.IsComplete)
                 return;
 
-            this.Worker.Revision = Generation;
-            this.State = 1;
+            this.Worker.Revision = bw_;
+            this.gj = 1;
             StateBindings.OnMessage(this);
 
             // Completion is tried at most three times, and a cancel between tries stops the rest.
@@ -289,7 +289,7 @@ internal sealed class SharedDownload : FileDownloadBase
             {
                 // State 4 marks a failed completion, but a cancel keeps its own state.
                 if (!IsCancelled)
-                    this.State = 4;
+                    this.gj = 4;
                 return;
             }
 
@@ -298,12 +298,22 @@ internal sealed class SharedDownload : FileDownloadBase
         }
     }
 
+    /// <summary>
+    /// The upload is complete: the handler the parts were queued with runs once, for the whole file.
+    /// </summary>
+    private void NotifyCompleted()
+    {
+        EventHandler handler = System.Threading.Interlocked.Exchange(ref this.Finished, null);
+        if (handler != null)
+            handler(this, EventArgs.Empty);
+    }
+
     protected bool TryStartAlone()
     {
         this.ax(string.Concat(new string[] { ResourceLoader.LookupString(63360), bs_, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
 
         this.ResetHeaders();
-        this.ResetQuery();
+        this.QueryParameters.Clear();
         // The query and headers are cleared first so part-request values are not sent with the
         // completion request.
         this.SetParameter(ResourceLoader.LookupString(62078), this.Worker.Title);
@@ -323,12 +333,12 @@ internal sealed class SharedDownload : FileDownloadBase
         this.ax(ResourceLoader.LookupString(60369) + bs_ + ResourceLoader.LookupString(63046) + ObjectKey);
 
         // Setting State 5 is done under the group lock so it cannot race with a cancel.
-        lock (this.Group.SyncRoot)
+        lock (this.gm)
         {
             if (IsCancelled)
                 return false;
 
-            this.State = 5;
+            this.gj = 5;
         }
 
         return true;

@@ -39,7 +39,7 @@ internal sealed class SyncWorker : LocalCopyTask
         // before the upload runs.
         try
         {
-            ContentLength = LongPathFile.GetFileSize(sourcePath);
+            hg = LongPathFile.GetFileSize(sourcePath);
         }
         catch
         {
@@ -79,9 +79,9 @@ internal sealed class SyncWorker : LocalCopyTask
             return;
         }
 
-        ContentLength = (IsReady) ? Metadata.Length : LongPathFile.GetFileSize(SourcePath);
+        hg = (IsReady) ? Metadata.timestamp : LongPathFile.GetFileSize(SourcePath);
         // Empty local files are skipped unless the job is ready with metadata already supplied.
-        if (IsReady || (ContentLength > 0L))
+        if (IsReady || (hg > 0L))
         {
             try
             {
@@ -101,7 +101,7 @@ internal sealed class SyncWorker : LocalCopyTask
                 WriteHeader();
                 // The size is read again after the header is written, since the target file may
                 // then differ from the earlier reading.
-                ContentLength = LongPathFile.GetFileSize(TargetPath);
+                hg = LongPathFile.GetFileSize(TargetPath);
             }
         }
     }

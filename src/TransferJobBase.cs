@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 
 /// <summary>
@@ -37,7 +38,7 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         get
         {
-            if (this.FileLength <= AppSettings.Instance.MaxCacheBytes.LongValue)
+            if (this.hg <= AppSettings.Instance.MaxCacheBytes.LongValue)
             {
                 return false;
             }
@@ -48,7 +49,7 @@ internal abstract class TransferJobBase : LocalCopyTask
             }
 
             // Objects larger than this are always split, whatever the compression setting says.
-            if (this.FileLength > 5368709120L)
+            if (this.hg > 5368709120L)
             {
                 return true;
             }
@@ -93,7 +94,7 @@ internal abstract class TransferJobBase : LocalCopyTask
         this.SourceItem = sourceItem;
         // The token's Revision is used as the object length, which later drives the split decision
         // and chunk sizes.
-        this.FileLength = sourceItem.Revision;
+        this.hg = sourceItem.Revision;
         this.bs_ = targetBucket;
         this.ObjectKey = targetKey;
         this.SetHeader(ResourceLoader.LookupString(59701), ResourceLoader.LookupString(59665));
@@ -118,8 +119,8 @@ internal abstract class TransferJobBase : LocalCopyTask
         }
 
         // Set before PrepareTransfer and the header steps so they run in partitioned mode.
-        this.IsPartitioned = true;
-        this.PrepareTransfer();
+        this.ge = true;
+        this.TryResolve();
         this.ReportEntries();
         this.ShowInfo(this.SourceItem.Key);
         // Subclass hook runs after source headers are copied, so any header it sets overrides a
@@ -141,11 +142,21 @@ internal abstract class TransferJobBase : LocalCopyTask
         EnumerableExtensions.ForEach<KeyValuePair<string, string>>(this.Result.Headers, this.CopyHeader);
     }
 
+    /// <summary>
+    /// A header of the source's reply goes onto the copy request, except those the request writes
+    /// itself (length, date, host and the like).
+    /// </summary>
+    private void CopyHeader(KeyValuePair<string, string> header)
+    {
+        if (!WebHeaderCollection.IsRestricted(header.Key) || string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
+            this.SetHeader(header.Key, header.Value);
+    }
+
     protected override void TryResolve()
     {
         // Skips the fetch when the option turns it off or content is already loaded, so repeated
         // calls fetch at most once.
-        if (!this.IsAvailable || this.SourceContent != null)
+        if (!this.IsAvailable || this.gh != null)
         {
             return;
         }
@@ -158,7 +169,7 @@ internal abstract class TransferJobBase : LocalCopyTask
         // A failed fetch is not an error here; SourceContent simply stays null.
         if (WorkerPool.TryExecute(request))
         {
-            this.SourceContent = request.Content;
+            this.gh = request.Content;
         }
     }
 
@@ -166,7 +177,7 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         get
         {
-            return !this.HasOption(ResourceLoader.LookupString(59782));
+            return !this.HasHeader(ResourceLoader.LookupString(59782));
         }
     }
 
@@ -183,9 +194,9 @@ internal abstract class TransferJobBase : LocalCopyTask
     public void ResetCounters()
     {
         // Chunk count is rounded up: 10 units with chunk size 4 give 3 chunks of 4, 4 and 2.
-        long chunkSize = BackgroundJobs.ComputeChunkSize(this.FileLength);
-        long chunkCount = this.FileLength / chunkSize;
-        if (this.FileLength % chunkSize > 0L)
+        long chunkSize = BackgroundJobs.ComputeChunkSize(this.hg);
+        long chunkCount = this.hg / chunkSize;
+        if (this.hg % chunkSize > 0L)
         {
             chunkCount++;
         }
@@ -208,7 +219,7 @@ internal abstract class TransferJobBase : LocalCopyTask
         // it, with success still false.
         EventHandler onCancelled = (sender, e) =>
         {
-            if (!(sender as JobBase).WillRetry)
+            if (!(sender as LocalCopyTask).WillRetry)
             {
                 done.Set();
             }
@@ -219,23 +230,23 @@ internal abstract class TransferJobBase : LocalCopyTask
             long start = (index - 1) * chunkSize;
             // The last chunk takes the remainder; ranges are inclusive, so the end offset is start
             // + size - 1.
-            long size = index == chunkCount ? this.FileLength - (index - 1) * chunkSize : chunkSize;
+            long size = index == chunkCount ? this.hg - (index - 1) * chunkSize : chunkSize;
 
             // One host slot is reserved per chunk before the chunk is created.
-            this.aa.Reserve();
+            this.aa.Acquire();
             ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.bs_, this.ObjectKey, ((JobBase)this).QueryParameters, blocks)
             {
-                SourceContent = this.SourceContent,
+                gh = this.gh,
                 ha = this.ha,
                 aa = this.aa
             };
             chunk.Synchronized = onSynchronized;
             chunk.Connected = onConnected;
-            chunk.bk_ += onCancelled;
+            chunk.Dropped += onCancelled;
             chunks.Add(chunk);
         }
 
-        SyncSession session = new SyncSession(chunks.ToArray(), this.FileLength)
+        SyncSession session = new SyncSession(chunks.ToArray(), this.hg)
         {
             Title = this.Worker.Title
         };
@@ -312,8 +323,8 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         this.WriteHeader();
 
-        string sourceLocation = BucketLocator.Instance.GetLocation(this.ha, this.SourcePath2);
-        string targetLocation = BucketLocator.Instance.GetLocation(this.ha, this.bs_);
+        string sourceLocation = hp.b.Lookup(this.ha, this.SourcePath2);
+        string targetLocation = hp.b.Lookup(this.ha, this.bs_);
 
         // These headers are added only when both buckets resolve to the same location.
         if (sourceLocation == targetLocation)

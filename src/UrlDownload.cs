@@ -47,11 +47,11 @@ internal sealed class UrlDownload : FileDownloadBase
 
         this.IsActive = true;
 
-        this.NotifyStarted();
+        StateBindings.OnMessage(this);
 
         // With metadata ready, the size comes from the metadata; otherwise it comes from the
         // source file.
-        this.hg = this.IsReady ? this.Metadata.Length : LongPathFile.GetFileSize(this.SourcePath);
+        this.hg = this.IsReady ? this.Metadata.timestamp : LongPathFile.GetFileSize(this.SourcePath);
 
         if (this.IsReady || this.hg > 0L)
         {
