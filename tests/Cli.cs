@@ -25,7 +25,7 @@ internal static class Cli
 
     public static int RunWithInput(string home, string input, out string output, params string[] args)
     {
-        var start = new ProcessStartInfo("mono", "\"" + typeof(ICommandHost).Assembly.Location + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+        var start = new ProcessStartInfo("mono", "\"" + new Uri(typeof(ICommandHost).Assembly.CodeBase).LocalPath + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false,
             RedirectStandardInput = true,

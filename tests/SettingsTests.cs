@@ -26,11 +26,11 @@ public class SettingsTests
     public void ApplySetsTheKnownNamesInMegabytesAndWarnsAboutTheOthers()
     {
         string home = NewHome();
-        Assert.Equal(0, Run(home, out string output, T(18635), T(28753), T(18062) + "=32," + T(17503) + "=8,unknown=1"));
+        Assert.Equal(0, Run(home, out string output, T(18635), T(28753), T(18194) + "=32," + T(17837) + "=8,unknown=1"));
         Assert.Contains("unknown", output);
-        Run(home, out output, T(18635), T(18062), T(29167));
+        Run(home, out output, T(18635), T(18194), T(29167));
         Assert.Equal("32", output.Trim());
-        Run(home, out output, T(18635), T(17503), T(29167));
+        Run(home, out output, T(18635), T(17837), T(29167));
         Assert.Equal("8", output.Trim());
     }
 
