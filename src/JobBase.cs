@@ -23,7 +23,22 @@ internal abstract class JobBase
 
     public readonly int bw_ = Interlocked.Increment(ref lastId);
 
-    public AccountBase ha;
+    private AccountBase account;
+
+    /// <summary>
+    /// The job's account; a job given none runs with the active one.
+    /// </summary>
+    public AccountBase ha
+    {
+        get
+        {
+            return account ?? ProfileStore.ActiveItem;
+        }
+        set
+        {
+            account = value;
+        }
+    }
 
     public ProxyOptions fu;
 
@@ -287,7 +302,8 @@ internal abstract class JobBase
     }
 
     /// <summary>
-    /// Cleanup after the run: the job is finished and its completion handler runs once.
+    /// Cleanup after the run: the job is finished, its completion handler runs once and it lets go
+    /// of the counter it was holding.
     /// </summary>
     public void bg()
     {
@@ -296,6 +312,8 @@ internal abstract class JobBase
         EventHandler handler = Interlocked.Exchange(ref ft, null);
         if (handler != null)
             handler(this, EventArgs.Empty);
+        if (aa != null)
+            aa.ReleaseAndNotify();
     }
 
     /// <summary>
@@ -381,17 +399,17 @@ internal abstract class JobBase
     public Uri BuildUri(string region = null)
     {
         string host = ha.ResolveHost(region ?? string.Empty);
-        string path = ResourceLoader.LookupString(51800);
+        string path = "/";
         if (!string.IsNullOrEmpty(bs_))
         {
             if (StringUtil.UsePathStyleAddressing(ha, host, bs_, null))
-                path += bs_ + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : ResourceLoader.LookupString(51800));
+                path += bs_ + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : "/");
             else
-                host = bs_ + ResourceLoader.LookupString(42252) + host;
+                host = bs_ + "." + host;
         }
         path += StringUtil.UrlEncode(ObjectKey ?? string.Empty);
-        string query = string.Join(ResourceLoader.LookupString(51273), QueryParameters.Select(x => x.Value.Length == 0 && !x.Key.Contains('=') ? x.Key : x.Key + ResourceLoader.LookupString(50993) + x.Value));
-        return new Uri(ha.DefaultScheme + Uri.SchemeDelimiter + host + path + (query.Length > 0 ? ResourceLoader.LookupString(51279) + query : string.Empty));
+        string query = string.Join("&", QueryParameters.Select(x => x.Value.Length == 0 && !x.Key.Contains('=') ? x.Key : x.Key + "=" + x.Value));
+        return new Uri(ha.DefaultScheme + Uri.SchemeDelimiter + host + path + (query.Length > 0 ? "?" + query : string.Empty));
     }
 
     /// <summary>

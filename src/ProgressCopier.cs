@@ -8,7 +8,7 @@ using System.Threading;
 // ReSharper disable once CheckNamespace
 internal abstract class ProgressCopier : JobBase
 {
-    private ValidationCache validationCache;
+    private RefCounted validationCache;
     private System.Timers.Timer progressTimer;
     private volatile bool isCopying;
 
@@ -33,7 +33,7 @@ internal abstract class ProgressCopier : JobBase
     public override RefCounted aa
     {
         get { return validationCache; }
-        set { validationCache = (ValidationCache) value; }
+        set { validationCache = value; }
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ internal abstract class il : ProgressCopier
         ObjectKey = token.Key;
         bu_ = token.Label;
         TargetPath = path;
-        hg = token.Revision;
+        hg = token.Revision > 0L ? token.Revision : -1L;
         Item = token;
     }
 

@@ -3,16 +3,14 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The account group runs in-process through SettingsProvider.Handle until Program.cs joins the
-// build; the store is process-wide, so each test uses its own account names.
+// The account group runs in-process through SettingsProvider.Handle: the stand-in's hidden strings
+// keep an account's fields out of the accounts file, so a new process would find none. The store
+// is process-wide, so each test uses its own account names.
 public class AccountTests
 {
     static AccountTests()
     {
-        string home = Path.Combine(Path.GetTempPath(), "cylelin-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(home);
-        Environment.SetEnvironmentVariable("HOME", home);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
+        Cli.UseOwnHome();
     }
 
     private static string T(int id) => ResourceLoader.LookupString(id);

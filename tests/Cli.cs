@@ -11,6 +11,19 @@ internal static class Cli
 {
     public static string T(int id) => ResourceLoader.LookupString(id);
 
+    /// <summary>
+    /// The in-process tests keep the settings and accounts of this run in a folder of their own.
+    /// </summary>
+    public static void UseOwnHome()
+    {
+        if (Environment.GetEnvironmentVariable("CYLELIN_TESTS_HOME") != null)
+            return;
+        string home = NewHome();
+        Environment.SetEnvironmentVariable("CYLELIN_TESTS_HOME", home);
+        Environment.SetEnvironmentVariable("HOME", home);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
+    }
+
     public static string NewHome()
     {
         string home = Path.Combine(Path.GetTempPath(), "cylelin-tests-" + Guid.NewGuid().ToString("N"));

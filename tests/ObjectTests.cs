@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using Xunit;
+
+/// <summary>
+/// The object commands against the S3 stand-in (stubs/s3stub.py). The stand-in's hidden strings
+/// keep an account's stored fields out of the accounts file, so a new process finds no account:
+/// these run in the test process, the account added through the account group as in AccountTests.
+/// </summary>
+public class ObjectTests : IDisposable
+{
+    private static string T(int id) => ResourceLoader.LookupString(id);
+
+    private readonly Process stub;
+    private readonly string root = Path.Combine(Path.GetTempPath(), "cylelin-stub-" + Guid.NewGuid().ToString("N"));
+    private readonly int port;
+    private readonly string account = "obj" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    static ObjectTests()
+    {
+        Cli.UseOwnHome();
+    }
+
+    public ObjectTests()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Directory.CreateDirectory(root);
+        string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "s3stub.py");
+        stub = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --port " + port + " --root \"" + root + "\"") { UseShellExecute = false });
+        for (int i = 0; i < 50 && !Put("/", null); i++)
+            System.Threading.Thread.Sleep(100);
+        new SettingsProvider().Handle(new[] { T(8174), T(12285), T(25866), account,
+            T(5606) + "=http://127.0.0.1:" + port + "," + T(8102) + "=AK," + T(8104) + "=SK," + T(5400) + "=pass," + T(1415) + "=false" });
+    }
+
+    public void Dispose()
+    {
+        stub.Kill();
+        stub.WaitForExit();
+    }
+
+    private bool Put(string path, string body)
+    {
+        try
+        {
+            using (var client = new WebClient())
+            {
+                if (body == null)
+                    client.DownloadString("http://127.0.0.1:" + port + path);
+                else
+                    client.UploadString("http://127.0.0.1:" + port + path, "PUT", body);
+            }
+            return true;
+        }
+        catch (WebException)
+        {
+            return false;
+        }
+    }
+
+    [DllImport("libc")]
+    private static extern int dup(int fd);
+
+    [DllImport("libc")]
+    private static extern int dup2(int fd, int fd2);
+
+    /// <summary>
+    /// The runner sets the console's encoding, which opens a new writer on standard output, so
+    /// the output is caught at the file descriptor.
+    /// </summary>
+    private uint Run(out string output, params string[] args)
+    {
+        var full = new string[args.Length + 2];
+        full[0] = T(11788);
+        full[1] = args[0];
+        full[2] = account + ":pass";
+        Array.Copy(args, 1, full, 3, args.Length - 1);
+        string file = Path.GetTempFileName();
+        int saved = dup(1);
+        uint code;
+        using (var stream = File.Create(file))
+        {
+            dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 1);
+            try
+            {
+                code = new ModuleCatalog().Handle(full);
+            }
+            finally
+            {
+                Console.Out.Flush();
+                dup2(saved, 1);
+            }
+        }
+        output = File.ReadAllText(file);
+        return code;
+    }
+
+    [Fact]
+    public void ListsTheBucketsAndWarnsOfAMissingOne()
+    {
+        Put("/photos", "");
+        Put("/notes", "");
+        Assert.Equal(0u, Run(out string buckets, T(14567)));
+        Assert.Contains("photos", buckets);
+        Assert.Contains("notes", buckets);
+        Assert.Equal(31u, Run(out _, T(14567), "missing"));
+    }
+
+    [Fact]
+    public void DownloadsAKey()
+    {
+        // The stand-in's separator between bucket and key is the token s75254, of which the key
+        // keeps all but the first character.
+        Put("/data", "");
+        Put("/data/75254a.txt", "hello");
+        string target = Path.Combine(root, "target");
+        Directory.CreateDirectory(target);
+        Assert.True(0u == Run(out string output, T(1510), "data" + T(75254) + "a.txt", target), output);
+        Assert.Equal("hello", File.ReadAllText(Path.Combine(target, "75254a.txt")));
+    }
+}
