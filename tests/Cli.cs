@@ -3,6 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
+// The account store, the settings and the console are process-wide, so the test classes run one
+// after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs the built program as a child process under Mono, with HOME and XDG_CONFIG_HOME in a
 /// folder of the test's own, as a user would start it.
