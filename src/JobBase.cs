@@ -614,8 +614,8 @@ internal abstract class JobBase
     }
 
     /// <summary>
-    /// Reads a failed reply: the code and message elements of its XML body, or the HTTP status
-    /// when the body has none. A clock-skew reply resets ClockSync from the server's date.
+    /// Reads a failed reply: the code and message elements of its XML body (named as in the batch
+    /// delete's reply), or the HTTP status when the body has none. A clock-skew reply resets ClockSync from the server's date.
     /// </summary>
     public void an(WebException ex)
     {
@@ -636,10 +636,10 @@ internal abstract class JobBase
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(body);
                 XmlElement root = document.DocumentElement;
-                if (root["Code"] != null)
-                    hb = root["Code"].InnerText;
-                if (root["Message"] != null)
-                    ErrorMessage = root["Message"].InnerText;
+                if (root[ResourceLoader.LookupString(48047)] != null)
+                    hb = root[ResourceLoader.LookupString(48047)].InnerText;
+                if (root[ResourceLoader.LookupString(48058)] != null)
+                    ErrorMessage = root[ResourceLoader.LookupString(48058)].InnerText;
             }
         }
         catch (XmlException)
