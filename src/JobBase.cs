@@ -113,6 +113,8 @@ internal abstract class JobBase
 
     private DateTime started;
 
+    private WebException lastError;
+
     public virtual void Execute()
     {
     }
@@ -616,9 +618,13 @@ internal abstract class JobBase
     /// <summary>
     /// Reads a failed reply: the code and message elements of its XML body (named as in the batch
     /// delete's reply), or the HTTP status when the body has none. A clock-skew reply resets ClockSync from the server's date.
+    /// The job's own catch and the pool's both read the same failure: its body is read once.
     /// </summary>
     public void an(WebException ex)
     {
+        if (ex == lastError)
+            return;
+        lastError = ex;
         hb = ex.Status.ToString();
         ErrorMessage = ex.Message;
         HttpWebResponse response = ex.Response as HttpWebResponse;

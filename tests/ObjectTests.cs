@@ -82,21 +82,26 @@ public class ObjectTests : IDisposable
         full[1] = args[0];
         full[2] = account + ":pass";
         Array.Copy(args, 1, full, 3, args.Length - 1);
+        return Catalog(out output, full);
+    }
+
+    /// <summary>
+    /// Runs a catalog command in-process, bounded to a minute.
+    /// </summary>
+    private uint Catalog(out string output, params string[] full)
+    {
         string file = Path.GetTempFileName();
         int saved = dup(1);
-        uint code;
+        uint code = 0;
         using (var stream = File.Create(file))
         {
             dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 1);
-            try
-            {
-                code = new ModuleCatalog().Handle(full);
-            }
-            finally
-            {
-                Console.Out.Flush();
-                dup2(saved, 1);
-            }
+            var run = new System.Threading.Thread(() => code = new ModuleCatalog().Handle(full)) { IsBackground = true };
+            run.Start();
+            bool ended = run.Join(60000);
+            Console.Out.Flush();
+            dup2(saved, 1);
+            Assert.True(ended, string.Join(" ", full) + " did not end");
         }
         output = File.ReadAllText(file);
         return code;
@@ -124,5 +129,107 @@ public class ObjectTests : IDisposable
         Directory.CreateDirectory(target);
         Assert.True(0u == Run(out string output, T(1510), "data" + T(75254) + "a.txt", target), output);
         Assert.Equal("hello", File.ReadAllText(Path.Combine(target, "75254a.txt")));
+    }
+
+    private string Get(string path)
+    {
+        try
+        {
+            using (var client = new WebClient())
+                return client.DownloadString("http://127.0.0.1:" + port + path);
+        }
+        catch (WebException)
+        {
+            return null;
+        }
+    }
+
+    [Fact]
+    public void UploadsAFolderMaskWholeAndInParts()
+    {
+        Put("/data", "");
+        string source = Path.Combine(root, "source");
+        Directory.CreateDirectory(source);
+        File.WriteAllText(Path.Combine(source, "a.txt"), "hello");
+        File.WriteAllText(Path.Combine(source, "big.txt"), "hello multipart world");
+        File.WriteAllText(Path.Combine(source, "c.log"), "left out");
+        var settings = AppSettings.Instance;
+        bool parts = settings.UseCompression.Value;
+        long threshold = settings.MaxCacheBytes.LongValue;
+        settings.UseCompression.Value = true;
+        settings.MaxCacheBytes.LongValue = 8;
+        try
+        {
+            Assert.True(0u == Run(out string output, T(19957), Path.Combine(source, "*.txt"), "data" + T(75254) + "up"), output);
+        }
+        finally
+        {
+            settings.UseCompression.Value = parts;
+            settings.MaxCacheBytes.LongValue = threshold;
+        }
+        // The key is the prefix, the separator token s88071 and the file name.
+        Assert.Equal("hello", Get("/data/75254up" + T(88071) + "a.txt"));
+        Assert.Equal("hello multipart world", Get("/data/75254up" + T(88071) + "big.txt"));
+        Assert.Null(Get("/data/75254up" + T(88071) + "c.log"));
+    }
+
+    [Fact]
+    public void DeletesAKey()
+    {
+        Put("/data", "");
+        Put("/data/75254a.txt", "hello");
+        Assert.True(0u == Run(out string output, T(3408), "data" + T(75254) + "a.txt"), output);
+        Assert.Null(Get("/data/75254a.txt"));
+    }
+
+    [Fact]
+    public void CopiesAKeyOnTheServer()
+    {
+        Put("/data", "");
+        Put("/other", "");
+        Put("/data/75254a.txt", "hello");
+        Assert.True(0u == Run(out string output, T(3415), "data" + T(75254) + "a.txt", "other" + T(75254) + "copy"), output);
+        Assert.Equal("hello", Get("/other/75254copy" + T(88071) + "75254a.txt"));
+        Assert.Equal("hello", Get("/data/75254a.txt"));
+    }
+
+    [Fact]
+    public void MovesAKeyOnTheServer()
+    {
+        Put("/data", "");
+        Put("/other", "");
+        Put("/data/75254a.txt", "hello");
+        Assert.True(0u == Run(out string output, T(4310), "data" + T(75254) + "a.txt", "other" + T(75254) + "moved"), output);
+        Assert.Equal("hello", Get("/other/75254moved" + T(88071) + "75254a.txt"));
+        Assert.Null(Get("/data/75254a.txt"));
+    }
+
+    [Fact]
+    public void HelpPrintsOneUsageOrAll()
+    {
+        Assert.Equal(0u, Catalog(out string all, T(11788), "help"));
+        Assert.Contains(T(19957), all);
+        Assert.Contains(T(4310), all);
+        Assert.Equal(0u, Catalog(out string one, T(11788), "help", T(3408)));
+        Assert.Contains(T(3408), one);
+        Assert.DoesNotContain(T(19957), one);
+        Assert.Equal(87u, Catalog(out _, T(11788), "help", "missing"));
+    }
+
+    [Fact]
+    public void ListsAStoredDefinitionByName()
+    {
+        string store = Path.Combine(AppSettings.Instance.DirectoryPath, "nodes.json");
+        File.WriteAllText(store, "[{\"machineName\":\"nightly\",\"product\":\"jobs/nightly\"}]");
+        try
+        {
+            Assert.Equal(0u, Catalog(out string output, T(11788), "listnodes", "nightly"));
+            Assert.Contains("jobs/nightly", output);
+            Assert.Equal(87u, Catalog(out _, T(11788), "listnodes", "weekly"));
+        }
+        finally
+        {
+            File.Delete(store);
+        }
     }
 }
