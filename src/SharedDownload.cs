@@ -248,6 +248,10 @@ internal sealed class SharedDownload : FileDownloadBase
                 this.Worker.Detach(this);
 
             this.Worker.Schedule(this);
+
+            // The last part to leave an upload that did not complete lets go of the file.
+            if (!this.Worker.HasActiveItems)
+                this.NotifyCompleted();
         }
     }
 
@@ -299,10 +303,17 @@ internal sealed class SharedDownload : FileDownloadBase
     }
 
     /// <summary>
-    /// The upload is complete: the handler the parts were queued with runs once, for the whole file.
+    /// The upload is complete, or its last part has left it: the handler the parts were queued with
+    /// runs once, for the whole file, and no part completes the upload after that.
     /// </summary>
     private void NotifyCompleted()
     {
+        lock (this.Worker)
+        {
+            if (this.Worker.IsStarted)
+                return;
+            this.Worker.Start();
+        }
         EventHandler handler = System.Threading.Interlocked.Exchange(ref this.Finished, null);
         if (handler != null)
             handler(this, EventArgs.Empty);

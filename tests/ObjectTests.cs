@@ -161,6 +161,8 @@ public class ObjectTests : IDisposable
         try
         {
             Assert.True(0u == Run(out string output, T(19957), Path.Combine(source, "*.txt"), "data" + T(75254) + "up"), output);
+            // A file in parts to a missing bucket fails, and the run still ends.
+            Assert.Equal(31u, Run(out _, T(19957), Path.Combine(source, "big.txt"), "missing" + T(75254) + "up"));
         }
         finally
         {
