@@ -57,6 +57,8 @@ internal abstract class FileListCommand : ConsoleRunner
         {
             autoResetEvent.Set();
         };
+        // A target that exists already asks what to do, as the other transfers do.
+        ValidationCache.ResolverChanged += PromptOption;
         source = new BucketEntry(args[3]);
         destination = new BucketEntry(args[4]);
 
@@ -70,6 +72,7 @@ internal abstract class FileListCommand : ConsoleRunner
         // Blocks with no timeout. If neither Completed nor the no-match callback fires, this call
         // never returns.
         autoResetEvent.WaitOne();
+        ValidationCache.ResolverChanged -= PromptOption;
         if (list.Count > 0)
             this.PrintJobs(list.ToArray(), recursive);
 

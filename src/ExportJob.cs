@@ -36,6 +36,7 @@ internal sealed class ExportJob : ConsoleRunner
         BucketEntry entry = new BucketEntry(mainargs[4]);
         BackgroundJobs.QueueJob(entry.Bucket, entry.Key, args, null, null);
         completedEvent.WaitOne();
+        ValidationCache.ResolverChanged -= PromptOption;
         if (actions.Count > 0)
         {
             this.PrintList<JobBase>(actions.ToArray(), ResourceLoader.LookupString(31913), c => ResourceLoader.LookupString(21495) + c.bw_ + ResourceLoader.LookupString(20020) + c.TargetPath + ResourceLoader.LookupString(20028) + c.ObjectKey + ResourceLoader.LookupString(20026) + c.ErrorMessage + ResourceLoader.LookupString(19780));

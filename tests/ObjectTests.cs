@@ -185,12 +185,29 @@ public class ObjectTests : IDisposable
     }
 
     [Fact]
-    public void CopiesAKeyOnTheServer()
+    public void CopiesAKeyOnTheServerOverAnExistingOne()
     {
         Put("/data", "");
         Put("/other", "");
         Put("/data/75254a.txt", "hello");
-        Assert.True(0u == Run(out string output, T(3415), "data" + T(75254) + "a.txt", "other" + T(75254) + "copy"), output);
+        Put("/other/75254copy" + T(88071) + "75254a.txt", "old");
+        // The target exists: the copy asks, and the answer o overwrites it. The runner's console
+        // encoding opens standard input anew, so the answer is given at the file descriptor.
+        string answer = Path.GetTempFileName();
+        File.WriteAllText(answer, "o\n");
+        int saved = dup(0);
+        using (var stream = File.OpenRead(answer))
+        {
+            dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 0);
+            try
+            {
+                Assert.True(0u == Run(out string output, T(3415), "data" + T(75254) + "a.txt", "other" + T(75254) + "copy"), output);
+            }
+            finally
+            {
+                dup2(saved, 0);
+            }
+        }
         Assert.Equal("hello", Get("/other/75254copy" + T(88071) + "75254a.txt"));
         Assert.Equal("hello", Get("/data/75254a.txt"));
     }
