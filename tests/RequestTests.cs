@@ -1,0 +1,91 @@
+using System;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using cylelin.lib;
+using Xunit;
+
+public class RequestTests
+{
+    private static string T(int id) => ResourceLoader.LookupString(id);
+
+    private static CompatibleProvider Account(string host, S3AddressingModel model)
+    {
+        var account = (CompatibleProvider)AccountBase.Create(AccountType.Compatible);
+        account.CompatibleHost = host;
+        account.ConstantTable = false;
+        account.AddressingModel = model;
+        return account;
+    }
+
+    [Fact]
+    public void TheBucketGoesInThePathOrInTheHostAndTheKeyFollows()
+    {
+        var job = new PagedFetchCommand("photos") { ObjectKey = "a-b/c.txt", ha = Account("s3.example.test", S3AddressingModel.Path) };
+        Assert.Equal("http://s3.example.test/photos/a-b/c.txt", job.BuildUri().OriginalString);
+        job.ha = Account("s3.example.test", S3AddressingModel.VirtualHost);
+        Assert.Equal("http://photos.s3.example.test/a-b/c.txt", job.BuildUri().OriginalString);
+        job.ha = Account("S3.Example.Test", S3AddressingModel.VirtualHost);
+        Assert.StartsWith("http://S3.Example.Test/photos/", job.BuildUri().OriginalString);
+    }
+
+    [Fact]
+    public void TheQueryIsSortedWithBareSubResources()
+    {
+        var job = new PagedFetchCommand("photos") { ha = Account("h.test", S3AddressingModel.Path) };
+        job.SetParameter("z", "v");
+        job.g("acl");
+        job.SetParameter("m", "1");
+        job.j("m");
+        Assert.Equal("http://h.test/photos?acl&z=v", job.BuildUri().OriginalString);
+    }
+
+    [Fact]
+    public void APageGivesItsEntriesItsFoldersAndTheCursorOfTheNext()
+    {
+        var state = FetchState.a("<r><" + T(66237) + ">true</" + T(66237) + "><" + T(42321) + ">next</" + T(42321) + ">"
+            + "<" + T(66209) + "><" + T(67419) + ">a.txt</" + T(67419) + "><" + T(67329) + ">5</" + T(67329) + "></" + T(66209) + ">"
+            + "<" + T(42316) + "><" + T(67419) + ">dir/</" + T(67419) + "></" + T(42316) + "></r>");
+        Assert.True(state.i);
+        Assert.True(state.j);
+        Assert.Equal("next", state.c);
+        Assert.Equal(new[] { "a.txt", "dir/" }, Array.ConvertAll(state.Items, item => item.Key));
+        Assert.Equal(5L, state.Items[0].Revision);
+        Assert.Null(FetchState.a("<r/>").c);
+        Assert.Equal("m2", PageResult.a("<r><" + T(57885) + ">m2</" + T(57885) + "></r>").b);
+    }
+
+    [Fact]
+    public void AFailedReplyGivesItsCodeAndMessageOrItsStatus()
+    {
+        var listener = new HttpListener();
+        int port = new Random().Next(20000, 40000);
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        try
+        {
+            Task.Run(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    var context = listener.GetContext();
+                    context.Response.StatusCode = 404;
+                    byte[] body = Encoding.UTF8.GetBytes(i == 0 ? "<e><" + T(48047) + ">NoBucket</" + T(48047) + "><" + T(48058) + ">gone</" + T(48058) + "></e>" : string.Empty);
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            var job = new PagedFetchCommand("photos") { ha = Account("127.0.0.1:" + port, S3AddressingModel.Path) };
+            Assert.Throws<WebException>(() => job.aj());
+            Assert.Equal("NoBucket", job.hb);
+            Assert.Equal("gone", job.ErrorMessage);
+            var bare = new PagedFetchCommand("photos") { ha = job.ha };
+            Assert.Throws<WebException>(() => bare.aj());
+            Assert.Equal("404", bare.hb);
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
+}
