@@ -358,7 +358,6 @@ internal abstract class ArgumentParser : ConsoleRunner
 
     private uint RunTransfer(FsNode source, FsNode destination, ResultRecord record, string folder)
     {
-        // PromptOption is added to the static ResolverChanged event on every call.
         ValidationCache.ResolverChanged += PromptOption;
         List<Tuple<string, string>> changes = new List<Tuple<string, string>>();
         bool failed = false;
@@ -379,6 +378,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         run.ErrorRaised += (sender, e) => changes.Add(new Tuple<string, string>(e.Node.FullPath, e.Node.Name));
         new WorkerPool(1).Dispatch(run);
         done.WaitOne();
+        ValidationCache.ResolverChanged -= PromptOption;
         if (changes.Count > 0)
         {
             PrintList(changes.ToArray(), ResourceLoader.LookupString(19621),
