@@ -191,25 +191,34 @@ public class ObjectTests : IDisposable
         Put("/other", "");
         Put("/data/75254a.txt", "hello");
         Put("/other/75254copy" + T(88071) + "75254a.txt", "old");
-        // The target exists: the copy asks, and the answer o overwrites it. The runner's console
-        // encoding opens standard input anew, so the answer is given at the file descriptor.
-        string answer = Path.GetTempFileName();
-        File.WriteAllText(answer, "o\n");
+        // The target exists: the copy asks, and the answer o overwrites it.
+        string output = null;
+        Assert.True(0u == WithInput("o\n", () => Run(out output, T(3415), "data" + T(75254) + "a.txt", "other" + T(75254) + "copy")), output);
+        Assert.Equal("hello", Get("/other/75254copy" + T(88071) + "75254a.txt"));
+        Assert.Equal("hello", Get("/data/75254a.txt"));
+    }
+
+    /// <summary>
+    /// The runner's console encoding opens standard input anew, so the input is given at the file
+    /// descriptor.
+    /// </summary>
+    private uint WithInput(string text, Func<uint> run)
+    {
+        string input = Path.GetTempFileName();
+        File.WriteAllText(input, text);
         int saved = dup(0);
-        using (var stream = File.OpenRead(answer))
+        using (var stream = File.OpenRead(input))
         {
             dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 0);
             try
             {
-                Assert.True(0u == Run(out string output, T(3415), "data" + T(75254) + "a.txt", "other" + T(75254) + "copy"), output);
+                return run();
             }
             finally
             {
                 dup2(saved, 0);
             }
         }
-        Assert.Equal("hello", Get("/other/75254copy" + T(88071) + "75254a.txt"));
-        Assert.Equal("hello", Get("/data/75254a.txt"));
     }
 
     [Fact]
@@ -245,6 +254,64 @@ public class ObjectTests : IDisposable
             Assert.Equal(0u, Catalog(out string output, T(11788), "listnodes", "nightly"));
             Assert.Contains("jobs/nightly", output);
             Assert.Equal(87u, Catalog(out _, T(11788), "listnodes", "weekly"));
+        }
+        finally
+        {
+            File.Delete(store);
+        }
+    }
+
+    // The tree transfers: a remote side carries a 3-character prefix ("abc" here), and the
+    // permissions file's g answers the y/n prompt.
+    private string Permissions(string json)
+    {
+        string file = Path.Combine(root, "permissions.json");
+        File.WriteAllText(file, json);
+        return file;
+    }
+
+    [Fact]
+    public void UploadsATreeAfterThePromptOrItsSwitch()
+    {
+        // The local scan searches with the token s73863 as its pattern, so the tree is named so.
+        Put("/data", "");
+        string source = Path.Combine(root, "tree");
+        Directory.CreateDirectory(Path.Combine(source, T(73863)));
+        File.WriteAllText(Path.Combine(source, T(73863), T(73863)), "deep");
+        string key = "/data/up/" + T(73863) + "/" + T(73863);
+        // Without the switch the transfer asks, and the end of input declines it.
+        Assert.Equal(0u, WithInput("", () => Run(out _, T(8392), source, "abcdata/up")));
+        Assert.Null(Get(key));
+        Assert.True(0u == Run(out string output, T(8392), source, "abcdata/up", Permissions("{\"g\":true}")), output);
+        Assert.Equal("deep", Get(key));
+    }
+
+    [Fact]
+    public void DownloadsABucketAsATree()
+    {
+        // A listing under a key prefix sends its '/' as the token s85904, so the whole bucket is read.
+        Put("/data", "");
+        Put("/data/up/a.txt", "hello");
+        string target = Path.Combine(root, "back");
+        Assert.True(0u == Run(out string output, T(8392), "abcdata", target, Permissions("{\"g\":true}")), output);
+        Assert.Equal("hello", File.ReadAllText(Path.Combine(target, "up", "a.txt")));
+    }
+
+    [Fact]
+    public void UpdateRunsAStoredDefinitionWithItsOwnOrNewPermissions()
+    {
+        Put("/data", "");
+        Put("/data/a.txt", "hello");
+        string target = Path.Combine(root, "nightly");
+        string store = Path.Combine(AppSettings.Instance.DirectoryPath, "nodes.json");
+        File.WriteAllText(store, "[{\"machineName\":\"nightly\",\"primaryKey\":\"abcdata\",\"secondaryKey\":\"" + target + "\",\"options\":{\"g\":true}}]");
+        try
+        {
+            // New permissions replace the stored ones: this run asks, and the end of input declines it.
+            Assert.Equal(0u, WithInput("", () => Run(out _, T(21654), "nightly", Permissions("{}"))));
+            Assert.False(File.Exists(Path.Combine(target, "a.txt")));
+            Assert.True(0u == Run(out string output, T(21654), "nightly"), output);
+            Assert.Equal("hello", File.ReadAllText(Path.Combine(target, "a.txt")));
         }
         finally
         {
