@@ -42,7 +42,8 @@ public class ObjectTests : IDisposable
 
     public void Dispose()
     {
-        stub.Kill();
+        if (!stub.HasExited)
+            stub.Kill();
         stub.WaitForExit();
     }
 
