@@ -98,7 +98,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 	{
 		// The response is disposed even if header parsing throws, so the connection is always
 		// released.
-		HttpWebResponse httpWebResponse = this.af(this.SendRequest(ResourceLoader.LookupString(49211), null, null, null));
+		HttpWebResponse httpWebResponse = this.GetResponse(this.SendRequest(ResourceLoader.LookupString(49211), null, null, null));
 		HttpResponseData result;
 		try
 		{

@@ -575,14 +575,6 @@ internal abstract class JobBase
         }
     }
 
-    /// <summary>
-    /// GET as a stream; the caller disposes the response.
-    /// </summary>
-    public HttpWebResponse af(HttpWebRequest request)
-    {
-        return GetResponse(request);
-    }
-
     private static string UnsignedPayload
     {
         get

@@ -43,7 +43,7 @@ internal abstract class il : ProgressCopier
         HttpWebRequest request = SendRequest(WebRequestMethods.Http.Get, null, null, null);
         if (length >= 0L)
             request.AddRange(offset, offset + length - 1L);
-        using (HttpWebResponse response = af(request))
+        using (HttpWebResponse response = GetResponse(request))
         using (Stream stream = response.GetResponseStream())
         {
             CopyStream(stream, target, true);
