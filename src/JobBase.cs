@@ -17,7 +17,7 @@ internal abstract class JobBase
     /// <summary>
     /// Hex SHA-256 of an empty body, the payload hash of every request without one.
     /// </summary>
-    public static readonly string EmptyPayloadHash = HashValue.FromText(4, string.Empty).HexString.ToLowerInvariant();
+    public static readonly string EmptyPayloadHash = HashValue.FromText(4, string.Empty).HexString;
 
     private static int lastId;
 
@@ -251,10 +251,6 @@ internal abstract class JobBase
 
     public virtual void Reset()
     {
-        cancelled = false;
-        stopRequested = false;
-        failed = false;
-        gj = 0;
     }
 
     public virtual void StopTimer()
@@ -434,9 +430,7 @@ internal abstract class JobBase
         signed[ResourceLoader.LookupString(60425)] = EnumerableExtensions.HostAndPort(uri);
         string region2 = string.IsNullOrEmpty(region) ? ha.PrimaryEndpoint.BucketName : region;
         string authorization = RequestSigner2.BuildSignature(ha, region2, ResourceLoader.LookupString(51768), method, uri, QueryParameters, date, signed, hash);
-        HttpWebRequest request = CreateRequest(uri, method, false);
-        foreach (KeyValuePair<string, string> header in headers)
-            AddRequestHeader(request, header.Key, header.Value);
+        HttpWebRequest request = CreateRequest(uri, method, true);
         request.Headers[ResourceLoader.LookupString(60831)] = authorization;
         if (contentLength.HasValue && contentLength.Value >= 0)
             request.ContentLength = contentLength.Value;
@@ -534,62 +528,12 @@ internal abstract class JobBase
         return SendText(WebRequestMethods.Http.Post, body, null);
     }
 
-    /// <summary>
-    /// PUT of a stream: length bytes from its current position.
-    /// </summary>
-    public string PutStream(Stream source, long length, string payloadHash = null)
-    {
-        hg = length;
-        he = 0L;
-        HttpWebRequest request = SendRequest(WebRequestMethods.Http.Put, payloadHash ?? UnsignedPayload, null, null);
-        request.ContentLength = length;
-        using (Stream stream = request.GetRequestStream())
-        {
-            byte[] buffer = new byte[32768];
-            while (he < length && !bk_)
-            {
-                int read = source.Read(buffer, 0, (int)Math.Min(buffer.Length, length - he));
-                if (read <= 0)
-                    break;
-                stream.Write(buffer, 0, read);
-                he += read;
-            }
-        }
-        if (bk_)
-        {
-            request.Abort();
-            return null;
-        }
-        return ReadText(request);
-    }
-
-    /// <summary>
-    /// PUT of part of a file: length bytes from offset.
-    /// </summary>
-    public string PutFile(string path, long offset, long length)
-    {
-        using (FileStream stream = LongPathFile.OpenReadStream(path, FileShare.ReadWrite))
-        {
-            stream.Position = offset;
-            return PutStream(stream, length);
-        }
-    }
-
-    private static string UnsignedPayload
-    {
-        get
-        {
-            return ResourceLoader.LookupString(42271);
-        }
-    }
-
     private string SendText(string method, string body, string contentType)
     {
         byte[] data = body == null ? new byte[0] : new UTF8Encoding(false).GetBytes(body);
         if (!string.IsNullOrEmpty(contentType))
             SetHeader("Content-Type", contentType);
-        HttpWebRequest request = SendRequest(method, HashValue.Compute(4, data).HexString.ToLowerInvariant(), data.Length, null);
-        request.ContentLength = data.Length;
+        HttpWebRequest request = SendRequest(method, HashValue.Compute(4, data).HexString, data.Length, null);
         if (data.Length > 0)
         {
             using (Stream stream = request.GetRequestStream())

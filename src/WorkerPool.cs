@@ -21,8 +21,6 @@ internal sealed partial class WorkerPool
             }
             catch (System.Net.WebException ex)
             {
-                if (a.hb == null)
-                    a.an(ex);
                 WorkerPool.HandleWebException(a, ex);
                 if (a.bm_ || a.bk_)
                     return false;
