@@ -46,10 +46,8 @@ internal sealed class ConfigSource
         Revision = token.Revision;
         Text = token.Text;
         Expires = token.Expires;
-        XmlElement version = node[ResourceLoader.LookupString(48052)];
-        Label = version == null ? string.Empty : version.InnerText;
-        XmlElement latest = node[ResourceLoader.LookupString(12674)];
-        IsPrimary = latest != null && bool.Parse(latest.InnerText);
+        Label = node.GetChildValue(ResourceLoader.LookupString(48052), text => text, string.Empty);
+        IsPrimary = node.GetChildBool(ResourceLoader.LookupString(12674));
         IsFlagged = node.Name == ResourceLoader.LookupString(66217);
     }
 }

@@ -50,7 +50,7 @@ internal class FsNode
     /// </summary>
     public string RelativePath => this.Parent == null ? string.Empty : (this.Parent.Parent == null ? this.Content : this.Parent.RelativePath + "/" + this.Content);
 
-    protected virtual string Combine(string folder, string name)
+    internal virtual string Combine(string folder, string name)
     {
         return string.IsNullOrEmpty(folder) ? name : folder.TrimEnd('/') + "/" + name;
     }

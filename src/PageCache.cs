@@ -14,7 +14,7 @@ internal sealed class PageCache
     public static PageCache FromJson(string json)
     {
         PageCache cache = JsonConvert.DeserializeObject<PageCache>(json) ?? new PageCache();
-        cache.Items = new Dictionary<string, Entry>(cache.Items ?? new Dictionary<string, Entry>(), StringComparer.Ordinal);
+        cache.Items = cache.Items ?? new Dictionary<string, Entry>(StringComparer.Ordinal);
         return cache;
     }
 

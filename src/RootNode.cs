@@ -7,7 +7,7 @@ internal sealed class RootNode : FsNode
     {
     }
 
-    protected override string Combine(string folder, string name)
+    internal override string Combine(string folder, string name)
     {
         return LongPathFile.Combine(folder, name);
     }

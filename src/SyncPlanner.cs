@@ -3,22 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Plans which entries a transfer leaves out: pairs the source tree with the destination, tests
-/// the definition's mapping groups against entries, and marks the duplicates registered with it.
+/// Plans which entries a transfer leaves out: tests the definition's mapping groups against
+/// entries, and marks the duplicates registered with it.
 /// </summary>
 internal sealed class SyncPlanner
 {
     private readonly ConditionGroup[] groups;
-    private readonly Dictionary<FsNode, FsNode> pairs = new Dictionary<FsNode, FsNode>();
     private readonly Dictionary<FsNode, FsNode> pending = new Dictionary<FsNode, FsNode>();
-    private FsNode source;
-    private FsNode target;
 
     public SyncPlanner(ConditionGroup[] groups, FsNode source, FsNode target)
     {
         this.groups = groups ?? new ConditionGroup[0];
-        this.source = source;
-        this.target = target;
     }
 
     /// <summary>
@@ -29,41 +24,10 @@ internal sealed class SyncPlanner
     public bool HasRoots => this.EnabledRoots.Length != 0;
 
     /// <summary>
-    /// Pairs each source entry with the destination entry of the same name in the paired folder,
-    /// the exact name first, then ignoring case.
+    /// Nothing to keep: the duplicate search pairs each folder with its counterpart by name itself.
     /// </summary>
     public void SyncPair(FsNode source, FsNode target, Func<bool> cancelled)
     {
-        this.source = source;
-        this.target = target;
-        this.pairs.Clear();
-        this.Pair(source, target, cancelled);
-    }
-
-    private void Pair(FsNode source, FsNode target, Func<bool> cancelled)
-    {
-        if (cancelled() || target == null)
-        {
-            return;
-        }
-        this.pairs[source] = target;
-        FsNode[] targets = target.Children;
-        foreach (FsNode child in source.Children)
-        {
-            FsNode counterpart = targets.FirstOrDefault(node => string.Equals(node.Content, child.Content, StringComparison.Ordinal))
-                ?? targets.FirstOrDefault(node => string.Equals(node.Content, child.Content, StringComparison.OrdinalIgnoreCase));
-            if (counterpart == null || counterpart.IsDirectory != child.IsDirectory)
-            {
-                continue;
-            }
-            this.Pair(child, counterpart, cancelled);
-        }
-    }
-
-    public FsNode GetPair(FsNode node)
-    {
-        FsNode counterpart;
-        return this.pairs.TryGetValue(node, out counterpart) ? counterpart : null;
     }
 
     /// <summary>

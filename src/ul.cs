@@ -59,7 +59,7 @@ internal sealed class ul : JobBase2
             {
                 continue;
             }
-            string path = this.Combine(targetPath, child.Content);
+            string path = this.target.Combine(targetPath, child.Content);
             try
             {
                 if (child.IsDirectory)
@@ -83,11 +83,6 @@ internal sealed class ul : JobBase2
                 this.Fail(child, ex.Message);
             }
         }
-    }
-
-    private string Combine(string folder, string name)
-    {
-        return this.target is RootNode ? LongPathFile.Combine(folder, name) : folder.TrimEnd('/') + "/" + name;
     }
 
     private void CopyFile(FsNode node, string path)

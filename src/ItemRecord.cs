@@ -1,4 +1,0 @@
-internal sealed class ItemRecord
-{
-    public string ObjectKey;
-}
