@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Cli;
 
 // The account group runs in-process through SettingsProvider.Handle: the stand-in's hidden strings
 // keep an account's fields out of the accounts file, so a new process would find none. The store
@@ -13,15 +14,10 @@ public class AccountTests
         Cli.UseOwnHome();
     }
 
-    private static string T(int id) => ResourceLoader.LookupString(id);
-
     private static string Group => T(8174);
     private static string Add => T(12285);
     private static string Set => T(12281);
     private static string Compatible => T(25866);
-
-    private static string Props(string host, string key, string secret) =>
-        T(5606) + "=" + host + "," + T(8102) + "=" + key + "," + T(8104) + "=" + secret + "," + T(5400) + "=pass";
 
     private static uint Run(out string output, params string[] args)
     {

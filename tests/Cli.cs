@@ -16,6 +16,12 @@ internal static class Cli
     public static string T(int id) => ResourceLoader.LookupString(id);
 
     /// <summary>
+    /// An S3-compatible account's properties: host, key, secret and the passphrase "pass".
+    /// </summary>
+    public static string Props(string host, string key, string secret) =>
+        T(5606) + "=" + host + "," + T(8102) + "=" + key + "," + T(8104) + "=" + secret + "," + T(5400) + "=pass";
+
+    /// <summary>
     /// The in-process tests keep the settings and accounts of this run in a folder of their own.
     /// </summary>
     public static void UseOwnHome()
@@ -37,11 +43,6 @@ internal static class Cli
 
     public static int Run(string home, out string output, params string[] args)
     {
-        return RunWithInput(home, null, out output, args);
-    }
-
-    public static int RunWithInput(string home, string input, out string output, params string[] args)
-    {
         var start = new ProcessStartInfo("mono", "\"" + new Uri(typeof(ICommandHost).Assembly.CodeBase).LocalPath + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false,
@@ -54,7 +55,6 @@ internal static class Cli
         start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local");
         using (var process = Process.Start(start))
         {
-            process.StandardInput.Write(input ?? string.Empty);
             process.StandardInput.Close();
             var error = process.StandardError.ReadToEndAsync();
             output = process.StandardOutput.ReadToEnd() + error.Result;

@@ -1,11 +1,10 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static Cli;
 
 public class MultipartTests
 {
-    private static string T(int id) => ResourceLoader.LookupString(id);
-
     // The upload completes only with parts 1..N of the right lengths, and its body lists them by
     // number whatever order they were recorded in; a part resent under its number replaces the old.
     [Fact]

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using Xunit;
+using static Cli;
 
 /// <summary>
 /// The object commands against the S3 stand-in (stubs/s3stub.py). The stand-in's hidden strings
@@ -13,8 +14,6 @@ using Xunit;
 /// </summary>
 public class ObjectTests : IDisposable
 {
-    private static string T(int id) => ResourceLoader.LookupString(id);
-
     private readonly Process stub;
     private readonly string root = Path.Combine(Path.GetTempPath(), "cylelin-stub-" + Guid.NewGuid().ToString("N"));
     private readonly int port;
@@ -34,10 +33,10 @@ public class ObjectTests : IDisposable
         Directory.CreateDirectory(root);
         string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "s3stub.py");
         stub = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --port " + port + " --root \"" + root + "\"") { UseShellExecute = false });
-        for (int i = 0; i < 50 && !Put("/", null); i++)
+        for (int i = 0; i < 50 && Get("/") == null; i++)
             System.Threading.Thread.Sleep(100);
         new SettingsProvider().Handle(new[] { T(8174), T(12285), T(25866), account,
-            T(5606) + "=http://127.0.0.1:" + port + "," + T(8102) + "=AK," + T(8104) + "=SK," + T(5400) + "=pass," + T(1415) + "=false" });
+            Props("http://127.0.0.1:" + port, "AK", "SK") + "," + T(1415) + "=false" });
     }
 
     public void Dispose()
@@ -53,10 +52,7 @@ public class ObjectTests : IDisposable
         {
             using (var client = new WebClient())
             {
-                if (body == null)
-                    client.DownloadString("http://127.0.0.1:" + port + path);
-                else
-                    client.UploadString("http://127.0.0.1:" + port + path, "PUT", body);
+                client.UploadString("http://127.0.0.1:" + port + path, "PUT", body);
             }
             return true;
         }

@@ -4,11 +4,10 @@ using System.Text;
 using System.Threading.Tasks;
 using cylelin.lib;
 using Xunit;
+using static Cli;
 
 public class RequestTests
 {
-    private static string T(int id) => ResourceLoader.LookupString(id);
-
     private static CompatibleProvider Account(string host, S3AddressingModel model)
     {
         var account = (CompatibleProvider)AccountBase.Create(AccountType.Compatible);
