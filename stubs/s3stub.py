@@ -84,9 +84,11 @@ def wjson(p, v): json.dump(v, open(p, "w"))
 def bdir(b): return os.path.join(ROOT, "b" + urllib.parse.quote(b, safe=""))
 def kdir(b, k): return os.path.join(bdir(b), "k" + urllib.parse.quote(k, safe=""))
 def udir(b, u): return os.path.join(bdir(b), ".uploads", urllib.parse.quote(u, safe=""))
+def bfile(b): return os.path.join(bdir(b), ".bucket.json")
+def etags(etag): return {n: etag for n in H_ETAG}
 
-def xml(root, *children, **fields):
-    return b'<?xml version="1.0" encoding="UTF-8"?>' + ET.tostring(el(root, *children, **fields))
+def doc(e): return b'<?xml version="1.0" encoding="UTF-8"?>' + ET.tostring(e)
+def xml(root, *children, **fields): return doc(el(root, *children, **fields))
 
 def el(name, *children, **fields):
     e = ET.Element(name)
@@ -99,7 +101,7 @@ def fields(m, **kv): return {m[k]: v for k, v in kv.items()}
 
 def need_bucket(b):
     if not os.path.isdir(bdir(b)): raise Fail(404, NO_BUCKET, b)
-    return rjson(os.path.join(bdir(b), ".bucket.json"))
+    return rjson(bfile(b))
 
 def versions(b, k):
     d = kdir(b, k)
@@ -161,8 +163,7 @@ class Handler(BaseHTTPRequestHandler):
     def handle_request(self):
         self.verb = METHOD.get(self.command, self.command.upper())
         url = urllib.parse.urlsplit(self.path)
-        self.q = {}
-        for k, v in urllib.parse.parse_qsl(url.query, keep_blank_values=True): self.q[k] = v
+        self.q = dict(urllib.parse.parse_qsl(url.query, keep_blank_values=True))
         self.body = b""
         if "chunked" in (self.headers.get("Transfer-Encoding") or ""):
             while True:
@@ -222,8 +223,8 @@ class Handler(BaseHTTPRequestHandler):
     def list_buckets(self):
         names = sorted(urllib.parse.unquote(f[1:]) for f in os.listdir(ROOT) if f.startswith("b"))
         items, _, nxt = page(names, {"marker": self.arg(T(57885)) or ""}, lambda n: n)
-        entries = [el(BUCKETS["entry"], **fields(BUCKETS, name=n, created=iso(need_bucket(n)["created"]),
-                                                 region=need_bucket(n)["location"])) for n in items]
+        entries = [el(BUCKETS["entry"], **fields(BUCKETS, name=n, created=iso(info["created"]), region=info["location"]))
+                   for n in items for info in [need_bucket(n)]]
         self.reply(200, xml("s59877", *entries, **fields(BUCKETS, next=nxt)))
 
     def create_bucket(self, b):
@@ -231,7 +232,7 @@ class Handler(BaseHTTPRequestHandler):
         try: loc = "".join(ET.fromstring(self.body).itertext()).strip() if self.body else ""
         except ET.ParseError: loc = self.body.decode("utf-8", "replace").strip()
         os.makedirs(bdir(b))
-        wjson(os.path.join(bdir(b), ".bucket.json"), dict(created=time.time(), location=loc, config={}))
+        wjson(bfile(b), dict(created=time.time(), location=loc, config={}))
         self.reply(200)
 
     def bucket_config(self, b, bucket, sub):
@@ -242,7 +243,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.reply(200, xml(sub))
         if self.verb == "DELETE": cfg.pop(sub, None)
         else: cfg[sub] = self.body.decode("utf-8", "replace")
-        wjson(os.path.join(bdir(b), ".bucket.json"), bucket)
+        wjson(bfile(b), bucket)
         self.reply(204 if self.verb == "DELETE" else 200)
 
     # Object listings: PagedFetchCommand (FetchState, SessionToken.FromXml), CrawlJob (Manifest).
@@ -263,13 +264,13 @@ class Handler(BaseHTTPRequestHandler):
         q = dict(prefix=self.arg(PREFIX) or "", delim=self.arg(DELIM) or "", marker=self.arg(MARKER) or "",
                  vmark=self.arg(VID_MARKER) or "", max="1000")
         m, vm = q.pop("marker"), q["vmark"]  # after the key marker, or after its version marker
-        allv = [(k, v) for k in keys(b) if k > m or (k == m and vm) for v in reversed(versions(b, k))
-                if k != m or v["vid"] < vm]
+        vs = {k: versions(b, k) for k in keys(b)}
+        allv = [(k, v) for k in vs if k > m or (k == m and vm) for v in reversed(vs[k]) if k != m or v["vid"] < vm]
         items, prefixes, nxt = page(allv, dict(q, marker=""), lambda kv: kv[0])
         out = []
         for k, v in items:
             f = self.obj_fields(v) if not v.get("marker") else fields(OBJ, key=k, modified=iso(v["time"]))
-            newest = v["vid"] == versions(b, k)[-1]["vid"]
+            newest = v["vid"] == vs[k][-1]["vid"]
             out.append(el(VERS["marker" if v.get("marker") else "version"], **f,
                           **{VER_ID: v["vid"], LATEST: "true" if newest else "false"}))
         out += [el(LIST["prefix"], **{OBJ["key"]: p}) for p in prefixes]
@@ -282,7 +283,7 @@ class Handler(BaseHTTPRequestHandler):
     # ItemCollection (batch delete), TransferJobBase/DirectCopyJob (copy), RemoteSettingsFetch (tags).
     def object_headers(self, v):
         h = dict(v["headers"])
-        for n in H_ETAG: h[n] = v["etag"]
+        h.update(etags(v["etag"]))
         h[H_MODIFIED] = email.utils.formatdate(v["time"], usegmt=True)
         stored = v["headers"]  # SegmentDownload's content type, else the HTTP one
         h[H_TYPE] = stored.get("s64184") or stored.get("content-type") or "application/octet-stream"
@@ -290,7 +291,7 @@ class Handler(BaseHTTPRequestHandler):
 
     def put(self, b, k):
         v = store(b, k, self.body, self.stored_headers())
-        self.reply(200, b"", {n: v["etag"] for n in H_ETAG})
+        self.reply(200, b"", etags(v["etag"]))
 
     def get(self, b, k):
         v = current(b, k, self.arg(VERSION_ID))
@@ -335,7 +336,7 @@ class Handler(BaseHTTPRequestHandler):
         headers = dict(src["headers"]); headers.update(self.stored_headers())
         v = store(b, k, data, headers)
         self.reply(200, xml("s59392", **{COPY_ETAG: v["etag"], OBJ["modified"]: iso(v["time"])}),
-                   {n: v["etag"] for n in H_ETAG})
+                   etags(v["etag"]))
 
     def tagging(self, b, k):  # the tags an upload or a multipart start sent in its header
         v = current(b, k, self.arg(VERSION_ID))
@@ -374,7 +375,7 @@ class Handler(BaseHTTPRequestHandler):
                                                                 time=time.time()))
         if self.header(COPY_SOURCE):
             return self.reply(200, xml("s49584", **{COPY_ETAG: etag, OBJ["modified"]: iso(time.time())}))
-        self.reply(200, b"", {x: etag for x in H_ETAG})
+        self.reply(200, b"", etags(etag))
 
     def parts(self, b, u):
         d = udir(b, u)
@@ -399,7 +400,7 @@ class Handler(BaseHTTPRequestHandler):
         v = store(b, k, data, info["headers"])
         shutil.rmtree(udir(b, u))
         self.reply(200, xml(SUB_UPLOADS, **fields(UPLOAD_REPLY, bucket=b, key=k), **{COPY_ETAG: v["etag"]}),
-                   {n: v["etag"] for n in H_ETAG})
+                   etags(v["etag"]))
 
     def abort(self, b, k, u):
         self.upload(b, k, u)
@@ -418,7 +419,7 @@ def current_or_none(b, k):
 
 def xml_text(name, text):
     e = ET.Element(name); e.text = text
-    return b'<?xml version="1.0" encoding="UTF-8"?>' + ET.tostring(e)
+    return doc(e)
 
 def main():
     global ROOT
