@@ -29,8 +29,6 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
     public static readonly AccessLevel LogDeliveryWrite = new AccessLevel(107, nameof(LogDeliveryWrite));
     public static readonly AccessLevel AwsExecRead = new AccessLevel(108, nameof(AwsExecRead));
 
-    public static readonly AccessLevel bja = Default;
-
     public readonly int Index;
 
     public readonly string Name;
@@ -75,14 +73,6 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
         }
     }
 
-    public int r
-    {
-        get
-        {
-            return Index;
-        }
-    }
-
     /// <summary>
     /// A name that is not known keeps its text with a negative index.
     /// </summary>
@@ -92,11 +82,6 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
         {
             return known.FirstOrDefault(level => string.Equals(level.Name, text, StringComparison.OrdinalIgnoreCase)) ?? new AccessLevel(-1, text);
         }
-    }
-
-    public static AccessLevel a(string text)
-    {
-        return Parse(text);
     }
 
     public static AccessLevel b(int index)

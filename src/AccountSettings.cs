@@ -14,14 +14,6 @@ internal sealed class AccountSettings
 
 	public string RegionalEndpoint;
 
-	public CacheKey[] f
-	{
-		get
-		{
-			return this.Regions;
-		}
-	}
-
 	/// <summary>
 	/// True when a regional host template is set, so each region gets its own host.
 	/// </summary>
@@ -30,14 +22,6 @@ internal sealed class AccountSettings
 		get
 		{
 			return !string.IsNullOrEmpty(this.RegionalEndpoint);
-		}
-	}
-
-	public string awd
-	{
-		get
-		{
-			return this.RegionalEndpoint;
 		}
 	}
 

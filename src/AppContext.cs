@@ -7,8 +7,6 @@ internal sealed class AppContext
 {
 	public static readonly AppContext Current = new AppContext();
 
-	public static readonly AppContext TextNormalizer = AppContext.Current;
-
 	public string GenerateName()
 	{
 		return Guid.NewGuid().ToString();

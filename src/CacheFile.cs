@@ -37,7 +37,7 @@ internal static class CacheFile
 
     public static CacheItem[] Parse(string a)
     {
-        return ((IEnumerable<XmlNode>)XmlLoader.c(a).gv_).Select(node => CacheItem.d(node)).ToArray();
+        return ((IEnumerable<XmlNode>)XmlLoader.Parse(a).Nodes).Select(node => CacheItem.d(node)).ToArray();
     }
 
     public static CacheItem[] Query(int kind, string key, string value)

@@ -6,7 +6,7 @@ internal sealed class ChoiceSetting
 {
 	public static ChoiceSetting FromXml(string a)
 	{
-		XmlElement root = XmlLoader.c(a).gu_;
+		XmlElement root = XmlLoader.Parse(a).Root;
 		return new ChoiceSetting
 		{
 			choice = ChoiceMap.Instance[root[ResourceLoader.LookupString(50452)]?.InnerText]

@@ -48,13 +48,13 @@ internal sealed class CompatibleProvider : AccountBase
         get { return host; }
         // The stored value has passed through cie, so the getter may not return exactly what was
         // assigned. Deserialize also goes through this path.
-        set { host = AppContext.TextNormalizer.cie(value); }
+        set { host = AppContext.Current.cie(value); }
     }
 
     public override string SigningName
     {
         get { return signingName; }
-        set { signingName = AppContext.TextNormalizer.cie(value); }
+        set { signingName = AppContext.Current.cie(value); }
     }
 
     public override bool IsSecure
@@ -88,7 +88,7 @@ internal sealed class CompatibleProvider : AccountBase
     #region Methods ///////////////////////////////////////////////////////////
     public override CacheKey[] Endpoints
     {
-        get { return account.f; }
+        get { return account.Regions; }
     }
 
     public override string ResolveHost(string region)
@@ -96,7 +96,7 @@ internal sealed class CompatibleProvider : AccountBase
         // string.Replace swaps every occurrence of the placeholder for the region. When account.g
         // is false, the region is ignored.
         return account.g
-            ? account.awd.Replace(ResourceLoader.DecodeString2(25246), region)
+            ? account.RegionalEndpoint.Replace(ResourceLoader.DecodeString2(25246), region)
             : CompatibleHost;
     }
 
@@ -147,7 +147,7 @@ internal sealed class CompatibleProvider : AccountBase
         }
 
         // Invalid Base64 makes FromBase64String throw FormatException before any field changes.
-        XmlElement element = XmlLoader.c(new UTF8Encoding().GetString(Convert.FromBase64String(value))).gu_;
+        XmlElement element = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).Root;
 
         if (element[SigningNameElement] != null)
         {

@@ -326,7 +326,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
         bool flag = !string.IsNullOrEmpty(data);
         if (flag)
         {
-            XmlElement documentElement = XmlLoader.LoadXml(new UTF8Encoding().GetString(Convert.FromBase64String(data))).Root;
+            XmlElement documentElement = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).Root;
             XmlElement xmlElement = documentElement["path"];
             // Setting through the properties resets the write time, so the restored source
             // reloads.

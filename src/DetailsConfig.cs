@@ -12,7 +12,7 @@ internal sealed class DetailsConfig
 
     public static DetailsConfig Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(57541)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(57541)];
 		// Without the root child, Details stays a default entry rather than null.
 		if(root != null)
 		{

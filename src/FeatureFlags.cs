@@ -27,7 +27,7 @@ public class FeatureFlags
 
     public static FeatureFlags ParseText(string text)
     {
-        return FromXmlNode(XmlLoader.c(text).gu_);
+        return FromXmlNode(XmlLoader.Parse(text).Root);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ internal sealed class InfoConfig
 
     public static InfoConfig Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(58231)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(58231)];
 		// Without the root child, Info stays a default entry rather than null.
 		if(root != null)
 		{

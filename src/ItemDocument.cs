@@ -15,7 +15,7 @@ internal sealed class ItemDocument
 
     public static ItemDocument Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(59376)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(59376)];
 		// A missing root child yields an empty document with a zero-length Items array, not null.
 		if(root != null)
 		{

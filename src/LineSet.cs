@@ -31,7 +31,7 @@ sealed class LineSet
         entries = (input ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
             .Select(s => s.Trim())
             .Where(s => s.Length > 0)
-            .Select(str => AccessLevel.a(str))
+            .Select(str => AccessLevel.Parse(str))
             .Distinct()
             .ToArray();
 
@@ -112,8 +112,8 @@ sealed class LineSet
     /// </summary>
     public static LineSet FromXml(string xmlString)
     {
-        var yx = XmlLoader.c(xmlString);
-        var xDoc = yx.gu_;
+        var yx = XmlLoader.Parse(xmlString);
+        var xDoc = yx.Root;
         var retType = int.Parse(xDoc[ResourceLoader.LookupString(40540)].InnerText);
         var result = new LineSet(retType, xDoc[DATA_LABEL].InnerText);
         return result;

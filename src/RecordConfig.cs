@@ -13,7 +13,7 @@ internal sealed class RecordConfig
 
     public static RecordConfig Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(70922)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(70922)];
 		// A missing root child leaves Record null.
 		if(root != null)
 		{

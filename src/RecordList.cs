@@ -7,7 +7,7 @@ internal sealed class RecordList
 
     public static RecordList Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(71747)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(71747)];
 		// A missing root child gives an empty page with HasMore false, which ends any paging loop.
 		if(root != null)
 		{

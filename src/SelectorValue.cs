@@ -2,7 +2,7 @@ using System;
 
 internal sealed class SelectorValue : CacheItem
 {
-    public AccessLevel Selected = AccessLevel.bja;
+    public AccessLevel Selected = AccessLevel.Default;
 
     public override int ValueType
     {
@@ -18,11 +18,11 @@ internal sealed class SelectorValue : CacheItem
     {
         // A negative r is written as the prefix plus the mode name, and any other value is written
         // as the number.
-        if (Selected.r < 0)
+        if (Selected.Index < 0)
         {
             return ResourceLoader.LookupString(72568) + ModeConverter.Instance[Selected];
         }
-        return Selected.r.ToString();
+        return Selected.Index.ToString();
     }
 
     protected override void Deserialize(string value)

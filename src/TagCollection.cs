@@ -45,7 +45,7 @@ internal sealed class TagCollection
 
 	public static TagCollection FromXml(string a)
 	{
-		XmlElement root = XmlLoader.c(a).gu_;
+		XmlElement root = XmlLoader.Parse(a).Root;
 		TagCollection result = new TagCollection();
 		// Version stays null when the reply lacks that element.
 		if (root[ResourceLoader.LookupString(52760)] != null)

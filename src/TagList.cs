@@ -17,7 +17,7 @@ internal sealed class TagList
 
     public static TagList Load(string xml)
     {
-        System.Xml.XmlElement root = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(58263)];
+        System.Xml.XmlElement root = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(58263)];
 		if(root != null)
 		{
 			return new TagList

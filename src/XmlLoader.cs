@@ -15,30 +15,6 @@ internal sealed class XmlLoader : XmlDocument
 		}
 	}
 
-	public XmlElement gu_
-	{
-		get
-		{
-			return this.DocumentElement;
-		}
-	}
-
-	public XmlElement RootElement
-	{
-		get
-		{
-			return this.DocumentElement;
-		}
-	}
-
-	public XmlElement doc
-	{
-		get
-		{
-			return this.DocumentElement;
-		}
-	}
-
 	public XmlDocument Document
 	{
 		get
@@ -55,34 +31,11 @@ internal sealed class XmlLoader : XmlDocument
 		}
 	}
 
-	public IEnumerable<XmlNode> gv_
-	{
-		get
-		{
-			return this.Nodes;
-		}
-	}
-
 	public static XmlLoader Parse(string xml)
 	{
 		XmlLoader loader = new XmlLoader();
 		((XmlDocument)loader).LoadXml(xml);
 		return loader;
-	}
-
-	public static XmlLoader c(string xml)
-	{
-		return XmlLoader.Parse(xml);
-	}
-
-	public static XmlLoader LoadXmlString(string xml)
-	{
-		return XmlLoader.Parse(xml);
-	}
-
-	public static new XmlLoader LoadXml(string xml)
-	{
-		return XmlLoader.Parse(xml);
 	}
 
 	/// <summary>

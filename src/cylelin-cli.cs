@@ -24,7 +24,7 @@ internal sealed class ItemPage
     {
         // Only the named child of the document root is read; the root element itself is never
         // parsed for items.
-        System.Xml.XmlElement element = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(61928)];
+        System.Xml.XmlElement element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(61928)];
         if (element != null)
         {
             ItemPage page = new ItemPage();
@@ -242,7 +242,7 @@ internal sealed class EntryPage
 
     public static EntryPage Parse(string xml)
     {
-        System.Xml.XmlElement element = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(61430)];
+        System.Xml.XmlElement element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(61430)];
         if (element != null)
         {
             EntryPage page = new EntryPage();
@@ -409,7 +409,7 @@ internal sealed class ItemInfoResult
     {
         // If the wrapper element is missing, Summary stays the default empty ItemSummary rather
         // than null.
-        System.Xml.XmlElement element = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(60899)];
+        System.Xml.XmlElement element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(60899)];
         ItemInfoResult result;
         if (element != null)
         {
@@ -476,7 +476,7 @@ internal sealed class TagPage
     /// </summary>
     public static TagPage Parse(string xml)
     {
-        System.Xml.XmlElement element = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(71087)];
+        System.Xml.XmlElement element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(71087)];
         if (element != null)
         {
             TagPage page = new TagPage();
@@ -588,7 +588,7 @@ internal sealed class ContentResult
 
     public static ContentResult Parse(string xml)
     {
-        System.Xml.XmlElement element = XmlLoader.c(xml).DocumentElement[ResourceLoader.LookupString(59985)];
+        System.Xml.XmlElement element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(59985)];
         ContentResult result;
         if (element != null)
         {

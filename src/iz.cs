@@ -29,7 +29,7 @@ internal sealed class iz
     public string a()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97101));
-        XmlElement root = document.gu_;
+        XmlElement root = document.Root;
         if (bct)
         {
             root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97102))).InnerText = ResourceLoader.LookupString(97103);
@@ -55,7 +55,7 @@ internal sealed class iz
 
     public static iz b(string xml)
     {
-        XmlElement root = XmlLoader.c(xml).gu_;
+        XmlElement root = XmlLoader.Parse(xml).Root;
         iz result = new iz();
         XmlElement enabled = root[ResourceLoader.LookupString(97102)];
         result.bct = enabled != null && string.Equals(enabled.InnerText, ResourceLoader.LookupString(97103), StringComparison.OrdinalIgnoreCase);

@@ -13,7 +13,7 @@ internal sealed class jh
     public string a()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97108));
-        XmlElement root = document.gu_;
+        XmlElement root = document.Root;
         root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97105))).InnerText = ResultKindTable.Instance[mode];
         // DateTime.MinValue means no date was read, so the element is left out.
         if (DateTime.MinValue != until)
@@ -25,7 +25,7 @@ internal sealed class jh
 
     public static jh b(string xml)
     {
-        XmlElement root = XmlLoader.c(xml).gu_;
+        XmlElement root = XmlLoader.Parse(xml).Root;
         return new jh
         {
             mode = root.GetChildValue(ResourceLoader.LookupString(97105), text => ResultKindTable.Instance[text]),

@@ -14,7 +14,7 @@ internal sealed class rh
 
     public static rh a(string xml)
     {
-        XmlElement root = XmlLoader.c(xml).gu_;
+        XmlElement root = XmlLoader.Parse(xml).Root;
         XmlElement tokenElement = root[ResourceLoader.LookupString(97111)];
         return new rh
         {

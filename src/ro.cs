@@ -6,7 +6,7 @@ internal static class ro
     public static string a(string region)
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97135));
-        document.gu_.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;
+        document.Root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;
         return document.OuterXml;
     }
 }
