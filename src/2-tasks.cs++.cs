@@ -52,7 +52,7 @@ internal abstract class FileListCommand : ConsoleRunner
         {
             list.Add(e.Job);
         };
-        // The wait below is released only by this handler or by the no-match path in ListWildcard.
+        // The wait below is released only by this handler or by the no-match and start-failure paths in ListWildcard.
         JobDispatcher.Completed += delegate
         {
             autoResetEvent.Set();
@@ -104,16 +104,16 @@ internal abstract class FileListCommand : ConsoleRunner
         // Trailing delimiter characters are trimmed from the key before it becomes a pattern, so
         // the pattern is matched against keys without that trailing character.
         GlobRegex pattern = new GlobRegex(source.Key.TrimEnd(new char[] { ResourceLoader.LookupString(25044)[0] }));
-        bool hasMatches = true;
+        bool hasMatches = false;
         PagedFetchCommand jy = new PagedFetchCommand(source.Bucket, text, text2)
         {
             PageLoaded = delegate(object sender, ConnectionEventArgs e)
             {
                 SessionToken[] array = e.Target.Items;
                 SessionToken[] array2 = array.Where(val => pattern.IsMatch(val.Key)).ToArray();
-                // The flag starts true and is ANDed per page, so a single page with no matches is
-                // enough to trigger the warning, even if other pages matched.
-                hasMatches &= array2.Any();
+                // The flag starts false and is ORed per page, so the warning appears only when no
+                // page matched.
+                hasMatches |= array2.Any();
                 JobDispatcher.DispatchBatch(array2, target, destination, recursive);
             },
             ft = delegate(object sender, EventArgs e)
@@ -127,9 +127,12 @@ internal abstract class FileListCommand : ConsoleRunner
                 }
             }
         };
-        // When the fetch cannot be started, only a warning is printed and done is never set.
+        // When the fetch cannot be started, a warning is printed and done is set.
         if (!WorkerPool.TryExecute(jy))
+        {
             ConsoleWriter.WriteWarning(ResourceLoader.LookupString(25040) + jy.bz_ + ResourceLoader.LookupString(25023));
+            done.Set();
+        }
     }
 
     private void PrintJobs(JobBase[] jobs, bool recursive)
