@@ -1,3 +1,4 @@
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -37,8 +38,8 @@ internal sealed class AuthInfo {
         StringBuilder builder = new StringBuilder();
         builder.Append(ResourceLoader.LookupString(67666));
         builder.Append(ResourceLoader.LookupString(67660));
-        builder.Append(ResourceLoader.LookupString(67645) + First + ResourceLoader.LookupString(67628));
-        builder.Append(ResourceLoader.LookupString(67612) + Second + ResourceLoader.LookupString(67599));
+        builder.Append(ResourceLoader.LookupString(67645) + SecurityElement.Escape(First) + ResourceLoader.LookupString(67628));
+        builder.Append(ResourceLoader.LookupString(67612) + SecurityElement.Escape(Second) + ResourceLoader.LookupString(67599));
         builder.Append(ResourceLoader.LookupString(67839));
         builder.Append(ResourceLoader.LookupString(67821));
         return builder.ToString();
