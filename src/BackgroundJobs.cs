@@ -128,6 +128,7 @@ internal static class BackgroundJobs
         // Continues only when the worker has bl_ set, otherwise the chunked run is skipped.
         if (!worker.bl_)
         {
+            (handler ?? new EventHandler(OnJobsDrained))(sender, EventArgs.Empty);
             return;
         }
         RunChunked(worker.bs_, worker.ObjectKey, worker.TargetPath, worker.gh, worker.ha, worker.aa as ValidationCache, null, worker.IsReady, worker.SourcePath, worker.Content, worker.Metadata, true, worker.IsRunning, handler, worker, worker.Limit, worker.IsRequested);
