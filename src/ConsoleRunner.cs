@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -334,8 +335,10 @@ abstract class ConsoleRunner : Command
                 {
                     Console.Write(prompt);
                     String line = Console.ReadLine();
-                    // A null line (end of input) keeps the inner loop prompting.
-                    answer = line == null ? null : line.ToUpper();
+                    // A null line (end of input) ends the prompt, since no answer can follow.
+                    if (line == null)
+                        throw new EndOfStreamException();
+                    answer = line.ToUpper();
                 }
 
                 choice = KindNames2.Instance[answer.Substring(0, 1)];
