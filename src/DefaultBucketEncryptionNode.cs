@@ -124,9 +124,10 @@ internal sealed class ItemRequest : JobBase
 {
     private jh result;
 
-    private jh Result
+    public jh Result
     {
-        set { result = value; }
+        get { return result; }
+        private set { result = value; }
     }
 
     protected override string Label()
