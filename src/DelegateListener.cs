@@ -83,9 +83,9 @@ public class RefCounted
 
         lock (SyncRoot)
         {
-            // A count already below zero is left alone, so extra calls cannot push it further
+            // A count already at or below zero is left alone, so extra calls cannot push it
             // negative or fire the event again.
-            if (IsNegative)
+            if (!HasReferences)
             {
                 return;
             }
