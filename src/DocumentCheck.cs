@@ -27,9 +27,11 @@ internal sealed class DocumentCheck : JobBase
             {
                 throw;
             }
+
+            return;
         }
 
-        // After the tolerated error Document is null, so reading Entries throws here.
+        // Document is set here, since the tolerated error returns above.
         ax(string.Format(ResourceLoader.LookupString(56062), Document.Entries.Length, bs_));
     }
 }
