@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Reflection;
 using System.Security.Principal;
+using System.Text;
 
 /// <summary>
 /// Administrator check and restart helpers using the Windows identity of the current process.
@@ -21,14 +22,33 @@ public static class ElevationHelper {
     public static bool RelaunchAsAdmin(string[] args) {
         if (!IsAdministrator) {
             try {
-                // Arguments are joined with a separator and are not quoted, so an argument that
-                // contains the separator reaches the new process split.
-                Process.Start(new ProcessStartInfo() { FileName = Assembly.GetExecutingAssembly().Location, Verb = ResourceLoader.LookupString(39799), Arguments = string.Join(ResourceLoader.LookupString(39793), args) });
+                // Arguments are quoted and then joined with a separator, so an argument that
+                // contains the separator reaches the new process whole.
+                Process.Start(new ProcessStartInfo() { FileName = Assembly.GetExecutingAssembly().Location, Verb = ResourceLoader.LookupString(39799), Arguments = string.Join(ResourceLoader.LookupString(39793), System.Array.ConvertAll(args, QuoteArgument)) });
             } catch (System.ComponentModel.Win32Exception) {
                 return false;
             }
         }
 
         return true;
+    }
+
+    private static string QuoteArgument(string arg) {
+        if (arg.Length > 0 && arg.IndexOfAny(new[] { ' ', '\t', '\n', '\v', '"' }) < 0) {
+            return arg;
+        }
+        var sb = new StringBuilder("\"");
+        int backslashes = 0;
+        foreach (char c in arg) {
+            if (c == '\\') {
+                backslashes++;
+                continue;
+            }
+            sb.Append('\\', c == '"' ? backslashes * 2 + 1 : backslashes);
+            backslashes = 0;
+            sb.Append(c);
+        }
+        sb.Append('\\', backslashes * 2).Append('"');
+        return sb.ToString();
     }
 }
