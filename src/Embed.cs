@@ -21,7 +21,7 @@ internal static class DesCipher
                         output.Write(global::System.BitConverter.GetBytes(des.IV.Length), 0, 4);
                         output.Write(des.IV, 0, des.IV.Length);
                         global::System.Security.Cryptography.CryptoStream cryptoStream = new global::System.Security.Cryptography.CryptoStream(output, encryptor, global::System.Security.Cryptography.CryptoStreamMode.Write);
-                        byte[] data = global::System.Text.Encoding.Default.GetBytes(plainText);
+                        byte[] data = global::System.Text.Encoding.UTF8.GetBytes(plainText);
                         cryptoStream.Write(data, 0, data.Length);
                         cryptoStream.FlushFinalBlock();
                         result = global::System.Convert.ToBase64String(output.ToArray());
@@ -124,7 +124,7 @@ internal static class RijndaelCipher
                         output.Write(global::System.BitConverter.GetBytes(rijndael.IV.Length), 0, 4);
                         output.Write(rijndael.IV, 0, rijndael.IV.Length);
                         global::System.Security.Cryptography.CryptoStream cryptoStream = new global::System.Security.Cryptography.CryptoStream(output, encryptor, global::System.Security.Cryptography.CryptoStreamMode.Write);
-                        byte[] data = global::System.Text.Encoding.Default.GetBytes(plainText);
+                        byte[] data = global::System.Text.Encoding.UTF8.GetBytes(plainText);
                         cryptoStream.Write(data, 0, data.Length);
                         cryptoStream.FlushFinalBlock();
                         result = global::System.Convert.ToBase64String(output.ToArray());
@@ -271,7 +271,8 @@ internal static class PasswordCipher
                         {
                             global::System.Security.Cryptography.CryptoStream cryptoStream = new global::System.Security.Cryptography.CryptoStream(input, decryptor, global::System.Security.Cryptography.CryptoStreamMode.Read);
                             byte[] buffer = new byte[data.Length];
-                            int read = cryptoStream.Read(buffer, 0, buffer.Length);
+                            int read = 0, chunk;
+                            while ((chunk = cryptoStream.Read(buffer, read, buffer.Length - read)) > 0) read += chunk;
                             if (read > 0)
                             {
                                 result = global::System.Text.Encoding.Unicode.GetString(buffer, 0, read);
