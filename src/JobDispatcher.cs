@@ -47,6 +47,7 @@ internal static class JobDispatcher
     }
     private static void QueueListing(string path, RefCounted counter, RequestInfo info, AccountBase account = null)
     {
+        counter?.Acquire();
         StateBindings.FourthState.Dispatch(new PagedFetchCommand(info.SourceConnection, path)
         {
             ha = account,
