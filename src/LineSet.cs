@@ -16,8 +16,8 @@ sealed class LineSet
     public int Revision { get { return revision; } }
     public int Count { get { return entries.Length; } }
     /// <summary>
-    /// Entries are joined with comma and CRLF; the constructor splits on CR and LF, so the commas
-    /// stay inside each entry on reparse.
+    /// Entries are joined with comma and CRLF; the constructor splits on CR and LF and drops the
+    /// trailing comma of each entry on reparse.
     /// </summary>
     public string Text { get { return string.Join(",\r\n", entries.Select(x => x.Name)); } }
 
@@ -29,7 +29,7 @@ sealed class LineSet
         // Null input is treated as empty; blank lines are dropped and duplicates removed after
         // conversion, so Count counts distinct regions.
         entries = (input ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
-            .Select(s => s.Trim())
+            .Select(s => s.Trim().TrimEnd(',').Trim())
             .Where(s => s.Length > 0)
             .Select(str => AccessLevel.Parse(str))
             .Distinct()
