@@ -50,9 +50,9 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         get
         {
-            // A task still counts as finished only when the base reports it and the worker still
-            // has active items.
-            return base.IsFinished || this.Worker.HasActiveItems;
+            // A task counts as finished only when the base reports it and the worker has no
+            // active items.
+            return base.IsFinished && !this.Worker.HasActiveItems;
         }
     }
 
