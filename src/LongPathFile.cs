@@ -375,8 +375,11 @@ public static class LongPathFile
     {
         var normalized = Normalize(path);
 
-        return (normalized.Length < 0xF8)
-            ? Path.GetFullPath(normalized)
+        if (normalized.Length < 0xF8)
+            return Path.GetFullPath(normalized);
+
+        return Path.IsPathRooted(normalized)
+            ? normalized
             : Normalize(Combine(Normalize(Directory.GetCurrentDirectory()), normalized));
     }
 
@@ -782,7 +785,10 @@ public static class LongPathFile
         var normalizedSource = Normalize(source);
 
         if (normalizedSource.Length >= 0xF8 || normalizedDestination.Length >= 0xF8)
-            NativeFileApi.o(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination), !overwrite);
+        {
+            if (!NativeFileApi.o(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination), !overwrite))
+                throw new Win32Exception();
+        }
         else
             File.Copy(normalizedSource, normalizedDestination, overwrite);
     }
@@ -801,7 +807,10 @@ public static class LongPathFile
         var normalizedDestination = Normalize(destination);
 
         if (normalizedSource.Length >= 0xF8 || normalizedDestination.Length >= 0xF8)
-            NativeFileApi.p(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination));
+        {
+            if (!NativeFileApi.p(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination)))
+                throw new Win32Exception();
+        }
         else
             try
             {
