@@ -31,8 +31,8 @@ internal sealed class ProfileLoadStep : JobBase
 		base.aw();
 		try
 		{
-			// When the WebException is swallowed, Profile stays unset and the log line reads Kind
-			// and Describe() from it.
+			// When the WebException is swallowed, Profile stays unset and the log line that reads
+			// Kind and Describe() from it is skipped.
 			this.Profile = SettingValueSerializer.Read(base.aj(null, null));
 		}
 		catch (WebException e)
@@ -45,7 +45,10 @@ internal sealed class ProfileLoadStep : JobBase
 				throw;
 			}
 		}
-		base.ax(ResourceLoader.LookupString(49671) + this.bs_ + ResourceLoader.LookupString(49526) + KindNames3.LowercaseValues.NameOf(this.Profile.Kind) + ResourceLoader.LookupString(49531) +
-			this.Profile.Describe() + ResourceLoader.LookupString(49510));
+		if (this.Profile != null)
+		{
+			base.ax(ResourceLoader.LookupString(49671) + this.bs_ + ResourceLoader.LookupString(49526) + KindNames3.LowercaseValues.NameOf(this.Profile.Kind) + ResourceLoader.LookupString(49531) +
+				this.Profile.Describe() + ResourceLoader.LookupString(49510));
+		}
 	}
 }
