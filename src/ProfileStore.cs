@@ -277,7 +277,7 @@ static class ProfileStore
     /// </summary>
     public static void SaveItems(AccountBase[] accounts)
     {
-        string activeName = ActiveItem?.DisplayName;
+        string activeName = CurrentItem?.DisplayName ?? m_lastSelectedAccount;
         AccountBase[] items;
 
         lock (m_accounts_sync)
