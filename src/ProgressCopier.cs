@@ -189,7 +189,7 @@ internal abstract class ProgressCopier : JobBase
             {
                 while (!bk_ && he < length)
                 {
-                    var read = file.Read(buffer, 0, bufferSize);
+                    var read = file.Read(buffer, 0, (int) Math.Min(bufferSize, length - he));
 
                     if (read < 1)
                     {
