@@ -34,9 +34,11 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
             {
                 throw;
             }
+
+            return;
         }
 
-        // _result is still null after the tolerated error, so this line throws.
+        // _result is set here, since the tolerated error returns above.
         ax(ResourceLoader.LookupString(56894) + bs_ + ResourceLoader.LookupString(56846) + string.Format(ResourceLoader.LookupString(56844), _result.Flagged));
     }
 

@@ -25,9 +25,11 @@ internal sealed class TextFetch : JobBase
             {
                 throw;
             }
+
+            return;
         }
 
-        // With the tolerated error Body stays null, so Body.Length throws here.
+        // Body is set here, since the tolerated error returns above.
         ax(string.Format(ResourceLoader.LookupString(40960), bs_, Body.Length));
     }
 }
