@@ -81,7 +81,7 @@ internal sealed class SearchCommand: ConsoleRunner
       // An empty prefix lists with a delimiter; a non-empty prefix lists without one.
       string    delimiter = String.IsNullOrEmpty(prefix) ? ResourceLoader.LookupString(2317) : null;
       GlobRegex pattern   = new GlobRegex(entry.Key.TrimEnd(ResourceLoader.LookupString(2317)[0]));
-      bool      found     = true;
+      bool      found     = false;
 
       PagedFetchCommand all_remote_files = new PagedFetchCommand(entry.Bucket, prefix, delimiter)
       {
@@ -89,14 +89,13 @@ internal sealed class SearchCommand: ConsoleRunner
          {
             SessionToken[] matches = e.Target.Items.Where(token => pattern.IsMatch(token.Key)).ToArray();
 
-            // A single page with no matches clears found for the whole listing, even when other
-            // pages do match.
-            found &= matches.Any();
+            // Found is kept across pages, so the warning comes only when no page matched.
+            found |= matches.Any();
             ItemSyncHelper.StartSync(entry.Bucket, matches, counter, false, false);
          },
          ft = delegate (object sender, EventArgs e)
          {
-            // When found stays true, done depends on the counter being released by the started
+            // When found is true, done depends on the counter being released by the started
             // syncs.
             if (!found)
             {
