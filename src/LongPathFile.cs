@@ -606,8 +606,8 @@ public static class LongPathFile
 
         if (normalized.Length < 0xF8)
             File.SetAttributes(normalized, attributes);
-        else
-            NativeFileApi.f(ToExtendedPath(normalized), (uint)attributes);
+        else if (!NativeFileApi.f(ToExtendedPath(normalized), (uint)attributes))
+            throw new Win32Exception();
     }
 
     #endregion
