@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -35,8 +36,8 @@ internal sealed class TagCollection
 		{
 			stringBuilder.Append(ResourceLoader.LookupString(53276));
 			stringBuilder.Append(ResourceLoader.LookupString(53436));
-			stringBuilder.Append(ResourceLoader.LookupString(52833) + entry + ResourceLoader.LookupString(52822));
-			stringBuilder.Append(ResourceLoader.LookupString(53322) + this.Name + ResourceLoader.LookupString(53284));
+			stringBuilder.Append(ResourceLoader.LookupString(52833) + SecurityElement.Escape(entry) + ResourceLoader.LookupString(52822));
+			stringBuilder.Append(ResourceLoader.LookupString(53322) + SecurityElement.Escape(this.Name) + ResourceLoader.LookupString(53284));
 			stringBuilder.Append(ResourceLoader.LookupString(52828));
 		}
 		stringBuilder.Append(ResourceLoader.LookupString(52804));
