@@ -195,6 +195,22 @@ public class ObjectTests : IDisposable
         Assert.Equal("hello", Get("/data/75254a.txt"));
     }
 
+    [Fact]
+    public void CopyWarnsOfNoMatchOnlyWhenNoListingPageMatched()
+    {
+        // The stand-in's glob for "x*y" matches keys holding its token form, a '*' that the client
+        // then sends as a token, so the copy itself fails. A listing page holds 1000 keys: the one
+        // match is on the first page, none on the second.
+        Put("/data", "");
+        Put("/data/75254x" + T(40370) + "75254x*y" + T(36321), "hello");
+        for (int i = 0; i < 1000; i++)
+            Put("/data/75254xz" + i, "");
+        Run(out string output, T(3415), "data" + T(75254) + "x*y", "data" + T(75254) + "copy");
+        Assert.DoesNotContain(T(4029), output);
+        Run(out output, T(3415), "data" + T(75254) + "x*z", "data" + T(75254) + "copy");
+        Assert.Contains(T(4029), output);
+    }
+
     /// <summary>
     /// The runner's console encoding opens standard input anew, so the input is given at the file
     /// descriptor.
