@@ -143,7 +143,7 @@ internal sealed partial class WorkerPool
                 // in the same order.
                 lock (this.inFlight)
                 {
-                    this.inFlight[item.bw_] = item;
+                    this.inFlight[item.JobId] = item;
                 }
             }
             try
@@ -166,7 +166,7 @@ internal sealed partial class WorkerPool
             }
             catch (System.Exception eXception)
             {
-                LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(70104), eXception, item.bw_));
+                LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(70104), eXception, item.JobId));
             }
             finally
             {
@@ -174,7 +174,7 @@ internal sealed partial class WorkerPool
                 // Idle event.
                 lock (this.inFlight)
                 {
-                    this.inFlight.Remove(item.bw_);
+                    this.inFlight.Remove(item.JobId);
                 }
             }
             // The Idle check is made after each job completes; with several workers it can fire
@@ -195,9 +195,9 @@ internal sealed partial class WorkerPool
 
     public static bool TryExecute(JobBase a)
     {
-        if (!a.fv.a(delegate
+        if (!a.Guard.a(delegate
         {
-            a.a();
+            a.ClearStop();
         }))
         {
             return false;
@@ -225,20 +225,20 @@ internal sealed partial class WorkerPool
         {
             try
             {
-                a.bg();
+                a.End();
             }
             finally
             {
-                a.fv.c();
+                a.Guard.c();
             }
         }
         return flag;
     }
 
     /// <summary>
-    /// Splits text such as "Prefix: message" into a prefix stored in hb and a message stored in hc,
+    /// Splits text such as "Prefix: message" into a prefix stored in ErrorCode and a message stored in ErrorMessage,
     /// but only when the prefix is a known scheme. A colon at index 0 or no colon leaves both
-    /// fields untouched. Given "Prefix:  rest", hc becomes "rest", because TrimStart with an empty
+    /// fields untouched. Given "Prefix:  rest", ErrorMessage becomes "rest", because TrimStart with an empty
     /// array trims whitespace.
     /// </summary>
     private static void ExtractErrorCode(JobBase a)
@@ -266,31 +266,31 @@ internal sealed partial class WorkerPool
         {
             return;
         }
-        a.hb = str;
+        a.ErrorCode = str;
         a.ErrorMessage = a.ErrorMessage.Substring(num1 + 1).TrimStart(new char[0]);
     }
 
     private static void HandleWebException(JobBase a, System.Net.WebException b)
     {
-        a.an(b);
-        if (ResourceLoader.LookupString(69588) == a.hb)
+        a.ReadError(b);
+        if (ResourceLoader.LookupString(69588) == a.ErrorCode)
         {
             a.ErrorMessage = a.ErrorMessage.Replace(ResourceLoader.LookupString(69549), ResourceLoader.LookupString(69513));
         }
         // Under this condition gf is cleared and the method returns without logging, so a matching
         // error is only handled this way once.
-        if (ResourceLoader.LookupString(69188) == a.hb && a.ge && a.gf)
+        if (ResourceLoader.LookupString(69188) == a.ErrorCode && a.ge && a.gf)
         {
             a.gf = false;
             return;
         }
-        if (WorkerPool.IsExcludedHost(a.hb) && a.gu == a.gt)
+        if (WorkerPool.IsExcludedHost(a.ErrorCode) && a.RetryCount == a.MaxRetries)
         {
-            LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(69193), a.bz_, a.bw_));
-            a.az(a.hb);
+            LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(69193), a.Description, a.JobId));
+            a.MarkFailed(a.ErrorCode);
             return;
         }
-        LogWriter.LogVerbose(string.Format(ResourceLoader.LookupString(69193), a.bz_, a.bw_));
+        LogWriter.LogVerbose(string.Format(ResourceLoader.LookupString(69193), a.Description, a.JobId));
     }
 
     /// <summary>
@@ -542,11 +542,11 @@ internal sealed partial class WorkerPool
         bool isStopping;
         lock (this.queue)
         {
-            if (!a.fv.a(delegate
+            if (!a.Guard.a(delegate
             {
-                a.a();
-                a.gj = 0;
-                a.gm = this;
+                a.ClearStop();
+                a.Stage = 0;
+                a.Pool = this;
             }))
             {
                 return;
@@ -564,7 +564,7 @@ internal sealed partial class WorkerPool
             {
                 lock (this.inFlight)
                 {
-                    this.inFlight[a.bw_] = a;
+                    this.inFlight[a.JobId] = a;
                 }
             }
         }
@@ -573,7 +573,7 @@ internal sealed partial class WorkerPool
             // A cancelled job is released without ItemCompleted being raised.
             if (isCancelled)
             {
-                a.bh();
+                a.CancelQueued();
                 this.Release(a);
                 return;
             }
@@ -581,7 +581,7 @@ internal sealed partial class WorkerPool
             {
                 try
                 {
-                    a.bj();
+                    a.StopQueued();
                     ChangeDelegate completed = this.ItemCompleted;
                     if (completed == null)
                     {
@@ -627,12 +627,12 @@ internal sealed partial class WorkerPool
 
     public void EnqueueWithHandler(JobBase a, System.EventHandler b)
     {
-        a.ft = b;
+        a.Completed = b;
         this.Dispatch(a);
     }
 
     /// <summary>
-    /// When b is false the job is not run: it is marked with gj = 2 and reported as completed
+    /// When b is false the job is not run: it is marked with Stage = 2 and reported as completed
     /// straight away.
     /// </summary>
     public void Submit(JobBase a, bool b)
@@ -651,8 +651,8 @@ internal sealed partial class WorkerPool
             this.Dispatch(a);
             return;
         }
-        a.gm = this;
-        a.gj = 2;
+        a.Pool = this;
+        a.Stage = 2;
         if (this.ItemCompleted == null)
         {
             return;
@@ -672,13 +672,13 @@ internal sealed partial class WorkerPool
         }
         catch (System.Exception eXception)
         {
-            LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(66097), eXception, a.bw_));
+            LogWriter.LogWarning(string.Format(ResourceLoader.LookupString(66097), eXception, a.JobId));
         }
         finally
         {
             lock (this.inFlight)
             {
-                this.inFlight.Remove(a.bw_);
+                this.inFlight.Remove(a.JobId);
             }
         }
     }

@@ -116,7 +116,7 @@ internal abstract class FileListCommand : ConsoleRunner
                 hasMatches |= array2.Any();
                 JobDispatcher.DispatchBatch(array2, target, destination, recursive);
             },
-            ft = delegate(object sender, EventArgs e)
+            Completed = delegate(object sender, EventArgs e)
             {
                 // Only the no-match path signals done here. In every other case, completion
                 // depends on the dispatcher.
@@ -130,7 +130,7 @@ internal abstract class FileListCommand : ConsoleRunner
         // When the fetch cannot be started, a warning is printed and done is set.
         if (!WorkerPool.TryExecute(jy))
         {
-            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(25040) + jy.bz_ + ResourceLoader.LookupString(25023));
+            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(25040) + jy.Description + ResourceLoader.LookupString(25023));
             done.Set();
         }
     }
@@ -144,7 +144,7 @@ internal abstract class FileListCommand : ConsoleRunner
             // The cast assumes every job reported through OwnerChanged is a TransferJobBase. Any
             // other type throws InvalidCastException here.
             TransferJobBase me = (TransferJobBase)val;
-            return ResourceLoader.LookupString(4071) + me.SourcePath2 + ResourceLoader.LookupString(4036) + me.SourceItem.Key + ResourceLoader.LookupString(4034) + me.bs_ + ResourceLoader.LookupString(4036) + me.ObjectKey + ResourceLoader.LookupString(4042) + me.bz_ + ResourceLoader.LookupString(4030);
+            return ResourceLoader.LookupString(4071) + me.SourcePath2 + ResourceLoader.LookupString(4036) + me.SourceItem.Key + ResourceLoader.LookupString(4034) + me.BucketName + ResourceLoader.LookupString(4036) + me.ObjectKey + ResourceLoader.LookupString(4042) + me.Description + ResourceLoader.LookupString(4030);
         });
     }
 }

@@ -43,7 +43,7 @@ sealed class AssumeRoleCredentials : DeferredAccount
 
         // On failure the old keys and expiry stay, so later reads keep retrying until a request
         // succeeds.
-        var request = new RoleRequest(RoleArn, SessionName, Note, DurationSeconds, ExternalId) { ha = Validating, fu = ClientOptions, gt = 1u };
+        var request = new RoleRequest(RoleArn, SessionName, Note, DurationSeconds, ExternalId) { Account = Validating, Proxy = ClientOptions, MaxRetries = 1u };
         if (WorkerPool.TryExecute(request) && request.a != null)
         {
             accessKey = request.a.e;
@@ -53,7 +53,7 @@ sealed class AssumeRoleCredentials : DeferredAccount
         }
         else
         {
-            LogWriter.LogWarning(string.Concat(ResourceLoader.LookupString(40954), RoleArn, ResourceLoader.LookupString(40875), request.bz_));
+            LogWriter.LogWarning(string.Concat(ResourceLoader.LookupString(40954), RoleArn, ResourceLoader.LookupString(40875), request.Description));
         }
         // IsActive follows the request result whether or not new keys were stored.
         IsActive = request.hu;

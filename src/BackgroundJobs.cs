@@ -12,12 +12,12 @@ internal static class BackgroundJobs
     {
         FileSyncJob job = new FileSyncJob(source, target, names)
         {
-            ha = account,
-            aa = new ValidationCache(),
+            Account = account,
+            Counter = new ValidationCache(),
             ItemCompleted = (sender, args) => OnFilteredItem(filter, sender, args),
             ItemFailed = (sender, args) => OnDownloadRequested(filter, sender, args)
         };
-        job.ft = (sender, args) => LogWriter.Flush();
+        job.Completed = (sender, args) => LogWriter.Flush();
         StateBindings.FirstState.Dispatch(job);
     }
 
@@ -28,7 +28,7 @@ internal static class BackgroundJobs
             return;
         }
         FileSyncJob job = (FileSyncJob)sender;
-        TryStart(job.bs_, e.Text, e.Description, null, job.gh, job.ha, job.aa as ValidationCache, true, false, null, false);
+        TryStart(job.BucketName, e.Text, e.Description, null, job.Conditions, job.Account, job.Counter as ValidationCache, true, false, null, false);
     }
 
     private static void OnDownloadRequested(FilterGroup filter, object sender, DetailedTextEventArgs e)
@@ -46,13 +46,13 @@ internal static class BackgroundJobs
         }
 
         // The request shares the job's cache and releases this reference through OnJobsDrained.
-        job.aa.Acquire();
-        NamedRequest request = new NamedRequest(job.bs_, e.Text)
+        job.Counter.Acquire();
+        NamedRequest request = new NamedRequest(job.BucketName, e.Text)
         {
-            gh = job.gh,
-            ha = job.ha,
-            aa = job.aa,
-            ft = OnJobsDrained
+            Conditions = job.Conditions,
+            Account = job.Account,
+            Counter = job.Counter,
+            Completed = OnJobsDrained
         };
         StateBindings.FirstState.Dispatch(request);
     }
@@ -95,12 +95,12 @@ internal static class BackgroundJobs
         {
             UrlDownload download = new UrlDownload(source, key, localPath)
             {
-                gh = conditions,
-                ha = account,
-                aa = cache,
+                Conditions = conditions,
+                Account = account,
+                Counter = cache,
                 IsRunning = isRunning,
                 IsRequested = isRequested,
-                ft = handler ?? new EventHandler(OnJobsDrained)
+                Completed = handler ?? new EventHandler(OnJobsDrained)
             };
             StateBindings.FirstState.Submit(download, urgent);
         }
@@ -111,13 +111,13 @@ internal static class BackgroundJobs
     {
         SyncWorker worker = new SyncWorker(source, key, localPath)
         {
-            ha = account,
-            aa = cache,
-            gh = conditions,
+            Account = account,
+            Counter = cache,
+            Conditions = conditions,
             IsRunning = isRunning,
             IsRequested = isRequested,
             Limit = limit,
-            ft = (sender, args) => OnRetry(sender, handler)
+            Completed = (sender, args) => OnRetry(sender, handler)
         };
         StateBindings.SecondState.Submit(worker, urgent);
     }
@@ -125,13 +125,13 @@ internal static class BackgroundJobs
     private static void OnRetry(object sender, EventHandler handler)
     {
         SyncWorker worker = (SyncWorker)sender;
-        // Continues only when the worker has bl_ set, otherwise the chunked run is skipped.
-        if (!worker.bl_)
+        // Continues only when the worker has IsSuccessful set, otherwise the chunked run is skipped.
+        if (!worker.IsSuccessful)
         {
             (handler ?? new EventHandler(OnJobsDrained))(sender, EventArgs.Empty);
             return;
         }
-        RunChunked(worker.bs_, worker.ObjectKey, worker.TargetPath, worker.gh, worker.ha, worker.aa as ValidationCache, null, worker.IsReady, worker.SourcePath, worker.Content, worker.Metadata, true, worker.IsRunning, handler, worker, worker.Limit, worker.IsRequested);
+        RunChunked(worker.BucketName, worker.ObjectKey, worker.TargetPath, worker.Conditions, worker.Account, worker.Counter as ValidationCache, null, worker.IsReady, worker.SourcePath, worker.Content, worker.Metadata, true, worker.IsRunning, handler, worker, worker.Limit, worker.IsRequested);
     }
 
     public static void RunChunked(string source, string key, string localPath, ConditionSet conditions, AccountBase account, ValidationCache cache, string title, bool isReady, string sourcePath, HashValue content, FlagState metadata, bool urgent, bool isRunning, EventHandler handler = null, LocalCopyTask owner = null, long partSize = 0L, bool isRequested = false)
@@ -167,9 +167,9 @@ internal static class BackgroundJobs
             SharedDownload part = new SharedDownload(source, key, localPath, offset, length, index, partCount, size)
             {
                 SourcePath = sourcePath,
-                gh = conditions,
-                ha = account,
-                aa = cache,
+                Conditions = conditions,
+                Account = account,
+                Counter = cache,
                 IsRunning = isRunning,
                 IsRequested = isRequested,
                 Finished = handler ?? new EventHandler(OnJobsDrained)
@@ -194,7 +194,7 @@ internal static class BackgroundJobs
             {
                 session.Start();
             }
-            else if (owner.bk_)
+            else if (owner.IsStopping)
             {
                 session.Detach(owner);
             }
@@ -246,21 +246,21 @@ internal static class BackgroundJobs
     public static void OnJobsDrained(object sender, EventArgs e)
     {
         JobBase job = (JobBase)sender;
-        if (job.bm_)
+        if (job.IsFailed)
         {
             AppEvents.RaiseOwnerChanged(job);
         }
 
         // The check and the release happen under one lock, so only one caller sees the count drop
         // to zero, and a counter that is already empty is left alone.
-        lock (job.aa.SyncRoot)
+        lock (job.Counter.SyncRoot)
         {
-            if (!job.aa.HasReferences)
+            if (!job.Counter.HasReferences)
             {
                 return;
             }
-            job.aa.Release();
-            if (job.aa.HasReferences)
+            job.Counter.Release();
+            if (job.Counter.HasReferences)
             {
                 return;
             }

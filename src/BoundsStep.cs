@@ -11,11 +11,11 @@ internal sealed partial class BoundsStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(70287), this.content.Kind);
         SetParameter(ResourceLoader.LookupString(69448), this.content.Id);
         SetParameter(ResourceLoader.LookupString(69425), this.content.Label);
         SendAndRead(null, null);
-        ax(string.Concat(ResourceLoader.LookupString(69408), this.content.Kind, ResourceLoader.LookupString(69381), this.content.Id));
+        LogSummary(string.Concat(ResourceLoader.LookupString(69408), this.content.Kind, ResourceLoader.LookupString(69381), this.content.Id));
     }
 }

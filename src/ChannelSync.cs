@@ -18,7 +18,7 @@ internal sealed class ChannelSync : LocalCopyTask
 
     protected override string Label()
     {
-        return string.Format(ResourceLoader.LookupString(50083), Size, Offset, sourceBucket, sourceObject.Key, bs_, ObjectKey);
+        return string.Format(ResourceLoader.LookupString(50083), Size, Offset, sourceBucket, sourceObject.Key, BucketName, ObjectKey);
     }
 
     /// <param name="sourceBucket">Source bucket</param>
@@ -35,7 +35,7 @@ internal sealed class ChannelSync : LocalCopyTask
     {
         this.sourceBucket = sourceBucket;
         // The range is inclusive at both ends, so bytes 0 to 99 give a length of 100.
-        hg = rangeEnd - rangeStart + 1;
+        TotalBytes = rangeEnd - rangeStart + 1;
         this.rangeStart = rangeStart;
         this.headers = headers;
         this.sourceObject = sourceObject;
@@ -43,12 +43,12 @@ internal sealed class ChannelSync : LocalCopyTask
         Size = size;
         this.rangeEnd = rangeEnd;
         this.metadata = metadata;
-        bs_ = bucketName;
+        BucketName = bucketName;
         ObjectKey = objectKey;
 
         // Completion of this part drives the final step of the whole multipart upload in the
         // handler below.
-        ft += this.OnFinished;
+        Completed += this.OnFinished;
     }
 
     public override void Execute()
@@ -65,7 +65,7 @@ internal sealed class ChannelSync : LocalCopyTask
             {
                 if (string.IsNullOrEmpty(Worker.Title))
                 {
-                    aw();
+                    Begin();
                     Worker.SetOwner(Info);
                     InitiateUpload();
                 }
@@ -91,11 +91,11 @@ internal sealed class ChannelSync : LocalCopyTask
         }
 
         // A part already present with the same number and length is not copied again.
-        if (!Worker.ContainsEntry(Size, hg))
+        if (!Worker.ContainsEntry(Size, TotalBytes))
         {
             if (IsCancelled) return;
 
-            aw();
+            Begin();
 
             SetParameter(ResourceLoader.LookupString(49726), Size.ToString());
             SetParameter(ResourceLoader.LookupString(49611), Worker.Title);
@@ -107,9 +107,9 @@ internal sealed class ChannelSync : LocalCopyTask
 
             // The value read from the response is kept as this part's title and later recorded
             // with the part when the job finishes.
-            Title = XmlLoader.Parse(al(null)).Root[ResourceLoader.LookupString(49701)].InnerText;
+            Title = XmlLoader.Parse(PutText(null)).Root[ResourceLoader.LookupString(49701)].InnerText;
 
-            ax(string.Format(ResourceLoader.LookupString(49661), Size, Offset) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key + ResourceLoader.LookupString(49614) + bs_ + ResourceLoader.LookupString(49663) +
+            LogSummary(string.Format(ResourceLoader.LookupString(49661), Size, Offset) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key + ResourceLoader.LookupString(49614) + BucketName + ResourceLoader.LookupString(49663) +
                ObjectKey);
         }
     }
@@ -120,10 +120,10 @@ internal sealed class ChannelSync : LocalCopyTask
     /// <returns>True, if successful</returns>
     private bool InitiateUpload()
     {
-        ax(ResourceLoader.LookupString(49333) + bs_ + ResourceLoader.LookupString(49280) + ObjectKey + ResourceLoader.LookupString(49294) + ByteSizeFormatter.FormatBytes(Limit));
-        SegmentDownload lp = new SegmentDownload(bs_, ObjectKey, null, null, hg, HashValue.Empty, headers)
+        LogSummary(ResourceLoader.LookupString(49333) + BucketName + ResourceLoader.LookupString(49280) + ObjectKey + ResourceLoader.LookupString(49294) + ByteSizeFormatter.FormatBytes(Limit));
+        SegmentDownload lp = new SegmentDownload(BucketName, ObjectKey, null, null, TotalBytes, HashValue.Empty, headers)
         {
-            ha = ha,
+            Account = Account,
             Info = Info
         };
 
@@ -138,12 +138,12 @@ internal sealed class ChannelSync : LocalCopyTask
         if (!WorkerPool.TryExecute(lp))
         {
             ErrorMessage = lp.ErrorMessage;
-            hb = lp.hb;
+            ErrorCode = lp.ErrorCode;
             return false;
         }
 
         Worker.Title = lp.Worker.Title;
-        Worker.SetVisibility(lp.gy);
+        Worker.SetVisibility(lp.LogsStart);
 
         Synchronized?.Invoke(this, EventArgs.Empty);
 
@@ -156,17 +156,17 @@ internal sealed class ChannelSync : LocalCopyTask
     /// <returns>Uploaded parts</returns>
     private ItemRecord2[] ListParts()
     {
-        ax(ResourceLoader.LookupString(65366) + bs_ + ResourceLoader.LookupString(65313) + ObjectKey + ResourceLoader.LookupString(65327) + Worker.Title + ResourceLoader.LookupString(65299));
-        EntryListFetcher lp = new EntryListFetcher(bs_, ObjectKey, Worker.Title)
+        LogSummary(ResourceLoader.LookupString(65366) + BucketName + ResourceLoader.LookupString(65313) + ObjectKey + ResourceLoader.LookupString(65327) + Worker.Title + ResourceLoader.LookupString(65299));
+        EntryListFetcher lp = new EntryListFetcher(BucketName, ObjectKey, Worker.Title)
         {
-            ha = ha
+            Account = Account
         };
 
         // On failure the error is copied up and no parts are returned, so every part is copied.
         if (!WorkerPool.TryExecute(lp))
         {
             ErrorMessage = lp.ErrorMessage;
-            hb = lp.hb;
+            ErrorCode = lp.ErrorCode;
             return new ItemRecord2[0];
         }
         return lp.Results;
@@ -178,7 +178,7 @@ internal sealed class ChannelSync : LocalCopyTask
 
         ChannelSync job = (ChannelSync) sender;
 
-        if (!job.bl_)
+        if (!job.IsSuccessful)
         {
             Dropped?.Invoke(this, EventArgs.Empty);
             return;
@@ -188,14 +188,14 @@ internal sealed class ChannelSync : LocalCopyTask
         {
             // A revision already set by another generation means the upload was completed
             // elsewhere, so this part is ignored.
-            if (Worker.Revision > 0 && bw_ != Worker.Revision) return;
+            if (Worker.Revision > 0 && JobId != Worker.Revision) return;
 
-            Worker.AddEntry(new ItemRecord2(Size, hg, job.Title));
+            Worker.AddEntry(new ItemRecord2(Size, TotalBytes, job.Title));
             // Only the job that records the last missing part goes on to complete the upload.
             if (!Worker.IsComplete) return;
-            Worker.Revision = bw_;
+            Worker.Revision = JobId;
 
-            gj = 1;
+            Stage = 1;
             StateBindings.OnMessage(this);
 
             succeeded = true;
@@ -211,12 +211,12 @@ internal sealed class ChannelSync : LocalCopyTask
 
             if (!succeeded)
             {
-                gj = 4;
+                Stage = 4;
                 Dropped?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                gj = 5;
+                Stage = 5;
                 IsActive = true;
                 StateBindings.OnMessage(this);
             }
@@ -225,13 +225,13 @@ internal sealed class ChannelSync : LocalCopyTask
 
     protected bool FetchRemote()
     {
-        ax(ResourceLoader.LookupString(62864) + bs_ + ResourceLoader.LookupString(62576) + ObjectKey + ResourceLoader.LookupString(62590) + Worker.Title + ResourceLoader.LookupString(62589));
+        LogSummary(ResourceLoader.LookupString(62864) + BucketName + ResourceLoader.LookupString(62576) + ObjectKey + ResourceLoader.LookupString(62590) + Worker.Title + ResourceLoader.LookupString(62589));
 
         // The request is reset before each attempt so a retry does not carry parameters from the
         // one before.
         ResetHeaders();
         QueryParameters.Clear();
-        aw();
+        Begin();
 
         SetParameter(ResourceLoader.LookupString(62587), Worker.Title);
 
@@ -242,13 +242,13 @@ internal sealed class ChannelSync : LocalCopyTask
         }
         catch (Exception e)
         {
-            hb = ResourceLoader.LookupString(62560);
-            ErrorMessage = string.Format(ResourceLoader.LookupString(62547), bs_, ObjectKey, e);
+            ErrorCode = ResourceLoader.LookupString(62560);
+            ErrorMessage = string.Format(ResourceLoader.LookupString(62547), BucketName, ObjectKey, e);
             LogError(ErrorMessage);
             return false;
         }
 
-        ax(ResourceLoader.LookupString(62483) + bs_ + ResourceLoader.LookupString(62576) + ObjectKey);
+        LogSummary(ResourceLoader.LookupString(62483) + BucketName + ResourceLoader.LookupString(62576) + ObjectKey);
         Connected?.Invoke(this, EventArgs.Empty);
 
         return true;

@@ -15,13 +15,13 @@ internal sealed class ChoiceLoadStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(50408) + this.bs_;
+		return ResourceLoader.LookupString(50408) + this.BucketName;
 	}
 
 	public ChoiceLoadStep(string a)
 	{
-		this.bs_ = a;
-		base.g(ResourceLoader.LookupString(50352));
+		this.BucketName = a;
+		base.SetSubresource(ResourceLoader.LookupString(50352));
 	}
 
 	public override void Execute()
@@ -30,12 +30,12 @@ internal sealed class ChoiceLoadStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		// The parsed choice is passed to ht.b.f keyed by ha and the bucket after every load.
-		this.Choice = ChoiceSetting.FromXml(base.aj(null, null));
-		ht.b.f(this.ha, this.bs_,
+		base.Begin();
+		// The parsed choice is passed to ht.b.f keyed by Account and the bucket after every load.
+		this.Choice = ChoiceSetting.FromXml(base.GetText(null, null));
+		ht.b.f(this.Account, this.BucketName,
 			this.Choice.choice);
-		base.ax(ResourceLoader.LookupString(50343) + this.bs_ + ResourceLoader.LookupString(49996) +
+		base.LogSummary(ResourceLoader.LookupString(50343) + this.BucketName + ResourceLoader.LookupString(49996) +
 			ChoiceMap.Instance[this.Choice.choice] + ResourceLoader.LookupString(49780));
 	}
 

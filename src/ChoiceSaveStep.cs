@@ -8,7 +8,7 @@ internal sealed class ChoiceSaveStep : JobBase
 		return string.Concat(new string[]
 		{
 			ResourceLoader.LookupString(52948),
-			this.bs_,
+			this.BucketName,
 			ResourceLoader.LookupString(50254),
 			ChoiceMap.Instance[this.setting.choice],
 			ResourceLoader.LookupString(50228)
@@ -21,11 +21,11 @@ internal sealed class ChoiceSaveStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		base.al(this.setting.ToMarkup(), null);
-		// Passed to ht.b.f only after al returns, so a failed write leaves that record unchanged.
-		ht.b.f(this.ha, this.bs_, this.setting.choice);
-		base.ax(ResourceLoader.LookupString(50226) + this.bs_ + ResourceLoader.LookupString(50033) +
+		base.Begin();
+		base.PutText(this.setting.ToMarkup(), null);
+		// Passed to ht.b.f only after PutText returns, so a failed write leaves that record unchanged.
+		ht.b.f(this.Account, this.BucketName, this.setting.choice);
+		base.LogSummary(ResourceLoader.LookupString(50226) + this.BucketName + ResourceLoader.LookupString(50033) +
 			ChoiceMap.Instance[this.setting.choice] + ResourceLoader.LookupString(50044));
 	}
 }

@@ -11,10 +11,10 @@ internal sealed partial class ColorStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(58399), this.option);
         SetParameter(ResourceLoader.LookupString(58373), this.name);
-        aj(null, null);
-        ax(string.Concat(ResourceLoader.LookupString(58441), this.option, ResourceLoader.LookupString(58411), this.name));
+        GetText(null, null);
+        LogSummary(string.Concat(ResourceLoader.LookupString(58441), this.option, ResourceLoader.LookupString(58411), this.name));
     }
 }

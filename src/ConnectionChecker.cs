@@ -4,7 +4,7 @@ internal class ConnectionChecker : LocalCopyTask
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(51168) + bs_ + ResourceLoader.LookupString(51126) + ObjectKey + ResourceLoader.LookupString(51124) + Worker.Title + ResourceLoader.LookupString(51123);
+        return ResourceLoader.LookupString(51168) + BucketName + ResourceLoader.LookupString(51126) + ObjectKey + ResourceLoader.LookupString(51124) + Worker.Title + ResourceLoader.LookupString(51123);
     }
 
     /// <summary>
@@ -15,7 +15,7 @@ internal class ConnectionChecker : LocalCopyTask
     /// <param name="uploadId">multipart upload id</param>
     public ConnectionChecker(string bucketName, string objectKey, string uploadId)
     {
-        bs_ = bucketName;
+        BucketName = bucketName;
         ObjectKey = objectKey;
         Worker.Title = uploadId;
     }
@@ -27,22 +27,22 @@ internal class ConnectionChecker : LocalCopyTask
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
         // The upload ID stored in the worker title selects which multipart upload the request
         // applies to.
         SetParameter(ResourceLoader.LookupString(51102), Worker.Title);
         try
         {
-            ak();
+            DeleteText();
         }
         catch (System.Net.WebException e)
         {
-            an(e);
+            ReadError(e);
             // Only the one error code compared here is tolerated and the log line still runs; any
             // other web error is rethrown.
-            if (ResourceLoader.LookupString(64875) != hb) throw;
+            if (ResourceLoader.LookupString(64875) != ErrorCode) throw;
         }
 
-        ax(ResourceLoader.LookupString(64860) + bs_ + ResourceLoader.LookupString(64802) + ObjectKey);
+        LogSummary(ResourceLoader.LookupString(64860) + BucketName + ResourceLoader.LookupString(64802) + ObjectKey);
     }
 }

@@ -5,16 +5,16 @@ internal sealed class ContentLengthCheck : JobBase
     /// <summary>
     /// _content must be non-null; even the label reads its length.
     /// </summary>
-    protected override string Label() => string.Format(ResourceLoader.LookupString(41158), bs_, _content.Length);
+    protected override string Label() => string.Format(ResourceLoader.LookupString(41158), BucketName, _content.Length);
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
-        al(_content);
+        PutText(_content);
 
-        ax(string.Format(ResourceLoader.LookupString(41111), bs_, _content.Length));
+        LogSummary(string.Format(ResourceLoader.LookupString(41111), BucketName, _content.Length));
     }
 }

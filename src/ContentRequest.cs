@@ -5,7 +5,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(65479) + this.bs_ + ResourceLoader.LookupString(65446) + this.ObjectKey;
+		return ResourceLoader.LookupString(65479) + this.BucketName + ResourceLoader.LookupString(65446) + this.ObjectKey;
 	}
 
 	public ConditionSet Content
@@ -44,12 +44,12 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 
 	public ContentRequest(string path)
 	{
-		this.bs_ = path;
+		this.BucketName = path;
 	}
 
 	public ContentRequest(string path, SessionToken bucketRegion)
 	{
-		this.bs_ = path;
+		this.BucketName = path;
 		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
 		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
 	}
@@ -57,16 +57,16 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 	public override void Execute()
 	{
 		// g runs before the bd_ check, so it happens even when the job then returns early.
-		this.g(ResourceLoader.LookupString(65444));
+		this.SetSubresource(ResourceLoader.LookupString(65444));
 		if (base.IsCancelled)
 		{
 			return;
 		}
-		this.aw();
+		this.Begin();
 		// Content stays null if bd_ ends the job early. Label and IsEnabled then return their
 		// empty or false values.
-		this.Content = ConditionSet.Parse(this.aj(null, null));
-		this.ax(ResourceLoader.LookupString(65129) + this.bs_ + ResourceLoader.LookupString(65057) + this.ObjectKey);
+		this.Content = ConditionSet.Parse(this.GetText(null, null));
+		this.LogSummary(ResourceLoader.LookupString(65129) + this.BucketName + ResourceLoader.LookupString(65057) + this.ObjectKey);
 	}
 
 	private ConditionSet content;

@@ -16,12 +16,12 @@ sealed class CrawlJob : JobBase
 
     protected override string Label()
     {
-        return ResourceLoader.LookupString(65858) + bs_ + ResourceLoader.LookupString(65829) + this.SeedUrl + ResourceLoader.LookupString(65994);
+        return ResourceLoader.LookupString(65858) + BucketName + ResourceLoader.LookupString(65829) + this.SeedUrl + ResourceLoader.LookupString(65994);
     }
 
     public CrawlJob(string name, string seedUrl, string category)
     {
-        bs_ = name;
+        BucketName = name;
         this.SeedUrl = seedUrl;
         this.Category = category;
         // Normalization happens only when a category is given; otherwise the seed URL is sent as
@@ -31,7 +31,7 @@ sealed class CrawlJob : JobBase
 
     public override void Execute()
     {
-        this.aw();
+        this.Begin();
         if (base.IsCancelled) return;
         int round = 0;
         this.ActiveCount = 0L;
@@ -44,19 +44,19 @@ sealed class CrawlJob : JobBase
             // Limits are checked before a request, so totals can overshoot a limit by up to one
             // page's entries.
             if (this.ActiveCount >= this.MaxActive || this.FinishedCount >= this.MaxFinished) break;
-            this.ax(string.Format(ResourceLoader.LookupString(65993), bs_, this.SeedUrl, ++round));
-            this.g(ResourceLoader.LookupString(65949));
+            this.LogSummary(string.Format(ResourceLoader.LookupString(65993), BucketName, this.SeedUrl, ++round));
+            this.SetSubresource(ResourceLoader.LookupString(65949));
             // Every parameter is either set or removed each round so a value from an earlier round
             // cannot linger when the new response lacks it.
             if (!string.IsNullOrEmpty(this.SeedUrl)) this.SetParameter(ResourceLoader.LookupString(65922), this.SeedUrl);
-            else this.j(ResourceLoader.LookupString(65922));
+            else this.RemoveParameter(ResourceLoader.LookupString(65922));
             if (!string.IsNullOrEmpty(manifest.Path)) this.SetParameter(ResourceLoader.LookupString(65933), manifest.Path);
-            else this.j(ResourceLoader.LookupString(65933));
+            else this.RemoveParameter(ResourceLoader.LookupString(65933));
             if (!string.IsNullOrEmpty(manifest.Owner)) this.SetParameter(ResourceLoader.LookupString(65648), manifest.Owner);
-            else this.j(ResourceLoader.LookupString(65648));
+            else this.RemoveParameter(ResourceLoader.LookupString(65648));
             if (!string.IsNullOrEmpty(this.Category)) this.SetParameter(ResourceLoader.LookupString(65646), this.Category);
-            else this.j(ResourceLoader.LookupString(65646));
-            manifest = Manifest.FromXml(this.aj(null, null));
+            else this.RemoveParameter(ResourceLoader.LookupString(65646));
+            manifest = Manifest.FromXml(this.GetText(null, null));
             // Counts accumulate across rounds; they were reset to zero above so a rerun starts
             // fresh.
             this.ActiveCount += manifest.Pages.Count(x => !x.IsFlagged);
@@ -68,7 +68,7 @@ sealed class CrawlJob : JobBase
             // A response without Enabled set to true ends the loop; this is the last-page
             // condition.
             if (!manifest.Enabled) break;
-        } while (!bk_);
-        this.ax(string.Format(ResourceLoader.LookupString(65620), this.ActiveCount) + string.Format(ResourceLoader.LookupString(65584), this.FinishedCount, bs_, this.SeedUrl));
+        } while (!IsStopping);
+        this.LogSummary(string.Format(ResourceLoader.LookupString(65620), this.ActiveCount) + string.Format(ResourceLoader.LookupString(65584), this.FinishedCount, BucketName, this.SeedUrl));
     }
 }

@@ -54,8 +54,8 @@ internal sealed class Deduplicator : JobBase2
         this.sourceRoot = source;
         this.targetRoot = target;
         this.planner = planner;
-        this.gy = false;
-        this.gt = 0u;
+        this.LogsStart = false;
+        this.MaxRetries = 0u;
         this.hk = false;
         this.gi = false;
         this.SetStatus(ResourceLoader.DecodeString2(77823), false);
@@ -84,13 +84,13 @@ internal sealed class Deduplicator : JobBase2
         }
         if (base.IsCancelled)
         { return; }
-        this.aw();
+        this.Begin();
         try
         {
             // Pairing runs first; duplicate detection relies on the paired tree as it stands after
             // this sync.
-            this.planner.SyncPair(this.sourceRoot, this.targetRoot, () => this.bk_);
-            if (this.bk_)
+            this.planner.SyncPair(this.sourceRoot, this.targetRoot, () => this.IsStopping);
+            if (this.IsStopping)
             { return; }
             ConditionGroup[] groups = this.planner.EnabledRoots;
             if (groups.Length != 0)
@@ -98,19 +98,19 @@ internal sealed class Deduplicator : JobBase2
                 this.SetStatus(ResourceLoader.DecodeString2(77740), true);
                 this.FindDuplicates(this.sourceRoot, this.targetRoot, groups);
             }
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
-            this.planner.ProcessPending(() => this.bk_);
-            if (this.bk_)
+            this.planner.ProcessPending(() => this.IsStopping);
+            if (this.IsStopping)
             { return; }
             if (!this.options.d)
             {
                 this.SetStatus(ResourceLoader.DecodeString2(74690), true);
-                this.planner.Sync(this.sourceRoot, () => this.bk_);
+                this.planner.Sync(this.sourceRoot, () => this.IsStopping);
             }
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
-            this.ax(ResourceLoader.DecodeString2(74328));
+            this.LogSummary(ResourceLoader.DecodeString2(74328));
         }
         finally
         {
@@ -124,7 +124,7 @@ internal sealed class Deduplicator : JobBase2
     /// </summary>
     private void FindDuplicates(FsNode source, FsNode target, ConditionGroup[] groups)
     {
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
         if (source.IsMissing || source.IsArchive || (target != null && target.IsMissing))
         {
@@ -134,7 +134,7 @@ internal sealed class Deduplicator : JobBase2
         var index = new NameIndex(target);
         foreach (ConditionGroup group in groups)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             IEnumerable<FsNode> candidates = children.Where((child) =>
             {
@@ -151,7 +151,7 @@ internal sealed class Deduplicator : JobBase2
             // just once.
             foreach (var sameSize in candidates.GroupBy((child) => child.Size))
             {
-                if (this.bk_)
+                if (this.IsStopping)
                 { return; }
                 FsNode[] sized = sameSize.ToArray();
                 if (sized.Length < 2)
@@ -161,10 +161,10 @@ internal sealed class Deduplicator : JobBase2
                 Dictionary<string, List<FsNode>> byHash = new Dictionary<string, List<FsNode>>(StringComparer.Ordinal);
                 foreach (FsNode node in sized)
                 {
-                    if (this.bk_)
+                    if (this.IsStopping)
                     { return; }
                     string key = this.GetContentKey(node);
-                    if (this.bk_)
+                    if (this.IsStopping)
                     { return; }
                     // Files whose hash failed are left out of every set, so they are never removed
                     // nor chosen as keeper.
@@ -181,7 +181,7 @@ internal sealed class Deduplicator : JobBase2
                 }
                 foreach (List<FsNode> duplicates in byHash.Values)
                 {
-                    if (this.bk_)
+                    if (this.IsStopping)
                     { return; }
                     if (duplicates.Count < 2)
                     {
@@ -193,7 +193,7 @@ internal sealed class Deduplicator : JobBase2
                     FsNode keeper = duplicates.OrderByDescending((node) => HasPlainCounterpart(index, node)).ThenBy((node) => node.Content, StringComparer.OrdinalIgnoreCase).ThenBy((node) => node.Content, StringComparer.Ordinal).First();
                     foreach (FsNode duplicate in duplicates)
                     {
-                        if (this.bk_)
+                        if (this.IsStopping)
                         { return; }
                         if (duplicate == keeper)
                         {
@@ -213,7 +213,7 @@ internal sealed class Deduplicator : JobBase2
         }
         foreach (FsNode child in children.Where((node) => node.IsDirectory))
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             FsNode counterpart = index.Find(child.Content);
             // A counterpart that is a file rather than a folder is not descended into; the
@@ -263,7 +263,7 @@ internal sealed class Deduplicator : JobBase2
                     throw new InvalidOperationException(ResourceLoader.DecodeString2(89959));
                 }
             }
-            if (this.bk_)
+            if (this.IsStopping)
             { return null; }
             if (hash == null || !hash.HasValidLength)
             {
@@ -276,7 +276,7 @@ internal sealed class Deduplicator : JobBase2
         }
         catch (Exception ex)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return null; }
             // Any failure marks the job failed and flags the node, but scanning continues with the
             // remaining files.
@@ -294,7 +294,7 @@ internal sealed class Deduplicator : JobBase2
 
     private HashValue ComputeLocalHash(FsNode node)
     {
-        if (this.bk_)
+        if (this.IsStopping)
         { return null; }
         string path = node.FullPath;
         DateTime modified = LongPathFile.GetLastWriteTime(path);
@@ -311,7 +311,7 @@ internal sealed class Deduplicator : JobBase2
                 throw new InvalidOperationException(ResourceLoader.DecodeString2(89749));
             }
             HashValue hash = this.CreateFileHash(4, stream, stream.Length);
-            if (this.bk_)
+            if (this.IsStopping)
             { return null; }
             if (stream.Length != node.Size || LongPathFile.GetLastWriteTime(path) != modified)
             {

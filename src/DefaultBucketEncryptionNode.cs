@@ -53,42 +53,42 @@ internal sealed class DownloadRequest : JobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(55058) + bs_;
+        return ResourceLoader.LookupString(55058) + BucketName;
     }
 
     public iz Result { get; private set; } = new iz();
 
     public DownloadRequest(string bucketName)
     {
-        bs_ = bucketName;
-        g(ResourceLoader.LookupString(55236));
+        BucketName = bucketName;
+        SetSubresource(ResourceLoader.LookupString(55236));
     }
 
     public override void Execute()
     {
         if (IsCancelled) return;
-        aw();
+        Begin();
         try
         {
-            Result = iz.b(aj());
+            Result = iz.b(GetText());
         }
         catch (System.Net.WebException exception)
         {
-            an(exception);
+            ReadError(exception);
             var isBadRequest = exception.Response is System.Net.HttpWebResponse response && System.Net.HttpStatusCode.BadRequest == response.StatusCode;
             // A WebException is swallowed only when the service error code matches the tolerated
             // value, or when the provider is a CompatibleProvider answering 400 Bad Request;
             // anything else is rethrown. A swallowed error leaves Result at its prior value (a
             // fresh iz by default), and that value is still cached and reported below.
-            if (ResourceLoader.LookupString(55240) != hb && !(ha is CompatibleProvider && isBadRequest))
+            if (ResourceLoader.LookupString(55240) != ErrorCode && !(Account is CompatibleProvider && isBadRequest))
             {
                 throw;
             }
         }
         // Caching runs after the try block so tolerated errors also overwrite the local cache with
         // the fallback result.
-        ItemLoader.b.f(ha, bs_, Result);
-        ax(ResourceLoader.LookupString(55192) + bs_ + ResourceLoader.LookupString(54869) + FirstTextConverter.Instance[Result.bct] + ResourceLoader.LookupString(54864));
+        ItemLoader.b.f(Account, BucketName, Result);
+        LogSummary(ResourceLoader.LookupString(55192) + BucketName + ResourceLoader.LookupString(54869) + FirstTextConverter.Instance[Result.bct] + ResourceLoader.LookupString(54864));
     }
 }
 
@@ -98,25 +98,25 @@ internal sealed class UploadRequest : JobBase
 
     protected override string Label()
     {
-        return ResourceLoader.LookupString(55008) + bs_;
+        return ResourceLoader.LookupString(55008) + BucketName;
     }
 
     public UploadRequest(string bucketName, iz configuration)
     {
-        bs_ = bucketName;
-        g(ResourceLoader.LookupString(54944));
+        BucketName = bucketName;
+        SetSubresource(ResourceLoader.LookupString(54944));
         this.configuration = configuration;
     }
 
     public override void Execute()
     {
         if (IsCancelled) return;
-        aw();
-        al(configuration.a());
-        // The local cache is updated only after al() returns, so a failed upload leaves the cached
+        Begin();
+        PutText(configuration.a());
+        // The local cache is updated only after PutText() returns, so a failed upload leaves the cached
         // setting unchanged.
-        ItemLoader.b.f(ha, bs_, configuration);
-        ax(ResourceLoader.LookupString(54547) + bs_);
+        ItemLoader.b.f(Account, BucketName, configuration);
+        LogSummary(ResourceLoader.LookupString(54547) + BucketName);
     }
 }
 
@@ -132,28 +132,28 @@ internal sealed class ItemRequest : JobBase
 
     protected override string Label()
     {
-        return ResourceLoader.LookupString(54462) + bs_ +
+        return ResourceLoader.LookupString(54462) + BucketName +
                ResourceLoader.LookupString(54095) + ObjectKey;
     }
 
     public override void Execute()
     {
-        // Skipping when bd_ is set must come before aw(); the same guard opens every Execute here.
-        if (!IsCancelled) aw();
+        // Skipping when IsCancelled is set must come before Begin(); the same guard opens every Execute here.
+        if (!IsCancelled) Begin();
         else return;
         try
         {
-            Result = jh.b(aj());
+            Result = jh.b(GetText());
         }
         catch (System.Net.WebException exception)
         {
-            an(exception);
+            ReadError(exception);
             // On the tolerated error code the method returns before the completion message, so a
             // missing item produces no report line.
-            if (ResourceLoader.LookupString(54093) == hb) return;
+            if (ResourceLoader.LookupString(54093) == ErrorCode) return;
             throw;
         }
-        ax(ResourceLoader.LookupString(52530) + bs_ +
+        LogSummary(ResourceLoader.LookupString(52530) + BucketName +
            ResourceLoader.LookupString(52671) + ObjectKey +
            ResourceLoader.LookupString(52669));
     }
@@ -165,17 +165,17 @@ internal sealed class UpdateRequest : JobBase
 
     protected override string Label()
     {
-        return ResourceLoader.LookupString(44761) + bs_ +
+        return ResourceLoader.LookupString(44761) + BucketName +
                ResourceLoader.LookupString(44369) + ObjectKey;
     }
 
     public override void Execute()
     {
-        if (!IsCancelled) aw();
+        if (!IsCancelled) Begin();
         else return;
         // Target must be assigned before Execute; it is a public field with no default.
-        al(Target.a());
-        ax(ResourceLoader.LookupString(44383) + bs_ +
+        PutText(Target.a());
+        LogSummary(ResourceLoader.LookupString(44383) + BucketName +
            ResourceLoader.LookupString(44478) + ObjectKey +
            ResourceLoader.LookupString(44476));
     }
@@ -260,34 +260,34 @@ internal sealed class LevelRequest : JobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(42088) + bs_;
+        return ResourceLoader.LookupString(42088) + BucketName;
     }
 
     public int Level = 3;
 
     public LevelRequest(string bucketName)
     {
-        bs_ = bucketName;
-        g(ResourceLoader.LookupString(42027));
+        BucketName = bucketName;
+        SetSubresource(ResourceLoader.LookupString(42027));
     }
 
     public override void Execute()
     {
         if (IsCancelled) return;
-        aw();
+        Begin();
         try
         {
-            Level = LevelSetting.FromXml(aj()).Level;
+            Level = LevelSetting.FromXml(GetText()).Level;
         }
         catch (System.Net.WebException exception)
         {
-            an(exception);
+            ReadError(exception);
             // On the tolerated error code Level keeps its prior value (3 unless set otherwise),
             // which is then cached and reported as if read from the service.
-            if (ResourceLoader.LookupString(42009) != hb) throw;
+            if (ResourceLoader.LookupString(42009) != ErrorCode) throw;
         }
-        hm.b.f(ha, bs_, Level);
-        ax(ResourceLoader.LookupString(42232) + bs_ +
+        hm.b.f(Account, BucketName, Level);
+        LogSummary(ResourceLoader.LookupString(42232) + BucketName +
            ResourceLoader.LookupString(42188) + LevelTable.Instance[Level] + ResourceLoader.LookupString(42187));
     }
 }

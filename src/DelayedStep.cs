@@ -7,7 +7,7 @@ internal sealed partial class DelayedStep : ConnectionChecker
         return string.Concat(new string[]
         {
             ResourceLoader.LookupString(59183), SourceName,
-            ResourceLoader.LookupString(59145), bs_,
+            ResourceLoader.LookupString(59145), BucketName,
             ResourceLoader.LookupString(59383), this.Endpoint.Address,
             ResourceLoader.LookupString(59378)
         });

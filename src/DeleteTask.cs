@@ -1,7 +1,7 @@
 internal sealed class DeleteTask : JobBase
 {
     protected override string Label() {
-        return ResourceLoader.LookupString(42133) + bs_;
+        return ResourceLoader.LookupString(42133) + BucketName;
     }
 
     /// <summary>
@@ -9,8 +9,8 @@ internal sealed class DeleteTask : JobBase
     /// </summary>
     public DeleteTask(string bucketName)
     {
-        this.bs_ = bucketName;
-        this.g(ResourceLoader.LookupString(41762));
+        this.BucketName = bucketName;
+        this.SetSubresource(ResourceLoader.LookupString(41762));
     }
 
     /// <summary>
@@ -24,9 +24,9 @@ internal sealed class DeleteTask : JobBase
             return;
         }
 
-        aw();
-        ak(null);
-        hn.b.g(ha, bs_);
-        ax(ResourceLoader.LookupString(41758) + bs_);
+        Begin();
+        DeleteText(null);
+        hn.b.g(Account, BucketName);
+        LogSummary(ResourceLoader.LookupString(41758) + BucketName);
     }
 }

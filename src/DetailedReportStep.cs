@@ -17,12 +17,12 @@ internal sealed partial class DetailedReportStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(57674), this.summary.Kind);
         SetParameter(ResourceLoader.LookupString(60421), this.summary.Url);
         SetParameter(ResourceLoader.LookupString(60388), this.summary.Title);
-        aj(null, null);
-        ax(string.Concat(new string[]
+        GetText(null, null);
+        LogSummary(string.Concat(new string[]
         {
             ResourceLoader.LookupString(60655), this.summary.Kind,
             ResourceLoader.LookupString(60637), this.summary.Url,

@@ -5,7 +5,7 @@ internal sealed class DirectCopyJob : TransferJobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(64814) + this.SourcePath2 + ResourceLoader.LookupString(64778) + this.SourceItem.Key + ResourceLoader.LookupString(64776) + this.bs_ + ResourceLoader.LookupString(64778) + this.ObjectKey;
+        return ResourceLoader.LookupString(64814) + this.SourcePath2 + ResourceLoader.LookupString(64778) + this.SourceItem.Key + ResourceLoader.LookupString(64776) + this.BucketName + ResourceLoader.LookupString(64778) + this.ObjectKey;
     }
 
     public DirectCopyJob(string sourcePath, SessionToken sourceItem, string targetBucket, string targetKey) : base(sourcePath, sourceItem, targetBucket, targetKey)
@@ -24,7 +24,7 @@ internal sealed class DirectCopyJob : TransferJobBase
 
         base.Execute();
 
-        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(65013), this.SourcePath2, ResourceLoader.LookupString(65006), this.SourceItem.Key, ResourceLoader.LookupString(65004), this.bs_, ResourceLoader.LookupString(65006), this.ObjectKey }));
+        this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(65013), this.SourcePath2, ResourceLoader.LookupString(65006), this.SourceItem.Key, ResourceLoader.LookupString(65004), this.BucketName, ResourceLoader.LookupString(65006), this.ObjectKey }));
     }
 
     protected override void CheckStatus()

@@ -7,23 +7,23 @@ internal sealed class DocumentCheck : JobBase
 {
     public TagCollection Document { get; private set; }
 
-    protected override string Label() => ResourceLoader.LookupString(55921) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(55921) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         try
         {
-            Document = TagCollection.FromXml(aj());
+            Document = TagCollection.FromXml(GetText());
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
 
-            if (ResourceLoader.LookupString(55837) != hb)
+            if (ResourceLoader.LookupString(55837) != ErrorCode)
             {
                 throw;
             }
@@ -32,6 +32,6 @@ internal sealed class DocumentCheck : JobBase
         }
 
         // Document is set here, since the tolerated error returns above.
-        ax(string.Format(ResourceLoader.LookupString(56062), Document.Entries.Length, bs_));
+        LogSummary(string.Format(ResourceLoader.LookupString(56062), Document.Entries.Length, BucketName));
     }
 }

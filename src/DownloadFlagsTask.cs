@@ -1,7 +1,7 @@
 internal sealed class DownloadFlagsTask : JobBase
 {
     protected override string Label() {
-        return ResourceLoader.LookupString(52741) + bs_;
+        return ResourceLoader.LookupString(52741) + BucketName;
     }
 
     public FeatureFlags Result = new FeatureFlags();
@@ -11,8 +11,8 @@ internal sealed class DownloadFlagsTask : JobBase
     /// </summary>
     public DownloadFlagsTask(string bucketName)
     {
-        bs_ = bucketName;
-        g(ResourceLoader.LookupString(52902));
+        BucketName = bucketName;
+        SetSubresource(ResourceLoader.LookupString(52902));
     }
 
     public override void Execute()
@@ -22,18 +22,18 @@ internal sealed class DownloadFlagsTask : JobBase
             return;
         }
 
-        aw();
-        // A WebException is logged first, then swallowed only when hb equals one fixed code; in
+        Begin();
+        // A WebException is logged first, then swallowed only when ErrorCode equals one fixed code; in
         // that case Result keeps its all-false defaults and is still cached.
         try {
-            Result = FeatureFlags.ParseText(aj(null, null));
+            Result = FeatureFlags.ParseText(GetText(null, null));
         } catch (System.Net.WebException e) {
-            an(e);
-            if (hb != ResourceLoader.LookupString(52884)) {
+            ReadError(e);
+            if (ErrorCode != ResourceLoader.LookupString(52884)) {
                 throw;
             }
         }
-        hn.b.f(ha, bs_, Result);
-        ax(ResourceLoader.LookupString(52593) + bs_);
+        hn.b.f(Account, BucketName, Result);
+        LogSummary(ResourceLoader.LookupString(52593) + BucketName);
     }
 }

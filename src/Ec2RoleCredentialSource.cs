@@ -37,7 +37,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
             throw new Exception(string.Concat(new string[]
             {
                 "Could not load the IAM role data. Error code: ",
-                task.hb.ToString(),
+                task.ErrorCode.ToString(),
                 ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running and the",
                 " role data is available in the instance metadata: curl http://169.254.169.254/latest/meta-data/iam/security-credentials/"
             }));
@@ -51,7 +51,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
         bool flag = !WorkerPool.TryExecute(task);
         if (flag)
         {
-            throw new Exception("Could not fetch the role credentials. Error code: " + task.hb.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running and the role data is available in the instance metadata: curl http://169.254.169.254/latest/meta-data/iam/security-credentials/[role name]");
+            throw new Exception("Could not fetch the role credentials. Error code: " + task.ErrorCode.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running and the role data is available in the instance metadata: curl http://169.254.169.254/latest/meta-data/iam/security-credentials/[role name]");
         }
         return task.Content;
     }
@@ -62,7 +62,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
         bool flag = !WorkerPool.TryExecute(task);
         if (flag)
         {
-            throw new Exception("Could not fetch the role name. Error code: " + task.hb.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running.");
+            throw new Exception("Could not fetch the role name. Error code: " + task.ErrorCode.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running.");
         }
         return task.Version;
     }

@@ -184,16 +184,16 @@ internal abstract class ArgumentParser : ConsoleRunner
             result = 0u;
             WorkerPool pool = StateBindings.FourthState;
             Deduplicator deduplicator = new Deduplicator(source, destination, record.options, planner);
-            deduplicator.StatusChanged += (sender, e) => WriteStatus(((JobBase)sender).bz_);
-            deduplicator.ft = delegate (object sender, EventArgs e)
+            deduplicator.StatusChanged += (sender, e) => WriteStatus(((JobBase)sender).Description);
+            deduplicator.Completed = delegate (object sender, EventArgs e)
             {
                 Deduplicator job = (Deduplicator)sender;
                 EndStatus(false, false);
-                if (job.bk_ || job.HasFailed)
+                if (job.IsStopping || job.HasFailed)
                 {
                     // A failed job is reported as an existing target folder, anything else with
                     // its error text; both give 31.
-                    LogWriter.LogWarning(job.HasFailed ? "Folder to paste already exist" : ("Error occured: " + job.bz_));
+                    LogWriter.LogWarning(job.HasFailed ? "Folder to paste already exist" : ("Error occured: " + job.Description));
                     result = 31u;
                 }
                 autoResetEvent_.Set();
@@ -258,14 +258,14 @@ internal abstract class ArgumentParser : ConsoleRunner
         uint result = 0u;
         WorkerPool pool = new WorkerPool(1);
         ui job = new ui(node, attributes);
-        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).bz_);
-        job.ft = delegate (object sender, EventArgs e)
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).Description);
+        job.Completed = delegate (object sender, EventArgs e)
         {
             EndStatus(false, false);
             JobBase finished = (JobBase)sender;
-            if (finished.bm_)
+            if (finished.IsFailed)
             {
-                LogWriter.LogWarning(ResourceLoader.LookupString(8747) + finished.bz_);
+                LogWriter.LogWarning(ResourceLoader.LookupString(8747) + finished.Description);
                 result = 31u;
             }
             done.Set();
@@ -281,12 +281,12 @@ internal abstract class ArgumentParser : ConsoleRunner
         uint result = 0u;
         new WorkerPool(1).Dispatch(new uh(node, attributes, folder, caption)
         {
-            ft = delegate (object sender, EventArgs e)
+            Completed = delegate (object sender, EventArgs e)
             {
                 JobBase finished = (JobBase)sender;
-                if (finished.bm_)
+                if (finished.IsFailed)
                 {
-                    LogWriter.LogWarning(ResourceLoader.LookupString(8954) + finished.bz_);
+                    LogWriter.LogWarning(ResourceLoader.LookupString(8954) + finished.Description);
                     result = 31u;
                 }
                 done.Set();
@@ -307,7 +307,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         WorkerPool pool = StateBindings.FourthState;
         uj job = new uj(source, destination, attributes)
         {
-            aa = new ValidationCache
+            Counter = new ValidationCache
             {
                 AutoRelease = true,
                 RefCount = 1L,
@@ -319,7 +319,7 @@ internal abstract class ArgumentParser : ConsoleRunner
                 }
             }
         };
-        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).bz_);
+        job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).Description);
         pool.Dispatch(job);
         done.WaitOne();
         return result;
@@ -364,13 +364,13 @@ internal abstract class ArgumentParser : ConsoleRunner
         AutoResetEvent done = new AutoResetEvent(false);
         ul run = new ul(source, destination, record, folder)
         {
-            ft = delegate (object sender, EventArgs e)
+            Completed = delegate (object sender, EventArgs e)
             {
                 JobBase job = (JobBase)sender;
-                failed = job.bm_;
+                failed = job.IsFailed;
                 if (failed)
                 {
-                    LogWriter.LogWarning(ResourceLoader.LookupString(8312) + job.bz_);
+                    LogWriter.LogWarning(ResourceLoader.LookupString(8312) + job.Description);
                 }
                 done.Set();
             }

@@ -25,7 +25,7 @@ internal sealed class EntryListFetcher : LocalCopyTask
     /// <param name="uploadId">Multipart upload ID</param>
     public EntryListFetcher(string bucketName, string objectKey, string uploadId)
     {
-        bs_ = bucketName;
+        BucketName = bucketName;
         ObjectKey = objectKey;
         Worker.Title = uploadId;
     }
@@ -37,7 +37,7 @@ internal sealed class EntryListFetcher : LocalCopyTask
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         List<ItemRecord2> lstMP = new List<ItemRecord2>();
         // The upload ID travels as a query parameter for every page request, so it is added once
@@ -50,9 +50,9 @@ internal sealed class EntryListFetcher : LocalCopyTask
             // first pass and whenever the last page left it empty.
             if (!string.IsNullOrEmpty(mplist.Region))
                 SetParameter(ResourceLoader.LookupString(51060), mplist.Region);
-            else j(ResourceLoader.LookupString(51060));
+            else RemoveParameter(ResourceLoader.LookupString(51060));
 
-            mplist = ItemSet.Load(aj(-1));
+            mplist = ItemSet.Load(GetText(-1));
             lstMP.AddRange(mplist.Items);
             // The loop stops once the page reports it is not active or the job is cancelled; items
             // from that last page are already collected.
@@ -60,6 +60,6 @@ internal sealed class EntryListFetcher : LocalCopyTask
         } while (true);
 
         Results = lstMP.ToArray();
-        ax(string.Format(ResourceLoader.LookupString(51043), lstMP.Count, Worker.Title));
+        LogSummary(string.Format(ResourceLoader.LookupString(51043), lstMP.Count, Worker.Title));
     }
 }

@@ -3,17 +3,17 @@
 /// </summary>
 internal sealed class ExistenceCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(80296) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(80296) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         // An AuthInfo built from false and two nulls is the unset form.
-        al(new AuthInfo(false, null, null).ToMarkup());
+        PutText(new AuthInfo(false, null, null).ToMarkup());
 
-        ax(ResourceLoader.LookupString(79971) + bs_);
+        LogSummary(ResourceLoader.LookupString(79971) + BucketName);
     }
 }

@@ -39,7 +39,7 @@ internal sealed class ExportJob : ConsoleRunner
         ValidationCache.ResolverChanged -= PromptOption;
         if (actions.Count > 0)
         {
-            this.PrintList<JobBase>(actions.ToArray(), ResourceLoader.LookupString(31913), c => ResourceLoader.LookupString(21495) + c.bw_ + ResourceLoader.LookupString(20020) + c.TargetPath + ResourceLoader.LookupString(20028) + c.ObjectKey + ResourceLoader.LookupString(20026) + c.ErrorMessage + ResourceLoader.LookupString(19780));
+            this.PrintList<JobBase>(actions.ToArray(), ResourceLoader.LookupString(31913), c => ResourceLoader.LookupString(21495) + c.JobId + ResourceLoader.LookupString(20020) + c.TargetPath + ResourceLoader.LookupString(20028) + c.ObjectKey + ResourceLoader.LookupString(20026) + c.ErrorMessage + ResourceLoader.LookupString(19780));
         }
         if (actions.Count <= 0)
         {

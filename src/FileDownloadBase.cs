@@ -29,14 +29,14 @@ internal abstract class FileDownloadBase : LocalCopyTask
 
         // Refuses anything over 5 GiB (5 * 1024^3 = 5,368,709,120 bytes) before any hashing or
         // network work starts.
-        if (this.hg > 5L * 1024L * 1024L * 1024L)
+        if (this.TotalBytes > 5L * 1024L * 1024L * 1024L)
             throw new Exception(ResourceLoader.LookupString(52080) + this.SourcePath + ResourceLoader.LookupString(52014));
 
         // Default sent when no hash is computed; replaced by the hex digest only when the checksum
         // header is off.
         string file_hash = ResourceLoader.LookupString(52179);
 
-        if (this.hg > 0L)
+        if (this.TotalBytes > 0L)
         {
             // Hashing happens only when this is true, so an empty file or an unblocked task sends
             // the default value.
@@ -51,14 +51,14 @@ internal abstract class FileDownloadBase : LocalCopyTask
 
                         // Kind 4 is used when the checksum header is off, because the digest then
                         // travels as file_hash instead of a header.
-                        var hashKind = !this.ha.SignPayload ? AppSettings.Instance.ColumnCount : 4;
+                        var hashKind = !this.Account.SignPayload ? AppSettings.Instance.ColumnCount : 4;
 
-                        HashValue hash = this.CreateFileHash(hashKind, fileStream, this.hg);
+                        HashValue hash = this.CreateFileHash(hashKind, fileStream, this.TotalBytes);
 
                         if (!this.Worker.HasTitle)
                             this.SetHeader(RecordParser.FindPrimaryEntry(hash));
 
-                        if (!this.ha.SignPayload)
+                        if (!this.Account.SignPayload)
                             this.SetHeader(RecordParser.FindSecondaryEntry(hash));
                         else
                             file_hash = hash.HexString;
@@ -86,7 +86,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
         HttpWebRequest req = this.SendRequest(ResourceLoader.LookupString(64618), file_hash, new int?(-1), null);
         // The declared length is the full TotalSize, so the bytes copied from the file must match
         // it exactly.
-        req.ContentLength = this.hg;
+        req.ContentLength = this.TotalBytes;
         this.IsSaving = true;
 
         using (FileStream f = LongPathFile.OpenReadStream(TargetPath, FileShare.ReadWrite))
@@ -97,7 +97,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
             {
                 // A file that changed size since TotalSize was taken would send a body that
                 // disagrees with ContentLength, so it fails here first.
-                if (!this.Worker.HasTitle && f.CanSeek && f.Length != this.hg)
+                if (!this.Worker.HasTitle && f.CanSeek && f.Length != this.TotalBytes)
                     throw new Exception(ResourceLoader.LookupString(64601));
 
                 this.CopyStream(f, ss, true);

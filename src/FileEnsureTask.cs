@@ -17,10 +17,10 @@ internal sealed class FileEnsureTask : FileTask
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			if(LongPathFile.DirectoryExists(bv_))
 			{
-				ax(ResourceLoader.LookupString(70002) + bv_);
+				LogSummary(ResourceLoader.LookupString(70002) + bv_);
 			}
 			else
 			{
@@ -31,7 +31,7 @@ internal sealed class FileEnsureTask : FileTask
 				{
 					throw new System.Exception(ResourceLoader.LookupString(69992) + bv_);
 				}
-				ax(ResourceLoader.LookupString(69958) + bv_);
+				LogSummary(ResourceLoader.LookupString(69958) + bv_);
 			}
 		}
 	}

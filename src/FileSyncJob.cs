@@ -16,7 +16,7 @@ internal sealed class FileSyncJob : JobBase
     }
     public FileSyncJob(string connectionName, string targetFolder, string[] sourcePaths)
     {
-        bs_ = connectionName;
+        BucketName = connectionName;
         this.targetFolder = targetFolder;
         this.sourcePaths = sourcePaths;
     }
@@ -27,7 +27,7 @@ internal sealed class FileSyncJob : JobBase
             return;
         }
         // Cancellation before start returns without marking the job started or loading content.
-        aw();
+        Begin();
         LoadContent();
         // Recursion rebuilds the target path one name at a time, so each child lands under its
         // parent's target folder.
@@ -37,7 +37,7 @@ internal sealed class FileSyncJob : JobBase
     {
         // Checked again at each level and per entry so a stop request ends deep recursion without
         // finishing the current folder.
-        if (bk_)
+        if (IsStopping)
         {
             return;
         }
@@ -45,7 +45,7 @@ internal sealed class FileSyncJob : JobBase
         string[] array = entries;
         foreach (string sourcePath in array)
         {
-            if (bk_)
+            if (IsStopping)
             {
                 return;
             }
@@ -65,7 +65,7 @@ internal sealed class FileSyncJob : JobBase
                 continue;
             }
 
-            ax(ResourceLoader.LookupString(73410) + sourcePath);
+            LogSummary(ResourceLoader.LookupString(73410) + sourcePath);
             // Folders raise ItemFailed, not ItemCompleted, before their contents are walked.
             if (ItemFailed != null)
             {
@@ -84,17 +84,17 @@ internal sealed class FileSyncJob : JobBase
                 // A folder that cannot be listed becomes its own job with status 4 and the
                 // exception's details, sharing this job's account, counter, info, content and
                 // handlers, so it is reported without stopping sibling entries.
-                FileSyncJob retryJob = new FileSyncJob(bs_, targetPrefix, new string[1] { sourcePath })
+                FileSyncJob retryJob = new FileSyncJob(BucketName, targetPrefix, new string[1] { sourcePath })
                 {
-                    ha = ha,
-                    aa = aa,
+                    Account = Account,
+                    Counter = Counter,
                     Info = Info,
-                    gh = gh,
+                    Conditions = Conditions,
                     ItemFailed = ItemFailed,
                     ItemCompleted = ItemCompleted
                 };
-                retryJob.gj = 4;
-                retryJob.hb = ex.GetType().ToString();
+                retryJob.Stage = 4;
+                retryJob.ErrorCode = ex.GetType().ToString();
                 retryJob.ErrorMessage = ex.Message;
                 FileSyncJob failedJob = retryJob;
                 LogError(ResourceLoader.LookupString(72999) + sourcePath + ResourceLoader.LookupString(72968) + failedJob.ErrorMessage + ResourceLoader.LookupString(73207));
@@ -104,19 +104,19 @@ internal sealed class FileSyncJob : JobBase
     }
     /// <summary>
     /// Fetched at most once per job and only when encryption is enabled; a failed fetch leaves
-    /// gh null.
+    /// Conditions null.
     /// </summary>
     private void LoadContent()
     {
-        if (AppSettings.Instance.Encrypted.Value && gh == null)
+        if (AppSettings.Instance.Encrypted.Value && Conditions == null)
         {
-            ContentRequest request = new ContentRequest(bs_)
+            ContentRequest request = new ContentRequest(BucketName)
             {
-                ha = ha
+                Account = Account
             };
             if (WorkerPool.TryExecute(request))
             {
-                gh = request.Content;
+                Conditions = request.Content;
             }
         }
     }

@@ -1,11 +1,11 @@
 /// <summary>
-/// Base for local and upload tasks; starts with gy cleared.
+/// Base for local and upload tasks; starts with LogsStart cleared.
 /// </summary>
 internal abstract class FileTask : JobBase
 {
 
     public FileTask()
     {
-        gy = false;
+        LogsStart = false;
     }
 }

@@ -17,7 +17,7 @@ internal sealed class FileToggleTask : FileTask
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			if(LongPathFile.IsDirectory(bv_))
 			{
 				LongPathFile.DeleteTree(bv_);
@@ -26,7 +26,7 @@ internal sealed class FileToggleTask : FileTask
 			{
 				LongPathFile.DeleteFile(bv_);
 			}
-			ax(ResourceLoader.LookupString(73572) + bv_);
+			LogSummary(ResourceLoader.LookupString(73572) + bv_);
 		}
 	}
 

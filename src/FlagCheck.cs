@@ -3,11 +3,11 @@
 /// </summary>
 internal sealed class FlagCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(54876) + bs_ + ResourceLoader.LookupString(54850);
+    protected override string Label() => ResourceLoader.LookupString(54876) + BucketName + ResourceLoader.LookupString(54850);
 
     public FlagCheck(string bucketName)
     {
-        bs_ = bucketName;
+        BucketName = bucketName;
     }
 
     public bool IsEnabled { get; private set; }
@@ -16,16 +16,16 @@ internal sealed class FlagCheck : JobBase
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
-        var fetch = new PagedFetchCommand(bs_) { PageSize = 1, MaxPages = 1, ha = ha };
+        var fetch = new PagedFetchCommand(BucketName) { PageSize = 1, MaxPages = 1, Account = Account };
         // IsEnabled is just whether the fetch succeeded, so any failure reads as disabled.
         IsEnabled = WorkerPool.TryExecute(fetch);
 
         // The fetch's error details are copied so callers see why the check failed.
-        hb = fetch.hb;
+        ErrorCode = fetch.ErrorCode;
         ErrorMessage = fetch.ErrorMessage;
 
-        ax(ResourceLoader.LookupString(54832) + bs_ + ResourceLoader.LookupString(54984) + (IsEnabled ? ResourceLoader.LookupString(54969) : ResourceLoader.LookupString(54966)));
+        LogSummary(ResourceLoader.LookupString(54832) + BucketName + ResourceLoader.LookupString(54984) + (IsEnabled ? ResourceLoader.LookupString(54969) : ResourceLoader.LookupString(54966)));
     }
 }

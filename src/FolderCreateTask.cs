@@ -20,11 +20,11 @@ internal sealed class FolderCreateTask : ServiceRequest
 		// The request runs only while bd_ is false; otherwise Execute does nothing.
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			// The folder name is attached as a request value before the call is sent.
 			SetParameter(ResourceLoader.LookupString(57417), folderName);
-			aj(null, null);
-        	ax(ResourceLoader.LookupString(57461) + folderName);
+			GetText(null, null);
+        	LogSummary(ResourceLoader.LookupString(57461) + folderName);
 		}
 	}
 }

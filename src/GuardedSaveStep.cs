@@ -10,7 +10,7 @@ internal sealed partial class GuardedSaveStep : TransferJobBase
 
     protected override string Label()
     {
-        return string.Concat(ResourceLoader.LookupString(64791), SourcePath2, ResourceLoader.LookupString(71421), bs_);
+        return string.Concat(ResourceLoader.LookupString(64791), SourcePath2, ResourceLoader.LookupString(71421), BucketName);
     }
 
     public override void Execute()
@@ -20,7 +20,7 @@ internal sealed partial class GuardedSaveStep : TransferJobBase
             return;
         }
         base.Execute();
-        ax(string.Concat(ResourceLoader.LookupString(71384), SourcePath2, ResourceLoader.LookupString(71331), bs_));
+        LogSummary(string.Concat(ResourceLoader.LookupString(71384), SourcePath2, ResourceLoader.LookupString(71331), BucketName));
     }
 
     protected override void ReportEntries()

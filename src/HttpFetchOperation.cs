@@ -19,20 +19,20 @@ internal sealed class HttpFetchOperation : ProgressCopier
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(49710) + this.bs_ + ResourceLoader.LookupString(49883) + this.ObjectKey;
+		return ResourceLoader.LookupString(49710) + this.BucketName + ResourceLoader.LookupString(49883) + this.ObjectKey;
 	}
 
 	public HttpFetchOperation(string bucket, SessionToken bucketRegion, BinaryValue endPoint = null)
 	{
 		this.response = new HttpResponseData();
-		this.bs_ = bucket;
+		this.BucketName = bucket;
 		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
 		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
 		this.fallbackEndpoint = endPoint;
 	}
 
 	/// <summary>
-	/// The first failure is rethrown unless this.hb holds one specific value. In that case the
+	/// The first failure is rethrown unless this.ErrorCode holds one specific value. In that case the
 	/// fallback endpoint, if given, is tried once, and a final attempt runs after WriteHeader.
 	/// </summary>
 	public override void Execute()
@@ -41,12 +41,12 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		{
 			return;
 		}
-		this.aw();
+		this.Begin();
 		if (this.TertiaryEntries.Any<BinaryValue>())
 		{
 			this.ReportTertiary(this.TertiaryEntries.First<BinaryValue>());
 		}
-		if (this.ha.IsSecure)
+		if (this.Account.IsSecure)
 		{
 			this.SetHeader(ResourceLoader.LookupString(49881), ResourceLoader.LookupString(49845));
 		}
@@ -56,42 +56,42 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		}
 		catch (WebException ex)
 		{
-			this.an(ex);
-			if (ResourceLoader.LookupString(49853) != this.hb)
+			this.ReadError(ex);
+			if (ResourceLoader.LookupString(49853) != this.ErrorCode)
 			{
 				throw;
 			}
 			if (null != this.fallbackEndpoint)
 			{
-				this.au(ResourceLoader.LookupString(49824) + this.bs_ + ResourceLoader.LookupString(49800) + this.ObjectKey);
+				this.LogWarning(ResourceLoader.LookupString(49824) + this.BucketName + ResourceLoader.LookupString(49800) + this.ObjectKey);
 				this.ReportTertiary(this.fallbackEndpoint);
 				try
 				{
-					// hb is cleared so the retry's own error state decides what happens next, not
+					// ErrorCode is cleared so the retry's own error state decides what happens next, not
 					// the value left by the first failure.
-					this.hb = string.Empty;
+					this.ErrorCode = string.Empty;
 					this.Response = this.FetchResponse();
 				}
 				catch (WebException retryEx)
 				{
-					this.an(retryEx);
-					if (ResourceLoader.LookupString(49853) != this.hb)
+					this.ReadError(retryEx);
+					if (ResourceLoader.LookupString(49853) != this.ErrorCode)
 					{
 						throw;
 					}
 				}
 			}
-			// Reached with hb still matching when there was no fallback or the fallback failed the
+			// Reached with ErrorCode still matching when there was no fallback or the fallback failed the
 			// same way. A failure of this third fetch propagates.
-			if (ResourceLoader.LookupString(49853) == this.hb)
+			if (ResourceLoader.LookupString(49853) == this.ErrorCode)
 			{
 				this.WriteHeader();
 				this.Response = this.FetchResponse();
 			}
 		}
 		// Copied after every successful path. When the header gave no length it is -1.
-		this.hg = this.Response.ContentLength;
-		this.ax(ResourceLoader.LookupString(49260) + this.bs_ + ResourceLoader.LookupString(49800) + this.ObjectKey);
+		this.TotalBytes = this.Response.ContentLength;
+		this.LogSummary(ResourceLoader.LookupString(49260) + this.BucketName + ResourceLoader.LookupString(49800) + this.ObjectKey);
 	}
 
 	private HttpResponseData FetchResponse()

@@ -4,12 +4,12 @@ using System.Xml;
 
 internal sealed class ItemCollection : SyncJob {
   public ItemCollection( string id, SessionToken[] items ) {
-    this.bs_ = id;
+    this.BucketName = id;
     this.items = items;
   }
 
   public ItemCollection( string id, ConfigSource[] items ) {
-    this.bs_ = id;
+    this.BucketName = id;
     // Only Key and Label carry over to each token.
     this.items = Array.ConvertAll( items, _ => new SessionToken( _.Key, _.Label ) );
   }
@@ -67,23 +67,23 @@ internal sealed class ItemCollection : SyncJob {
 
   public override void Execute() {
     base.Execute();
-    if( bk_ ) {
+    if( IsStopping ) {
       return;
     }
-    this.aw();
+    this.Begin();
     SessionToken[] filesResult = this.ActiveItems;
     // With nothing active, nothing is sent and no status is shown.
     if( !( filesResult.Length != 0 ) ) {
       return;
     }
-    this.SendAndWait( bs_, filesResult );
+    this.SendAndWait( BucketName, filesResult );
     this.ProcessFiltered();
     this.ReportProgress( ResourceLoader.LookupString( 48605 ) );
     // A false result has already reported the failure, and the exception then stops the job.
     if( !this.CheckXml( this.SendAndRead( MakeItemsDictionary( filesResult ), null ) ) ) {
       throw new Exception( ResourceLoader.LookupString( 48250 ) );
     }
-    this.ax( ResourceLoader.LookupString( 48552 ) );
+    this.LogSummary( ResourceLoader.LookupString( 48552 ) );
   }
 
   private static string MakeItemsDictionary(

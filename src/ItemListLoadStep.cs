@@ -7,7 +7,7 @@ internal sealed class ItemListLoadStep : JobBase
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(52486) + this.bs_;
+		return ResourceLoader.LookupString(52486) + this.BucketName;
 	}
 
 	public rg[] Items
@@ -28,7 +28,7 @@ internal sealed class ItemListLoadStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		rh page = new rh();
 		List<rg> list = new List<rg>();
 		// Each pass after the first sends the previous page's c value as a parameter.
@@ -38,15 +38,15 @@ internal sealed class ItemListLoadStep : JobBase
 			{
 				base.SetParameter(ResourceLoader.LookupString(52672), page.c);
 			}
-			// -1 is passed to aj as is; each page's items are appended in order.
-			page = rh.a(base.aj(-1, null));
+			// -1 is passed to GetText as is; each page's items are appended in order.
+			page = rh.a(base.GetText(-1, null));
 			list.AddRange(page.d);
 		}
-		while (page.blx && !this.bk_);
+		while (page.blx && !this.IsStopping);
 		this.Items = list.ToArray();
 		// The count reported is the total across all pages fetched.
-		string message = string.Format(ResourceLoader.LookupString(52266), this.Items.Count<rg>()) + ResourceLoader.LookupString(52474) + this.bs_;
-		base.ax(message);
+		string message = string.Format(ResourceLoader.LookupString(52266), this.Items.Count<rg>()) + ResourceLoader.LookupString(52474) + this.BucketName;
+		base.LogSummary(message);
 	}
 
 	private rg[] items;

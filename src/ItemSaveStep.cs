@@ -5,7 +5,7 @@ internal sealed class ItemSaveStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(52386) + this.bs_;
+		return ResourceLoader.LookupString(52386) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -14,9 +14,9 @@ internal sealed class ItemSaveStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		// The body comes from item.a(); the log names the item through item.c().
-		base.al(this.item.a(), null);
-		base.ax(ResourceLoader.LookupString(52090) + this.bs_ + ResourceLoader.LookupString(52180) + this.item.c() + ResourceLoader.LookupString(50864));
+		base.PutText(this.item.a(), null);
+		base.LogSummary(ResourceLoader.LookupString(52090) + this.BucketName + ResourceLoader.LookupString(52180) + this.item.c() + ResourceLoader.LookupString(50864));
 	}
 }

@@ -23,10 +23,10 @@ internal sealed partial class ItemStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(59837), RequestPath.Kind);
         SetParameter(ResourceLoader.LookupString(59808), RequestPath.Id);
-        RequestPath = ContentResult.Parse(aj(null, null)).Content;
-        ax(string.Concat(ResourceLoader.LookupString(59673), RequestPath.Kind, ResourceLoader.LookupString(59830), RequestPath.Id));
+        RequestPath = ContentResult.Parse(GetText(null, null)).Content;
+        LogSummary(string.Concat(ResourceLoader.LookupString(59673), RequestPath.Kind, ResourceLoader.LookupString(59830), RequestPath.Id));
     }
 }

@@ -27,8 +27,8 @@ internal static class ItemSyncHelper
         EnumerableExtensions.ForEach(tokens.Where(token => token.IsValid), token =>
         {
             PagedFetchCommand command = new PagedFetchCommand(pageName, token.Key);
-            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.Items, args.Source.ha, counter, isActive, isSelective);
-            command.ft = (sender, args) => LogWriter.Flush();
+            command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.Items, args.Source.Account, counter, isActive, isSelective);
+            command.Completed = (sender, args) => LogWriter.Flush();
             StateBindings.FourthState.Dispatch(command);
         });
 
@@ -60,11 +60,11 @@ internal static class ItemSyncHelper
         {
             ItemCollection collection = new ItemCollection(pageName, unpinned)
             {
-                ha = account,
-                aa = counter,
+                Account = account,
+                Counter = counter,
                 IsActive = isActive,
                 IsSelective = isSelective,
-                ft = OnItemDone
+                Completed = OnItemDone
             };
             StateBindings.FourthState.Dispatch(collection);
         }
@@ -74,11 +74,11 @@ internal static class ItemSyncHelper
     {
         return new ItemCommand(pageName, token)
         {
-            ha = account,
-            aa = counter,
+            Account = account,
+            Counter = counter,
             IsActive = isActive,
             IsSelective = isSelective,
-            ft = OnItemDone
+            Completed = OnItemDone
         };
     }
 
@@ -99,7 +99,7 @@ internal static class ItemSyncHelper
     private static void OnItemDone(object sender, EventArgs e)
     {
         JobBase job = (JobBase)sender;
-        if (job.bm_)
+        if (job.IsFailed)
         {
             AppEvents.RaiseOwnerChanged(job);
         }
@@ -137,7 +137,7 @@ internal static class ItemSyncHelper
         counter.Acquire();
 
         ig command = new ig(entry);
-        command.aa = counter;
+        command.Counter = counter;
         StateBindings.FourthState.EnqueueWithHandler(command, OnItemClosed);
         LogWriter.Flush();
         return true;
@@ -146,20 +146,20 @@ internal static class ItemSyncHelper
     public static void OnItemClosed(object sender, EventArgs e)
     {
         JobBase job = sender as JobBase;
-        // Only ig jobs that have bm_ set go on to report.
-        if (job == null || !job.bm_ || !(job is ig))
+        // Only ig jobs that have IsFailed set go on to report.
+        if (job == null || !job.IsFailed || !(job is ig))
         {
             return;
         }
 
-        job.bh();
-        if (job.aa != null)
+        job.CancelQueued();
+        if (job.Counter != null)
         {
             // The report command shares the job's counter, so it takes its own reference before
             // being dispatched.
-            job.aa.Acquire();
+            job.Counter.Acquire();
         }
-        StateBindings.FourthState.Dispatch(new ReportCommand(job.bs_) { ha = job.ha, aa = job.aa });
+        StateBindings.FourthState.Dispatch(new ReportCommand(job.BucketName) { Account = job.Account, Counter = job.Counter });
         LogWriter.Flush();
     }
 }

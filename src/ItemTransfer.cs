@@ -50,17 +50,17 @@ internal static class ItemTransfer
         if (!useParts)
         {
             transfer = new im(source, token, path, null);
-            transfer.ft = handler ?? new EventHandler(OnTransferDone);
+            transfer.Completed = handler ?? new EventHandler(OnTransferDone);
         }
         else
         {
             io partTransfer = new io(source, token, path, 0L, null);
-            partTransfer.ft = handler ?? new EventHandler(OnTransferDone);
+            partTransfer.Completed = handler ?? new EventHandler(OnTransferDone);
             transfer = partTransfer;
         }
 
-        transfer.ha = account;
-        transfer.aa = counter;
+        transfer.Account = account;
+        transfer.Counter = counter;
         transfer.bbd = modified;
         StateBindings.ThirdState.Dispatch(transfer);
         return transfer;
@@ -69,7 +69,7 @@ internal static class ItemTransfer
     private static void OnTransferDone(object sender, EventArgs e)
     {
         JobBase job = (JobBase)sender;
-        if (job.bm_)
+        if (job.IsFailed)
         {
             AppEvents.RaiseOwnerChanged(job);
         }

@@ -16,7 +16,7 @@ internal sealed class ItemVerifier : JobBase
 
     public ItemVerifier(string bucket, string key, BinaryValue expected = null)
     {
-        this.bs_ = bucket;
+        this.BucketName = bucket;
         this.ObjectKey = key;
         this.expected = expected;
     }
@@ -28,24 +28,24 @@ internal sealed class ItemVerifier : JobBase
             return;
         }
 
-        HttpFetchOperation fetch = new HttpFetchOperation(this.bs_, new SessionToken(this.ObjectKey), this.expected)
+        HttpFetchOperation fetch = new HttpFetchOperation(this.BucketName, new SessionToken(this.ObjectKey), this.expected)
         {
-            ha = this.ha
+            Account = this.Account
         };
 
         // One particular error code is tolerated, leaving Succeeded false; any other failure
         // throws.
         if (!WorkerPool.TryExecute(fetch))
         {
-            if (ResourceLoader.LookupString(64971) != fetch.hb)
+            if (ResourceLoader.LookupString(64971) != fetch.ErrorCode)
             {
                 throw new Exception(fetch.ErrorMessage ?? "");
             }
         }
 
         this.Result = fetch.Response;
-        // A negative length (hg) from the fetch means no object was found.
-        this.Succeeded = fetch.hg >= 0L;
-        this.ax(ResourceLoader.LookupString(64944) + this.ObjectKey + ResourceLoader.LookupString(64954) + (this.Succeeded ? ResourceLoader.LookupString(63758) : ResourceLoader.LookupString(64952)));
+        // A negative length (TotalBytes) from the fetch means no object was found.
+        this.Succeeded = fetch.TotalBytes >= 0L;
+        this.LogSummary(ResourceLoader.LookupString(64944) + this.ObjectKey + ResourceLoader.LookupString(64954) + (this.Succeeded ? ResourceLoader.LookupString(63758) : ResourceLoader.LookupString(64952)));
     }
 }

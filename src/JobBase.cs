@@ -21,14 +21,14 @@ internal abstract class JobBase
 
     private static int lastId;
 
-    public readonly int bw_ = Interlocked.Increment(ref lastId);
+    public readonly int JobId = Interlocked.Increment(ref lastId);
 
     private AccountBase account;
 
     /// <summary>
     /// The job's account; a job given none runs with the active one.
     /// </summary>
-    public AccountBase ha
+    public AccountBase Account
     {
         get
         {
@@ -40,15 +40,15 @@ internal abstract class JobBase
         }
     }
 
-    public ProxyOptions fu;
+    public ProxyOptions Proxy;
 
-    public ConditionSet gh;
+    public ConditionSet Conditions;
 
-    public WorkerPool gm;
+    public WorkerPool Pool;
 
-    public EventHandler ft;
+    public EventHandler Completed;
 
-    public string bs_;
+    public string BucketName;
 
     public string ObjectKey;
 
@@ -56,23 +56,23 @@ internal abstract class JobBase
 
     public string bv_;
 
-    public string hb;
+    public string ErrorCode;
 
     public string ErrorMessage;
 
     public string ErrorTitle;
 
-    public long he;
+    public long BytesDone;
 
     public long hf;
 
-    public long hg = -1L;
+    public long TotalBytes = -1L;
 
-    public int gj;
+    public int Stage;
 
-    public uint gt = 2u;
+    public uint MaxRetries = 2u;
 
-    public uint gu;
+    public uint RetryCount;
 
     public bool ge = true;
 
@@ -80,7 +80,7 @@ internal abstract class JobBase
 
     public bool gi;
 
-    public bool gy = true;
+    public bool LogsStart = true;
 
     public bool hk;
 
@@ -93,7 +93,7 @@ internal abstract class JobBase
 
     public long TargetSize;
 
-    public readonly RunGuard fv = new RunGuard();
+    public readonly RunGuard Guard = new RunGuard();
 
     public readonly SortedDictionary<string, string> QueryParameters = new SortedDictionary<string, string>(StringComparer.Ordinal);
 
@@ -124,7 +124,7 @@ internal abstract class JobBase
         return GetType().Name;
     }
 
-    public virtual RefCounted aa
+    public virtual RefCounted Counter
     {
         get
         {
@@ -150,7 +150,7 @@ internal abstract class JobBase
     /// <summary>
     /// A stop was asked for (or the job was cancelled); copy loops end at the next block.
     /// </summary>
-    public bool bk_
+    public bool IsStopping
     {
         get
         {
@@ -161,7 +161,7 @@ internal abstract class JobBase
     /// <summary>
     /// The job ended with an error.
     /// </summary>
-    public bool bm_
+    public bool IsFailed
     {
         get
         {
@@ -172,11 +172,11 @@ internal abstract class JobBase
     /// <summary>
     /// The job ran to its end without an error.
     /// </summary>
-    public bool bl_
+    public bool IsSuccessful
     {
         get
         {
-            return gj == 2 && !failed && !cancelled;
+            return Stage == 2 && !failed && !cancelled;
         }
     }
 
@@ -192,11 +192,11 @@ internal abstract class JobBase
     {
         get
         {
-            return gj == 2;
+            return Stage == 2;
         }
     }
 
-    public string bz_
+    public string Description
     {
         get
         {
@@ -220,14 +220,14 @@ internal abstract class JobBase
     /// <summary>
     /// Marks the job running: clears the last error and logs its start.
     /// </summary>
-    public void aw()
+    public void Begin()
     {
         started = DateTime.Now;
-        gj = 1;
-        hb = null;
+        Stage = 1;
+        ErrorCode = null;
         ErrorMessage = null;
         failed = false;
-        if (gy)
+        if (LogsStart)
             LogWriter.LogVerbose(Label());
     }
 
@@ -277,7 +277,7 @@ internal abstract class JobBase
     /// <summary>
     /// Called by WorkerPool before a job is queued or run.
     /// </summary>
-    public void a()
+    public void ClearStop()
     {
         stopRequested = false;
     }
@@ -285,7 +285,7 @@ internal abstract class JobBase
     /// <summary>
     /// Cancelled by the pool before it ran.
     /// </summary>
-    public void bh()
+    public void CancelQueued()
     {
         Cancel();
     }
@@ -293,43 +293,43 @@ internal abstract class JobBase
     /// <summary>
     /// Stopped by the pool before it ran.
     /// </summary>
-    public void bj()
+    public void StopQueued()
     {
         Stop();
-        gj = 2;
+        Stage = 2;
     }
 
     /// <summary>
     /// Cleanup after the run: the job is finished, its completion handler runs once and it lets go
     /// of the counter it was holding.
     /// </summary>
-    public void bg()
+    public void End()
     {
         StopTimer();
-        gj = 2;
-        EventHandler handler = Interlocked.Exchange(ref ft, null);
+        Stage = 2;
+        EventHandler handler = Interlocked.Exchange(ref Completed, null);
         if (handler != null)
             handler(this, EventArgs.Empty);
-        if (aa != null)
-            aa.ReleaseAndNotify();
+        if (Counter != null)
+            Counter.ReleaseAndNotify();
     }
 
     /// <summary>
     /// Marks the job failed with the given error code.
     /// </summary>
-    public void az(string code)
+    public void MarkFailed(string code)
     {
         failed = true;
-        hb = code;
-        LogError(bz_);
+        ErrorCode = code;
+        LogError(Description);
     }
 
-    public void ax(string text)
+    public void LogSummary(string text)
     {
         LogWriter.LogSummary(text);
     }
 
-    public void au(string text)
+    public void LogWarning(string text)
     {
         LogWriter.LogWarning(text);
     }
@@ -339,7 +339,7 @@ internal abstract class JobBase
         LogWriter.LogError(text);
     }
 
-    public void g(string subresource)
+    public void SetSubresource(string subresource)
     {
         QueryParameters[subresource] = string.Empty;
     }
@@ -352,7 +352,7 @@ internal abstract class JobBase
         QueryParameters[StringUtil.UrlEncodeWithOptions(name, true)] = StringUtil.UrlEncodeWithOptions(value, true) ?? string.Empty;
     }
 
-    public void j(string name)
+    public void RemoveParameter(string name)
     {
         QueryParameters.Remove(StringUtil.UrlEncodeWithOptions(name, true));
     }
@@ -396,18 +396,18 @@ internal abstract class JobBase
     /// </summary>
     public Uri BuildUri(string region = null)
     {
-        string host = ha.ResolveHost(region ?? string.Empty);
+        string host = Account.ResolveHost(region ?? string.Empty);
         string path = "/";
-        if (!string.IsNullOrEmpty(bs_))
+        if (!string.IsNullOrEmpty(BucketName))
         {
-            if (StringUtil.UsePathStyleAddressing(ha, host, bs_, null))
-                path += bs_ + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : "/");
+            if (StringUtil.UsePathStyleAddressing(Account, host, BucketName, null))
+                path += BucketName + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : "/");
             else
-                host = bs_ + "." + host;
+                host = BucketName + "." + host;
         }
         path += StringUtil.UrlEncode(ObjectKey ?? string.Empty);
         string query = string.Join("&", QueryParameters.Select(x => x.Value.Length == 0 && !x.Key.Contains('=') ? x.Key : x.Key + "=" + x.Value));
-        return new Uri(ha.DefaultScheme + Uri.SchemeDelimiter + host + path + (query.Length > 0 ? "?" + query : string.Empty));
+        return new Uri(Account.DefaultScheme + Uri.SchemeDelimiter + host + path + (query.Length > 0 ? "?" + query : string.Empty));
     }
 
     /// <summary>
@@ -422,14 +422,14 @@ internal abstract class JobBase
         string hash = string.IsNullOrEmpty(payloadHash) ? EmptyPayloadHash : payloadHash;
         SetHeader(ResourceLoader.LookupString(60801), ClockSync.ToLocalUtcString(date));
         SetHeader(ResourceLoader.LookupString(60539), hash);
-        if (!string.IsNullOrEmpty(ha.SessionToken))
-            SetHeader(ResourceLoader.LookupString(60658), ha.SessionToken);
+        if (!string.IsNullOrEmpty(Account.SessionToken))
+            SetHeader(ResourceLoader.LookupString(60658), Account.SessionToken);
         SortedDictionary<string, string> signed = new SortedDictionary<string, string>(signedHeaders, StringComparer.OrdinalIgnoreCase);
         foreach (KeyValuePair<string, string> header in headers)
             signed[header.Key] = header.Value;
         signed[ResourceLoader.LookupString(60425)] = EnumerableExtensions.HostAndPort(uri);
-        string region2 = string.IsNullOrEmpty(region) ? ha.PrimaryEndpoint.BucketName : region;
-        string authorization = RequestSigner2.BuildSignature(ha, region2, ResourceLoader.LookupString(51768), method, uri, QueryParameters, date, signed, hash);
+        string region2 = string.IsNullOrEmpty(region) ? Account.PrimaryEndpoint.BucketName : region;
+        string authorization = RequestSigner2.BuildSignature(Account, region2, ResourceLoader.LookupString(51768), method, uri, QueryParameters, date, signed, hash);
         HttpWebRequest request = CreateRequest(uri, method, true);
         request.Headers[ResourceLoader.LookupString(60831)] = authorization;
         if (contentLength.HasValue && contentLength.Value >= 0)
@@ -459,7 +459,7 @@ internal abstract class JobBase
         request.AllowWriteStreamBuffering = false;
         request.Timeout = Timeout.Infinite;
         request.ReadWriteTimeout = 300000;
-        ProxyOptions.ConfigureRequest(request, fu ?? (ha != null ? ha.ClientOptions : null));
+        ProxyOptions.ConfigureRequest(request, Proxy ?? (Account != null ? Account.ClientOptions : null));
         if (withHeaders)
         {
             foreach (KeyValuePair<string, string> header in headers)
@@ -478,7 +478,7 @@ internal abstract class JobBase
 
     /// <summary>
     /// Sends the request; a failed reply comes back as WebException after its error code and
-    /// message have been read into hb and ErrorMessage.
+    /// message have been read into ErrorCode and ErrorMessage.
     /// </summary>
     public HttpWebResponse GetResponse(HttpWebRequest request)
     {
@@ -488,7 +488,7 @@ internal abstract class JobBase
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
             throw;
         }
     }
@@ -496,7 +496,7 @@ internal abstract class JobBase
     /// <summary>
     /// GET: the reply body as text. A positive limit asks for that many bytes only.
     /// </summary>
-    public string aj(int? limit = null, string region = null)
+    public string GetText(int? limit = null, string region = null)
     {
         HttpWebRequest request = SendRequest(WebRequestMethods.Http.Get, null, null, region);
         if (limit.HasValue && limit.Value > 0)
@@ -507,7 +507,7 @@ internal abstract class JobBase
     /// <summary>
     /// DELETE, no body; the reply body as text.
     /// </summary>
-    public string ak(string region = null)
+    public string DeleteText(string region = null)
     {
         return ReadText(SendRequest("DELETE", null, 0, region));
     }
@@ -515,7 +515,7 @@ internal abstract class JobBase
     /// <summary>
     /// PUT with a text body (none when null); the reply body as text.
     /// </summary>
-    public string al(string body = null, string contentType = null)
+    public string PutText(string body = null, string contentType = null)
     {
         return SendText(WebRequestMethods.Http.Put, body, contentType);
     }
@@ -556,17 +556,17 @@ internal abstract class JobBase
     /// delete's reply), or the HTTP status when the body has none. A clock-skew reply resets ClockSync from the server's date.
     /// The job's own catch and the pool's both read the same failure: its body is read once.
     /// </summary>
-    public void an(WebException ex)
+    public void ReadError(WebException ex)
     {
         if (ex == lastError)
             return;
         lastError = ex;
-        hb = ex.Status.ToString();
+        ErrorCode = ex.Status.ToString();
         ErrorMessage = ex.Message;
         HttpWebResponse response = ex.Response as HttpWebResponse;
         if (response == null)
             return;
-        hb = ((int)response.StatusCode).ToString();
+        ErrorCode = ((int)response.StatusCode).ToString();
         ErrorMessage = response.StatusDescription;
         try
         {
@@ -579,7 +579,7 @@ internal abstract class JobBase
                 document.LoadXml(body);
                 XmlElement root = document.DocumentElement;
                 if (root[ResourceLoader.LookupString(48047)] != null)
-                    hb = root[ResourceLoader.LookupString(48047)].InnerText;
+                    ErrorCode = root[ResourceLoader.LookupString(48047)].InnerText;
                 if (root[ResourceLoader.LookupString(48058)] != null)
                     ErrorMessage = root[ResourceLoader.LookupString(48058)].InnerText;
             }
@@ -590,7 +590,7 @@ internal abstract class JobBase
         catch (IOException)
         {
         }
-        if (ResourceLoader.LookupString(69188) == hb && !string.IsNullOrEmpty(response.Headers[HttpResponseHeader.Date]))
+        if (ResourceLoader.LookupString(69188) == ErrorCode && !string.IsNullOrEmpty(response.Headers[HttpResponseHeader.Date]))
             ClockSync.SetOffsetFromText(response.Headers[HttpResponseHeader.Date]);
     }
 

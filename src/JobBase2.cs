@@ -105,9 +105,9 @@ internal abstract class JobBase2 : ProgressCopier
 
     protected void RecordError(Exception exception, string path)
     {
-        this.hb = exception.GetType().ToString();
+        this.ErrorCode = exception.GetType().ToString();
         this.ErrorMessage = exception.Message;
-        this.ReportError(this.bz_, path);
+        this.ReportError(this.Description, path);
     }
 
     protected void ReportError(string message, string path)
@@ -210,7 +210,7 @@ internal abstract class JobBase2 : ProgressCopier
     }
 
     /// <summary>
-    /// Throws when the check cannot run or bl_ is unset. The token is assigned even when the method
+    /// Throws when the check cannot run or IsSuccessful is unset. The token is assigned even when the method
     /// returns false.
     /// </summary>
     private static bool TryFindRemote(AccountBase account, BucketEntry entry, string fileName, out SessionToken token)
@@ -218,11 +218,11 @@ internal abstract class JobBase2 : ProgressCopier
         string path = StringUtil.AppendSlash(entry.FolderPath) + fileName;
         ItemVerifier verifier = new ItemVerifier(entry.Bucket, path, null)
         {
-            ha = account
+            Account = account
         };
-        if (!WorkerPool.TryExecute(verifier) || !verifier.bl_)
+        if (!WorkerPool.TryExecute(verifier) || !verifier.IsSuccessful)
         {
-            throw new Exception(verifier.bz_);
+            throw new Exception(verifier.Description);
         }
         token = new SessionToken(path)
         {
@@ -271,7 +271,7 @@ internal abstract class JobBase2 : ProgressCopier
                     {
                         try
                         {
-                            if (!cancellable.bl_)
+                            if (!cancellable.IsSuccessful)
                             {
                                 cancellable.Initialize();
                                 new FileLock(tempPath).Dispose();
@@ -287,14 +287,14 @@ internal abstract class JobBase2 : ProgressCopier
                 });
                 this.SetStatus(ResourceLoader.LookupString(86653), true);
                 done.WaitOne();
-                // A stop or cancel (bk_) gives an empty cache and no error; bm_ reports bz_.
-                if (this.currentJob.bk_)
+                // A stop or cancel (IsStopping) gives an empty cache and no error; IsFailed reports Description.
+                if (this.currentJob.IsStopping)
                 {
                     result = new PageCache();
                 }
-                else if (this.currentJob.bm_)
+                else if (this.currentJob.IsFailed)
                 {
-                    result = this.FailWithEmpty(this.currentJob.bz_);
+                    result = this.FailWithEmpty(this.currentJob.Description);
                 }
                 else if (!LongPathFile.FileExists(tempPath))
                 {
@@ -389,9 +389,9 @@ internal abstract class JobBase2 : ProgressCopier
                 else
                 {
                     done.WaitOne();
-                    if (this.currentJob.bm_)
+                    if (this.currentJob.IsFailed)
                     {
-                        this.LogError(this.currentJob.bz_);
+                        this.LogError(this.currentJob.Description);
                     }
                 }
             }

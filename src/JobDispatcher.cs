@@ -50,9 +50,9 @@ internal static class JobDispatcher
         counter?.Acquire();
         StateBindings.FourthState.Dispatch(new PagedFetchCommand(info.SourceConnection, path)
         {
-            ha = account,
+            Account = account,
             Info = info,
-            aa = counter,
+            Counter = counter,
             PageLoaded = delegate (object sender, ConnectionEventArgs args)
             {
                 JobBase job = (JobBase)sender;
@@ -60,10 +60,10 @@ internal static class JobDispatcher
                 // counter, so every item joins the same batch.
                 EnumerableExtensions.ForEach(args.Target.Items, delegate (SessionToken item)
                 {
-                    ExecuteItem(item, (RequestInfo)job.Info, job.ha, (ValidationCache)job.aa);
+                    ExecuteItem(item, (RequestInfo)job.Info, job.Account, (ValidationCache)job.Counter);
                 });
             },
-            ft = delegate
+            Completed = delegate
             {
                 LogWriter.Flush();
             }
@@ -81,11 +81,11 @@ internal static class JobDispatcher
         counter?.Acquire();
         // Verify picks the validated copy job; both share the same constructor arguments.
         TransferJobBase job = ((!info.Verify) ? ((TransferJobBase)new DirectCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))) : ((TransferJobBase)new ValidatedCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))));
-        job.ha = account;
-        job.aa = counter;
-        job.ft = delegate (object sender, EventArgs args)
+        job.Account = account;
+        job.Counter = counter;
+        job.Completed = delegate (object sender, EventArgs args)
         {
-            if (((JobBase)sender).bm_)
+            if (((JobBase)sender).IsFailed)
             {
                 AppEvents.RaiseOwnerChanged((JobBase)sender);
             }

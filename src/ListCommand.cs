@@ -127,7 +127,7 @@ internal sealed class ListCommand : ConsoleRunner {
                 found |= matched.Any();
                 this.PrintEntries(matched, prefix);
             },
-            ft = (sender, e) => {
+            Completed = (sender, e) => {
                 if (!found) {
                     ConsoleWriter.WriteWarning(filter.HasItems
                         ? ResourceLoader.LookupString(13853)

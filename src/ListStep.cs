@@ -25,7 +25,7 @@ internal sealed partial class ListStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(58737), this.name);
         List<LinkEntry> collected = new List<LinkEntry>();
         ItemDocument document = new ItemDocument();
@@ -37,17 +37,17 @@ internal sealed partial class ListStep : ServiceRequest
             }
             else
             {
-                j(ResourceLoader.LookupString(58721));
+                RemoveParameter(ResourceLoader.LookupString(58721));
             }
-            document = ItemDocument.Load(aj(-1, null));
+            document = ItemDocument.Load(GetText(-1, null));
             collected.AddRange(document.Items);
             if (!document.Enabled)
             {
                 break;
             }
         }
-        while (!bk_);
+        while (!IsStopping);
         RequestPath = collected.ToArray();
-        ax(string.Format(ResourceLoader.LookupString(58728), RequestPath.Length, this.name));
+        LogSummary(string.Format(ResourceLoader.LookupString(58728), RequestPath.Length, this.name));
     }
 }

@@ -70,7 +70,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         get
         {
-            return bk_ && !IsCancelled;
+            return IsStopping && !IsCancelled;
         }
     }
 
@@ -125,7 +125,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         if (this.IsReady)
             return;
 
-        Options = RecordPayload.Find(bs_, ObjectKey);
+        Options = RecordPayload.Find(BucketName, ObjectKey);
         if (!Options.HasStatus && !Options.HasMessage)
             return;
 
@@ -161,7 +161,7 @@ internal abstract class LocalCopyTask : ProgressCopier
         base.ResetCounters();
         // BytesDone is set to 1 and not 0, likely so progress shows the task has started before
         // any bytes are copied.
-        this.he = 1L;
+        this.BytesDone = 1L;
         // When signature checking is enabled, copies run without the shared lock. Otherwise only
         // one task at a time packs or copies.
         if (AppSettings.Instance.CheckSignature.Value)
@@ -260,7 +260,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             this.IsLocked = false;
         }
 
-        this.he = 1L;
+        this.BytesDone = 1L;
         try
         {
             this.IsBusy = true;
@@ -313,7 +313,7 @@ internal abstract class LocalCopyTask : ProgressCopier
                         if (read < 1)
                             break;
                         writer.Write(buffer, 0, read);
-                        this.he += read;
+                        this.BytesDone += read;
                     }
                 }
             }
@@ -335,7 +335,7 @@ internal abstract class LocalCopyTask : ProgressCopier
             this.IsLocked = false;
         }
 
-        this.he = 1L;
+        this.BytesDone = 1L;
         this.Metadata = metadata;
         this.IsReady = true;
     }
@@ -422,7 +422,7 @@ internal abstract class LocalCopyTask : ProgressCopier
 
     private void LoadStoredHeaders()
     {
-        EnumerableExtensions.ForEach<CacheItem>(CacheFile.Query(0, bs_, ObjectKey), this.ApplyStoredHeader);
+        EnumerableExtensions.ForEach<CacheItem>(CacheFile.Query(0, BucketName, ObjectKey), this.ApplyStoredHeader);
     }
 
     private void AddModifiedTime(string path)
@@ -438,14 +438,14 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         if (this.IsRequested)
             return;
-        CacheItem item = CacheFile.Query(4, bs_, ObjectKey).FirstOrDefault();
+        CacheItem item = CacheFile.Query(4, BucketName, ObjectKey).FirstOrDefault();
         if (item != null)
             this.SetHeader(ResourceLoader.LookupString(78325), ModeConverter.ToText(((SelectorValue)item).Selected));
     }
 
     private void AddSettingPairs()
     {
-        CacheItem[] items = CacheFile.Query(1, bs_, ObjectKey);
+        CacheItem[] items = CacheFile.Query(1, BucketName, ObjectKey);
         // Every kind-1 item is assumed to be an EncodedSettingPair. Any other type gives null here
         // and fails on .Pair.
         SettingPair[] pairs = items.Select(item => (item as EncodedSettingPair).Pair).ToArray();
@@ -455,7 +455,7 @@ internal abstract class LocalCopyTask : ProgressCopier
 
     private void AddRetention()
     {
-        CacheItem[] items = CacheFile.Query(5, bs_, ObjectKey);
+        CacheItem[] items = CacheFile.Query(5, BucketName, ObjectKey);
         BitTable table = items.Select(item => (BitTable)item).FirstOrDefault();
         if (table != null)
         {
@@ -481,7 +481,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         // Checksums are only sent for buckets whose settings ask for them. With no target path, a
         // fixed header value is sent.
-        if (!ItemLoader.b.Lookup(ha, bs_).bct)
+        if (!ItemLoader.b.Lookup(Account, BucketName).bct)
             return;
         if (string.IsNullOrEmpty(TargetPath))
         {
@@ -525,14 +525,14 @@ internal abstract class LocalCopyTask : ProgressCopier
         // it again.
         if (this.Worker.HasTitle)
         {
-            StateBindings.FirstState.Dispatch(new ConnectionChecker(bs_, ObjectKey, this.Worker.Title));
+            StateBindings.FirstState.Dispatch(new ConnectionChecker(BucketName, ObjectKey, this.Worker.Title));
             this.Worker.Title = null;
         }
     }
 
     private void OnWriterProgress(object sender, SaveProgressEventArgs e)
     {
-        this.he = e.BytesTransferred;
+        this.BytesDone = e.BytesTransferred;
         // Setting Cancel from IsCancelled lets the archive writer stop partway through a save.
         e.Cancel = IsCancelled;
     }

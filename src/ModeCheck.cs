@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class ModeCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(56311) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(56311) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
-        ak();
+        DeleteText();
 
-        ax(ResourceLoader.LookupString(56285) + bs_);
+        LogSummary(ResourceLoader.LookupString(56285) + BucketName);
     }
 }

@@ -15,13 +15,13 @@ internal sealed class ModeLoadStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(54621) + this.bs_;
+		return ResourceLoader.LookupString(54621) + this.BucketName;
 	}
 
 	public ModeLoadStep(string a)
 	{
-		this.bs_ = a;
-		base.g(ResourceLoader.LookupString(54560));
+		this.BucketName = a;
+		base.SetSubresource(ResourceLoader.LookupString(54560));
 	}
 
 	public override void Execute()
@@ -30,15 +30,15 @@ internal sealed class ModeLoadStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		// Load replaces Setting wholesale, so the default instance is kept only when the step is
 		// skipped.
-		this.Setting = ModeSetting3.FromXml(base.aj(null, null));
+		this.Setting = ModeSetting3.FromXml(base.GetText(null, null));
 		// The log shows the label of the loaded mode, including -1 when nothing matched.
-		base.ax(string.Concat(new string[]
+		base.LogSummary(string.Concat(new string[]
 		{
 			ResourceLoader.LookupString(54745),
-			this.bs_,
+			this.BucketName,
 			ResourceLoader.LookupString(54248),
 			BoolLabelMap.Instance[this.Setting.Mode],
 			ResourceLoader.LookupString(54214)

@@ -8,7 +8,7 @@ internal sealed class ModeSaveStep : JobBase
 		return string.Concat(new string[]
 		{
 			ResourceLoader.LookupString(53942),
-			this.bs_,
+			this.BucketName,
 			ResourceLoader.LookupString(53888),
 			BoolLabelMap.Instance[this.setting.Mode],
 			ResourceLoader.LookupString(53903)
@@ -21,13 +21,13 @@ internal sealed class ModeSaveStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		// The body is built from Describe(), so the same mode map serves both reading and writing.
-		base.al(this.setting.Describe(), null);
-		base.ax(string.Concat(new string[]
+		base.PutText(this.setting.Describe(), null);
+		base.LogSummary(string.Concat(new string[]
 		{
 			ResourceLoader.LookupString(53607),
-			this.bs_,
+			this.BucketName,
 			ResourceLoader.LookupString(53532),
 			BoolLabelMap.Instance[this.setting.Mode],
 			ResourceLoader.LookupString(53531)

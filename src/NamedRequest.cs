@@ -2,7 +2,7 @@ internal sealed class NamedRequest : LocalCopyTask
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(49166) + this.bs_ + ResourceLoader.LookupString(49335) + this.ObjectKey + ResourceLoader.LookupString(49285);
+		return ResourceLoader.LookupString(49166) + this.BucketName + ResourceLoader.LookupString(49335) + this.ObjectKey + ResourceLoader.LookupString(49285);
 	}
 
 	/// <summary>
@@ -11,7 +11,7 @@ internal sealed class NamedRequest : LocalCopyTask
 	/// </summary>
 	public NamedRequest(string bucket, string region)
 	{
-		this.bs_ = bucket;
+		this.BucketName = bucket;
 		this.ObjectKey = StringUtil.AppendSlash(region);
 	}
 
@@ -21,19 +21,19 @@ internal sealed class NamedRequest : LocalCopyTask
 		{
 			return;
 		}
-		this.aw();
+		this.Begin();
 		// ge is set before ar and the read from offset 0, so the transfer starts from the
 		// beginning.
 		this.ge = true;
 		this.TryResolve();
 		this.ShowInfo(this.ObjectKey);
 		this.ReadFrom(0L);
-		this.al(null, null);
-		this.ax(ResourceLoader.LookupString(65392) + this.bs_ + ResourceLoader.LookupString(65386) + this.ObjectKey);
+		this.PutText(null, null);
+		this.LogSummary(ResourceLoader.LookupString(65392) + this.BucketName + ResourceLoader.LookupString(65386) + this.ObjectKey);
 	}
 
 	public override string ToString()
 	{
-		return ResourceLoader.LookupString(65335) + this.bs_ + ResourceLoader.LookupString(65497) + this.ObjectKey;
+		return ResourceLoader.LookupString(65335) + this.BucketName + ResourceLoader.LookupString(65497) + this.ObjectKey;
 	}
 }

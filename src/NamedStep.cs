@@ -6,7 +6,7 @@ internal sealed class NamedStep : JobBase
 	protected override string Label()
 	{
 		// The caption carries both the name and the bucket.
-		return ResourceLoader.LookupString(52667) + this.name + ResourceLoader.LookupString(52620) + this.bs_;
+		return ResourceLoader.LookupString(52667) + this.name + ResourceLoader.LookupString(52620) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -15,8 +15,8 @@ internal sealed class NamedStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		base.ak(null);
-		base.ax(ResourceLoader.LookupString(52344) + this.name + ResourceLoader.LookupString(52411) + this.bs_ + ResourceLoader.LookupString(52082));
+		base.Begin();
+		base.DeleteText(null);
+		base.LogSummary(ResourceLoader.LookupString(52344) + this.name + ResourceLoader.LookupString(52411) + this.BucketName + ResourceLoader.LookupString(52082));
 	}
 }

@@ -6,7 +6,7 @@ internal sealed partial class NamedValueStep : TransferJobBase
         {
             ResourceLoader.LookupString(67680), Name,
             ResourceLoader.LookupString(80138), SourcePath2,
-            ResourceLoader.LookupString(80377), bs_
+            ResourceLoader.LookupString(80377), BucketName
         });
     }
 
@@ -25,11 +25,11 @@ internal sealed partial class NamedValueStep : TransferJobBase
             return;
         }
         base.Execute();
-        ax(string.Concat(new string[]
+        LogSummary(string.Concat(new string[]
         {
             ResourceLoader.LookupString(80359), Name,
             ResourceLoader.LookupString(80349), SourcePath2,
-            ResourceLoader.LookupString(80027), bs_
+            ResourceLoader.LookupString(80027), BucketName
         }));
     }
 

@@ -2,17 +2,17 @@ internal sealed class PairCheck : JobBase
 {
     public TagCollection Pair;
 
-    protected override string Label() => ResourceLoader.LookupString(55606) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(55606) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         // Pair must be set before Execute.
-        al(Pair.ToMarkup());
+        PutText(Pair.ToMarkup());
 
-        ax(ResourceLoader.LookupString(55558) + bs_);
+        LogSummary(ResourceLoader.LookupString(55558) + BucketName);
     }
 }

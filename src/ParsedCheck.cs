@@ -7,30 +7,30 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
 {
     private ParsedResult _result;
 
-    protected override string Label() => ResourceLoader.LookupString(57266) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(57266) + BucketName;
 
     string INamedFlag.Label => ResourceLoader.LookupString(57232);
 
     /// <summary>
     /// Throws if Execute has not set _result, including after the tolerated error.
     /// </summary>
-    public bool IsEnabled => _result.Flagged && !ItemLoader.b.Lookup(ha, bs_).bct;
+    public bool IsEnabled => _result.Flagged && !ItemLoader.b.Lookup(Account, BucketName).bct;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         try
         {
-            _result = ParsedResult.Parse(aj());
+            _result = ParsedResult.Parse(GetText());
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
 
-            if (ResourceLoader.LookupString(56903) != hb)
+            if (ResourceLoader.LookupString(56903) != ErrorCode)
             {
                 throw;
             }
@@ -39,7 +39,7 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
         }
 
         // _result is set here, since the tolerated error returns above.
-        ax(ResourceLoader.LookupString(56894) + bs_ + ResourceLoader.LookupString(56846) + string.Format(ResourceLoader.LookupString(56844), _result.Flagged));
+        LogSummary(ResourceLoader.LookupString(56894) + BucketName + ResourceLoader.LookupString(56846) + string.Format(ResourceLoader.LookupString(56844), _result.Flagged));
     }
 
     private class ParsedResult

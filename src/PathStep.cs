@@ -23,10 +23,10 @@ internal sealed partial class PathStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(70609), RequestPath.Title);
         SetParameter(ResourceLoader.LookupString(70540), RequestPath.Flags);
-        RequestPath = RecordConfig.Load(aj(null, null)).Record;
-        ax(string.Format(ResourceLoader.LookupString(70412), RequestPath));
+        RequestPath = RecordConfig.Load(GetText(null, null)).Record;
+        LogSummary(string.Format(ResourceLoader.LookupString(70412), RequestPath));
     }
 }

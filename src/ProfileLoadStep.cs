@@ -19,7 +19,7 @@ internal sealed class ProfileLoadStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(50042) + this.bs_;
+		return ResourceLoader.LookupString(50042) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -28,26 +28,26 @@ internal sealed class ProfileLoadStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		try
 		{
 			// When the WebException is swallowed, Profile stays unset and the log line that reads
 			// Kind and Describe() from it is skipped.
-			this.Profile = SettingValueSerializer.Read(base.aj(null, null));
+			this.Profile = SettingValueSerializer.Read(base.GetText(null, null));
 		}
 		catch (WebException e)
 		{
-			base.an(e);
-			// Only a hb equal to this value is tolerated; any other web error is rethrown after
-			// an(e).
-			if (ResourceLoader.LookupString(49995) != this.hb)
+			base.ReadError(e);
+			// Only an ErrorCode equal to this value is tolerated; any other web error is rethrown after
+			// ReadError(e).
+			if (ResourceLoader.LookupString(49995) != this.ErrorCode)
 			{
 				throw;
 			}
 		}
 		if (this.Profile != null)
 		{
-			base.ax(ResourceLoader.LookupString(49671) + this.bs_ + ResourceLoader.LookupString(49526) + KindNames3.LowercaseValues.NameOf(this.Profile.Kind) + ResourceLoader.LookupString(49531) +
+			base.LogSummary(ResourceLoader.LookupString(49671) + this.BucketName + ResourceLoader.LookupString(49526) + KindNames3.LowercaseValues.NameOf(this.Profile.Kind) + ResourceLoader.LookupString(49531) +
 				this.Profile.Describe() + ResourceLoader.LookupString(49510));
 		}
 	}

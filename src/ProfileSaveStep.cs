@@ -5,7 +5,7 @@ internal sealed class ProfileSaveStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(49508) + this.bs_;
+		return ResourceLoader.LookupString(49508) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -14,11 +14,11 @@ internal sealed class ProfileSaveStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		// The serialised form goes out as the body; the log then repeats the kind name and
 		// Describe().
-		base.al(SettingValueSerializer.Write(this.profile), null);
-		base.ax(ResourceLoader.LookupString(49463) + this.bs_ + ResourceLoader.LookupString(49418) +
+		base.PutText(SettingValueSerializer.Write(this.profile), null);
+		base.LogSummary(ResourceLoader.LookupString(49463) + this.BucketName + ResourceLoader.LookupString(49418) +
 			KindNames3.LowercaseValues.NameOf(this.profile.Kind) + ResourceLoader.LookupString(49580) +
 			this.profile.Describe() + ResourceLoader.LookupString(65394));
 	}

@@ -30,7 +30,7 @@ internal abstract class ProgressCopier : JobBase
     {
     }
 
-    public override RefCounted aa
+    public override RefCounted Counter
     {
         get { return validationCache; }
         set { validationCache = value; }
@@ -61,13 +61,13 @@ internal abstract class ProgressCopier : JobBase
     {
         // Average bytes per tick since the last reset. For example, 3,000,000 bytes after the
         // third tick gives 1,000,000 per tick, and the divisor then becomes 4.
-        hf = he / SampleCount++;
+        hf = BytesDone / SampleCount++;
     }
 
     protected void ResetCounters()
     {
         SampleCount = 1L;
-        he = 0L;
+        BytesDone = 0L;
         hf = 0L;
     }
 
@@ -77,7 +77,7 @@ internal abstract class ProgressCopier : JobBase
             ResetCounters();
 
         // A cancelled job returns before the timer is started.
-        if (bk_)
+        if (IsStopping)
             return;
 
         ProgressTimer.Enabled = true;
@@ -98,7 +98,7 @@ internal abstract class ProgressCopier : JobBase
         {
             isCopying = true;
 
-            while (!bk_)
+            while (!IsStopping)
             {
                 if (throttled != null && stopwatch.ElapsedMilliseconds >= nextThrottleCheck)
                 {
@@ -114,11 +114,11 @@ internal abstract class ProgressCopier : JobBase
 
                 int size;
 
-                // A negative hg means no length limit. Otherwise the copy stops at exactly hg
+                // A negative TotalBytes means no length limit. Otherwise the copy stops at exactly TotalBytes
                 // bytes and never reads past it.
-                if (hg >= 0L)
+                if (TotalBytes >= 0L)
                 {
-                    var remaining = hg - he;
+                    var remaining = TotalBytes - BytesDone;
 
                     if (remaining <= 0L)
                         return;
@@ -133,7 +133,7 @@ internal abstract class ProgressCopier : JobBase
                 var read = source.Read(buffer, 0, size);
 
                 // Cancellation seen after a read drops that block instead of writing it.
-                if (bk_)
+                if (IsStopping)
                     return;
 
                 if (read == 0)
@@ -141,7 +141,7 @@ internal abstract class ProgressCopier : JobBase
 
                 destination.Write(buffer, 0, read);
 
-                he += read;
+                BytesDone += read;
             }
         }
         finally
@@ -187,9 +187,9 @@ internal abstract class ProgressCopier : JobBase
 
             using (algorithm)
             {
-                while (!bk_ && he < length)
+                while (!IsStopping && BytesDone < length)
                 {
-                    var read = file.Read(buffer, 0, (int) Math.Min(bufferSize, length - he));
+                    var read = file.Read(buffer, 0, (int) Math.Min(bufferSize, length - BytesDone));
 
                     if (read < 1)
                     {
@@ -204,11 +204,11 @@ internal abstract class ProgressCopier : JobBase
                         throw new Exception(ResourceLoader.LookupString(47196));
                     }
 
-                    he += read;
+                    BytesDone += read;
 
                     // Only the block that reaches length is finalised. Reads must not overshoot,
                     // because bytes beyond length in that block are still hashed.
-                    if (he < length)
+                    if (BytesDone < length)
                     {
                         algorithm.TransformBlock(buffer, 0, read, buffer, 0);
 
@@ -218,12 +218,12 @@ internal abstract class ProgressCopier : JobBase
                     algorithm.TransformFinalBlock(buffer, 0, read);
                 }
 
-                if (bk_)
+                if (IsStopping)
                     throw new OperationCanceledException();
 
                 // With zero length, or with no bytes read, the loop never finalises, so the hash
                 // of empty input is produced here.
-                if (length == 0L || he == 0L)
+                if (length == 0L || BytesDone == 0L)
                     algorithm.TransformFinalBlock(new byte[0], 0, 0);
 
                 // Cloned so the caller's array outlives the disposal of the algorithm.
@@ -255,11 +255,11 @@ internal abstract class ProgressCopier : JobBase
     {
         get
         {
-            if (aa != null)
+            if (Counter != null)
             {
                 bool exists;
 
-                if (!((ValidationCache) aa).TryResolve(ha, bs_, ObjectKey, bv_, out exists))
+                if (!((ValidationCache) Counter).TryResolve(Account, BucketName, ObjectKey, bv_, out exists))
                     return false;
 
                 // On a name conflict the target name is changed in place, and false means
@@ -291,7 +291,7 @@ internal abstract class ProgressCopier : JobBase
     /// <summary>
     /// Each access re-queries the cache, so every typed view runs its own query.
     /// </summary>
-    protected CacheItem[] AllEntries => CacheFile.Query(3, bs_, ObjectKey).ToArray();
+    protected CacheItem[] AllEntries => CacheFile.Query(3, BucketName, ObjectKey).ToArray();
 
     protected NullValue[] PrimaryEntries => AllEntries.OfType<NullValue>().ToArray();
 

@@ -7,28 +7,28 @@ internal sealed class RawTextCheck : JobBase
 {
     public string Text;
 
-    protected override string Label() => ResourceLoader.LookupString(55366) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(55366) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         try
         {
-            Text = aj();
+            Text = GetText();
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
 
-            if (ResourceLoader.LookupString(55334) != hb)
+            if (ResourceLoader.LookupString(55334) != ErrorCode)
             {
                 throw;
             }
         }
 
-        ax(ResourceLoader.LookupString(50974) + bs_);
+        LogSummary(ResourceLoader.LookupString(50974) + BucketName);
     }
 }

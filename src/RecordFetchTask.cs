@@ -25,7 +25,7 @@ internal sealed class RecordFetchTask : ServiceRequest
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
         	// The first page object has no cursor, so the first request goes out without one.
         	System.Collections.Generic.List<RecordItem> list = new System.Collections.Generic.List<RecordItem>();
         	RecordList page = new RecordList();
@@ -38,13 +38,13 @@ internal sealed class RecordFetchTask : ServiceRequest
          			SetParameter(ResourceLoader.LookupString(71031), page.Cursor);
          		}
 
-   		        page = RecordList.Load(aj(-1, null));
+   		        page = RecordList.Load(GetText(-1, null));
         		list.AddRange(page.Entries);
         	}
-        	while(page.HasMore && bk_ == false);
+        	while(page.HasMore && IsStopping == false);
 
    		    RequestPath = list.ToArray();
-        	ax(string.Format(ResourceLoader.LookupString(71038), RequestPath.Length));
+        	LogSummary(string.Format(ResourceLoader.LookupString(71038), RequestPath.Length));
 		}
 	}
 }

@@ -19,8 +19,8 @@ internal sealed partial class ReferenceStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(60846), this.name);
-        Summary = ItemInfoResult.Parse(aj(null, null)).Summary;
+        Summary = ItemInfoResult.Parse(GetText(null, null)).Summary;
     }
 }

@@ -8,24 +8,24 @@ sealed class RemoteSettingsFetch : JobBase {
 	public SettingPair[] FetchedPairs { get { return _fetchedPairs; } private set { _fetchedPairs = value; } }
 
 	protected override string Label() {
-		return ResourceLoader.LookupString(71292) + bs_ + ResourceLoader.LookupString(71274) + ObjectKey;
+		return ResourceLoader.LookupString(71292) + BucketName + ResourceLoader.LookupString(71274) + ObjectKey;
 	}
 
 	private SettingPair[] _fetchedPairs = new SettingPair[0];
 
 	public RemoteSettingsFetch(string bucketName, SessionToken token) {
-		bs_ = bucketName;
+		BucketName = bucketName;
 		if (token != null) {
 			ObjectKey = token.Key;
 			bu_ = token.Label;
 		}
-		g(ResourceLoader.LookupString(71272));
+		SetSubresource(ResourceLoader.LookupString(71272));
 	}
 
 	public override void Execute() {
 		if (IsCancelled) return;
 
-		aw();
+		Begin();
 		try {
 			HttpWebRequest request = SendRequest(ResourceLoader.LookupString(71261), null, null, null);
 			// Only the first 16384 bytes (0 through 16383 inclusive) are requested, so a longer
@@ -38,14 +38,14 @@ sealed class RemoteSettingsFetch : JobBase {
 			}
 		}
 		catch (WebException ex) {
-			an(ex);
+			ReadError(ex);
 			// One specific error code is tolerated and leaves FetchedPairs empty; any other web
 			// error is rethrown after handling.
-			if (ResourceLoader.LookupString(71222) != hb)
+			if (ResourceLoader.LookupString(71222) != ErrorCode)
 				throw;
 		}
 
 		// Logged on success and on the tolerated error, with a count of zero in that case.
-		ax(String.Format(ResourceLoader.LookupString(71227), FetchedPairs.Count(), bs_, ObjectKey));
+		LogSummary(String.Format(ResourceLoader.LookupString(71227), FetchedPairs.Count(), BucketName, ObjectKey));
 	}
 }

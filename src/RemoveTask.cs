@@ -1,6 +1,6 @@
 internal sealed class RemoveTask : JobBase {
     protected override string Label() {
-        return ResourceLoader.LookupString(41909) + bs_;
+        return ResourceLoader.LookupString(41909) + BucketName;
     }
 
     /// <summary>
@@ -12,9 +12,9 @@ internal sealed class RemoveTask : JobBase {
             return;
         }
 
-        aw();
-        ak(null);
-        hm.b.g(ha, bs_);
-        ax(ResourceLoader.LookupString(41867) + bs_);
+        Begin();
+        DeleteText(null);
+        hm.b.g(Account, BucketName);
+        LogSummary(ResourceLoader.LookupString(41867) + BucketName);
     }
 }

@@ -4,11 +4,11 @@ internal sealed class ReportCommand : JobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(48421) + this.bs_ + ResourceLoader.LookupString(48427);
+        return ResourceLoader.LookupString(48421) + this.BucketName + ResourceLoader.LookupString(48427);
     }
     public ReportCommand(string name)
     {
-        this.bs_ = name;
+        this.BucketName = name;
     }
     /// <summary>
     /// Runs the paged fetch first, with each page running one ItemCommand per token. Then it runs
@@ -20,17 +20,17 @@ internal sealed class ReportCommand : JobBase
         {
             return;
         }
-        this.aw();
-        new PagedFetchCommand(bs_)
+        this.Begin();
+        new PagedFetchCommand(BucketName)
         {
-            ha = this.ha,
+            Account = this.Account,
             PageLoaded = new EventHandler<ConnectionEventArgs>(this.OnPageLoaded)
         }.Execute();
-        new ItemCommand(bs_, null)
+        new ItemCommand(BucketName, null)
         {
-            ha = this.ha
+            Account = this.Account
         }.Execute();
-        this.ax(ResourceLoader.LookupString(48389) + this.bs_ + ResourceLoader.LookupString(47940));
+        this.LogSummary(ResourceLoader.LookupString(48389) + this.BucketName + ResourceLoader.LookupString(47940));
     }
 
     private void OnPageLoaded(object sender, ConnectionEventArgs e)
@@ -42,9 +42,9 @@ internal sealed class ReportCommand : JobBase
 
     private void RunItem(SessionToken token)
     {
-        new ItemCommand(bs_, token)
+        new ItemCommand(BucketName, token)
         {
-            ha = this.ha
+            Account = this.Account
         }.Execute();
     }
 }

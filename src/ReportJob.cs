@@ -4,28 +4,28 @@ sealed class ReportJob : SyncJob
 
     protected override string Label()
     {
-        return string.Format(ResourceLoader.LookupString(81713), bs_, this._mode);
+        return string.Format(ResourceLoader.LookupString(81713), BucketName, this._mode);
     }
 
     public ReportJob(string name, DisplayMode mode)
     {
-        bs_ = name;
+        BucketName = name;
         this._mode = mode;
         // Enabled follows the mode's flag and decides whether Describe includes it in the sent
         // body.
         Enabled = mode.Enabled;
-        this.g(ResourceLoader.LookupString(81636));
+        this.SetSubresource(ResourceLoader.LookupString(81636));
     }
 
     public override void Execute()
     {
-        this.aw();
+        this.Begin();
         base.Execute();
-        if (bk_) return;
-        this.al(this._mode.Describe(Enabled), null);
+        if (IsStopping) return;
+        this.PutText(this._mode.Describe(Enabled), null);
         // Cached only after content is sent and not cancelled, so the cache reflects what was
         // written.
-        CacheRegistry.Lookup.f(this.ha, bs_, this._mode);
-        this.ax(string.Format(ResourceLoader.LookupString(81577), bs_, this._mode));
+        CacheRegistry.Lookup.f(this.Account, BucketName, this._mode);
+        this.LogSummary(string.Format(ResourceLoader.LookupString(81577), BucketName, this._mode));
     }
 }

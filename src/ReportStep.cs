@@ -3,7 +3,7 @@ internal sealed class ReportStep : JobBase
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(63223) + this.bs_;
+		return ResourceLoader.LookupString(63223) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -12,8 +12,8 @@ internal sealed class ReportStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		base.ak(null);
-		base.ax(ResourceLoader.LookupString(62813) + this.bs_ + ResourceLoader.LookupString(62578));
+		base.Begin();
+		base.DeleteText(null);
+		base.LogSummary(ResourceLoader.LookupString(62813) + this.BucketName + ResourceLoader.LookupString(62578));
 	}
 }

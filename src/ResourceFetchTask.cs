@@ -29,11 +29,11 @@ internal sealed class ResourceFetchTask : ApiFetcher
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			// The parsed data replaces the empty default only once both the download and the parse
 			// succeed.
 			Data = ResourceData.d(DownloadJson(resourcePath));
-			ax(string.Format(ResourceLoader.LookupString(69880), Data.h));
+			LogSummary(string.Format(ResourceLoader.LookupString(69880), Data.h));
 		}
 	}
 }

@@ -11,10 +11,10 @@ internal sealed partial class ResultStep : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(58120), this.name);
         SetParameter(ResourceLoader.LookupString(58309), this.option);
-        InfoConfig config = InfoConfig.Load(aj(null, null));
-        ax(string.Format(ResourceLoader.LookupString(58365), config.Info));
+        InfoConfig config = InfoConfig.Load(GetText(null, null));
+        LogSummary(string.Format(ResourceLoader.LookupString(58365), config.Info));
     }
 }

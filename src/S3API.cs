@@ -93,26 +93,26 @@ public class ApiRequestFactory {
 }
 internal sealed class ListFetchCommand : JobBase { public PageResult Result { get { return result; } private set { result = value; } } protected override string Label() { return ResourceLoader.LookupString(59877); }
     public override void Execute() { if (IsCancelled) return;
-        aw();
+        Begin();
         // Per-endpoint listing applies only to multi-endpoint compatible providers when transfer
         // acceleration is on.
         Result = UsePerEndpointListing ? FetchPerEndpoint() : FetchAll();
         if (IsCancelled) return;
-        ax(string.Format(ResourceLoader.LookupString(59507), Result.bmh.Length));
+        LogSummary(string.Format(ResourceLoader.LookupString(59507), Result.bmh.Length));
     }
-    private bool UsePerEndpointListing { get { var provider = ha as CompatibleProvider; if (provider != null) { if (ha.HasMultipleEndpoints) { if (provider.account.g) { return ha.UseTransferAcceleration; } } } return false; } }
+    private bool UsePerEndpointListing { get { var provider = Account as CompatibleProvider; if (provider != null) { if (Account.HasMultipleEndpoints) { if (provider.account.g) { return Account.UseTransferAcceleration; } } } return false; } }
 
     /// <summary>
     /// The returned endpoint is the one from the last page of the last bucket; entries from all
     /// buckets are concatenated.
     /// </summary>
-    private PageResult FetchPerEndpoint() { Endpoint lastEndpoint = new Endpoint(); CacheKey[] endpoints = ha.Endpoints; int index = 0;
+    private PageResult FetchPerEndpoint() { Endpoint lastEndpoint = new Endpoint(); CacheKey[] endpoints = Account.Endpoints; int index = 0;
         var entries = new List<MatchedEntry>();
         for (; index < endpoints.Length; index++) {
             // Cancellation discards everything gathered so far and returns an empty result instead
             // of a partial one.
             if (IsCancelled) return new PageResult();
-            CacheKey endpoint = endpoints[index]; au(ResourceLoader.LookupString(59455) + endpoint.ObjectKey + ResourceLoader.LookupString(59417) + endpoint.BucketName + ResourceLoader.LookupString(59396));
+            CacheKey endpoint = endpoints[index]; LogWarning(ResourceLoader.LookupString(59455) + endpoint.ObjectKey + ResourceLoader.LookupString(59417) + endpoint.BucketName + ResourceLoader.LookupString(59396));
             PageResult page = FetchAll(endpoint.BucketName); entries.AddRange(page.bmh); lastEndpoint = page.c;
         }
 
@@ -120,9 +120,9 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
     }
 
     private PageResult FetchAll(string bucketName = null) {
-        j(ResourceLoader.LookupString(57885)); j(ResourceLoader.LookupString(58097));
+        RemoveParameter(ResourceLoader.LookupString(57885)); RemoveParameter(ResourceLoader.LookupString(58097));
 
-        if (!(ha is CompatibleProvider)) { SetParameter(ResourceLoader.LookupString(58097), ResourceLoader.LookupString(58085)); }
+        if (!(Account is CompatibleProvider)) { SetParameter(ResourceLoader.LookupString(58097), ResourceLoader.LookupString(58085)); }
 
         var entries = new List<MatchedEntry>();
         var seen = new HashSet<string>(StringComparer.Ordinal);
@@ -133,7 +133,7 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
 
             // Each request sends the marker set at the end of the previous iteration; the first
             // request has none because it is cleared above.
-            PageResult page = PageResult.a(aj(null, bucketName));
+            PageResult page = PageResult.a(GetText(null, bucketName));
 
             entries.AddRange(page.bmh); lastEndpoint = page.c;
             if (string.IsNullOrEmpty(page.b)) break;
@@ -164,20 +164,20 @@ internal sealed class PagedFetchCommand : JobBase {
     public int MaxPages { set { maxPages = value > 0 ? value : int.MaxValue; } }
     private bool CursorMissing { set { cursorMissing = value; } }
 
-    protected override string Label() { return ResourceLoader.LookupString(42728) + bs_ + ResourceLoader.LookupString(42689) + QueryName; }
+    protected override string Label() { return ResourceLoader.LookupString(42728) + BucketName + ResourceLoader.LookupString(42689) + QueryName; }
 
     private int pageSize = 1000, maxPages = int.MaxValue;
 
     public PagedFetchCommand(string name) {
-        bs_ = name;
+        BucketName = name;
     }
 
     public PagedFetchCommand(string name, string queryName) {
-        bs_ = name; QueryName = queryName;
+        BucketName = name; QueryName = queryName;
     }
 
     public PagedFetchCommand(string name, string queryName, string scope) {
-        pageSize = 1000; maxPages = int.MaxValue; bs_ = name;
+        pageSize = 1000; maxPages = int.MaxValue; BucketName = name;
 
         QueryName = queryName;
         Scope = scope;
@@ -192,37 +192,37 @@ internal sealed class PagedFetchCommand : JobBase {
 
         // When the server reports more data but gives no cursor, the last returned key is used to
         // continue the listing.
-        do { ax(string.Format(ResourceLoader.LookupString(42703), bs_, QueryName, ++page)); SetParameter(ResourceLoader.LookupString(42337), pageSize.ToString()); SetParameter(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) j(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else SetParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) SetParameter(ResourceLoader.LookupString(42316), Scope); else j(ResourceLoader.LookupString(42316)); state = FetchState.a(aj(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.i) { NextCursor = state.c; if (string.IsNullOrEmpty(NextCursor)) { if (state.Items.Any()) { NextCursor = state.Items.Last().Key; } } }
+        do { LogSummary(string.Format(ResourceLoader.LookupString(42703), BucketName, QueryName, ++page)); SetParameter(ResourceLoader.LookupString(42337), pageSize.ToString()); SetParameter(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) RemoveParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else SetParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) SetParameter(ResourceLoader.LookupString(42316), Scope); else RemoveParameter(ResourceLoader.LookupString(42316)); state = FetchState.a(GetText(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.i) { NextCursor = state.c; if (string.IsNullOrEmpty(NextCursor)) { if (state.Items.Any()) { NextCursor = state.Items.Last().Key; } } }
 
             // The page event is skipped once the job is stopped, so no one sees a page after the
             // stop.
-            if (!bk_) { EventHandler<ConnectionEventArgs> handler = PageLoaded; if (handler != null) handler(this, new ConnectionEventArgs(this, state)); }
+            if (!IsStopping) { EventHandler<ConnectionEventArgs> handler = PageLoaded; if (handler != null) handler(this, new ConnectionEventArgs(this, state)); }
 
             // Stops when the server reports no further pages, even if the page limit has not been
             // reached.
             if (!state.i) break;
-        } while (!bk_ && page < maxPages);
+        } while (!IsStopping && page < maxPages);
 
-        ax(ResourceLoader.LookupString(42290) + bs_ + ResourceLoader.LookupString(42257) + QueryName);
+        LogSummary(ResourceLoader.LookupString(42290) + BucketName + ResourceLoader.LookupString(42257) + QueryName);
     }
 }
 internal sealed class ObjectSyncCommand : JobBase {
     private readonly string targetKey;
     private readonly TaskOptions options;
 
-    protected override string Label() { return ResourceLoader.LookupString(42401) + bs_ + ResourceLoader.LookupString(42111) + targetKey; }
+    protected override string Label() { return ResourceLoader.LookupString(42401) + BucketName + ResourceLoader.LookupString(42111) + targetKey; }
 
     public override void Execute() {
         if (IsCancelled) return;
-        aw(); hp.b.f(ha, bs_, targetKey);
+        Begin(); hp.b.f(Account, BucketName, targetKey);
         if (options.a.bct) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
         if (!options.b) SetHeader(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
         // A changed endpoint passes a value built from the target key; otherwise null is passed.
-        if (ha.IsEndpointChanged(targetKey)) al(ro.a(targetKey));else al(null);
-        ax(ResourceLoader.LookupString(55416) + bs_ + ResourceLoader.LookupString(55389) + targetKey);
+        if (Account.IsEndpointChanged(targetKey)) PutText(ro.a(targetKey));else PutText(null);
+        LogSummary(ResourceLoader.LookupString(55416) + BucketName + ResourceLoader.LookupString(55389) + targetKey);
         // The delete and upload follow-ups run after the main work and are queued through
         // WorkerPool, which is given each task.
-        if (!options.c) WorkerPool.TryExecute(new DeleteTask(bs_));
-        if (options.a.bct) { if (options.a.e) { WorkerPool.TryExecute(new UploadRequest(bs_, options.a)); } }
+        if (!options.c) WorkerPool.TryExecute(new DeleteTask(BucketName));
+        if (options.a.bct) { if (options.a.e) { WorkerPool.TryExecute(new UploadRequest(BucketName, options.a)); } }
     }
 }

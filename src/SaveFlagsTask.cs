@@ -2,7 +2,7 @@ internal sealed class SaveFlagsTask : JobBase
 {
     private readonly FeatureFlags flags;
     protected override string Label() {
-        return ResourceLoader.LookupString(43506) + bs_;
+        return ResourceLoader.LookupString(43506) + BucketName;
     }
 
     /// <summary>
@@ -16,9 +16,9 @@ internal sealed class SaveFlagsTask : JobBase
             return;
         }
 
-        aw();
-        al(flags.Describe(), null);
-        hn.b.f(ha, bs_, flags);
-        ax(ResourceLoader.LookupString(43455) + bs_);
+        Begin();
+        PutText(flags.Describe(), null);
+        hn.b.f(Account, BucketName, flags);
+        LogSummary(ResourceLoader.LookupString(43455) + BucketName);
     }
 }

@@ -57,7 +57,7 @@ internal sealed class SearchCommand: ConsoleRunner
       {
          this.PrintList<JobBase>(failedJobs.ToArray(), ResourceLoader.LookupString(2703), delegate (JobBase job)
          {
-            return ResourceLoader.LookupString(1863) + job.bs_ + ResourceLoader.LookupString(1970) + job.ObjectKey
+            return ResourceLoader.LookupString(1863) + job.BucketName + ResourceLoader.LookupString(1970) + job.ObjectKey
                    + ResourceLoader.LookupString(1937) + job.ErrorMessage + ResourceLoader.LookupString(1617);
          });
       }
@@ -93,7 +93,7 @@ internal sealed class SearchCommand: ConsoleRunner
             found |= matches.Any();
             ItemSyncHelper.StartSync(entry.Bucket, matches, counter, false, false);
          },
-         ft = delegate (object sender, EventArgs e)
+         Completed = delegate (object sender, EventArgs e)
          {
             // When found is true, done depends on the counter being released by the started
             // syncs.

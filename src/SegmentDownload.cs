@@ -9,18 +9,18 @@ internal sealed class SegmentDownload : LocalCopyTask
             return base.Label();
 
         if (TargetPath != null)
-            return ResourceLoader.LookupString(51458) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
+            return ResourceLoader.LookupString(51458) + BucketName + ResourceLoader.LookupString(51676) + ObjectKey;
 
-        return ResourceLoader.LookupString(51674) + bs_ + ResourceLoader.LookupString(51676) + ObjectKey;
+        return ResourceLoader.LookupString(51674) + BucketName + ResourceLoader.LookupString(51676) + ObjectKey;
     }
 
     public SegmentDownload(string bucket, string key, string file, string sourcePath, long totalSize, HashValue hash, SettingPair[] headers)
     {
-        bs_ = bucket;
+        BucketName = bucket;
         ObjectKey = key;
         TargetPath = file;
         this.SourcePath = sourcePath;
-        this.hg = totalSize;
+        this.TotalBytes = totalSize;
 
         // Only a hash with content becomes a header.
         if (!HashValue.IsNullOrEmpty(hash))
@@ -36,10 +36,10 @@ internal sealed class SegmentDownload : LocalCopyTask
         if (IsCancelled)
             return;
 
-        this.aw();
+        this.Begin();
 
         this.IsActive = true;
-        this.g(ResourceLoader.LookupString(51598));
+        this.SetSubresource(ResourceLoader.LookupString(51598));
 
         // An existing content type header is kept; otherwise one is derived from the key.
         if (!this.HasHeader(ResourceLoader.LookupString(64184)))
@@ -52,6 +52,6 @@ internal sealed class SegmentDownload : LocalCopyTask
         this.Worker.Title = SyncSession.ReadNodeText(this.SendAndRead(null, null));
         this.IsActive = false;
 
-        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(63805), bs_, ResourceLoader.LookupString(63922), ObjectKey, ResourceLoader.LookupString(63903), this.Worker.Title }));
+        this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(63805), BucketName, ResourceLoader.LookupString(63922), ObjectKey, ResourceLoader.LookupString(63903), this.Worker.Title }));
     }
 }

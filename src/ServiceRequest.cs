@@ -22,7 +22,7 @@ internal abstract class ServiceRequest : WebRequestSender
     {
         get
         {
-            return new Uri(this.ha.DefaultScheme + ResourceLoader.LookupString(60586) + this.ha.SigningName);
+            return new Uri(this.Account.DefaultScheme + ResourceLoader.LookupString(60586) + this.Account.SigningName);
         }
     }
 }

@@ -23,7 +23,7 @@ internal sealed class SharedDownload : FileDownloadBase
         // The arguments are Size, Offset, path, bucket and key, in that order; the lookup string's
         // placeholders rely on it.
         if (!this.IsLoading)
-            return string.Format(ResourceLoader.LookupString(65286), new object[] { this.Size, Offset, this.SourcePath, bs_, ObjectKey });
+            return string.Format(ResourceLoader.LookupString(65286), new object[] { this.Size, Offset, this.SourcePath, BucketName, ObjectKey });
 
         return string.Format(ResourceLoader.LookupString(65504), this.Size, Offset, this.SourcePath);
     }
@@ -32,21 +32,21 @@ internal sealed class SharedDownload : FileDownloadBase
     {
         get
         {
-            return this.gm.IsStopping || this.Worker.IsBusy;
+            return this.Pool.IsStopping || this.Worker.IsBusy;
         }
     }
 
     public SharedDownload(string bucket, string key, string file, long resumeOffset, long totalSize, long size, long offset, long limit)
     {
-        bs_ = bucket;
+        BucketName = bucket;
         ObjectKey = key;
         TargetPath = file;
         this.ResumeOffset = resumeOffset;
-        this.hg = totalSize;
+        this.TotalBytes = totalSize;
         this.Size = size;
         Offset = offset;
         Limit = limit;
-        this.ft += new EventHandler(this.OnPartCompleted);
+        this.Completed += new EventHandler(this.OnPartCompleted);
     }
 
     public override void Execute()
@@ -66,7 +66,7 @@ internal sealed class SharedDownload : FileDownloadBase
                 this.Worker.IsPinned = true;
 
                 if (this.Worker.IsLocked)
-                    this.ax(string.Concat(new string[] { ResourceLoader.LookupString(65468), bs_, ResourceLoader.LookupString(65440), ObjectKey, ResourceLoader.LookupString(65454) }));
+                    this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(65468), BucketName, ResourceLoader.LookupString(65440), ObjectKey, ResourceLoader.LookupString(65454) }));
             }
 
             if (this.Worker.IsLocked)
@@ -104,7 +104,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
         if (2 == this.Worker.Priority)
         {
-            this.gj = 2;
+            this.Stage = 2;
             return;
         }
 
@@ -113,7 +113,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
         // Skips a part that is already recorded, for example one loaded from the listing on
         // resume.
-        if (this.Worker.ContainsEntry(this.Size, this.hg))
+        if (this.Worker.ContainsEntry(this.Size, this.TotalBytes))
             return;
 
         // Size is used as the part number query value, and the upload id is signed with V4 only
@@ -121,7 +121,7 @@ internal sealed class SharedDownload : FileDownloadBase
         this.SetParameter(ResourceLoader.LookupString(65271), this.Size.ToString());
         this.SetParameter(ResourceLoader.LookupString(65274), this.Worker.Title);
 
-        this.aw();
+        this.Begin();
 
         if (TertiaryEntries.Any())
         {
@@ -133,7 +133,7 @@ internal sealed class SharedDownload : FileDownloadBase
         if (IsCancelled)
             return;
 
-        this.ax(string.Format(ResourceLoader.LookupString(64484), this.Size) + string.Format(ResourceLoader.LookupString(64452), new object[] { Offset, this.SourcePath, bs_, ObjectKey }));
+        this.LogSummary(string.Format(ResourceLoader.LookupString(64484), this.Size) + string.Format(ResourceLoader.LookupString(64452), new object[] { Offset, this.SourcePath, BucketName, ObjectKey }));
     }
 
     private void InitiateUpload()
@@ -144,15 +144,15 @@ internal sealed class SharedDownload : FileDownloadBase
 
         if (IsCancelled)
         {
-            this.Worker.Priority = this.gj;
+            this.Worker.Priority = this.Stage;
             return;
         }
 
-        SegmentDownload request = new SegmentDownload(bs_, ObjectKey, TargetPath, this.SourcePath, this.hg, hash, null)
+        SegmentDownload request = new SegmentDownload(BucketName, ObjectKey, TargetPath, this.SourcePath, this.TotalBytes, hash, null)
         {
-            ha = this.ha,
+            Account = this.Account,
             Info = this.Info,
-            gh = this.gh
+            Conditions = this.Conditions
         };
 
         if (this.IsReady)
@@ -166,8 +166,8 @@ internal sealed class SharedDownload : FileDownloadBase
         // The start request's id, visibility and state are copied to the shared Worker so every
         // part uses them.
         this.Worker.Title = request.Worker.Title;
-        this.Worker.SetVisibility(request.gy);
-        this.Worker.Priority = request.gj;
+        this.Worker.SetVisibility(request.LogsStart);
+        this.Worker.Priority = request.Stage;
     }
 
     private HashValue ComputeLocalHash()
@@ -177,8 +177,8 @@ internal sealed class SharedDownload : FileDownloadBase
 
         // TotalSize is set to the file's size only while hashing runs, then restored in finally,
         // even on error.
-        long previousSize = this.hg;
-        this.hg = LongPathFile.GetFileSize(TargetPath);
+        long previousSize = this.TotalBytes;
+        this.TotalBytes = LongPathFile.GetFileSize(TargetPath);
         this.isHashing = true;
 
         try
@@ -197,7 +197,7 @@ internal sealed class SharedDownload : FileDownloadBase
         finally
         {
             this.isHashing = false;
-            this.hg = previousSize;
+            this.TotalBytes = previousSize;
         }
 
         // Reached only after a failed read; the error is kept in ErrorTitle and ErrorMessage, and
@@ -207,7 +207,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
     private ItemRecord2[] ListUploadedParts()
     {
-        EntryListFetcher fetcher = new EntryListFetcher(bs_, ObjectKey, this.Worker.Title) { ha = this.ha };
+        EntryListFetcher fetcher = new EntryListFetcher(BucketName, ObjectKey, this.Worker.Title) { Account = this.Account };
 
         // A failed listing returns an empty array, so all parts get sent again and the error is
         // kept on this task.
@@ -232,10 +232,10 @@ internal sealed class SharedDownload : FileDownloadBase
             this.ErrorTitle = ResourceLoader.LookupString(63498);
             this.ErrorMessage = ex.Message;
 
-            lock (this.gm)
+            lock (this.Pool)
             {
                 if (!IsCancelled)
-                    this.gj = 4;
+                    this.Stage = 4;
             }
 
             this.LogError(string.Format(ResourceLoader.LookupString(63459), ex));
@@ -257,7 +257,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
     private void RegisterPart(SharedDownload part)
     {
-        if (!part.bl_)
+        if (!part.IsSuccessful)
             return;
 
         // The early checks skip failed parts, a locked upload and a completion that has already
@@ -272,16 +272,16 @@ internal sealed class SharedDownload : FileDownloadBase
 
             // Revision holds the first generation that completed the set; completions from any
             // other generation are ignored.
-            if (this.Worker.Revision > 0 && bw_ != this.Worker.Revision)
+            if (this.Worker.Revision > 0 && JobId != this.Worker.Revision)
                 return;
 
-            this.Worker.AddEntry(new ItemRecord2(this.Size, this.hg, part.Title));
+            this.Worker.AddEntry(new ItemRecord2(this.Size, this.TotalBytes, part.Title));
 
             if (!this.Worker.IsComplete)
                 return;
 
-            this.Worker.Revision = bw_;
-            this.gj = 1;
+            this.Worker.Revision = JobId;
+            this.Stage = 1;
             StateBindings.OnMessage(this);
 
             // Completion is tried at most three times, and a cancel between tries stops the rest.
@@ -293,7 +293,7 @@ internal sealed class SharedDownload : FileDownloadBase
             {
                 // State 4 marks a failed completion, but a cancel keeps its own state.
                 if (!IsCancelled)
-                    this.gj = 4;
+                    this.Stage = 4;
                 return;
             }
 
@@ -321,7 +321,7 @@ internal sealed class SharedDownload : FileDownloadBase
 
     protected bool TryStartAlone()
     {
-        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(63360), bs_, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
+        this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(63360), BucketName, ResourceLoader.LookupString(63046), ObjectKey, ResourceLoader.LookupString(63044), this.Worker.Title, ResourceLoader.LookupString(62713) }));
 
         this.ResetHeaders();
         this.QueryParameters.Clear();
@@ -336,20 +336,20 @@ internal sealed class SharedDownload : FileDownloadBase
         catch (Exception ex)
         {
             this.ErrorTitle = ResourceLoader.LookupString(62055);
-            this.ErrorMessage = string.Format(ResourceLoader.LookupString(62038), bs_, ObjectKey, ex);
+            this.ErrorMessage = string.Format(ResourceLoader.LookupString(62038), BucketName, ObjectKey, ex);
             this.LogError(this.ErrorMessage);
             return false;
         }
 
-        this.ax(ResourceLoader.LookupString(60369) + bs_ + ResourceLoader.LookupString(63046) + ObjectKey);
+        this.LogSummary(ResourceLoader.LookupString(60369) + BucketName + ResourceLoader.LookupString(63046) + ObjectKey);
 
         // Setting State 5 is done under the group lock so it cannot race with a cancel.
-        lock (this.gm)
+        lock (this.Pool)
         {
             if (IsCancelled)
                 return false;
 
-            this.gj = 5;
+            this.Stage = 5;
         }
 
         return true;

@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class SlotCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(55773) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(55773) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
-        ak();
+        DeleteText();
 
-        ax(ResourceLoader.LookupString(55698) + bs_);
+        LogSummary(ResourceLoader.LookupString(55698) + BucketName);
     }
 }

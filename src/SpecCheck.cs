@@ -7,29 +7,29 @@ internal sealed class SpecCheck : JobBase
 {
     public ItemSpec Spec;
 
-    protected override string Label() => ResourceLoader.LookupString(53397) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(53397) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         try
         {
             // Only the error code from resource 53102 is tolerated.
-            Spec = ItemSpec.FromXml(aj());
+            Spec = ItemSpec.FromXml(GetText());
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
 
-            if (ResourceLoader.LookupString(53102) != hb)
+            if (ResourceLoader.LookupString(53102) != ErrorCode)
             {
                 throw;
             }
         }
 
-        ax(ResourceLoader.LookupString(53061) + bs_);
+        LogSummary(ResourceLoader.LookupString(53061) + BucketName);
     }
 }

@@ -2,7 +2,7 @@ internal sealed partial class StatefulStep : TransferJobBase
 {
     protected override string Label()
     {
-        return string.Concat(ResourceLoader.LookupString(71329), SourcePath2, ResourceLoader.LookupString(71327), bs_);
+        return string.Concat(ResourceLoader.LookupString(71329), SourcePath2, ResourceLoader.LookupString(71327), BucketName);
     }
 
     public SettingValue Target
@@ -20,7 +20,7 @@ internal sealed partial class StatefulStep : TransferJobBase
             return;
         }
         base.Execute();
-        ax(string.Concat(ResourceLoader.LookupString(68046), SourcePath2, ResourceLoader.LookupString(68014), bs_));
+        LogSummary(string.Concat(ResourceLoader.LookupString(68046), SourcePath2, ResourceLoader.LookupString(68014), BucketName));
     }
 
     protected override void CheckStatus()
@@ -40,7 +40,7 @@ internal sealed partial class StatefulStep : TransferJobBase
             case 3:
                 return;
             default:
-                au(string.Format(ResourceLoader.LookupString(68012), Target.Kind));
+                LogWarning(string.Format(ResourceLoader.LookupString(68012), Target.Kind));
                 return;
         }
     }

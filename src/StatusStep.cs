@@ -3,14 +3,14 @@ internal sealed class StatusStep : JobBase
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(53010) + this.bs_;
+		return ResourceLoader.LookupString(53010) + this.BucketName;
 	}
 
 	public StatusStep(string a)
 	{
-		this.bs_ = a;
+		this.BucketName = a;
 		// The constructor sets the bucket name before the base g call.
-		base.g(ResourceLoader.LookupString(53227));
+		base.SetSubresource(ResourceLoader.LookupString(53227));
 	}
 
 	public override void Execute()
@@ -19,8 +19,8 @@ internal sealed class StatusStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		base.ak(null);
-		base.ax(ResourceLoader.LookupString(53172) + this.bs_);
+		base.Begin();
+		base.DeleteText(null);
+		base.LogSummary(ResourceLoader.LookupString(53172) + this.BucketName);
 	}
 }

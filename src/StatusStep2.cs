@@ -11,10 +11,10 @@ internal sealed partial class StatusStep2 : ServiceRequest
         {
             return;
         }
-        aw();
+        Begin();
         SetParameter(ResourceLoader.LookupString(57864), this.name);
         SetParameter(ResourceLoader.LookupString(57876), this.option);
-        aj(null, null);
-        ax(string.Concat(ResourceLoader.LookupString(58253), this.name));
+        GetText(null, null);
+        LogSummary(string.Concat(ResourceLoader.LookupString(58253), this.name));
     }
 }

@@ -3,7 +3,7 @@ internal sealed class SyncStep : JobBase
 {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(72442) + this.bs_;
+		return ResourceLoader.LookupString(72442) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -13,8 +13,8 @@ internal sealed class SyncStep : JobBase
 		{
 			return;
 		}
-		base.aw();
-		base.ak(null);
-		base.ax(ResourceLoader.LookupString(72380) + this.bs_);
+		base.Begin();
+		base.DeleteText(null);
+		base.LogSummary(ResourceLoader.LookupString(72380) + this.BucketName);
 	}
 }

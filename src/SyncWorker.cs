@@ -30,7 +30,7 @@ internal sealed class SyncWorker : LocalCopyTask
     /// <param name="sourcePath">Path to file</param>
     public SyncWorker(string bucketName, string objectKey, string sourcePath)
     {
-        bs_ = bucketName;
+        BucketName = bucketName;
         ObjectKey = objectKey;
 
         SourcePath = sourcePath;
@@ -39,13 +39,13 @@ internal sealed class SyncWorker : LocalCopyTask
         // before the upload runs.
         try
         {
-            hg = LongPathFile.GetFileSize(sourcePath);
+            TotalBytes = LongPathFile.GetFileSize(sourcePath);
         }
         catch
         {
         }
 
-        RecordPayload record = RecordPayload.Find(bs_, ObjectKey);
+        RecordPayload record = RecordPayload.Find(BucketName, ObjectKey);
         IsOpen = record.HasStatus;
         IsLocked = record.HasMessage;
     }
@@ -79,9 +79,9 @@ internal sealed class SyncWorker : LocalCopyTask
             return;
         }
 
-        hg = (IsReady) ? Metadata.timestamp : LongPathFile.GetFileSize(SourcePath);
+        TotalBytes = (IsReady) ? Metadata.timestamp : LongPathFile.GetFileSize(SourcePath);
         // Empty local files are skipped unless the job is ready with metadata already supplied.
-        if (IsReady || (hg > 0L))
+        if (IsReady || (TotalBytes > 0L))
         {
             try
             {
@@ -101,7 +101,7 @@ internal sealed class SyncWorker : LocalCopyTask
                 WriteHeader();
                 // The size is read again after the header is written, since the target file may
                 // then differ from the earlier reading.
-                hg = LongPathFile.GetFileSize(TargetPath);
+                TotalBytes = LongPathFile.GetFileSize(TargetPath);
             }
         }
     }

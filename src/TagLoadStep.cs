@@ -17,13 +17,13 @@ internal sealed class TagLoadStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(53477) + this.bs_;
+		return ResourceLoader.LookupString(53477) + this.BucketName;
 	}
 
 	public TagLoadStep(string a)
 	{
-		this.bs_ = a;
-		base.g(ResourceLoader.LookupString(49207));
+		this.BucketName = a;
+		base.SetSubresource(ResourceLoader.LookupString(49207));
 	}
 
 	public override void Execute()
@@ -32,24 +32,24 @@ internal sealed class TagLoadStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		try
 		{
-			// On a WebException whose hb matches the allowed value, Tags keeps its prior value
+			// On a WebException whose ErrorCode matches the allowed value, Tags keeps its prior value
 			// (initially empty) and the step still logs success.
-			this.Tags = TagCollection.FromXml(base.aj(null, null));
+			this.Tags = TagCollection.FromXml(base.GetText(null, null));
 		}
 		catch (WebException e)
 		{
-			base.an(e);
-			// an(e) runs before the check, so every web error passes through it, whether rethrown
+			base.ReadError(e);
+			// ReadError(e) runs before the check, so every web error passes through it, whether rethrown
 			// or not.
-			if (ResourceLoader.LookupString(49188) != this.hb)
+			if (ResourceLoader.LookupString(49188) != this.ErrorCode)
 			{
 				throw;
 			}
 		}
-		base.ax(ResourceLoader.LookupString(49402) + this.bs_);
+		base.LogSummary(ResourceLoader.LookupString(49402) + this.BucketName);
 	}
 
 	private TagCollection tags = new TagCollection();

@@ -5,7 +5,7 @@ internal sealed class TagSaveStep : JobBase
 
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(65071) + this.bs_;
+		return ResourceLoader.LookupString(65071) + this.BucketName;
 	}
 
 	public override void Execute()
@@ -14,9 +14,9 @@ internal sealed class TagSaveStep : JobBase
 		{
 			return;
 		}
-		base.aw();
+		base.Begin();
 		// The tag set is sent as built; an empty set still sends the wrapper.
-		base.al(this.tags.ToMarkup(), null);
-		base.ax(ResourceLoader.LookupString(65251) + this.bs_);
+		base.PutText(this.tags.ToMarkup(), null);
+		base.LogSummary(ResourceLoader.LookupString(65251) + this.BucketName);
 	}
 }

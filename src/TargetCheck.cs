@@ -2,17 +2,17 @@ internal sealed class TargetCheck : JobBase
 {
     private readonly string _target;
 
-    protected override string Label() => ResourceLoader.LookupString(51121) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(51121) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         // Writes _target as the whole body.
-        al(_target);
+        PutText(_target);
 
-        ax(ResourceLoader.LookupString(51079) + bs_);
+        LogSummary(ResourceLoader.LookupString(51079) + BucketName);
     }
 }

@@ -4,24 +4,24 @@ internal sealed class TextFetch : JobBase
 {
     public string Body;
 
-    protected override string Label() => ResourceLoader.LookupString(41008) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(41008) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         try
         {
             // Only one error code is tolerated; any other WebException is rethrown.
-            Body = aj();
+            Body = GetText();
         }
         catch (WebException ex)
         {
-            an(ex);
+            ReadError(ex);
 
-            if (ResourceLoader.LookupString(40981) != hb)
+            if (ResourceLoader.LookupString(40981) != ErrorCode)
             {
                 throw;
             }
@@ -30,6 +30,6 @@ internal sealed class TextFetch : JobBase
         }
 
         // Body is set here, since the tolerated error returns above.
-        ax(string.Format(ResourceLoader.LookupString(40960), bs_, Body.Length));
+        LogSummary(string.Format(ResourceLoader.LookupString(40960), BucketName, Body.Length));
     }
 }

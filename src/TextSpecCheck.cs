@@ -2,17 +2,17 @@ internal sealed class TextSpecCheck : JobBase
 {
     private readonly ItemSpec _spec;
 
-    protected override string Label() => ResourceLoader.LookupString(56366) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(56366) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         // _spec must be non-null.
-        al(_spec.Render());
+        PutText(_spec.Render());
 
-        ax(ResourceLoader.LookupString(56557) + bs_);
+        LogSummary(ResourceLoader.LookupString(56557) + BucketName);
     }
 }

@@ -59,7 +59,7 @@ internal sealed class TransferCommand: ConsoleRunner
          {
             // Only jobs tracked by this run's progress are collected, so jobs from other transfers
             // raising the same event are skipped.
-            if (ReferenceEquals(e.Job.aa, progress))
+            if (ReferenceEquals(e.Job.Counter, progress))
             {
                failedJobs.Enqueue(e.Job);
             }
@@ -90,7 +90,7 @@ internal sealed class TransferCommand: ConsoleRunner
             {
                this.PrintList<JobBase>(failedJobs.ToArray(), ResourceLoader.LookupString(13695), delegate (JobBase job)
                            {
-                              return ResourceLoader.LookupString(365) + job.bs_ + ResourceLoader.LookupString(250) + job.ObjectKey
+                              return ResourceLoader.LookupString(365) + job.BucketName + ResourceLoader.LookupString(250) + job.ObjectKey
                                             + ResourceLoader.LookupString(248) + job.TargetPath + ResourceLoader.LookupString(32491)
                                             + job.ErrorMessage + ResourceLoader.LookupString(32462);
                            });

@@ -38,28 +38,28 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         get
         {
-            if (this.hg <= AppSettings.Instance.MaxCacheBytes.LongValue)
+            if (this.TotalBytes <= AppSettings.Instance.MaxCacheBytes.LongValue)
             {
                 return false;
             }
 
-            if (!this.ha.UseChunkedEncoding)
+            if (!this.Account.UseChunkedEncoding)
             {
                 return false;
             }
 
             // Objects larger than this are always split, whatever the compression setting says.
-            if (this.hg > 5368709120L)
+            if (this.TotalBytes > 5368709120L)
             {
                 return true;
             }
 
-            if (this.ha is AmazonProvider)
+            if (this.Account is AmazonProvider)
             {
                 return AppSettings.Instance.UseCompression.Value;
             }
 
-            return this.ha.UseChunkedEncoding;
+            return this.Account.UseChunkedEncoding;
         }
     }
 
@@ -77,7 +77,7 @@ internal abstract class TransferJobBase : LocalCopyTask
                 {
                     HttpFetchOperation fetch = new HttpFetchOperation(this.SourcePath2, this.SourceItem, null)
                     {
-                        ha = this.ha
+                        Account = this.Account
                     };
                     fetch.Execute();
                     this.cachedResult = fetch.Response;
@@ -94,8 +94,8 @@ internal abstract class TransferJobBase : LocalCopyTask
         this.SourceItem = sourceItem;
         // The token's Revision is used as the object length, which later drives the split decision
         // and chunk sizes.
-        this.hg = sourceItem.Revision;
-        this.bs_ = targetBucket;
+        this.TotalBytes = sourceItem.Revision;
+        this.BucketName = targetBucket;
         this.ObjectKey = targetKey;
         this.SetHeader(ResourceLoader.LookupString(59701), ResourceLoader.LookupString(59665));
     }
@@ -107,14 +107,14 @@ internal abstract class TransferJobBase : LocalCopyTask
             return;
         }
 
-        this.aw();
+        this.Begin();
 
         // On the first run the job only initializes, reports and returns; the transfer itself
         // happens on a later run once IsPrepared holds.
         if (!this.IsPrepared)
         {
             this.Initialize();
-            this.ax(string.Concat(new string[] { ResourceLoader.LookupString(59899), this.bs_, ResourceLoader.LookupString(59868), this.ObjectKey, ResourceLoader.LookupString(59866) }));
+            this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(59899), this.BucketName, ResourceLoader.LookupString(59868), this.ObjectKey, ResourceLoader.LookupString(59866) }));
             return;
         }
 
@@ -156,20 +156,20 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         // Skips the fetch when the option turns it off or content is already loaded, so repeated
         // calls fetch at most once.
-        if (!this.IsAvailable || this.gh != null)
+        if (!this.IsAvailable || this.Conditions != null)
         {
             return;
         }
 
         ContentRequest request = new ContentRequest(this.SourcePath2, this.SourceItem)
         {
-            ha = this.ha
+            Account = this.Account
         };
 
         // A failed fetch is not an error here; SourceContent simply stays null.
         if (WorkerPool.TryExecute(request))
         {
-            this.gh = request.Content;
+            this.Conditions = request.Content;
         }
     }
 
@@ -188,15 +188,15 @@ internal abstract class TransferJobBase : LocalCopyTask
         string copySource = string.Concat(StringUtil.UrlEncode(string.Concat(ResourceLoader.LookupString(59394), this.SourcePath2, ResourceLoader.LookupString(59394), this.SourceItem.Key)), this.SourceItem.PrefixedLabel);
         this.SetHeader(ResourceLoader.LookupString(59392), copySource);
         // A -1 length means no request body is sent.
-        this.al(null);
+        this.PutText(null);
     }
 
     public void ResetCounters()
     {
         // Chunk count is rounded up: 10 units with chunk size 4 give 3 chunks of 4, 4 and 2.
-        long chunkSize = BackgroundJobs.ComputeChunkSize(this.hg);
-        long chunkCount = this.hg / chunkSize;
-        if (this.hg % chunkSize > 0L)
+        long chunkSize = BackgroundJobs.ComputeChunkSize(this.TotalBytes);
+        long chunkCount = this.TotalBytes / chunkSize;
+        if (this.TotalBytes % chunkSize > 0L)
         {
             chunkCount++;
         }
@@ -230,15 +230,15 @@ internal abstract class TransferJobBase : LocalCopyTask
             long start = (index - 1) * chunkSize;
             // The last chunk takes the remainder; ranges are inclusive, so the end offset is start
             // + size - 1.
-            long size = index == chunkCount ? this.hg - (index - 1) * chunkSize : chunkSize;
+            long size = index == chunkCount ? this.TotalBytes - (index - 1) * chunkSize : chunkSize;
 
             // One host slot is reserved per chunk before the chunk is created.
-            this.aa.Acquire();
-            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.bs_, this.ObjectKey, ((JobBase)this).QueryParameters, blocks)
+            this.Counter.Acquire();
+            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.BucketName, this.ObjectKey, ((JobBase)this).QueryParameters, blocks)
             {
-                gh = this.gh,
-                ha = this.ha,
-                aa = this.aa
+                Conditions = this.Conditions,
+                Account = this.Account,
+                Counter = this.Counter
             };
             chunk.Synchronized = onSynchronized;
             chunk.Connected = onConnected;
@@ -246,7 +246,7 @@ internal abstract class TransferJobBase : LocalCopyTask
             chunks.Add(chunk);
         }
 
-        SyncSession session = new SyncSession(chunks.ToArray(), this.hg)
+        SyncSession session = new SyncSession(chunks.ToArray(), this.TotalBytes)
         {
             Title = this.Worker.Title
         };
@@ -268,7 +268,7 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         RemoteSettingsFetch fetch = new RemoteSettingsFetch(this.SourcePath2, this.SourceItem)
         {
-            ha = this.ha
+            Account = this.Account
         };
 
         if (!WorkerPool.TryExecute(fetch))
@@ -323,8 +323,8 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         this.WriteHeader();
 
-        string sourceLocation = hp.b.Lookup(this.ha, this.SourcePath2);
-        string targetLocation = hp.b.Lookup(this.ha, this.bs_);
+        string sourceLocation = hp.b.Lookup(this.Account, this.SourcePath2);
+        string targetLocation = hp.b.Lookup(this.Account, this.BucketName);
 
         // These headers are added only when both buckets resolve to the same location.
         if (sourceLocation == targetLocation)

@@ -3,16 +3,16 @@
 /// </summary>
 internal sealed class UnusedCheck : JobBase
 {
-    protected override string Label() => ResourceLoader.LookupString(57169) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(57169) + BucketName;
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
-        ak();
+        DeleteText();
 
-        ax(ResourceLoader.LookupString(57139) + bs_);
+        LogSummary(ResourceLoader.LookupString(57139) + BucketName);
     }
 }

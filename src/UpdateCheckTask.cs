@@ -8,8 +8,8 @@ internal sealed class UpdateCheckTask : FileTask
 
     protected override string Label()
     {
-        // While bl_ is true, the label is empty.
-        if(bl_ == false)
+        // While IsSuccessful is true, the label is empty.
+        if(IsSuccessful == false)
         {
             return ResourceLoader.LookupString(73694);
         }
@@ -46,7 +46,7 @@ internal sealed class UpdateCheckTask : FileTask
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			System.Net.WebRequest request = System.Net.WebRequest.Create(global::RequestUrls.RootUrls.RootPath);
 			request.Method = ResourceLoader.LookupString(73648);
 			ProxyOptions.ConfigureRequest((System.Net.HttpWebRequest)request, null, true);
@@ -80,12 +80,12 @@ internal sealed class UpdateCheckTask : FileTask
 			// If the reply is flagged as unsuccessful, its message is logged and then thrown.
 			if(RemoteInfo.o == false)
 			{
-				ax(RemoteInfo.cjh);
+				LogSummary(RemoteInfo.cjh);
 				throw new System.Exception(RemoteInfo.cjh);
 			}
 			if(IsUpdateAvailable)
 			{
-				ax(string.Format(ResourceLoader.LookupString(73661), ResourceLoader.LookupString(73619), RemoteInfo.cjl));
+				LogSummary(string.Format(ResourceLoader.LookupString(73661), ResourceLoader.LookupString(73619), RemoteInfo.cjl));
 			}
 		}
 	}

@@ -13,7 +13,7 @@ internal sealed class UploadTask : FileTask
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			System.Net.WebRequest request = System.Net.WebRequest.Create(global::RequestUrls.BasePath);
 			request.Method = ResourceLoader.LookupString(73566);
 			try

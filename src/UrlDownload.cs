@@ -10,21 +10,21 @@ internal sealed class UrlDownload : FileDownloadBase
             return base.Label();
 
         if (!this.IsLoading)
-            return ResourceLoader.LookupString(52099) + this.SourcePath + ResourceLoader.LookupString(51751) + bs_ + ResourceLoader.LookupString(51744) + ObjectKey;
+            return ResourceLoader.LookupString(52099) + this.SourcePath + ResourceLoader.LookupString(51751) + BucketName + ResourceLoader.LookupString(51744) + ObjectKey;
 
         return ResourceLoader.LookupString(51758) + this.SourcePath;
     }
 
     public UrlDownload(string bucket, string key, string file)
     {
-        bs_ = bucket;
+        BucketName = bucket;
         ObjectKey = key;
         this.SourcePath = file;
         TargetPath = file;
         // A size read failure is ignored here; Execute reads the size again before sending.
         try
         {
-            this.hg = LongPathFile.GetFileSize(file);
+            this.TotalBytes = LongPathFile.GetFileSize(file);
         }
         catch { }
     }
@@ -36,12 +36,12 @@ internal sealed class UrlDownload : FileDownloadBase
             LocalCopyTask.Validate(this.Metadata);
         }
 
-        this.aw();
+        this.Begin();
 
         // When preparation fails, an info line is logged and nothing is sent.
         if (!this.IsPrepared)
         {
-            this.ax(string.Concat(new string[] { ResourceLoader.LookupString(49604), bs_, ResourceLoader.LookupString(49582), ObjectKey, ResourceLoader.LookupString(49579) }));
+            this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(49604), BucketName, ResourceLoader.LookupString(49582), ObjectKey, ResourceLoader.LookupString(49579) }));
             return;
         }
 
@@ -51,9 +51,9 @@ internal sealed class UrlDownload : FileDownloadBase
 
         // With metadata ready, the size comes from the metadata; otherwise it comes from the
         // source file.
-        this.hg = this.IsReady ? this.Metadata.timestamp : LongPathFile.GetFileSize(this.SourcePath);
+        this.TotalBytes = this.IsReady ? this.Metadata.timestamp : LongPathFile.GetFileSize(this.SourcePath);
 
-        if (this.IsReady || this.hg > 0L)
+        if (this.IsReady || this.TotalBytes > 0L)
         {
             try
             {
@@ -72,7 +72,7 @@ internal sealed class UrlDownload : FileDownloadBase
             {
                 // WriteHeader can change the local file, so its size is read again for the request
                 // length.
-                this.WriteHeader(); this.hg = LongPathFile.GetFileSize(TargetPath);
+                this.WriteHeader(); this.TotalBytes = LongPathFile.GetFileSize(TargetPath);
             }
         }
 
@@ -89,11 +89,11 @@ internal sealed class UrlDownload : FileDownloadBase
         // Runs only after an upload that was not cancelled.
         this.SwitchPath();
 
-        this.ax(string.Concat(new string[] { ResourceLoader.LookupString(49544), this.SourcePath, ResourceLoader.LookupString(49251), bs_, ResourceLoader.LookupString(49582), ObjectKey }));
+        this.LogSummary(string.Concat(new string[] { ResourceLoader.LookupString(49544), this.SourcePath, ResourceLoader.LookupString(49251), BucketName, ResourceLoader.LookupString(49582), ObjectKey }));
     }
 
     public override string ToString()
     {
-        return ResourceLoader.LookupString(49300) + TargetPath + ResourceLoader.LookupString(65384) + bs_ + ResourceLoader.LookupString(65353) + ObjectKey;
+        return ResourceLoader.LookupString(49300) + TargetPath + ResourceLoader.LookupString(65384) + BucketName + ResourceLoader.LookupString(65353) + ObjectKey;
     }
 }

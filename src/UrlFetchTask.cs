@@ -25,9 +25,9 @@ internal sealed class UrlFetchTask : ApiFetcher
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			Content = DownloadJson(null);
-			ax(ResourceLoader.LookupString(69747) + Content);
+			LogSummary(ResourceLoader.LookupString(69747) + Content);
 		}
 	}
 }

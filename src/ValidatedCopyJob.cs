@@ -8,7 +8,7 @@ internal sealed class ValidatedCopyJob : TransferJobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(77377) + this.SourcePath2 + ResourceLoader.LookupString(75854) + this.SourceItem.Key + ResourceLoader.LookupString(75799) + this.bs_ + ResourceLoader.LookupString(75854) + this.ObjectKey;
+        return ResourceLoader.LookupString(77377) + this.SourcePath2 + ResourceLoader.LookupString(75854) + this.SourceItem.Key + ResourceLoader.LookupString(75799) + this.BucketName + ResourceLoader.LookupString(75854) + this.ObjectKey;
     }
 
     public ValidatedCopyJob(string sourcePath, SessionToken sourceItem, string targetBucket, string targetKey) : base(sourcePath, sourceItem, targetBucket, targetKey)
@@ -17,17 +17,17 @@ internal sealed class ValidatedCopyJob : TransferJobBase
 
     public override void Execute()
     {
-        // The base may return early or be cancelled; bk_ and bm_ stop verification in those
+        // The base may return early or be cancelled; IsStopping and IsFailed stop verification in those
         // cases.
         base.Execute();
 
-        if (this.bk_ || this.bm_)
+        if (this.IsStopping || this.IsFailed)
         {
             return;
         }
 
         this.VerifyTarget();
-        this.ax(ResourceLoader.LookupString(76016) + this.SourcePath2 + ResourceLoader.LookupString(75978) + this.SourceItem.Key + ResourceLoader.LookupString(75957) + this.bs_ + ResourceLoader.LookupString(75978) + this.ObjectKey);
+        this.LogSummary(ResourceLoader.LookupString(76016) + this.SourcePath2 + ResourceLoader.LookupString(75978) + this.SourceItem.Key + ResourceLoader.LookupString(75957) + this.BucketName + ResourceLoader.LookupString(75978) + this.ObjectKey);
     }
 
     protected override void CheckStatus()
@@ -40,9 +40,9 @@ internal sealed class ValidatedCopyJob : TransferJobBase
         // relies on existence alone.
         BinaryValue expected = this.FileEntries.FirstOrDefault();
 
-        ItemVerifier verifier = new ItemVerifier(this.bs_, this.ObjectKey, expected)
+        ItemVerifier verifier = new ItemVerifier(this.BucketName, this.ObjectKey, expected)
         {
-            ha = this.ha
+            Account = this.Account
         };
         verifier.Execute();
 
@@ -54,7 +54,7 @@ internal sealed class ValidatedCopyJob : TransferJobBase
         // Runs only after verification passes, so a failed check leaves the source untouched.
         new ItemCommand(this.SourcePath2, this.SourceItem)
         {
-            ha = this.ha
+            Account = this.Account
         }.Execute();
     }
 }

@@ -26,9 +26,9 @@ internal sealed class VersionFetchTask : WebFetcher
     {
 		if(IsCancelled == false)
 		{
-			aw();
+			Begin();
 			Version = DownloadXml(ResourceLoader.LookupString(72787));
-			ax(ResourceLoader.LookupString(73093));
+			LogSummary(ResourceLoader.LookupString(73093));
 		}
 	}
 }

@@ -47,7 +47,7 @@ internal abstract class WebFetcher : JobBase
 	}
     public WebFetcher()
     {
-        // Subclasses all start with gy cleared.
-        gy = false;
+        // Subclasses all start with LogsStart cleared.
+        LogsStart = false;
     }
 }

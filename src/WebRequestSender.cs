@@ -28,14 +28,14 @@ internal abstract class WebRequestSender : JobBase
         this.SetSignedHeader(ResourceLoader.LookupString(60532), UiText.HelpUrl);
         this.SetSignedHeader(ResourceLoader.LookupString(60539), JobBase.EmptyPayloadHash);
 
-        if (!string.IsNullOrEmpty(this.ha.SessionToken))
+        if (!string.IsNullOrEmpty(this.Account.SessionToken))
         {
-            this.SetHeader(ResourceLoader.LookupString(60658), this.ha.SessionToken);
+            this.SetHeader(ResourceLoader.LookupString(60658), this.Account.SessionToken);
         }
 
         // Signed over the empty-payload hash; the session token header must already be set before
         // this point.
-        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.ha, this.ha.PrimaryEndpoint.BucketName, this.RequestPath, objectKey, null, this.QueryParameters, d, this.SignedHeaders, JobBase.EmptyPayloadHash));
+        this.SetHeader(ResourceLoader.LookupString(60831), RequestSigner2.BuildSignature(this.Account, this.Account.PrimaryEndpoint.BucketName, this.RequestPath, objectKey, null, this.QueryParameters, d, this.SignedHeaders, JobBase.EmptyPayloadHash));
 
         // These two headers are only needed for signing and are removed before the request is
         // built.

@@ -5,28 +5,28 @@ internal sealed partial class WorkerPool
 {
     /// <summary>
     /// Runs the job; a failed reply is read by HandleWebException and the job runs again until
-    /// it succeeds, is marked failed, is cancelled or has used its gt retries. Returns true when
+    /// it succeeds, is marked failed, is cancelled or has used its MaxRetries retries. Returns true when
     /// the job ended without an error.
     /// </summary>
     private static bool e(JobBase a)
     {
-        for (a.gu = 0u; ; a.gu++)
+        for (a.RetryCount = 0u; ; a.RetryCount++)
         {
             if (a.IsCancelled)
                 return false;
             try
             {
                 a.Execute();
-                return !a.bm_;
+                return !a.IsFailed;
             }
             catch (System.Net.WebException ex)
             {
                 WorkerPool.HandleWebException(a, ex);
-                if (a.bm_ || a.bk_)
+                if (a.IsFailed || a.IsStopping)
                     return false;
-                if (a.gu >= a.gt)
+                if (a.RetryCount >= a.MaxRetries)
                 {
-                    a.az(a.hb);
+                    a.MarkFailed(a.ErrorCode);
                     return false;
                 }
             }
@@ -34,7 +34,7 @@ internal sealed partial class WorkerPool
             {
                 a.ErrorMessage = ex.Message;
                 WorkerPool.ExtractErrorCode(a);
-                a.az(a.hb);
+                a.MarkFailed(a.ErrorCode);
                 return false;
             }
         }

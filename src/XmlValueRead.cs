@@ -5,37 +5,37 @@ internal sealed class XmlValueRead : JobBase
 {
     public string Value { get; private set; }
 
-    protected override string Label() => ResourceLoader.LookupString(55326) + bs_;
+    protected override string Label() => ResourceLoader.LookupString(55326) + BucketName;
 
     public XmlValueRead(string bucketName)
     {
-        bs_ = bucketName;
+        BucketName = bucketName;
 
-        g(ResourceLoader.LookupString(55304));
+        SetSubresource(ResourceLoader.LookupString(55304));
     }
 
     public override void Execute()
     {
         if (IsCancelled) return;
 
-        aw();
+        Begin();
 
         // The cache is checked first, so a cached value is never re-fetched.
-        Value = hp.b.Lookup(ha, bs_) != null
-            ? hp.b.Lookup(ha, bs_)
-            : XmlLoader.Load(aj()).InnerText;
+        Value = hp.b.Lookup(Account, BucketName) != null
+            ? hp.b.Lookup(Account, BucketName)
+            : XmlLoader.Load(GetText()).InnerText;
 
         // A null or empty read falls back to the account's default bucket.
         if (string.IsNullOrEmpty(Value))
         {
-            Value = ha.PrimaryEndpoint.BucketName;
+            Value = Account.PrimaryEndpoint.BucketName;
         }
 
         // The value cached is the one after the default fallback but before the substitution
         // below.
-        if (hp.b.Lookup(ha, bs_) == null)
+        if (hp.b.Lookup(Account, BucketName) == null)
         {
-            hp.b.f(ha, bs_, Value);
+            hp.b.f(Account, BucketName, Value);
         }
 
         // One looked-up value is swapped for another only in the reported Value, never in the
@@ -45,6 +45,6 @@ internal sealed class XmlValueRead : JobBase
             Value = ResourceLoader.LookupString(55503);
         }
 
-        ax(ResourceLoader.LookupString(55477) + bs_ + ResourceLoader.LookupString(55427) + Value + ResourceLoader.LookupString(54878));
+        LogSummary(ResourceLoader.LookupString(55477) + BucketName + ResourceLoader.LookupString(55427) + Value + ResourceLoader.LookupString(54878));
     }
 }

@@ -87,7 +87,7 @@ internal sealed class FetchItemsTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(61823), this.source);
         // Items from every page are gathered in reply order; duplicates across pages are kept.
         System.Collections.Generic.List<AnchorEntry> list = new System.Collections.Generic.List<AnchorEntry>();
@@ -102,20 +102,20 @@ internal sealed class FetchItemsTask : ServiceRequest
             }
             else
             {
-                this.j(ResourceLoader.LookupString(61784));
+                this.RemoveParameter(ResourceLoader.LookupString(61784));
             }
             // Reply text is read as XML; -1 and null are passed unchanged, and their meaning lies
-            // in aj, not here.
-            page = ItemPage.Parse(this.aj(new int?(-1), null));
+            // in GetText, not here.
+            page = ItemPage.Parse(this.GetText(new int?(-1), null));
             list.AddRange(page.Items);
         }
-        while (page.IsLastPage && !this.bk_);
+        while (page.IsLastPage && !this.IsStopping);
         // RequestPath holds the gathered items here, not a path; it is set only after paging ends,
-        // so a stop through bk_ still publishes the pages already read.
+        // so a stop through IsStopping still publishes the pages already read.
         this.RequestPath = list.ToArray();
         // The count in the report is the total across all pages, e.g. 3 pages of 100, 100 and 40
         // give 240.
-        this.ax(string.Format(ResourceLoader.LookupString(61763), this.RequestPath.Length, this.source));
+        this.LogSummary(string.Format(ResourceLoader.LookupString(61763), this.RequestPath.Length, this.source));
     }
 
     private readonly string source;
@@ -145,12 +145,12 @@ internal sealed class UpdateItemTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(61865), this.key);
         this.SetParameter(ResourceLoader.LookupString(61860), this.name);
         // The reply is discarded; only success of the call matters before the report.
-        this.aj(null, null);
-        this.ax(ResourceLoader.LookupString(61854) + this.name + ResourceLoader.LookupString(61563) + this.key);
+        this.GetText(null, null);
+        this.LogSummary(ResourceLoader.LookupString(61854) + this.name + ResourceLoader.LookupString(61563) + this.key);
     }
 
     private readonly string key;
@@ -179,10 +179,10 @@ internal sealed class DeleteItemTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(61465), this.name);
-        this.aj(null, null);
-        this.ax(string.Concat(ResourceLoader.LookupString(61450), this.name));
+        this.GetText(null, null);
+        this.LogSummary(string.Concat(ResourceLoader.LookupString(61450), this.name));
     }
 
     private readonly string name;
@@ -297,7 +297,7 @@ internal sealed class FetchEntriesTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(59287), this.source);
         System.Collections.Generic.List<ItemEntry> list = new System.Collections.Generic.List<ItemEntry>();
         EntryPage page = new EntryPage();
@@ -310,14 +310,14 @@ internal sealed class FetchEntriesTask : ServiceRequest
             }
             else
             {
-                this.j(ResourceLoader.LookupString(59264));
+                this.RemoveParameter(ResourceLoader.LookupString(59264));
             }
-            page = EntryPage.Parse(this.aj(new int?(-1), null));
+            page = EntryPage.Parse(this.GetText(new int?(-1), null));
             list.AddRange(page.Entries);
         }
-        while (page.IsLastPage && !this.bk_);
+        while (page.IsLastPage && !this.IsStopping);
         this.RequestPath = list.ToArray();
-        this.ax(string.Format(ResourceLoader.LookupString(58988), this.RequestPath.Length, this.source));
+        this.LogSummary(string.Format(ResourceLoader.LookupString(58988), this.RequestPath.Length, this.source));
     }
 
     private readonly string source;
@@ -347,11 +347,11 @@ internal sealed class UpdateEntryTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(61274), this.key);
         this.SetParameter(ResourceLoader.LookupString(61287), this.value);
-        this.aj(null, null);
-        this.ax(
+        this.GetText(null, null);
+        this.LogSummary(
             string.Concat(ResourceLoader.LookupString(61260), this.key, ResourceLoader.LookupString(61040), this.value));
     }
 
@@ -539,7 +539,7 @@ internal sealed class FetchTagsTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(70698), this.RequestPath);
         System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
         TagPage page = new TagPage();
@@ -553,14 +553,14 @@ internal sealed class FetchTagsTask : ServiceRequest
             }
             else
             {
-                this.j(ResourceLoader.LookupString(70827));
+                this.RemoveParameter(ResourceLoader.LookupString(70827));
             }
-            page = TagPage.Parse(this.aj(new int?(-1), null));
+            page = TagPage.Parse(this.GetText(new int?(-1), null));
             list.AddRange(page.Tags);
         }
-        while (page.HasMore && !this.bk_);
+        while (page.HasMore && !this.IsStopping);
         this.Tags = list.ToArray();
-        this.ax(string.Format(ResourceLoader.LookupString(70800), this.Tags.Length, this.RequestPath));
+        this.LogSummary(string.Format(ResourceLoader.LookupString(70800), this.Tags.Length, this.RequestPath));
     }
 
     /// <summary>
@@ -632,12 +632,12 @@ internal sealed class CreateTagTask : ServiceRequest
         {
             return;
         }
-        this.aw();
+        this.Begin();
         this.SetParameter(ResourceLoader.LookupString(59446), this.key);
         this.SetParameter(ResourceLoader.LookupString(59410), this.Value);
         // The reply is ignored; the report echoes the inputs, not the server's answer.
-        this.aj(null, null);
-        this.ax(
+        this.GetText(null, null);
+        this.LogSummary(
             string.Concat(ResourceLoader.LookupString(59646), this.Value, ResourceLoader.LookupString(59603), this.key));
     }
 

@@ -5,12 +5,12 @@ internal sealed class ig : JobBase
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(97137) + bs_;
+        return ResourceLoader.LookupString(97137) + BucketName;
     }
 
     public ig(BucketEntry entry)
     {
-        bs_ = entry.Bucket;
+        BucketName = entry.Bucket;
     }
 
     public override void Execute()
@@ -19,8 +19,8 @@ internal sealed class ig : JobBase
         {
             return;
         }
-        aw();
-        ak(null);
-        ax(ResourceLoader.LookupString(97138) + bs_);
+        Begin();
+        DeleteText(null);
+        LogSummary(ResourceLoader.LookupString(97138) + BucketName);
     }
 }

@@ -14,11 +14,11 @@ internal abstract class il : ProgressCopier
 
     protected il(string bucket, SessionToken token, string path)
     {
-        bs_ = bucket;
+        BucketName = bucket;
         ObjectKey = token.Key;
         bu_ = token.Label;
         TargetPath = path;
-        hg = token.Revision > 0L ? token.Revision : -1L;
+        TotalBytes = token.Revision > 0L ? token.Revision : -1L;
         Item = token;
     }
 
@@ -52,13 +52,13 @@ internal abstract class il : ProgressCopier
 
     protected void Complete()
     {
-        if (bk_)
+        if (IsStopping)
         {
             LongPathFile.DeleteFile(TempPath);
             return;
         }
         LongPathFile.MoveFile(TempPath, TargetPath);
         LongPathFile.SetLastWriteTime(TargetPath, bbd ?? Item.Expires);
-        ax(ObjectKey + " -> " + TargetPath);
+        LogSummary(ObjectKey + " -> " + TargetPath);
     }
 }

@@ -14,7 +14,7 @@ internal sealed class im : il
     {
         if (IsCancelled)
             return;
-        aw();
+        Begin();
         LongPathFile.CreateDirectory(LongPathFile.GetDirectoryName(TargetPath));
         using (FileStream stream = LongPathFile.OpenStream(TempPath, FileMode.Create))
         {

@@ -19,13 +19,13 @@ internal sealed class io : il
     {
         if (IsCancelled)
             return;
-        aw();
+        Begin();
         LongPathFile.CreateDirectory(LongPathFile.GetDirectoryName(TargetPath));
         long partSize = Math.Max(1L, AppSettings.Instance.MaxCacheBytes.LongValue);
         using (FileStream stream = LongPathFile.OpenStream(TempPath, FileMode.OpenOrCreate))
         {
             stream.Position = offset;
-            for (long position = offset; position < Item.Revision && !bk_; position += partSize)
+            for (long position = offset; position < Item.Revision && !IsStopping; position += partSize)
             {
                 ReadRange(stream, position, Math.Min(partSize, Item.Revision - position));
             }

@@ -19,16 +19,16 @@ internal sealed class uh : JobBase2
     {
         if (this.IsCancelled)
         { return; }
-        this.aw();
+        this.Begin();
         BucketEntry location = this.root.Location;
-        PageCache cache = this.ExecuteTransfer(this.ha, location);
-        if (this.bk_)
+        PageCache cache = this.ExecuteTransfer(this.Account, location);
+        if (this.IsStopping)
         { return; }
         string prefix = string.IsNullOrEmpty(this.root.Key) ? string.Empty : this.root.Key.TrimEnd('/') + "/";
         this.SetStatus(this.root.FullPath, true);
         PagedFetchCommand command = new PagedFetchCommand(location.Bucket, prefix)
         {
-            ha = this.ha,
+            Account = this.Account,
             PageLoaded = (sender, e) =>
             {
                 foreach (SessionToken token in e.Target.Items)
@@ -38,13 +38,13 @@ internal sealed class uh : JobBase2
                 this.SetStatus(this.root.FullPath);
             }
         };
-        if (!WorkerPool.TryExecute(command) || command.bm_)
+        if (!WorkerPool.TryExecute(command) || command.IsFailed)
         {
-            throw new Exception(command.bz_);
+            throw new Exception(command.Description);
         }
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
-        this.ax(this.root.FullPath);
+        this.LogSummary(this.root.FullPath);
     }
 
     /// <summary>

@@ -19,14 +19,14 @@ internal sealed class ui : JobBase2
     {
         if (this.IsCancelled)
         { return; }
-        this.aw();
+        this.Begin();
         if (LongPathFile.DirectoryExists(this.root.FullPath))
         {
             this.Scan(this.root);
         }
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
-        this.ax(this.root.FullPath);
+        this.LogSummary(this.root.FullPath);
     }
 
     private void Scan(FsNode folder)
@@ -44,7 +44,7 @@ internal sealed class ui : JobBase2
         }
         foreach (string entry in entries)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             FsNode child = folder.Add(folder.CreateChild(LongPathFile.GetFileName(entry)));
             try

@@ -20,11 +20,11 @@ internal sealed class uj : JobBase2
     {
         if (this.IsCancelled)
         { return; }
-        this.aw();
+        this.Begin();
         this.Compare(this.source, this.target);
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
-        this.ax(this.source.FullPath);
+        this.LogSummary(this.source.FullPath);
     }
 
     private void Compare(FsNode folder, FsNode counterpartFolder)
@@ -34,7 +34,7 @@ internal sealed class uj : JobBase2
         bool[] paired = new bool[targets.Length];
         foreach (FsNode child in folder.Children)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             int index = Array.FindIndex(targets, node => node.IsDirectory == child.IsDirectory && string.Equals(node.Content, child.Content, StringComparison.Ordinal));
             if (index < 0)

@@ -25,35 +25,35 @@ internal sealed class ul : JobBase2
     {
         if (this.IsCancelled)
         { return; }
-        this.aw();
+        this.Begin();
         LeafNode remoteTarget = this.target as LeafNode;
         // Uploads note the hash of each file sent, for the next run's duplicate check.
         if (remoteTarget != null && this.source is RootNode)
         {
-            this.cache = this.ExecuteTransfer(this.ha, remoteTarget.Location);
+            this.cache = this.ExecuteTransfer(this.Account, remoteTarget.Location);
         }
         if (this.target is RootNode)
         {
             LongPathFile.CreateDirectory(this.target.FullPath);
         }
         this.Copy(this.source, this.target.FullPath);
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
         this.Remove(this.target);
         if (this.cache != null)
         {
-            this.PushFile(this.ha, remoteTarget.Location, this.cache);
+            this.PushFile(this.Account, remoteTarget.Location, this.cache);
         }
-        if (this.bk_)
+        if (this.IsStopping)
         { return; }
-        this.ax(this.source.FullPath);
+        this.LogSummary(this.source.FullPath);
     }
 
     private void Copy(FsNode folder, string targetPath)
     {
         foreach (FsNode child in folder.Children)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             if (child.State == Priority.High || child.State == Priority.Highest)
             {
@@ -94,7 +94,7 @@ internal sealed class ul : JobBase2
             case 0:
                 UrlDownload upload = new UrlDownload(to.Bucket, to.Key, node.FullPath)
                 {
-                    ha = this.ha
+                    Account = this.Account
                 };
                 Run(upload, WorkerPool.TryExecute(upload));
                 if (this.cache != null)
@@ -111,7 +111,7 @@ internal sealed class ul : JobBase2
             default:
                 DirectCopyJob copy = new DirectCopyJob(from.Bucket, Token(from), to.Bucket, to.Key)
                 {
-                    ha = this.ha
+                    Account = this.Account
                 };
                 Run(copy, WorkerPool.TryExecute(copy));
                 break;
@@ -123,7 +123,7 @@ internal sealed class ul : JobBase2
         JobBase finished = null;
         using (ManualResetEvent done = new ManualResetEvent(false))
         {
-            ItemTransfer.CreateTransfer(node.Bucket, Token(node), path, null, this.ha, node.Modified, (sender, e) =>
+            ItemTransfer.CreateTransfer(node.Bucket, Token(node), path, null, this.Account, node.Modified, (sender, e) =>
             {
                 finished = (JobBase)sender;
                 done.Set();
@@ -144,9 +144,9 @@ internal sealed class ul : JobBase2
 
     private static void Run(JobBase job, bool started)
     {
-        if (!started || job.bm_)
+        if (!started || job.IsFailed)
         {
-            throw new Exception(job.bz_);
+            throw new Exception(job.Description);
         }
     }
 
@@ -159,14 +159,14 @@ internal sealed class ul : JobBase2
         FsNode[] marked = folder.Children.Where(node => node.State == Priority.Highest).ToArray();
         foreach (FsNode child in marked)
         {
-            if (this.bk_)
+            if (this.IsStopping)
             { return; }
             if (child is RootNode)
             {
                 FileToggleTask delete = new FileToggleTask(child.FullPath);
-                if (!WorkerPool.TryExecute(delete) || delete.bm_)
+                if (!WorkerPool.TryExecute(delete) || delete.IsFailed)
                 {
-                    this.Fail(child, delete.bz_);
+                    this.Fail(child, delete.Description);
                 }
             }
         }

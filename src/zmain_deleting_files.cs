@@ -3,7 +3,7 @@ internal class ValidationCache : RefCounted {
 	protected virtual bool RunCheck(AccountBase account,string scope,string target,string extra)
 	{
 		ItemVerifier kt=new ItemVerifier(scope,target,null);
-		kt.ha=account;
+		kt.Account=account;
 		kt.Execute();
 		return kt.Succeeded;
 	}
@@ -86,7 +86,7 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 	{
 		if(IsCancelled)
 			return ;
-		aw();
+		Begin();
 		if(!LongPathFile.FileExists(this.bv_))
 			throw new System.Exception(ResourceLoader.LookupString(52464)+this.bv_+ResourceLoader.LookupString(52030));
 		// ReadWrite sharing lets the hash be taken while another process still has the file open
@@ -104,6 +104,6 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 		// Checked after the stream is disposed, so a bad length never leaves the file open.
 		if(!Result.HasValidLength)
 			throw new System.Exception(ResourceLoader.LookupString(52160));
-		ax(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.bv_);
+		LogSummary(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.bv_);
 	}
 }

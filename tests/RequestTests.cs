@@ -20,22 +20,22 @@ public class RequestTests
     [Fact]
     public void TheBucketGoesInThePathOrInTheHostAndTheKeyFollows()
     {
-        var job = new PagedFetchCommand("photos") { ObjectKey = "a-b/c.txt", ha = Account("s3.example.test", S3AddressingModel.Path) };
+        var job = new PagedFetchCommand("photos") { ObjectKey = "a-b/c.txt", Account = Account("s3.example.test", S3AddressingModel.Path) };
         Assert.Equal("http://s3.example.test/photos/a-b/c.txt", job.BuildUri().OriginalString);
-        job.ha = Account("s3.example.test", S3AddressingModel.VirtualHost);
+        job.Account = Account("s3.example.test", S3AddressingModel.VirtualHost);
         Assert.Equal("http://photos.s3.example.test/a-b/c.txt", job.BuildUri().OriginalString);
-        job.ha = Account("S3.Example.Test", S3AddressingModel.VirtualHost);
+        job.Account = Account("S3.Example.Test", S3AddressingModel.VirtualHost);
         Assert.StartsWith("http://S3.Example.Test/photos/", job.BuildUri().OriginalString);
     }
 
     [Fact]
     public void TheQueryIsSortedWithBareSubResources()
     {
-        var job = new PagedFetchCommand("photos") { ha = Account("h.test", S3AddressingModel.Path) };
+        var job = new PagedFetchCommand("photos") { Account = Account("h.test", S3AddressingModel.Path) };
         job.SetParameter("z", "v");
-        job.g("acl");
+        job.SetSubresource("acl");
         job.SetParameter("m", "1");
-        job.j("m");
+        job.RemoveParameter("m");
         Assert.Equal("http://h.test/photos?acl&z=v", job.BuildUri().OriginalString);
     }
 
@@ -74,13 +74,13 @@ public class RequestTests
                     context.Response.Close();
                 }
             });
-            var job = new PagedFetchCommand("photos") { ha = Account("127.0.0.1:" + port, S3AddressingModel.Path) };
-            Assert.Throws<WebException>(() => job.aj());
-            Assert.Equal("NoBucket", job.hb);
+            var job = new PagedFetchCommand("photos") { Account = Account("127.0.0.1:" + port, S3AddressingModel.Path) };
+            Assert.Throws<WebException>(() => job.GetText());
+            Assert.Equal("NoBucket", job.ErrorCode);
             Assert.Equal("gone", job.ErrorMessage);
-            var bare = new PagedFetchCommand("photos") { ha = job.ha };
-            Assert.Throws<WebException>(() => bare.aj());
-            Assert.Equal("404", bare.hb);
+            var bare = new PagedFetchCommand("photos") { Account = job.Account };
+            Assert.Throws<WebException>(() => bare.GetText());
+            Assert.Equal("404", bare.ErrorCode);
         }
         finally
         {
