@@ -16,7 +16,7 @@ internal abstract class BucketCache<T>
         this.empty = empty;
     }
 
-    public void f(AccountBase account, string bucket, T value)
+    public void Store(AccountBase account, string bucket, T value)
     {
         lock (items)
         {
@@ -30,7 +30,7 @@ internal abstract class BucketCache<T>
         }
     }
 
-    public void g(AccountBase account, string bucket)
+    public void Remove(AccountBase account, string bucket)
     {
         lock (items)
         {

@@ -31,9 +31,9 @@ internal sealed class ChoiceLoadStep : JobBase
 			return;
 		}
 		base.Begin();
-		// The parsed choice is passed to ht.b.f keyed by Account and the bucket after every load.
+		// The parsed choice is passed to ChoiceCache.Instance.Store keyed by Account and the bucket after every load.
 		this.Choice = ChoiceSetting.FromXml(base.GetText(null, null));
-		ht.b.f(this.Account, this.BucketName,
+		ChoiceCache.Instance.Store(this.Account, this.BucketName,
 			this.Choice.choice);
 		base.LogSummary(ResourceLoader.LookupString(50343) + this.BucketName + ResourceLoader.LookupString(49996) +
 			ChoiceMap.Instance[this.Choice.choice] + ResourceLoader.LookupString(49780));

@@ -23,8 +23,8 @@ internal sealed class ChoiceSaveStep : JobBase
 		}
 		base.Begin();
 		base.PutText(this.setting.ToMarkup(), null);
-		// Passed to ht.b.f only after PutText returns, so a failed write leaves that record unchanged.
-		ht.b.f(this.Account, this.BucketName, this.setting.choice);
+		// Passed to ChoiceCache.Instance.Store only after PutText returns, so a failed write leaves that record unchanged.
+		ChoiceCache.Instance.Store(this.Account, this.BucketName, this.setting.choice);
 		base.LogSummary(ResourceLoader.LookupString(50226) + this.BucketName + ResourceLoader.LookupString(50033) +
 			ChoiceMap.Instance[this.setting.choice] + ResourceLoader.LookupString(50044));
 	}

@@ -56,7 +56,7 @@ internal sealed class DownloadRequest : JobBase
         return ResourceLoader.LookupString(55058) + BucketName;
     }
 
-    public iz Result { get; private set; } = new iz();
+    public ObjectLockSetting Result { get; private set; } = new ObjectLockSetting();
 
     public DownloadRequest(string bucketName)
     {
@@ -70,7 +70,7 @@ internal sealed class DownloadRequest : JobBase
         Begin();
         try
         {
-            Result = iz.b(GetText());
+            Result = ObjectLockSetting.FromXml(GetText());
         }
         catch (System.Net.WebException exception)
         {
@@ -79,7 +79,7 @@ internal sealed class DownloadRequest : JobBase
             // A WebException is swallowed only when the service error code matches the tolerated
             // value, or when the provider is a CompatibleProvider answering 400 Bad Request;
             // anything else is rethrown. A swallowed error leaves Result at its prior value (a
-            // fresh iz by default), and that value is still cached and reported below.
+            // fresh ObjectLockSetting by default), and that value is still cached and reported below.
             if (ResourceLoader.LookupString(55240) != ErrorCode && !(Account is CompatibleProvider && isBadRequest))
             {
                 throw;
@@ -87,21 +87,21 @@ internal sealed class DownloadRequest : JobBase
         }
         // Caching runs after the try block so tolerated errors also overwrite the local cache with
         // the fallback result.
-        ItemLoader.b.f(Account, BucketName, Result);
-        LogSummary(ResourceLoader.LookupString(55192) + BucketName + ResourceLoader.LookupString(54869) + FirstTextConverter.Instance[Result.bct] + ResourceLoader.LookupString(54864));
+        ItemLoader.Instance.Store(Account, BucketName, Result);
+        LogSummary(ResourceLoader.LookupString(55192) + BucketName + ResourceLoader.LookupString(54869) + FirstTextConverter.Instance[Result.LockEnabled] + ResourceLoader.LookupString(54864));
     }
 }
 
 internal sealed class UploadRequest : JobBase
 {
-    private readonly iz configuration;
+    private readonly ObjectLockSetting configuration;
 
     protected override string Label()
     {
         return ResourceLoader.LookupString(55008) + BucketName;
     }
 
-    public UploadRequest(string bucketName, iz configuration)
+    public UploadRequest(string bucketName, ObjectLockSetting configuration)
     {
         BucketName = bucketName;
         SetSubresource(ResourceLoader.LookupString(54944));
@@ -112,19 +112,19 @@ internal sealed class UploadRequest : JobBase
     {
         if (IsCancelled) return;
         Begin();
-        PutText(configuration.a());
+        PutText(configuration.ToXml());
         // The local cache is updated only after PutText() returns, so a failed upload leaves the cached
         // setting unchanged.
-        ItemLoader.b.f(Account, BucketName, configuration);
+        ItemLoader.Instance.Store(Account, BucketName, configuration);
         LogSummary(ResourceLoader.LookupString(54547) + BucketName);
     }
 }
 
 internal sealed class ItemRequest : JobBase
 {
-    private jh result;
+    private RetentionSetting result;
 
-    public jh Result
+    public RetentionSetting Result
     {
         get { return result; }
         private set { result = value; }
@@ -143,7 +143,7 @@ internal sealed class ItemRequest : JobBase
         else return;
         try
         {
-            Result = jh.b(GetText());
+            Result = RetentionSetting.FromXml(GetText());
         }
         catch (System.Net.WebException exception)
         {
@@ -161,7 +161,7 @@ internal sealed class ItemRequest : JobBase
 
 internal sealed class UpdateRequest : JobBase
 {
-    public jh Target;
+    public RetentionSetting Target;
 
     protected override string Label()
     {
@@ -174,7 +174,7 @@ internal sealed class UpdateRequest : JobBase
         if (!IsCancelled) Begin();
         else return;
         // Target must be assigned before Execute; it is a public field with no default.
-        PutText(Target.a());
+        PutText(Target.ToXml());
         LogSummary(ResourceLoader.LookupString(44383) + BucketName +
            ResourceLoader.LookupString(44478) + ObjectKey +
            ResourceLoader.LookupString(44476));
@@ -286,7 +286,7 @@ internal sealed class LevelRequest : JobBase
             // which is then cached and reported as if read from the service.
             if (ResourceLoader.LookupString(42009) != ErrorCode) throw;
         }
-        hm.b.f(Account, BucketName, Level);
+        OwnershipLevelCache.Instance.Store(Account, BucketName, Level);
         LogSummary(ResourceLoader.LookupString(42232) + BucketName +
            ResourceLoader.LookupString(42188) + LevelTable.Instance[Level] + ResourceLoader.LookupString(42187));
     }

@@ -26,7 +26,7 @@ internal sealed class DeleteTask : JobBase
 
         Begin();
         DeleteText(null);
-        hn.b.g(Account, BucketName);
+        FeatureFlagsCache.Instance.Remove(Account, BucketName);
         LogSummary(ResourceLoader.LookupString(41758) + BucketName);
     }
 }

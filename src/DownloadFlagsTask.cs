@@ -33,7 +33,7 @@ internal sealed class DownloadFlagsTask : JobBase
                 throw;
             }
         }
-        hn.b.f(Account, BucketName, Result);
+        FeatureFlagsCache.Instance.Store(Account, BucketName, Result);
         LogSummary(ResourceLoader.LookupString(52593) + BucketName);
     }
 }

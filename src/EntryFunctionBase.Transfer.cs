@@ -138,7 +138,7 @@ internal abstract class ArgumentParser : ConsoleRunner
     {
         // The summary is computed before the tree walk but logged after it, below an 80-character
         // divider.
-        string summary = um.g(source, destination, moveFiles, null);
+        string summary = TransferSummary.Describe(source, destination, moveFiles, null);
         if (!moveFiles)
         {
             PrintTree(source);
@@ -257,7 +257,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         AutoResetEvent done = new AutoResetEvent(false);
         uint result = 0u;
         WorkerPool pool = new WorkerPool(1);
-        ui job = new ui(node, attributes);
+        LocalScanJob job = new LocalScanJob(node, attributes);
         job.StatusChanged += (sender, e) => WriteStatus((sender as JobBase).Description);
         job.Completed = delegate (object sender, EventArgs e)
         {
@@ -279,7 +279,7 @@ internal abstract class ArgumentParser : ConsoleRunner
     {
         AutoResetEvent done = new AutoResetEvent(false);
         uint result = 0u;
-        new WorkerPool(1).Dispatch(new uh(node, attributes, folder, caption)
+        new WorkerPool(1).Dispatch(new RemoteScanJob(node, attributes, folder, caption)
         {
             Completed = delegate (object sender, EventArgs e)
             {
@@ -305,7 +305,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         AutoResetEvent done = new AutoResetEvent(false);
         uint result = 0u;
         WorkerPool pool = StateBindings.FourthState;
-        uj job = new uj(source, destination, attributes)
+        TreeCompareJob job = new TreeCompareJob(source, destination, attributes)
         {
             Counter = new ValidationCache
             {
@@ -362,7 +362,7 @@ internal abstract class ArgumentParser : ConsoleRunner
         List<Tuple<string, string>> changes = new List<Tuple<string, string>>();
         bool failed = false;
         AutoResetEvent done = new AutoResetEvent(false);
-        ul run = new ul(source, destination, record, folder)
+        TreeTransferJob run = new TreeTransferJob(source, destination, record, folder)
         {
             Completed = delegate (object sender, EventArgs e)
             {

@@ -10,7 +10,7 @@ internal sealed class ItemListLoadStep : JobBase
 		return ResourceLoader.LookupString(52486) + this.BucketName;
 	}
 
-	public rg[] Items
+	public BucketConfigItem[] Items
 	{
 		get
 		{
@@ -29,25 +29,25 @@ internal sealed class ItemListLoadStep : JobBase
 			return;
 		}
 		base.Begin();
-		rh page = new rh();
-		List<rg> list = new List<rg>();
+		BucketConfigPage page = new BucketConfigPage();
+		List<BucketConfigItem> list = new List<BucketConfigItem>();
 		// Each pass after the first sends the previous page's c value as a parameter.
 		do
 		{
-			if (!string.IsNullOrEmpty(page.c))
+			if (!string.IsNullOrEmpty(page.ContinuationToken))
 			{
-				base.SetParameter(ResourceLoader.LookupString(52672), page.c);
+				base.SetParameter(ResourceLoader.LookupString(52672), page.ContinuationToken);
 			}
 			// -1 is passed to GetText as is; each page's items are appended in order.
-			page = rh.a(base.GetText(-1, null));
-			list.AddRange(page.d);
+			page = BucketConfigPage.Parse(base.GetText(-1, null));
+			list.AddRange(page.Items);
 		}
-		while (page.blx && !this.IsStopping);
+		while (page.IsTruncated && !this.IsStopping);
 		this.Items = list.ToArray();
 		// The count reported is the total across all pages fetched.
-		string message = string.Format(ResourceLoader.LookupString(52266), this.Items.Count<rg>()) + ResourceLoader.LookupString(52474) + this.BucketName;
+		string message = string.Format(ResourceLoader.LookupString(52266), this.Items.Count<BucketConfigItem>()) + ResourceLoader.LookupString(52474) + this.BucketName;
 		base.LogSummary(message);
 	}
 
-	private rg[] items;
+	private BucketConfigItem[] items;
 }

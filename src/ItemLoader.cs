@@ -1,11 +1,11 @@
 /// <summary>
 /// Each bucket's object lock document.
 /// </summary>
-internal sealed class ItemLoader : BucketCache<iz>
+internal sealed class ItemLoader : BucketCache<ObjectLockSetting>
 {
-    public static readonly ItemLoader b = new ItemLoader();
+    public static readonly ItemLoader Instance = new ItemLoader();
 
-    private ItemLoader() : base(() => new iz())
+    private ItemLoader() : base(() => new ObjectLockSetting())
     {
     }
 }

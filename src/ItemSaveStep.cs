@@ -1,7 +1,7 @@
 // ReSharper disable once CheckNamespace
 internal sealed class ItemSaveStep : JobBase
 {
-	private readonly rg item;
+	private readonly BucketConfigItem item;
 
 	protected override string Label()
 	{
@@ -15,8 +15,8 @@ internal sealed class ItemSaveStep : JobBase
 			return;
 		}
 		base.Begin();
-		// The body comes from item.a(); the log names the item through item.c().
-		base.PutText(this.item.a(), null);
-		base.LogSummary(ResourceLoader.LookupString(52090) + this.BucketName + ResourceLoader.LookupString(52180) + this.item.c() + ResourceLoader.LookupString(50864));
+		// The body comes from item.GetXml(); the log names the item through item.GetId().
+		base.PutText(this.item.GetXml(), null);
+		base.LogSummary(ResourceLoader.LookupString(52090) + this.BucketName + ResourceLoader.LookupString(52180) + this.item.GetId() + ResourceLoader.LookupString(50864));
 	}
 }

@@ -92,8 +92,8 @@ internal static class ItemSyncHelper
         {
             return;
         }
-        unpinned = tokens.Where(token => !sq.a(token.Key)).ToArray();
-        pinned = tokens.Where(token => sq.a(token.Key)).ToArray();
+        unpinned = tokens.Where(token => !XmlKeyCheck.HasNonXmlChar(token.Key)).ToArray();
+        pinned = tokens.Where(token => XmlKeyCheck.HasNonXmlChar(token.Key)).ToArray();
     }
 
     private static void OnItemDone(object sender, EventArgs e)
@@ -105,7 +105,7 @@ internal static class ItemSyncHelper
         }
     }
 
-    public static bool TryOpen(BucketEntry entry, fz filter, AutoReleaseRefCounted tracker = null)
+    public static bool TryOpen(BucketEntry entry, ItemConfirmHandler filter, AutoReleaseRefCounted tracker = null)
     {
         // A missing entry, or one with no bucket, is logged and refused without touching the
         // counter.
@@ -136,7 +136,7 @@ internal static class ItemSyncHelper
         // Taken before enqueueing so the release cannot fire before the command has run.
         counter.Acquire();
 
-        ig command = new ig(entry);
+        DeleteBucketTask command = new DeleteBucketTask(entry);
         command.Counter = counter;
         StateBindings.FourthState.EnqueueWithHandler(command, OnItemClosed);
         LogWriter.Flush();
@@ -146,8 +146,8 @@ internal static class ItemSyncHelper
     public static void OnItemClosed(object sender, EventArgs e)
     {
         JobBase job = sender as JobBase;
-        // Only ig jobs that have IsFailed set go on to report.
-        if (job == null || !job.IsFailed || !(job is ig))
+        // Only DeleteBucketTask jobs that have IsFailed set go on to report.
+        if (job == null || !job.IsFailed || !(job is DeleteBucketTask))
         {
             return;
         }

@@ -46,22 +46,22 @@ internal static class ItemTransfer
             counter.Acquire();
         }
 
-        il transfer;
+        DownloadJobBase transfer;
         if (!useParts)
         {
-            transfer = new im(source, token, path, null);
+            transfer = new SingleDownloadJob(source, token, path, null);
             transfer.Completed = handler ?? new EventHandler(OnTransferDone);
         }
         else
         {
-            io partTransfer = new io(source, token, path, 0L, null);
+            RangedDownloadJob partTransfer = new RangedDownloadJob(source, token, path, 0L, null);
             partTransfer.Completed = handler ?? new EventHandler(OnTransferDone);
             transfer = partTransfer;
         }
 
         transfer.Account = account;
         transfer.Counter = counter;
-        transfer.bbd = modified;
+        transfer.ModifiedTime = modified;
         StateBindings.ThirdState.Dispatch(transfer);
         return transfer;
     }

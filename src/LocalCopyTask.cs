@@ -481,7 +481,7 @@ internal abstract class LocalCopyTask : ProgressCopier
     {
         // Checksums are only sent for buckets whose settings ask for them. With no target path, a
         // fixed header value is sent.
-        if (!ItemLoader.b.Lookup(Account, BucketName).bct)
+        if (!ItemLoader.Instance.Lookup(Account, BucketName).LockEnabled)
             return;
         if (string.IsNullOrEmpty(TargetPath))
         {

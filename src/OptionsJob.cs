@@ -22,7 +22,7 @@ sealed class OptionsJob : JobBase
         // Missing elements in the response leave Mode at 2 and Enabled false, and that value is
         // what gets cached.
         this.Options = DisplayMode.FromXml(this.GetText(null, null));
-        CacheRegistry.Lookup.f(this.Account, BucketName, this.Options);
+        CacheRegistry.Lookup.Store(this.Account, BucketName, this.Options);
         this.LogSummary(string.Format(ResourceLoader.LookupString(81296), BucketName, this.Options));
     }
 }

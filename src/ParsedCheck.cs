@@ -14,7 +14,7 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
     /// <summary>
     /// Throws if Execute has not set _result, including after the tolerated error.
     /// </summary>
-    public bool IsEnabled => _result.Flagged && !ItemLoader.b.Lookup(Account, BucketName).bct;
+    public bool IsEnabled => _result.Flagged && !ItemLoader.Instance.Lookup(Account, BucketName).LockEnabled;
 
     public override void Execute()
     {

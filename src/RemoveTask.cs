@@ -14,7 +14,7 @@ internal sealed class RemoveTask : JobBase {
 
         Begin();
         DeleteText(null);
-        hm.b.g(Account, BucketName);
+        OwnershipLevelCache.Instance.Remove(Account, BucketName);
         LogSummary(ResourceLoader.LookupString(41867) + BucketName);
     }
 }

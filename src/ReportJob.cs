@@ -25,7 +25,7 @@ sealed class ReportJob : SyncJob
         this.PutText(this._mode.Describe(Enabled), null);
         // Cached only after content is sent and not cancelled, so the cache reflects what was
         // written.
-        CacheRegistry.Lookup.f(this.Account, BucketName, this._mode);
+        CacheRegistry.Lookup.Store(this.Account, BucketName, this._mode);
         this.LogSummary(string.Format(ResourceLoader.LookupString(81577), BucketName, this._mode));
     }
 }

@@ -214,15 +214,15 @@ internal sealed class ObjectSyncCommand : JobBase {
 
     public override void Execute() {
         if (IsCancelled) return;
-        Begin(); hp.b.f(Account, BucketName, targetKey);
-        if (options.a.bct) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
+        Begin(); RegionCache.Instance.Store(Account, BucketName, targetKey);
+        if (options.a.LockEnabled) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
         if (!options.b) SetHeader(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
         // A changed endpoint passes a value built from the target key; otherwise null is passed.
-        if (Account.IsEndpointChanged(targetKey)) PutText(ro.a(targetKey));else PutText(null);
+        if (Account.IsEndpointChanged(targetKey)) PutText(CreateBucketBody.Build(targetKey));else PutText(null);
         LogSummary(ResourceLoader.LookupString(55416) + BucketName + ResourceLoader.LookupString(55389) + targetKey);
         // The delete and upload follow-ups run after the main work and are queued through
         // WorkerPool, which is given each task.
         if (!options.c) WorkerPool.TryExecute(new DeleteTask(BucketName));
-        if (options.a.bct) { if (options.a.e) { WorkerPool.TryExecute(new UploadRequest(BucketName, options.a)); } }
+        if (options.a.LockEnabled) { if (options.a.HasDefaultRetention) { WorkerPool.TryExecute(new UploadRequest(BucketName, options.a)); } }
     }
 }

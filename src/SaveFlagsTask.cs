@@ -18,7 +18,7 @@ internal sealed class SaveFlagsTask : JobBase
 
         Begin();
         PutText(flags.Describe(), null);
-        hn.b.f(Account, BucketName, flags);
+        FeatureFlagsCache.Instance.Store(Account, BucketName, flags);
         LogSummary(ResourceLoader.LookupString(43455) + BucketName);
     }
 }

@@ -4,7 +4,7 @@
 /// </summary>
 internal sealed class TaskOptions
 {
-    public iz a = new iz();
+    public ObjectLockSetting a = new ObjectLockSetting();
 
     public bool b;
 

@@ -323,8 +323,8 @@ internal abstract class TransferJobBase : LocalCopyTask
     {
         this.WriteHeader();
 
-        string sourceLocation = hp.b.Lookup(this.Account, this.SourcePath2);
-        string targetLocation = hp.b.Lookup(this.Account, this.BucketName);
+        string sourceLocation = RegionCache.Instance.Lookup(this.Account, this.SourcePath2);
+        string targetLocation = RegionCache.Instance.Lookup(this.Account, this.BucketName);
 
         // These headers are added only when both buckets resolve to the same location.
         if (sourceLocation == targetLocation)

@@ -1,5 +1,5 @@
 /// <summary>
-/// Reads one bucket value, preferring the cached copy in hp and filling the cache on a miss.
+/// Reads one bucket value, preferring the cached copy in RegionCache and filling the cache on a miss.
 /// </summary>
 internal sealed class XmlValueRead : JobBase
 {
@@ -21,8 +21,8 @@ internal sealed class XmlValueRead : JobBase
         Begin();
 
         // The cache is checked first, so a cached value is never re-fetched.
-        Value = hp.b.Lookup(Account, BucketName) != null
-            ? hp.b.Lookup(Account, BucketName)
+        Value = RegionCache.Instance.Lookup(Account, BucketName) != null
+            ? RegionCache.Instance.Lookup(Account, BucketName)
             : XmlLoader.Load(GetText()).InnerText;
 
         // A null or empty read falls back to the account's default bucket.
@@ -33,9 +33,9 @@ internal sealed class XmlValueRead : JobBase
 
         // The value cached is the one after the default fallback but before the substitution
         // below.
-        if (hp.b.Lookup(Account, BucketName) == null)
+        if (RegionCache.Instance.Lookup(Account, BucketName) == null)
         {
-            hp.b.f(Account, BucketName, Value);
+            RegionCache.Instance.Store(Account, BucketName, Value);
         }
 
         // One looked-up value is swapped for another only in the reported Value, never in the

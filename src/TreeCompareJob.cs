@@ -5,12 +5,12 @@ using System.Linq;
 /// Compares the scanned trees and sets each entry's State (see FsNode). Entries already marked
 /// unreadable or registered by the planner keep their mark.
 /// </summary>
-internal sealed class uj : JobBase2
+internal sealed class TreeCompareJob : JobBase2
 {
     private readonly FsNode source;
     private readonly FsNode target;
 
-    public uj(FsNode source, FsNode target, EntryAttributes attributes) : base(attributes, null, null)
+    public TreeCompareJob(FsNode source, FsNode target, EntryAttributes attributes) : base(attributes, null, null)
     {
         this.source = source;
         this.target = target;

@@ -1,9 +1,9 @@
 /// <summary>
 /// The body that creates a bucket in a given region.
 /// </summary>
-internal static class ro
+internal static class CreateBucketBody
 {
-    public static string a(string region)
+    public static string Build(string region)
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97135));
         document.Root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;

@@ -5,11 +5,11 @@ using System;
 /// content hash from the listing cache while its size and time still match. folder and caption
 /// name the cache (a subfolder per definition, a file per side).
 /// </summary>
-internal sealed class uh : JobBase2
+internal sealed class RemoteScanJob : JobBase2
 {
     private readonly LeafNode root;
 
-    public uh(FsNode node, EntryAttributes attributes, string folder, string caption) : base(attributes, folder, caption)
+    public RemoteScanJob(FsNode node, EntryAttributes attributes, string folder, string caption) : base(attributes, folder, caption)
     {
         this.root = (LeafNode)node;
         this.root.IsDirectory = true;

@@ -5,9 +5,9 @@ using System.Xml;
 /// A bucket's object lock document: whether locking is on, and the default retention rule (mode
 /// through ResultKindTable, and a period in days or years) given to new objects.
 /// </summary>
-internal sealed class iz
+internal sealed class ObjectLockSetting
 {
-    public bool bct;
+    public bool LockEnabled;
 
     private int mode;
 
@@ -18,7 +18,7 @@ internal sealed class iz
     /// <summary>
     /// True when the document carries a default retention rule.
     /// </summary>
-    public bool e
+    public bool HasDefaultRetention
     {
         get
         {
@@ -26,15 +26,15 @@ internal sealed class iz
         }
     }
 
-    public string a()
+    public string ToXml()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97101));
         XmlElement root = document.Root;
-        if (bct)
+        if (LockEnabled)
         {
             root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97102))).InnerText = ResourceLoader.LookupString(97103);
         }
-        if (e)
+        if (HasDefaultRetention)
         {
             XmlNode retention = root.AppendChild(document.CreateElement(ResourceLoader.LookupString(42098)))
                 .AppendChild(document.CreateElement(ResourceLoader.LookupString(97104)));
@@ -53,12 +53,12 @@ internal sealed class iz
         return document.OuterXml;
     }
 
-    public static iz b(string xml)
+    public static ObjectLockSetting FromXml(string xml)
     {
         XmlElement root = XmlLoader.Parse(xml).Root;
-        iz result = new iz();
+        ObjectLockSetting result = new ObjectLockSetting();
         XmlElement enabled = root[ResourceLoader.LookupString(97102)];
-        result.bct = enabled != null && string.Equals(enabled.InnerText, ResourceLoader.LookupString(97103), StringComparison.OrdinalIgnoreCase);
+        result.LockEnabled = enabled != null && string.Equals(enabled.InnerText, ResourceLoader.LookupString(97103), StringComparison.OrdinalIgnoreCase);
         XmlElement rule = root[ResourceLoader.LookupString(42098)];
         XmlElement retention = rule == null ? null : rule[ResourceLoader.LookupString(97104)];
         if (retention != null)

@@ -1,14 +1,14 @@
 /// <summary>
 /// Deletes the entry's bucket; a bucket that still holds objects makes it fail.
 /// </summary>
-internal sealed class ig : JobBase
+internal sealed class DeleteBucketTask : JobBase
 {
     protected override string Label()
     {
         return ResourceLoader.LookupString(97137) + BucketName;
     }
 
-    public ig(BucketEntry entry)
+    public DeleteBucketTask(BucketEntry entry)
     {
         BucketName = entry.Bucket;
     }

@@ -3,9 +3,9 @@ using System.IO;
 /// <summary>
 /// Downloads an object with one request.
 /// </summary>
-internal sealed class im : il
+internal sealed class SingleDownloadJob : DownloadJobBase
 {
-    public im(string bucket, SessionToken token, string path, string region)
+    public SingleDownloadJob(string bucket, SessionToken token, string path, string region)
         : base(bucket, token, path)
     {
     }

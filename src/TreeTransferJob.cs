@@ -7,14 +7,14 @@ using System.Threading;
 /// or server-side copy by PlatformIndex), makes the folders, and deletes the destination entries
 /// the planner registered. A file that fails is raised through ErrorRaised and the run goes on.
 /// </summary>
-internal sealed class ul : JobBase2
+internal sealed class TreeTransferJob : JobBase2
 {
     private readonly FsNode source;
     private readonly FsNode target;
     private readonly ResultRecord record;
     private PageCache cache;
 
-    public ul(FsNode source, FsNode target, ResultRecord record, string folder) : base(record.options, folder, ResourceLoader.LookupString(19873))
+    public TreeTransferJob(FsNode source, FsNode target, ResultRecord record, string folder) : base(record.options, folder, ResourceLoader.LookupString(19873))
     {
         this.source = source;
         this.target = target;

@@ -5,11 +5,11 @@ using System;
 /// folder that does not exist yet gives an empty tree; an entry that cannot be read is kept,
 /// marked unreadable, and the scan goes on.
 /// </summary>
-internal sealed class ui : JobBase2
+internal sealed class LocalScanJob : JobBase2
 {
     private readonly FsNode root;
 
-    public ui(FsNode node, EntryAttributes attributes) : base(attributes, null, null)
+    public LocalScanJob(FsNode node, EntryAttributes attributes) : base(attributes, null, null)
     {
         this.root = node;
         this.root.IsDirectory = true;

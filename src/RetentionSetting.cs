@@ -4,13 +4,13 @@ using System.Xml;
 /// <summary>
 /// An object's retention document: the mode through ResultKindTable and the date it is kept until.
 /// </summary>
-internal sealed class jh
+internal sealed class RetentionSetting
 {
     private int mode;
 
     private DateTime until = DateTime.MinValue;
 
-    public string a()
+    public string ToXml()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97108));
         XmlElement root = document.Root;
@@ -23,10 +23,10 @@ internal sealed class jh
         return document.OuterXml;
     }
 
-    public static jh b(string xml)
+    public static RetentionSetting FromXml(string xml)
     {
         XmlElement root = XmlLoader.Parse(xml).Root;
-        return new jh
+        return new RetentionSetting
         {
             mode = root.GetChildValue(ResourceLoader.LookupString(97105), text => ResultKindTable.Instance[text]),
             until = root.GetChildDateTime(ResourceLoader.LookupString(97109))

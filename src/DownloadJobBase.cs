@@ -4,15 +4,15 @@ using System.Net;
 
 /// <summary>
 /// Base of the download jobs: one object of a bucket into a local file, written under a temporary
-/// name and moved into place when whole; the file then takes bbd as its date, else the object's.
+/// name and moved into place when whole; the file then takes ModifiedTime as its date, else the object's.
 /// </summary>
-internal abstract class il : ProgressCopier
+internal abstract class DownloadJobBase : ProgressCopier
 {
-    public DateTime? bbd;
+    public DateTime? ModifiedTime;
 
     protected readonly SessionToken Item;
 
-    protected il(string bucket, SessionToken token, string path)
+    protected DownloadJobBase(string bucket, SessionToken token, string path)
     {
         BucketName = bucket;
         ObjectKey = token.Key;
@@ -58,7 +58,7 @@ internal abstract class il : ProgressCopier
             return;
         }
         LongPathFile.MoveFile(TempPath, TargetPath);
-        LongPathFile.SetLastWriteTime(TargetPath, bbd ?? Item.Expires);
+        LongPathFile.SetLastWriteTime(TargetPath, ModifiedTime ?? Item.Expires);
         LogSummary(ObjectKey + " -> " + TargetPath);
     }
 }

@@ -1,4 +1,4 @@
 /// <summary>
 /// Filter asked before an item is opened; false refuses the item.
 /// </summary>
-internal delegate bool fz(object sender, ItemEventArgs e);
+internal delegate bool ItemConfirmHandler(object sender, ItemEventArgs e);

@@ -3,12 +3,12 @@ using System.Xml;
 /// <summary>
 /// Keys that a batch delete cannot carry, since its request body is XML.
 /// </summary>
-internal static class sq
+internal static class XmlKeyCheck
 {
     /// <summary>
     /// True when the key holds a character that XML cannot hold, so it must be deleted on its own.
     /// </summary>
-    public static bool a(string key)
+    public static bool HasNonXmlChar(string key)
     {
         for (int index = 0; index < key.Length; index++)
         {

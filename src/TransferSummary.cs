@@ -4,9 +4,9 @@ using System.Text;
 /// The summary printed before the y/n prompt: what the transfer will copy, leave out and find
 /// only in the destination, counted on files; without brief, one line for each such file first.
 /// </summary>
-internal static class um
+internal static class TransferSummary
 {
-    public static string g(FsNode source, FsNode target, bool brief, StringBuilder text)
+    public static string Describe(FsNode source, FsNode target, bool brief, StringBuilder text)
     {
         StringBuilder builder = text ?? new StringBuilder();
         long[] counts = new long[7];

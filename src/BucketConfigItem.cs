@@ -3,7 +3,7 @@ using System.Xml;
 /// <summary>
 /// One configuration item of a bucket listing, kept as the element it was read from.
 /// </summary>
-internal sealed class rg
+internal sealed class BucketConfigItem
 {
     private string xml;
 
@@ -12,20 +12,20 @@ internal sealed class rg
     /// <summary>
     /// The item's element as a document of its own, the body that saves it.
     /// </summary>
-    public string a()
+    public string GetXml()
     {
         return this.xml;
     }
 
-    public string c()
+    public string GetId()
     {
         return this.id;
     }
 
-    public static rg b(XmlNode node)
+    public static BucketConfigItem FromXml(XmlNode node)
     {
         XmlElement idElement = node[ResourceLoader.LookupString(97112)];
-        return new rg
+        return new BucketConfigItem
         {
             xml = node.OuterXml,
             id = (idElement != null) ? idElement.InnerText : null

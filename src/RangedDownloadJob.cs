@@ -5,11 +5,11 @@ using System.IO;
 /// Downloads a large object in ranged parts of the multipart size, one request a part, from
 /// offset on.
 /// </summary>
-internal sealed class io : il
+internal sealed class RangedDownloadJob : DownloadJobBase
 {
     private readonly long offset;
 
-    public io(string bucket, SessionToken token, string path, long offset, string region)
+    public RangedDownloadJob(string bucket, SessionToken token, string path, long offset, string region)
         : base(bucket, token, path)
     {
         this.offset = offset;
