@@ -51,7 +51,7 @@ internal sealed class ContentRequest : JobBase, INamedFlag
 	{
 		this.BucketName = path;
 		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
-		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
+		base.VersionId = ((bucketRegion != null) ? bucketRegion.Label : null);
 	}
 
 	public override void Execute()

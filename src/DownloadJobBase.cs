@@ -16,7 +16,7 @@ internal abstract class DownloadJobBase : ProgressCopier
     {
         BucketName = bucket;
         ObjectKey = token.Key;
-        bu_ = token.Label;
+        VersionId = token.Label;
         TargetPath = path;
         TotalBytes = token.Revision > 0L ? token.Revision : -1L;
         Item = token;

@@ -12,26 +12,26 @@ internal sealed class FetchState
     /// <summary>
     /// More pages follow.
     /// </summary>
-    public bool i;
+    public bool IsTruncated;
 
     /// <summary>
     /// The cursor of the next page.
     /// </summary>
-    public string c;
+    public string Cursor;
 
     /// <summary>
     /// The cursor came under the continuation name, so the next request sends it under that name.
     /// </summary>
-    public bool j;
+    public bool UsesContinuation;
 
-    public static FetchState a(string xml)
+    public static FetchState Parse(string xml)
     {
         XmlElement root = XmlLoader.Parse(xml).Root;
         FetchState state = new FetchState();
-        state.i = root[ResourceLoader.LookupString(66237)] != null && bool.Parse(root[ResourceLoader.LookupString(66237)].InnerText);
-        state.j = root[ResourceLoader.LookupString(42321)] != null;
-        XmlElement cursor = state.j ? root[ResourceLoader.LookupString(42321)] : root[ResourceLoader.LookupString(42326)];
-        state.c = cursor == null ? null : cursor.InnerText;
+        state.IsTruncated = root[ResourceLoader.LookupString(66237)] != null && bool.Parse(root[ResourceLoader.LookupString(66237)].InnerText);
+        state.UsesContinuation = root[ResourceLoader.LookupString(42321)] != null;
+        XmlElement cursor = state.UsesContinuation ? root[ResourceLoader.LookupString(42321)] : root[ResourceLoader.LookupString(42326)];
+        state.Cursor = cursor == null ? null : cursor.InnerText;
         state.Items = root.ChildNodes.Cast<XmlNode>()
             .Where(node => node.Name == ResourceLoader.LookupString(66209))
             .Select(node => SessionToken.FromXml(node))

@@ -1,16 +1,16 @@
 /// <summary>
-/// Makes sure the directory in bv_ exists.
+/// Makes sure the directory in LocalPath exists.
 /// </summary>
 internal sealed class FileEnsureTask : FileTask
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(73717) + bv_;
+        return ResourceLoader.LookupString(73717) + LocalPath;
     }
 
     public FileEnsureTask(string path)
     {
-        bv_ = path;
+        LocalPath = path;
     }
 
     public override void Execute()
@@ -18,26 +18,26 @@ internal sealed class FileEnsureTask : FileTask
 		if(IsCancelled == false)
 		{
 			Begin();
-			if(LongPathFile.DirectoryExists(bv_))
+			if(LongPathFile.DirectoryExists(LocalPath))
 			{
-				LogSummary(ResourceLoader.LookupString(70002) + bv_);
+				LogSummary(ResourceLoader.LookupString(70002) + LocalPath);
 			}
 			else
 			{
 				// The result of this call is not used. Existence is checked again afterwards, and
 				// the task fails if the directory is still missing.
-				LongPathFile.CanCreateDirectory(bv_);
-				if(LongPathFile.DirectoryExists(bv_) == false)
+				LongPathFile.CanCreateDirectory(LocalPath);
+				if(LongPathFile.DirectoryExists(LocalPath) == false)
 				{
-					throw new System.Exception(ResourceLoader.LookupString(69992) + bv_);
+					throw new System.Exception(ResourceLoader.LookupString(69992) + LocalPath);
 				}
-				LogSummary(ResourceLoader.LookupString(69958) + bv_);
+				LogSummary(ResourceLoader.LookupString(69958) + LocalPath);
 			}
 		}
 	}
 
     public override string ToString()
     {
-        return ResourceLoader.LookupString(69917) + bv_;
+        return ResourceLoader.LookupString(69917) + LocalPath;
     }
 }

@@ -1,16 +1,16 @@
 /// <summary>
-/// Deletes the path in bv_: a whole tree for a directory, otherwise a single file.
+/// Deletes the path in LocalPath: a whole tree for a directory, otherwise a single file.
 /// </summary>
 internal sealed class FileToggleTask : FileTask
 {
     protected override string Label()
     {
-        return ResourceLoader.LookupString(57479) + bv_;
+        return ResourceLoader.LookupString(57479) + LocalPath;
     }
 
     public FileToggleTask(string path)
     {
-        bv_ = path;
+        LocalPath = path;
     }
 
     public override void Execute()
@@ -18,20 +18,20 @@ internal sealed class FileToggleTask : FileTask
 		if(IsCancelled == false)
 		{
 			Begin();
-			if(LongPathFile.IsDirectory(bv_))
+			if(LongPathFile.IsDirectory(LocalPath))
 			{
-				LongPathFile.DeleteTree(bv_);
+				LongPathFile.DeleteTree(LocalPath);
 			}
 			else
 			{
-				LongPathFile.DeleteFile(bv_);
+				LongPathFile.DeleteFile(LocalPath);
 			}
-			LogSummary(ResourceLoader.LookupString(73572) + bv_);
+			LogSummary(ResourceLoader.LookupString(73572) + LocalPath);
 		}
 	}
 
     public override string ToString()
     {
-        return ResourceLoader.LookupString(73538) + bv_;
+        return ResourceLoader.LookupString(73538) + LocalPath;
     }
 }

@@ -27,7 +27,7 @@ internal sealed class HttpFetchOperation : ProgressCopier
 		this.response = new HttpResponseData();
 		this.BucketName = bucket;
 		this.ObjectKey = ((bucketRegion != null) ? bucketRegion.Key : null);
-		base.bu_ = ((bucketRegion != null) ? bucketRegion.Label : null);
+		base.VersionId = ((bucketRegion != null) ? bucketRegion.Label : null);
 		this.fallbackEndpoint = endPoint;
 	}
 

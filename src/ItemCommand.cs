@@ -11,7 +11,7 @@ internal sealed class ItemCommand : SyncJob
 	{
 		this.BucketName = name;
 		this.ObjectKey = ((null == token) ? null : token.Key);
-		this.bu_ = ((null == token) ? null : token.Label);
+		this.VersionId = ((null == token) ? null : token.Label);
 	}
 	public override void Execute()
 	{
@@ -27,7 +27,7 @@ internal sealed class ItemCommand : SyncJob
 		{
 			SessionToken[] array = new SessionToken[]
 			{
-				new SessionToken(this.ObjectKey, this.bu_)
+				new SessionToken(this.ObjectKey, this.VersionId)
 			};
 			this.SendAndWait(this.BucketName, array);
 		}

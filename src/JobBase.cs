@@ -52,9 +52,9 @@ internal abstract class JobBase
 
     public string ObjectKey;
 
-    public string bu_;
+    public string VersionId;
 
-    public string bv_;
+    public string LocalPath;
 
     public string ErrorCode;
 
@@ -64,7 +64,7 @@ internal abstract class JobBase
 
     public long BytesDone;
 
-    public long hf;
+    public long AverageRate;
 
     public long TotalBytes = -1L;
 
@@ -440,7 +440,7 @@ internal abstract class JobBase
     /// <summary>
     /// A GET of an absolute URL that accepts the given format.
     /// </summary>
-    protected HttpWebRequest s(Uri uri, string accept, bool withHeaders)
+    protected HttpWebRequest CreateGetRequest(Uri uri, string accept, bool withHeaders)
     {
         HttpWebRequest request = CreateRequest(uri, WebRequestMethods.Http.Get, withHeaders);
         request.Accept = accept;
@@ -601,7 +601,7 @@ internal abstract class JobBase
     {
         private int running;
 
-        public bool a(Action prepare)
+        public bool TryEnter(Action prepare)
         {
             if (Interlocked.CompareExchange(ref running, 1, 0) != 0)
                 return false;
@@ -610,7 +610,7 @@ internal abstract class JobBase
             return true;
         }
 
-        public void c()
+        public void Exit()
         {
             Interlocked.Exchange(ref running, 0);
         }

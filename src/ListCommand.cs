@@ -99,7 +99,7 @@ internal sealed class ListCommand : ConsoleRunner {
 
         // Buckets carry no size or permission data, so zero and nulls are passed for those filter
         // inputs.
-        IEnumerable<MatchedEntry> buckets = command.Result.bmh
+        IEnumerable<MatchedEntry> buckets = command.Result.Buckets
             .Where(b => filter.MatchesAll(b.Name, b.CreationDate, b.Region, 0L, null, null));
         Console.WriteLine(string.Join(string.Empty, buckets.Select(b => b.Name + ResourceLoader.LookupString(14264))));
 

@@ -103,7 +103,7 @@ public static class LongPathFile
 
         return (normalized.Length < 0xF8)
             ? Directory.CreateDirectory(normalized) != null
-            : NativeFileApi.d(ToExtendedPath(normalized), IntPtr.Zero);
+            : NativeFileApi.CreateDirectory(ToExtendedPath(normalized), IntPtr.Zero);
     }
     public static bool DirectoryExists(string path)
     {
@@ -115,7 +115,7 @@ public static class LongPathFile
         if (normalized.Length < 0xF8)
             return Directory.Exists(normalized);
 
-        var attributes = NativeFileApi.e(ToExtendedPath(normalized));
+        var attributes = NativeFileApi.GetFileAttributes(ToExtendedPath(normalized));
 
         // uint.MaxValue is the attribute-query failure value, so a missing path reads as false;
         // 0x10 is the directory attribute bit.
@@ -131,7 +131,7 @@ public static class LongPathFile
         if (normalized.Length < 0xF8)
             return File.Exists(normalized);
 
-        var attributes = NativeFileApi.e(ToExtendedPath(normalized));
+        var attributes = NativeFileApi.GetFileAttributes(ToExtendedPath(normalized));
 
         // Any successful attribute value counts as existing, so on the long-path branch a
         // directory also passes this check.
@@ -148,7 +148,7 @@ public static class LongPathFile
 
             if (normalized.Length >= 0xF8)
             {
-                attributes = NativeFileApi.e(ToExtendedPath(normalized));
+                attributes = NativeFileApi.GetFileAttributes(ToExtendedPath(normalized));
 
                 // A failed attribute query (uint.MaxValue) is treated as "not a directory" rather
                 // than thrown.
@@ -210,7 +210,7 @@ public static class LongPathFile
         NativeFileApi.FindData findData;
         List<string> entries;
 
-        using (handle = NativeFileApi.r(ToExtendedPath(normalized + Path.DirectorySeparatorChar + searchPattern), out findData))
+        using (handle = NativeFileApi.FindFirstFile(ToExtendedPath(normalized + Path.DirectorySeparatorChar + searchPattern), out findData))
         {
             // An invalid handle means the first search call failed; Win32Exception with no
             // argument picks up the last Win32 error.
@@ -227,7 +227,7 @@ public static class LongPathFile
                     if (!findData.FileName.Equals(ResourceLoader.LookupString(89251)))
                         entries.Add(normalized + Path.DirectorySeparatorChar + findData.FileName);
             }
-            while (NativeFileApi.s(handle, out findData));
+            while (NativeFileApi.FindNextFile(handle, out findData));
 
             // Must be read directly after the find-next loop ends, before any other call can
             // overwrite the thread's last error.
@@ -275,7 +275,7 @@ public static class LongPathFile
 
         NativeFileApi.FileSearchHandle handle; NativeFileApi.FindData findData;
 
-        using (handle = NativeFileApi.r(ToExtendedPath(normalized + Path.DirectorySeparatorChar + searchPattern), out findData))
+        using (handle = NativeFileApi.FindFirstFile(ToExtendedPath(normalized + Path.DirectorySeparatorChar + searchPattern), out findData))
         {
             if (handle.IsInvalid)
                 throw new Win32Exception();
@@ -294,7 +294,7 @@ public static class LongPathFile
                             LastWriteTime = DateTime.FromFileTime(((long)(uint)findData.LastWriteTimeHigh << 32) | (uint)findData.LastWriteTimeLow),
                         });
             }
-            while (NativeFileApi.s(handle, out findData));
+            while (NativeFileApi.FindNextFile(handle, out findData));
 
             // The index variable is reused here to hold the last Win32 error after the loop.
             index = Marshal.GetLastWin32Error();
@@ -396,7 +396,7 @@ public static class LongPathFile
 
         // The file is opened with read sharing only to read its size; the handle is disposed
         // before returning.
-        using (var handle = NativeFileApi.g(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, FileShare.Read,
+        using (var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, FileShare.Read,
             IntPtr.Zero, FileMode.Open, FileAttributes.Normal, IntPtr.Zero))
         {
             if (handle.IsInvalid)
@@ -404,7 +404,7 @@ public static class LongPathFile
 
             long size;
 
-            if (!NativeFileApi.h(handle, out size))
+            if (!NativeFileApi.GetFileSizeEx(handle, out size))
                 throw new Win32Exception(ResourceLoader.LookupString(87692));
 
             return size;
@@ -431,7 +431,7 @@ public static class LongPathFile
         if (normalized.Length < 0xF8)
             return new FileTimes(new FileInfo(normalized));
 
-        using (var handle = NativeFileApi.g(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, FileShare.ReadWrite,
+        using (var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, FileShare.ReadWrite,
             IntPtr.Zero, FileMode.Open, FileAttributes.Normal, IntPtr.Zero))
         {
             if (handle.IsInvalid)
@@ -441,7 +441,7 @@ public static class LongPathFile
 
             // The three native FILETIME fields are filled in place by the native call, which is
             // why they are passed by ref into the struct.
-            if (!NativeFileApi.i(handle, ref times.CreationFileTime, ref times.AccessFileTime, ref times.WriteFileTime))
+            if (!NativeFileApi.GetFileTime(handle, ref times.CreationFileTime, ref times.AccessFileTime, ref times.WriteFileTime))
                 throw new Win32Exception(ResourceLoader.LookupString(87444));
 
             return times;
@@ -502,7 +502,7 @@ public static class LongPathFile
             return;
         }
 
-        using (var handle = NativeFileApi.g(ToExtendedPath(normalized), NativeFileApi.FileAccess.Write, FileShare.ReadWrite,
+        using (var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), NativeFileApi.FileAccess.Write, FileShare.ReadWrite,
             IntPtr.Zero, FileMode.Open, FileAttributes.Normal, IntPtr.Zero))
         {
             if (handle.IsInvalid)
@@ -511,15 +511,15 @@ public static class LongPathFile
             // Each time is written with its own native call, passing IntPtr.Zero for the other two
             // so those times are not touched.
             if (DateTime.MinValue != times.CreationTime)
-                if (!NativeFileApi.j(handle, ref times.CreationFileTime, IntPtr.Zero, IntPtr.Zero))
+                if (!NativeFileApi.SetFileTime(handle, ref times.CreationFileTime, IntPtr.Zero, IntPtr.Zero))
                     throw new Win32Exception(ResourceLoader.LookupString(87109));
 
             if (DateTime.MinValue != times.AccessTime)
-                if (!NativeFileApi.k(handle, IntPtr.Zero, ref times.AccessFileTime, IntPtr.Zero))
+                if (!NativeFileApi.SetFileTime(handle, IntPtr.Zero, ref times.AccessFileTime, IntPtr.Zero))
                     throw new Win32Exception(ResourceLoader.LookupString(87072));
 
             if (DateTime.MinValue != times.WriteTime)
-                if (!NativeFileApi.l(handle, IntPtr.Zero, IntPtr.Zero, ref times.WriteFileTime))
+                if (!NativeFileApi.SetFileTime(handle, IntPtr.Zero, IntPtr.Zero, ref times.WriteFileTime))
                     throw new Win32Exception(ResourceLoader.LookupString(87051));
         }
     }
@@ -546,7 +546,7 @@ public static class LongPathFile
         /// Rebuilds the 64-bit FILETIME from high b and low a. DateTime.FromFileTime returns local
         /// time.
         /// </summary>
-        private static DateTime ToDateTime(NativeFileApi.FileTimeStruct fileTime) { return DateTime.FromFileTime(((long)fileTime.b << 32) | fileTime.a); }
+        private static DateTime ToDateTime(NativeFileApi.FileTimeStruct fileTime) { return DateTime.FromFileTime(((long)fileTime.HighDateTime << 32) | fileTime.LowDateTime); }
         private static NativeFileApi.FileTimeStruct ToFileTime(DateTime time)
         {
             // MinValue maps to an all-zero struct so that unset times stay empty instead of
@@ -560,8 +560,8 @@ public static class LongPathFile
 
             return new NativeFileApi.FileTimeStruct
             {
-                a = (uint)(value & 0xFFFFFFFFL),
-                b = (uint)(value >> 32),
+                LowDateTime = (uint)(value & 0xFFFFFFFFL),
+                HighDateTime = (uint)(value >> 32),
             };
         }
 
@@ -597,7 +597,7 @@ public static class LongPathFile
 
         return (normalized.Length < 0xF8)
             ? File.GetAttributes(normalized)
-            : (FileAttributes)(int)NativeFileApi.e(ToExtendedPath(normalized));
+            : (FileAttributes)(int)NativeFileApi.GetFileAttributes(ToExtendedPath(normalized));
     }
 
     public static void SetAttributes(string path, FileAttributes attributes)
@@ -606,7 +606,7 @@ public static class LongPathFile
 
         if (normalized.Length < 0xF8)
             File.SetAttributes(normalized, attributes);
-        else if (!NativeFileApi.f(ToExtendedPath(normalized), (uint)attributes))
+        else if (!NativeFileApi.SetFileAttributes(ToExtendedPath(normalized), (uint)attributes))
             throw new Win32Exception();
     }
 
@@ -623,7 +623,7 @@ public static class LongPathFile
 
         // The native handle is opened with read and write access, but it is wrapped for write-only
         // use.
-        var handle = NativeFileApi.g(ToExtendedPath(normalized), NativeFileApi.FileAccess.GenericRead | NativeFileApi.FileAccess.GenericWrite, FileShare.Read,
+        var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), NativeFileApi.FileAccess.GenericRead | NativeFileApi.FileAccess.GenericWrite, FileShare.Read,
             IntPtr.Zero, mode, FileAttributes.Normal, IntPtr.Zero);
 
         if (handle.IsInvalid)
@@ -645,7 +645,7 @@ public static class LongPathFile
         if (normalized.Length < 0xF8)
             return new FileStream(normalized, FileMode.Open, System.IO.FileAccess.Read, share);
 
-        var handle = NativeFileApi.g(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, share,
+        var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), NativeFileApi.FileAccess.Read, share,
             IntPtr.Zero, FileMode.Open, FileAttributes.Normal, IntPtr.Zero);
 
         if (handle.IsInvalid)
@@ -684,7 +684,7 @@ public static class LongPathFile
                 break;
         }
 
-        var handle = NativeFileApi.g(ToExtendedPath(normalized), nativeAccess, share,
+        var handle = NativeFileApi.CreateFile(ToExtendedPath(normalized), nativeAccess, share,
             IntPtr.Zero, mode, FileAttributes.Normal, IntPtr.Zero);
 
         if (handle.IsInvalid)
@@ -721,7 +721,7 @@ public static class LongPathFile
         {
             File.Delete(normalized);
         }
-        else if (!NativeFileApi.m(ToExtendedPath(normalized)))
+        else if (!NativeFileApi.DeleteFile(ToExtendedPath(normalized)))
         {
             return false;
         }
@@ -741,7 +741,7 @@ public static class LongPathFile
         {
             Directory.Delete(normalized);
         }
-        else if (!NativeFileApi.n(ToExtendedPath(normalized)))
+        else if (!NativeFileApi.RemoveDirectory(ToExtendedPath(normalized)))
         {
             return false;
         }
@@ -786,7 +786,7 @@ public static class LongPathFile
 
         if (normalizedSource.Length >= 0xF8 || normalizedDestination.Length >= 0xF8)
         {
-            if (!NativeFileApi.o(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination), !overwrite))
+            if (!NativeFileApi.CopyFile(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination), !overwrite))
                 throw new Win32Exception();
         }
         else
@@ -808,7 +808,7 @@ public static class LongPathFile
 
         if (normalizedSource.Length >= 0xF8 || normalizedDestination.Length >= 0xF8)
         {
-            if (!NativeFileApi.p(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination)))
+            if (!NativeFileApi.MoveFile(ToExtendedPath(normalizedSource), ToExtendedPath(normalizedDestination)))
                 throw new Win32Exception();
         }
         else
@@ -887,7 +887,7 @@ public static class LongPathFile
         var buffer = new StringBuilder(0x7FFF);
 
         // A zero or negative result means the lookup failed, so the original path is returned.
-        return (NativeFileApi.q(path, buffer, buffer.Capacity) <= 0) ? path : buffer.ToString();
+        return (NativeFileApi.GetLongPathName(path, buffer, buffer.Capacity) <= 0) ? path : buffer.ToString();
     }
 
     /// <summary>
@@ -900,8 +900,8 @@ public static class LongPathFile
     private static string ToExtendedPath(string path)
     {
         return (!HasLongPathPrefix(path))
-            ? NativeFileApi.bpv + path
-            : NativeFileApi.bpw + path.TrimStart(ResourceLoader.LookupString(85476)[0x00]);
+            ? NativeFileApi.ExtendedPathPrefix + path
+            : NativeFileApi.ExtendedUncPrefix + path.TrimStart(ResourceLoader.LookupString(85476)[0x00]);
     }
 
     public static void WriteReplacing(string path, string contents)

@@ -9,9 +9,9 @@ using Microsoft.Win32.SafeHandles;
 /// </summary>
 internal static class NativeFileApi
 {
-    public static readonly string bpv = @"\\?\";
+    public static readonly string ExtendedPathPrefix = @"\\?\";
 
-    public static readonly string bpw = @"\\?\UNC\";
+    public static readonly string ExtendedUncPrefix = @"\\?\UNC\";
 
     [Flags]
     public enum FileAccess : uint
@@ -26,8 +26,8 @@ internal static class NativeFileApi
     [StructLayout(LayoutKind.Sequential)]
     public struct FileTimeStruct
     {
-        public uint a;
-        public uint b;
+        public uint LowDateTime;
+        public uint HighDateTime;
     }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -73,52 +73,52 @@ internal static class NativeFileApi
     }
 
     [DllImport("kernel32.dll", EntryPoint = "CreateDirectoryW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool d(string path, IntPtr securityAttributes);
+    public static extern bool CreateDirectory(string path, IntPtr securityAttributes);
 
     [DllImport("kernel32.dll", EntryPoint = "GetFileAttributesW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern uint e(string path);
+    public static extern uint GetFileAttributes(string path);
 
     [DllImport("kernel32.dll", EntryPoint = "SetFileAttributesW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool f(string path, uint attributes);
+    public static extern bool SetFileAttributes(string path, uint attributes);
 
     [DllImport("kernel32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern SafeFileHandle g(string path, FileAccess access, FileShare share, IntPtr securityAttributes, FileMode mode, FileAttributes flags, IntPtr template);
+    public static extern SafeFileHandle CreateFile(string path, FileAccess access, FileShare share, IntPtr securityAttributes, FileMode mode, FileAttributes flags, IntPtr template);
 
     [DllImport("kernel32.dll", EntryPoint = "GetFileSizeEx", SetLastError = true)]
-    public static extern bool h(SafeFileHandle handle, out long size);
+    public static extern bool GetFileSizeEx(SafeFileHandle handle, out long size);
 
     [DllImport("kernel32.dll", EntryPoint = "GetFileTime", SetLastError = true)]
-    public static extern bool i(SafeFileHandle handle, ref FileTimeStruct creation, ref FileTimeStruct access, ref FileTimeStruct write);
+    public static extern bool GetFileTime(SafeFileHandle handle, ref FileTimeStruct creation, ref FileTimeStruct access, ref FileTimeStruct write);
 
     [DllImport("kernel32.dll", EntryPoint = "SetFileTime", SetLastError = true)]
-    public static extern bool j(SafeFileHandle handle, ref FileTimeStruct creation, IntPtr access, IntPtr write);
+    public static extern bool SetFileTime(SafeFileHandle handle, ref FileTimeStruct creation, IntPtr access, IntPtr write);
 
     [DllImport("kernel32.dll", EntryPoint = "SetFileTime", SetLastError = true)]
-    public static extern bool k(SafeFileHandle handle, IntPtr creation, ref FileTimeStruct access, IntPtr write);
+    public static extern bool SetFileTime(SafeFileHandle handle, IntPtr creation, ref FileTimeStruct access, IntPtr write);
 
     [DllImport("kernel32.dll", EntryPoint = "SetFileTime", SetLastError = true)]
-    public static extern bool l(SafeFileHandle handle, IntPtr creation, IntPtr access, ref FileTimeStruct write);
+    public static extern bool SetFileTime(SafeFileHandle handle, IntPtr creation, IntPtr access, ref FileTimeStruct write);
 
     [DllImport("kernel32.dll", EntryPoint = "DeleteFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool m(string path);
+    public static extern bool DeleteFile(string path);
 
     [DllImport("kernel32.dll", EntryPoint = "RemoveDirectoryW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool n(string path);
+    public static extern bool RemoveDirectory(string path);
 
     [DllImport("kernel32.dll", EntryPoint = "CopyFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool o(string source, string destination, bool failIfExists);
+    public static extern bool CopyFile(string source, string destination, bool failIfExists);
 
     [DllImport("kernel32.dll", EntryPoint = "MoveFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool p(string source, string destination);
+    public static extern bool MoveFile(string source, string destination);
 
     [DllImport("kernel32.dll", EntryPoint = "GetLongPathNameW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern int q(string path, StringBuilder buffer, int length);
+    public static extern int GetLongPathName(string path, StringBuilder buffer, int length);
 
     [DllImport("kernel32.dll", EntryPoint = "FindFirstFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern FileSearchHandle r(string pattern, out FindData data);
+    public static extern FileSearchHandle FindFirstFile(string pattern, out FindData data);
 
     [DllImport("kernel32.dll", EntryPoint = "FindNextFileW", CharSet = CharSet.Unicode, SetLastError = true)]
-    public static extern bool s(FileSearchHandle handle, out FindData data);
+    public static extern bool FindNextFile(FileSearchHandle handle, out FindData data);
 
     [DllImport("kernel32.dll", SetLastError = true)]
     private static extern bool FindClose(IntPtr handle);

@@ -8,25 +8,25 @@ using System.Xml;
 /// </summary>
 internal sealed class PageResult
 {
-    public MatchedEntry[] bmh = new MatchedEntry[0];
+    public MatchedEntry[] Buckets = new MatchedEntry[0];
 
-    public Endpoint c = new Endpoint();
+    public Endpoint Owner = new Endpoint();
 
     /// <summary>
     /// The marker of the next page; empty on the last one.
     /// </summary>
-    public string b;
+    public string NextMarker;
 
-    public static PageResult a(string xml)
+    public static PageResult Parse(string xml)
     {
         XmlElement root = XmlLoader.Parse(xml).Root;
         XmlElement owner = root[ResourceLoader.LookupString(67526)];
         XmlElement marker = root[ResourceLoader.LookupString(57885)];
         return new PageResult
         {
-            c = owner == null ? new Endpoint() : Endpoint.FromXml(owner),
-            b = marker == null ? null : marker.InnerText,
-            bmh = root.ChildNodes.Cast<XmlNode>()
+            Owner = owner == null ? new Endpoint() : Endpoint.FromXml(owner),
+            NextMarker = marker == null ? null : marker.InnerText,
+            Buckets = root.ChildNodes.Cast<XmlNode>()
                 .Where(node => node.Name == ResourceLoader.LookupString(68238))
                 .Select(node => new MatchedEntry
                 {

@@ -61,14 +61,14 @@ internal abstract class ProgressCopier : JobBase
     {
         // Average bytes per tick since the last reset. For example, 3,000,000 bytes after the
         // third tick gives 1,000,000 per tick, and the divisor then becomes 4.
-        hf = BytesDone / SampleCount++;
+        AverageRate = BytesDone / SampleCount++;
     }
 
     protected void ResetCounters()
     {
         SampleCount = 1L;
         BytesDone = 0L;
-        hf = 0L;
+        AverageRate = 0L;
     }
 
     protected void CopyStream(Stream source, Stream destination, bool keepCounters)
@@ -259,7 +259,7 @@ internal abstract class ProgressCopier : JobBase
             {
                 bool exists;
 
-                if (!((ValidationCache) Counter).TryResolve(Account, BucketName, ObjectKey, bv_, out exists))
+                if (!((ValidationCache) Counter).TryResolve(Account, BucketName, ObjectKey, LocalPath, out exists))
                     return false;
 
                 // On a name conflict the target name is changed in place, and false means

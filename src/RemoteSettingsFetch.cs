@@ -17,7 +17,7 @@ sealed class RemoteSettingsFetch : JobBase {
 		BucketName = bucketName;
 		if (token != null) {
 			ObjectKey = token.Key;
-			bu_ = token.Label;
+			VersionId = token.Label;
 		}
 		SetSubresource(ResourceLoader.LookupString(71272));
 	}

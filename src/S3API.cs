@@ -98,7 +98,7 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
         // acceleration is on.
         Result = UsePerEndpointListing ? FetchPerEndpoint() : FetchAll();
         if (IsCancelled) return;
-        LogSummary(string.Format(ResourceLoader.LookupString(59507), Result.bmh.Length));
+        LogSummary(string.Format(ResourceLoader.LookupString(59507), Result.Buckets.Length));
     }
     private bool UsePerEndpointListing { get { var provider = Account as CompatibleProvider; if (provider != null) { if (Account.HasMultipleEndpoints) { if (provider.account.g) { return Account.UseTransferAcceleration; } } } return false; } }
 
@@ -113,10 +113,10 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
             // of a partial one.
             if (IsCancelled) return new PageResult();
             CacheKey endpoint = endpoints[index]; LogWarning(ResourceLoader.LookupString(59455) + endpoint.ObjectKey + ResourceLoader.LookupString(59417) + endpoint.BucketName + ResourceLoader.LookupString(59396));
-            PageResult page = FetchAll(endpoint.BucketName); entries.AddRange(page.bmh); lastEndpoint = page.c;
+            PageResult page = FetchAll(endpoint.BucketName); entries.AddRange(page.Buckets); lastEndpoint = page.Owner;
         }
 
-        return new PageResult { c = lastEndpoint, bmh = entries.ToArray() };
+        return new PageResult { Owner = lastEndpoint, Buckets = entries.ToArray() };
     }
 
     private PageResult FetchAll(string bucketName = null) {
@@ -133,16 +133,16 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
 
             // Each request sends the marker set at the end of the previous iteration; the first
             // request has none because it is cleared above.
-            PageResult page = PageResult.a(GetText(null, bucketName));
+            PageResult page = PageResult.Parse(GetText(null, bucketName));
 
-            entries.AddRange(page.bmh); lastEndpoint = page.c;
-            if (string.IsNullOrEmpty(page.b)) break;
+            entries.AddRange(page.Buckets); lastEndpoint = page.Owner;
+            if (string.IsNullOrEmpty(page.NextMarker)) break;
             // A marker that repeats means the server is looping; throwing stops endless paging.
-            if (!seen.Add(page.b)) throw new System.IO.InvalidDataException(ResourceLoader.LookupString(58063));
-            SetParameter(ResourceLoader.LookupString(57885), page.b);
+            if (!seen.Add(page.NextMarker)) throw new System.IO.InvalidDataException(ResourceLoader.LookupString(58063));
+            SetParameter(ResourceLoader.LookupString(57885), page.NextMarker);
         }
 
-        return new PageResult { c = lastEndpoint, bmh = entries.ToArray() };
+        return new PageResult { Owner = lastEndpoint, Buckets = entries.ToArray() };
     }
 
     private PageResult result = new PageResult();
@@ -192,7 +192,7 @@ internal sealed class PagedFetchCommand : JobBase {
 
         // When the server reports more data but gives no cursor, the last returned key is used to
         // continue the listing.
-        do { LogSummary(string.Format(ResourceLoader.LookupString(42703), BucketName, QueryName, ++page)); SetParameter(ResourceLoader.LookupString(42337), pageSize.ToString()); SetParameter(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) RemoveParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else SetParameter(state.j ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) SetParameter(ResourceLoader.LookupString(42316), Scope); else RemoveParameter(ResourceLoader.LookupString(42316)); state = FetchState.a(GetText(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.i) { NextCursor = state.c; if (string.IsNullOrEmpty(NextCursor)) { if (state.Items.Any()) { NextCursor = state.Items.Last().Key; } } }
+        do { LogSummary(string.Format(ResourceLoader.LookupString(42703), BucketName, QueryName, ++page)); SetParameter(ResourceLoader.LookupString(42337), pageSize.ToString()); SetParameter(ResourceLoader.LookupString(42342), QueryName); if (string.IsNullOrEmpty(NextCursor)) RemoveParameter(state.UsesContinuation ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326)); else SetParameter(state.UsesContinuation ? ResourceLoader.LookupString(42321) : ResourceLoader.LookupString(42326), NextCursor); if (!string.IsNullOrEmpty(Scope)) SetParameter(ResourceLoader.LookupString(42316), Scope); else RemoveParameter(ResourceLoader.LookupString(42316)); state = FetchState.Parse(GetText(-1, null)); CursorMissing = string.IsNullOrEmpty(NextCursor); NextCursor = null; if (state.IsTruncated) { NextCursor = state.Cursor; if (string.IsNullOrEmpty(NextCursor)) { if (state.Items.Any()) { NextCursor = state.Items.Last().Key; } } }
 
             // The page event is skipped once the job is stopped, so no one sees a page after the
             // stop.
@@ -200,7 +200,7 @@ internal sealed class PagedFetchCommand : JobBase {
 
             // Stops when the server reports no further pages, even if the page limit has not been
             // reached.
-            if (!state.i) break;
+            if (!state.IsTruncated) break;
         } while (!IsStopping && page < maxPages);
 
         LogSummary(ResourceLoader.LookupString(42290) + BucketName + ResourceLoader.LookupString(42257) + QueryName);

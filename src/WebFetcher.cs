@@ -21,7 +21,7 @@ internal abstract class WebFetcher : JobBase
     /// </summary>
     protected string DownloadText(string path, string format)
     {
-        System.Net.WebResponse response = s(new System.Uri(baseUrl + path), format, false).GetResponse();
+        System.Net.WebResponse response = CreateGetRequest(new System.Uri(baseUrl + path), format, false).GetResponse();
         try
         {
 			System.IO.Stream stream = response.GetResponseStream();

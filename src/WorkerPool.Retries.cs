@@ -8,7 +8,7 @@ internal sealed partial class WorkerPool
     /// it succeeds, is marked failed, is cancelled or has used its MaxRetries retries. Returns true when
     /// the job ended without an error.
     /// </summary>
-    private static bool e(JobBase a)
+    private static bool RunWithRetries(JobBase a)
     {
         for (a.RetryCount = 0u; ; a.RetryCount++)
         {

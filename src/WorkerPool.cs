@@ -195,7 +195,7 @@ internal sealed partial class WorkerPool
 
     public static bool TryExecute(JobBase a)
     {
-        if (!a.Guard.a(delegate
+        if (!a.Guard.TryEnter(delegate
         {
             a.ClearStop();
         }))
@@ -219,7 +219,7 @@ internal sealed partial class WorkerPool
             {
                 b();
             }
-            flag = WorkerPool.e(a);
+            flag = WorkerPool.RunWithRetries(a);
         }
         finally
         {
@@ -229,7 +229,7 @@ internal sealed partial class WorkerPool
             }
             finally
             {
-                a.Guard.c();
+                a.Guard.Exit();
             }
         }
         return flag;
@@ -542,7 +542,7 @@ internal sealed partial class WorkerPool
         bool isStopping;
         lock (this.queue)
         {
-            if (!a.Guard.a(delegate
+            if (!a.Guard.TryEnter(delegate
             {
                 a.ClearStop();
                 a.Stage = 0;

@@ -66,7 +66,7 @@ internal class ValidationCache : RefCounted {
 internal sealed class ConfigFileLoader : ProgressCopier {
 	protected override string Label()
 	{
-		return ResourceLoader.LookupString(52343)+HashTypeName+ResourceLoader.LookupString(52225)+bv_;
+		return ResourceLoader.LookupString(52343)+HashTypeName+ResourceLoader.LookupString(52225)+LocalPath;
 	}
 	private string HashTypeName
 	{
@@ -79,7 +79,7 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 	private readonly int hashType=-1;
 	public ConfigFileLoader(string a,int b)
 	{
-		bv_=a;
+		LocalPath=a;
 		this.hashType=b;
 	}
 	public override void Execute()
@@ -87,11 +87,11 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 		if(IsCancelled)
 			return ;
 		Begin();
-		if(!LongPathFile.FileExists(this.bv_))
-			throw new System.Exception(ResourceLoader.LookupString(52464)+this.bv_+ResourceLoader.LookupString(52030));
+		if(!LongPathFile.FileExists(this.LocalPath))
+			throw new System.Exception(ResourceLoader.LookupString(52464)+this.LocalPath+ResourceLoader.LookupString(52030));
 		// ReadWrite sharing lets the hash be taken while another process still has the file open
 		// for writing.
-		var file=LongPathFile.OpenReadStream(this.bv_,System.IO.FileShare.ReadWrite);
+		var file=LongPathFile.OpenReadStream(this.LocalPath,System.IO.FileShare.ReadWrite);
 		try
 		{
 			Result=CreateFileHash(this.hashType,file,file.Length);
@@ -104,6 +104,6 @@ internal sealed class ConfigFileLoader : ProgressCopier {
 		// Checked after the stream is disposed, so a bad length never leaves the file open.
 		if(!Result.HasValidLength)
 			throw new System.Exception(ResourceLoader.LookupString(52160));
-		LogSummary(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.bv_);
+		LogSummary(ResourceLoader.LookupString(52142)+HashTypeName+ResourceLoader.LookupString(64598)+this.LocalPath);
 	}
 }

@@ -27,7 +27,7 @@ DELIM = T(42316, 65646)                   # PagedFetchCommand, CrawlJob
 MARKER = T(42326, 42321, 57885, 65933)    # PagedFetchCommand (marker, cursor), ListFetchCommand, CrawlJob
 VID_MARKER = T(65648)                     # CrawlJob
 MAX_KEYS = T(42337)                       # PagedFetchCommand
-VERSION_ID = set()                        # the version (JobBase bu_) param: JobBase not written yet
+VERSION_ID = set()                        # the version (JobBase.VersionId) param: no job sends it yet
 PARAMS = UPLOAD_ID | PART_NO | PART_MARKER | PREFIX | DELIM | MARKER | VID_MARKER | MAX_KEYS | VERSION_ID \
     | T(58097)                            # and ListFetchCommand's 58097 (value 58085)
 # sub-resources: SegmentDownload, CrawlJob, XmlValueRead, ContentRequest, RemoteSettingsFetch

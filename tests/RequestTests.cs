@@ -42,16 +42,16 @@ public class RequestTests
     [Fact]
     public void APageGivesItsEntriesItsFoldersAndTheCursorOfTheNext()
     {
-        var state = FetchState.a("<r><" + T(66237) + ">true</" + T(66237) + "><" + T(42321) + ">next</" + T(42321) + ">"
+        var state = FetchState.Parse("<r><" + T(66237) + ">true</" + T(66237) + "><" + T(42321) + ">next</" + T(42321) + ">"
             + "<" + T(66209) + "><" + T(67419) + ">a.txt</" + T(67419) + "><" + T(67329) + ">5</" + T(67329) + "></" + T(66209) + ">"
             + "<" + T(42316) + "><" + T(67419) + ">dir/</" + T(67419) + "></" + T(42316) + "></r>");
-        Assert.True(state.i);
-        Assert.True(state.j);
-        Assert.Equal("next", state.c);
+        Assert.True(state.IsTruncated);
+        Assert.True(state.UsesContinuation);
+        Assert.Equal("next", state.Cursor);
         Assert.Equal(new[] { "a.txt", "dir/" }, Array.ConvertAll(state.Items, item => item.Key));
         Assert.Equal(5L, state.Items[0].Revision);
-        Assert.Null(FetchState.a("<r/>").c);
-        Assert.Equal("m2", PageResult.a("<r><" + T(57885) + ">m2</" + T(57885) + "></r>").b);
+        Assert.Null(FetchState.Parse("<r/>").Cursor);
+        Assert.Equal("m2", PageResult.Parse("<r><" + T(57885) + ">m2</" + T(57885) + "></r>").NextMarker);
     }
 
     [Fact]
