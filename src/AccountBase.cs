@@ -683,7 +683,7 @@ internal abstract partial class AccountBase
 		{
 			return false;
 		}
-		if ((object)this == (object)other)
+		if (this == (object)other)
 		{
 			return true;
 		}

@@ -71,7 +71,7 @@ internal sealed class AuthInfo {
         if (obj == null) {
             return false;
         }
-        if ((object)this == obj) {
+        if (this == obj) {
             return true;
         }
         // Exact type match is required, so equality never holds across subclasses.

@@ -118,7 +118,7 @@ public static class ByteSizeFormatter
                     , 
                     group => global::System.String.Join
                     (
-                        (string)null
+                        null
                         , 
                         global::System.Linq.Enumerable.Reverse(group)
                     )

@@ -32,12 +32,12 @@ internal static class CacheFile
 
     public static string Serialize(CacheItem[] a)
     {
-        return ResourceLoader.LookupString(48981) + string.Join((string)null, a.Select(item => item.b())) + ResourceLoader.LookupString(48977);
+        return ResourceLoader.LookupString(48981) + string.Join(null, a.Select(item => item.b())) + ResourceLoader.LookupString(48977);
     }
 
     public static CacheItem[] Parse(string a)
     {
-        return ((IEnumerable<XmlNode>)XmlLoader.Parse(a).Nodes).Select(node => CacheItem.d(node)).ToArray();
+        return XmlLoader.Parse(a).Nodes.Select(node => CacheItem.d(node)).ToArray();
     }
 
     public static CacheItem[] Query(int kind, string key, string value)

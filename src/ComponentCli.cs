@@ -7,7 +7,7 @@ internal sealed class ShowCommand : ItemCommandBase<SettingsCommandBase>
     protected override uint ExecuteItems(SettingsCommandBase[] items, string[] args)
     {
         Console.WriteLine(DictionaryExtensions.ToFormattedString<object>(
-            items.ToDictionary(item => ((ICommandHost)item).Name, item => (object)item.ReadValue(AppSettings.Instance)),
+            items.ToDictionary(item => item.Name, item => (object)item.ReadValue(AppSettings.Instance)),
             0, true, ResourceLoader.LookupString(28627), null, false));
         return 0;
     }
@@ -23,9 +23,9 @@ internal sealed class ApplyCommand : ParameterizedCommandBase<SettingsCommandBas
     {
         foreach (var item in items)
         {
-            if (changeSet.ContainsKey(((ICommandHost)item).Name))
+            if (changeSet.ContainsKey(item.Name))
             {
-                item.WriteValue(AppSettings.Instance, changeSet[((ICommandHost)item).Name]);
+                item.WriteValue(AppSettings.Instance, changeSet[item.Name]);
             }
         }
 

@@ -38,7 +38,7 @@ internal sealed class CustomHashC : HashAlgorithm
 		{
 			byte value = array[index];
 			// The index is the input byte XOR the low byte of crc, so it always lies in 0 to 255.
-			this.crc = (CustomHashC.table[(int)(value ^ (byte)this.crc)] ^ this.crc >> 8);
+			this.crc = (CustomHashC.table[value ^ (byte)this.crc] ^ this.crc >> 8);
 		}
 	}
 

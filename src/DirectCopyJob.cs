@@ -17,7 +17,7 @@ internal sealed class DirectCopyJob : TransferJobBase
     /// </summary>
     public override void Execute()
     {
-        if (((JobBase)this).IsCancelled)
+        if (this.IsCancelled)
         {
             return;
         }

@@ -370,7 +370,7 @@ internal sealed class HashValue
             case 3: return new global::System.Security.Cryptography.SHA1CryptoServiceProvider();
             case 4: return new global::System.Security.Cryptography.SHA256CryptoServiceProvider();
             case 99: return new CustomHashD();
-            default: throw new System.ArgumentOutOfRangeException("type", (object)algorithm, null);
+            default: throw new System.ArgumentOutOfRangeException("type", algorithm, null);
         }
     }
 

@@ -93,7 +93,7 @@ internal abstract class FileDownloadBase : LocalCopyTask
         {
             f.Position = this.ResumeOffset;
 
-            using (ThrottledStream ss = new ThrottledStream(req.GetRequestStream(), (long)this.BufferSize, new Func<bool>(this.IsCancelledCheck)))
+            using (ThrottledStream ss = new ThrottledStream(req.GetRequestStream(), BufferSize, new Func<bool>(this.IsCancelledCheck)))
             {
                 // A file that changed size since TotalSize was taken would send a body that
                 // disagrees with ContentLength, so it fails here first.

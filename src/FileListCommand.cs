@@ -8,25 +8,25 @@ internal abstract class FileListCommand : ConsoleRunner
     protected override void PrintUsage()
     {
         ConsoleWriter.WriteMarkup(
-            ResourceLoader.LookupString(4272) + ((ICommandHost)this).Name + ResourceLoader.LookupString(3850) +
+            ResourceLoader.LookupString(4272) + this.Name + ResourceLoader.LookupString(3850) +
             this.FormatUsage(ResourceLoader.LookupString(4074)) +
-            ResourceLoader.LookupString(3973) + StringExtensions.Capitalize(((ICommandHost)this).Name) +
+            ResourceLoader.LookupString(3973) + StringExtensions.Capitalize(this.Name) +
             ResourceLoader.LookupString(3454) +
             Separator +
             ResourceLoader.LookupString(3362) +
             Separator +
             ResourceLoader.LookupString(3574) +
-            StringExtensions.Capitalize(((ICommandHost)this).Name) +
+            StringExtensions.Capitalize(this.Name) +
             ResourceLoader.LookupString(3479) +
             Separator +
             ResourceLoader.LookupString(3459) +
             Separator +
             ResourceLoader.LookupString(3155) +
-            StringExtensions.Capitalize(((ICommandHost)this).Name) +
+            StringExtensions.Capitalize(this.Name) +
             ResourceLoader.LookupString(2866) +
             Separator +
             ResourceLoader.LookupString(2858) +
-            StringExtensions.Capitalize(((ICommandHost)this).Name) +
+            StringExtensions.Capitalize(this.Name) +
             ResourceLoader.LookupString(3031) +
             Separator +
             ResourceLoader.LookupString(3022));
@@ -79,7 +79,7 @@ internal abstract class FileListCommand : ConsoleRunner
         if (list.Count <= 0)
             return 0;
         else
-            return (uint)31;
+            return 31;
     }
 
     /// <summary>

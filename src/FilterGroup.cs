@@ -58,7 +58,7 @@ internal sealed class FilterGroup
             return true;
         }
 
-        DateTime? date = Items.Any(rule => rule.IsTimeTarget) ? LongPathFile.GetLastWriteTime(path) : (DateTime?)null;
+        DateTime? date = Items.Any(rule => rule.IsTimeTarget) ? LongPathFile.GetLastWriteTime(path) : null;
         var size = Items.Any(rule => rule.IsCategoryTarget) ? LongPathFile.GetFileSize(path) : 0L;
 
         string fullPath = null;

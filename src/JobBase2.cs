@@ -114,7 +114,7 @@ internal abstract class JobBase2 : ProgressCopier
     {
         // An empty or null path yields a leaf with a fixed name. A path containing the looked-up
         // marker yields a RootNode, and any other path yields a LeafNode.
-        FsNode node = string.IsNullOrEmpty(path) ? ((FsNode)(new LeafNode(ResourceLoader.LookupString(88428)))) : (path.Contains(ResourceLoader.LookupString(88430)) ? ((FsNode)new RootNode(path)) : ((FsNode)new LeafNode(path)));
+        FsNode node = string.IsNullOrEmpty(path) ? new LeafNode(ResourceLoader.LookupString(88428)) : (path.Contains(ResourceLoader.LookupString(88430)) ? new RootNode(path) : new LeafNode(path));
         this.RaiseError(message, node);
     }
 
@@ -142,7 +142,7 @@ internal abstract class JobBase2 : ProgressCopier
         // fixed default.
         string accountName = account?.DisplayName ?? account?.RegionCode ?? ResourceLoader.LookupString(87855);
         string host = account?.CompatibleHost ?? string.Empty;
-        string location = string.Format(ResourceLoader.LookupString(87750), accountName, account == null ? ((AccountType?)null) : new AccountType?(account.AccountKind), host, entry.Bucket, entry.FolderPath);
+        string location = string.Format(ResourceLoader.LookupString(87750), accountName, account == null ? null : new AccountType?(account.AccountKind), host, entry.Bucket, entry.FolderPath);
         // Hashing the account, kind, host, bucket and folder gives each combination its own cache
         // file. KeyPrefix picks a subfolder and KeySuffix replaces the default file-name prefix.
         string hash = HashValue.FromText(4, location).HexString;

@@ -80,7 +80,7 @@ internal static class JobDispatcher
         // still pending.
         counter?.Acquire();
         // Verify picks the validated copy job; both share the same constructor arguments.
-        TransferJobBase job = ((!info.Verify) ? ((TransferJobBase)new DirectCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))) : ((TransferJobBase)new ValidatedCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item))));
+        TransferJobBase job = ((!info.Verify) ? new DirectCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item)) : new ValidatedCopyJob(info.SourceConnection, item, info.TargetConnection, info.GetTargetPath(item)));
         job.Account = account;
         job.Counter = counter;
         job.Completed = delegate (object sender, EventArgs args)

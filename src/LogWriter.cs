@@ -66,7 +66,7 @@ internal static class LogWriter
 			{
 				// For example, with RetentionDays of 30, any file last written more than 30 days
 				// ago is deleted.
-				DateTime cutoff = DateTime.Now.AddDays((double)(-AppSettings.Instance.Secondary.RetentionDays));
+				DateTime cutoff = DateTime.Now.AddDays(-AppSettings.Instance.Secondary.RetentionDays);
 				EnumerableExtensions.ForEach(LogWriter.LogDirectory.GetFiles().Where(file => file.LastWriteTime < cutoff), file => file.Delete());
 			}
 			catch (Exception e)

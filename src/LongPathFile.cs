@@ -289,7 +289,7 @@ public static class LongPathFile
                         entries.Add(new FileEntry
                         {
                             Name = findData.FileName,
-                            Attributes = (System.IO.FileAttributes)findData.FileAttributes,
+                            Attributes = findData.FileAttributes,
                             Length = ((long)(uint)findData.FileSizeHigh << 32) | (uint)findData.FileSizeLow,
                             LastWriteTime = DateTime.FromFileTime(((long)(uint)findData.LastWriteTimeHigh << 32) | (uint)findData.LastWriteTimeLow),
                         });

@@ -127,7 +127,7 @@ internal sealed class ColumnOptionSetting : ProbeCommandsBase
     public ColumnOptionSetting()
     {
         KindLookup lookup = new KindLookup();
-        ((CaseAwareMap<int>)lookup).throwOnMissing = true;
+        lookup.throwOnMissing = true;
         this.kinds = lookup;
     }
 }
@@ -314,7 +314,7 @@ internal sealed class ColumnLabelSetting : SyncCommandsBase
     public ColumnLabelSetting()
     {
         ResultLookup2 lookup = new ResultLookup2();
-        ((CaseAwareMap<int>)lookup).throwOnMissing = true;
+        lookup.throwOnMissing = true;
         this.results = lookup;
     }
 }
@@ -773,7 +773,7 @@ internal sealed class StepSizeSetting : BucketCommandsBase
 
     public override void WriteValue(AppSettings cfg, string newValue)
     {
-        decimal value = (decimal)int.Parse(newValue);
+        decimal value = int.Parse(newValue);
         cfg.PollIntervalMs.IntValue = ((value > decimal.Zero) ? ((int)(Math.Round(value / new decimal(1000)) * new decimal(1000))) : 1000);
     }
 }
@@ -816,7 +816,7 @@ internal sealed class DelaySetting : BucketCommandsBase
 
     public override void WriteValue(AppSettings cfg, string newValue)
     {
-        decimal value = (decimal)int.Parse(newValue);
+        decimal value = int.Parse(newValue);
         cfg.SessionLifetimeMs.IntValue = ((value > decimal.Zero) ? ((int)(Math.Round(value / new decimal(1000)) * new decimal(1000))) : 1000);
     }
 }

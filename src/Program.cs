@@ -17,7 +17,7 @@ sealed class Program
             }
             else
             {
-                var cli = Commands.FirstOrDefault(c => ((ICommandHost)c).Supports(args[0]));
+                var cli = Commands.FirstOrDefault(c => c.Supports(args[0]));
 
                 if (cli == null)
                 {

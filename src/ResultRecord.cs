@@ -49,7 +49,7 @@ internal sealed class ResultRecord
     /// </summary>
     public string ToJson(int indentation, bool brief)
     {
-        object value = brief ? (object)new Dictionary<string, string> { { "name", this.machineName }, { "path", this.product } } : this;
+        object value = brief ? new Dictionary<string, string> { { "name", this.machineName }, { "path", this.product } } : this;
         using (StringWriter text = new StringWriter())
         {
             using (JsonTextWriter writer = new JsonTextWriter(text) { Formatting = brief ? Formatting.None : Formatting.Indented, Indentation = indentation })

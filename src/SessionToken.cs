@@ -165,7 +165,7 @@ internal class SessionToken {
         if ((object)other == null) {
             return false;
         }
-        if ((object)this == (object)other) {
+        if (this == (object)other) {
             return true;
         }
         return this.MatchesCore(other);

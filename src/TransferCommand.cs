@@ -71,7 +71,7 @@ internal sealed class TransferCommand: ConsoleRunner
          ValidationCache.ResolverChanged += PromptOption;
          try
          {
-            ((RefCounted)progress).Acquire();
+            progress.Acquire();
 
             try
             {
@@ -134,7 +134,7 @@ internal sealed class TransferCommand: ConsoleRunner
                      foreach (SessionToken item in selected.Where(token => !token.IsValid))
                      {
                         count++;
-                        totalSize += (decimal)item.Revision;
+                        totalSize += item.Revision;
 
                         if (filter.IsEnabled)
                         {

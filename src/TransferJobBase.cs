@@ -102,7 +102,7 @@ internal abstract class TransferJobBase : LocalCopyTask
 
     public override void Execute()
     {
-        if (((JobBase)this).IsCancelled)
+        if (this.IsCancelled)
         {
             return;
         }
@@ -234,7 +234,7 @@ internal abstract class TransferJobBase : LocalCopyTask
 
             // One host slot is reserved per chunk before the chunk is created.
             this.Counter.Acquire();
-            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.BucketName, this.ObjectKey, ((JobBase)this).QueryParameters, blocks)
+            ChannelSync chunk = new ChannelSync(this.SourcePath2, this.SourceItem, start, start + size - 1L, index, chunkCount, this.BucketName, this.ObjectKey, this.QueryParameters, blocks)
             {
                 Conditions = this.Conditions,
                 Account = this.Account,

@@ -772,7 +772,7 @@ internal abstract class XmlRecord
         int num;
         b = null;
         XmlRecord[] qvArr = XmlRecord.prototypes;
-        for (int i = 0; i < (int)qvArr.Length; i++)
+        for (int i = 0; i < qvArr.Length; i++)
         {
             XmlRecord qvVar = qvArr[i];
             if (qvVar.ElementName == a.Name)

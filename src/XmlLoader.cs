@@ -34,7 +34,7 @@ internal sealed class XmlLoader : XmlDocument
 	public static XmlLoader Parse(string xml)
 	{
 		XmlLoader loader = new XmlLoader();
-		((XmlDocument)loader).LoadXml(xml);
+		loader.LoadXml(xml);
 		return loader;
 	}
 

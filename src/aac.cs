@@ -24,7 +24,7 @@ public class ISettings
     {
         get
         {
-            return System.Linq.Enumerable.ToArray<string>((System.Collections.Generic.IEnumerable<string>)this.Sections.Keys);
+            return System.Linq.Enumerable.ToArray<string>(Sections.Keys);
         }
     }
 
@@ -322,7 +322,7 @@ public static class WindowsJunctions
             {
                 return null;
             }
-            string target = System.Text.Encoding.Unicode.GetString(buffer.PathBuffer, (int)buffer.SubstituteNameOffset, (int)buffer.SubstituteNameLength);
+            string target = System.Text.Encoding.Unicode.GetString(buffer.PathBuffer, buffer.SubstituteNameOffset, buffer.SubstituteNameLength);
             // A leading prefix on the stored name is removed, so callers get a plain path.
             if (target.StartsWith(ResourceLoader.DecodeString2(73887)))
             {
@@ -680,7 +680,7 @@ public class BucketEntry
         {
             return false;
         }
-        if ((object)this == (object) _set)
+        if (this == (object) _set)
         {
             return true;
         }

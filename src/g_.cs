@@ -176,7 +176,7 @@ internal static class RecordParser
 		KeyValuePair<string, int> keyValuePair = SecondaryCodes.First((KeyValuePair<string, int> entry) => hash.Algorithm == entry.Value);
 		// First throws when no code matches, so this default comparison only guards a match whose
 		// key is null and whose value is 0.
-		if (!keyValuePair.Equals((object)default(KeyValuePair<string, int>)))
+		if (!keyValuePair.Equals(default(KeyValuePair<string, int>)))
 		{
 			return new KeyValuePair<string, string>(keyValuePair.Key, hash.Base64String);
 		}
@@ -324,7 +324,7 @@ internal sealed class ConditionSet
 		}
 		// Returns true only when one of the two patterns matched. Otherwise the header stays empty
 		// and this returns false.
-		return !string.IsNullOrEmpty(header.Name) && !string.IsNullOrEmpty(((EntryKind)header).Value);
+		return !string.IsNullOrEmpty(header.Name) && !string.IsNullOrEmpty(header.Value);
 	}
 
 	public bool Matches(Endpoint endpoint)

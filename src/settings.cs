@@ -38,7 +38,7 @@ sealed class ServerConfig
         // Null or empty input gives a default config (Port 8080, Enabled false); non-base64 text
         // throws FormatException from FromBase64String.
         if (!String.IsNullOrEmpty(json_str))
-            return (ServerConfig)JsonConvert.DeserializeObject<ServerConfig>(Encoding.UTF8.GetString(Convert.FromBase64String(json_str)));
+            return JsonConvert.DeserializeObject<ServerConfig>(Encoding.UTF8.GetString(Convert.FromBase64String(json_str)));
         else
             return new ServerConfig();
     }
@@ -217,14 +217,14 @@ sealed class FileAttributeRule : FileRule
 
         // Every attribute bit set in the rule must also be set on the file; extra file bits are
         // ignored. A rule mask with none of these bits matches any file.
-        if ((((int)FileAttributes.Normal) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Normal & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.Directory) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Directory & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.ReadOnly) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.ReadOnly & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.Hidden) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Hidden & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.System) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.System & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.Archive) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Archive & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.Compressed) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Compressed & (int)fileAttributes) > 0);
-        if ((((int)FileAttributes.Encrypted) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Encrypted & (int)fileAttributes) > 0);
+        if ((((int)FileAttributes.Normal) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Normal & fileAttributes) > 0);
+        if ((((int)FileAttributes.Directory) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Directory & fileAttributes) > 0);
+        if ((((int)FileAttributes.ReadOnly) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.ReadOnly & fileAttributes) > 0);
+        if ((((int)FileAttributes.Hidden) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Hidden & fileAttributes) > 0);
+        if ((((int)FileAttributes.System) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.System & fileAttributes) > 0);
+        if ((((int)FileAttributes.Archive) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Archive & fileAttributes) > 0);
+        if ((((int)FileAttributes.Compressed) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Compressed & fileAttributes) > 0);
+        if ((((int)FileAttributes.Encrypted) & ((int)att_value)) > 0) Satisfied &= (((int)FileAttributes.Encrypted & fileAttributes) > 0);
 
         return Satisfied;
     }
