@@ -51,11 +51,10 @@ internal static class CacheFile
     /// </summary>
     public static CacheItem[] Load()
     {
-        object obj = syncRoot;
         bool lockTaken = false;
         try
         {
-            Monitor.Enter(obj, ref lockTaken);
+            Monitor.Enter(syncRoot, ref lockTaken);
             if (cachedItems == null)
             {
                 cachedItems = File.Exists(FilePath) ? Parse(File.ReadAllText(FilePath)) : new CacheItem[0];
@@ -65,7 +64,7 @@ internal static class CacheFile
         {
             if (lockTaken)
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(syncRoot);
             }
         }
         // The copy is made outside the lock, so callers can change the returned array without
@@ -79,11 +78,10 @@ internal static class CacheFile
     /// </summary>
     private static void Save(CacheItem[] a)
     {
-        object obj = syncRoot;
         bool lockTaken = false;
         try
         {
-            Monitor.Enter(obj, ref lockTaken);
+            Monitor.Enter(syncRoot, ref lockTaken);
             cachedItems = a;
             // The data is written to a temp file first and then copied over the real path, so a
             // failed write leaves the old file whole.
@@ -94,7 +92,7 @@ internal static class CacheFile
         {
             if (lockTaken)
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(syncRoot);
             }
         }
     }

@@ -81,8 +81,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
             }
             else
             {
-                bool flag2 = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("AWS_PROFILE"));
-                if (flag2)
+                if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("AWS_PROFILE")))
                 {
                     result = Environment.GetEnvironmentVariable("AWS_PROFILE");
                 }
@@ -156,8 +155,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
         // Runs after sourceProfile is set because LoadDelegate reads it to decide the role flag.
         this.LoadDelegate(settings, targetProfileName);
         this.hasTokenSetting = AccountLoader.HasSetting(settings, targetProfileName);
-        bool flag2 = this.hasTokenSetting;
-        if (flag2)
+        if (this.hasTokenSetting)
         {
             // A failed token fetch clears the keys and leaves IsActive true; a successful one sets
             // IsActive false.
@@ -181,21 +179,18 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
             return;
         }
         this.accessKey = settings.GetValue(targetProfileName, "aws_access_key_id");
-        bool flag3 = string.IsNullOrEmpty(this.accessKey);
-        if (flag3)
+        if (string.IsNullOrEmpty(this.accessKey))
         {
             // A missing key is only logged, and loading continues with a null or empty value.
             LogWriter.LogWarning("Could not find AWS access key in " + text);
         }
         this.secretKey = settings.GetValue(targetProfileName, "aws_secret_access_key");
-        bool flag4 = string.IsNullOrEmpty(this.secretKey);
-        if (flag4)
+        if (string.IsNullOrEmpty(this.secretKey))
         {
             LogWriter.LogWarning("Could not find AWS secret key in " + text);
         }
         this.Region = settings.GetValue(targetProfileName, "region");
-        bool flag5 = string.IsNullOrEmpty(this.Region);
-        if (flag5)
+        if (string.IsNullOrEmpty(this.Region))
         {
             // Used only when "region" is absent or empty.
             this.Region = settings.GetValue(targetProfileName, "awsrregion");
@@ -209,18 +204,15 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
     private void LoadDelegate(ISettings settings, string profileName)
     {
         string text = settings.GetValue(profileName, "credential_process");
-        bool flag = string.IsNullOrEmpty(text);
-        if (flag)
+        if (string.IsNullOrEmpty(text))
         {
             string text2 = settings.GetValue(profileName, "source_profile");
-            bool flag2 = !string.IsNullOrEmpty(text2);
-            if (flag2)
+            if (!string.IsNullOrEmpty(text2))
             {
                 text = settings.GetValue("profile " + text2, "external_command");
             }
         }
-        bool flag3 = string.IsNullOrEmpty(text);
-        if (flag3)
+        if (string.IsNullOrEmpty(text))
         {
             text = settings.GetValue(profileName, "external_command");
         }
@@ -254,16 +246,14 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
         else
         {
             string text2 = Path.Combine(this.GetConfigDirectory(), "aws-config-v2.xml");
-            bool flag2 = LongPathFile.FileExists(text2);
-            if (flag2)
+            if (LongPathFile.FileExists(text2))
             {
                 result = text2;
             }
             else
             {
                 string environmentVariable = Environment.GetEnvironmentVariable("AWS_CREDENTIAL_PROFILES_FILE");
-                bool flag3 = !string.IsNullOrEmpty(environmentVariable);
-                if (flag3)
+                if (!string.IsNullOrEmpty(environmentVariable))
                 {
                     result = environmentVariable;
                 }
@@ -282,8 +272,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
     private string GetConfigDirectory()
     {
         string text = Environment.GetEnvironmentVariable("AWS_CONFIG_DIR");
-        bool flag = string.IsNullOrEmpty(text);
-        if (flag)
+        if (string.IsNullOrEmpty(text))
         {
             text = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
         }
@@ -298,8 +287,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
     {
         string[] names = settings.SectionNames;
         profileName = "profile " + this.ProfileName;
-        bool flag = !names.Contains(profileName);
-        if (flag)
+        if (!names.Contains(profileName))
         {
             profileName = this.ProfileName;
         }
@@ -323,8 +311,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
     protected override void Deserialize(string data)
     {
         // Empty data leaves the current settings unchanged.
-        bool flag = !string.IsNullOrEmpty(data);
-        if (flag)
+        if (!string.IsNullOrEmpty(data))
         {
             XmlElement documentElement = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).Root;
             XmlElement xmlElement = documentElement["path"];

@@ -31,8 +31,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
         // credential data; any failure throws with its error code.
         string text = this.FetchRoleName();
         ResourceFetchTask task = new ResourceFetchTask(this.FetchRoleContent(text), text);
-        bool flag = !WorkerPool.TryExecute(task);
-        if (flag)
+        if (!WorkerPool.TryExecute(task))
         {
             throw new Exception(string.Concat(new string[]
             {
@@ -48,8 +47,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
     private string FetchRoleContent(string roleName)
     {
         UrlFetchTask task = new UrlFetchTask(roleName);
-        bool flag = !WorkerPool.TryExecute(task);
-        if (flag)
+        if (!WorkerPool.TryExecute(task))
         {
             throw new Exception("Could not fetch the role credentials. Error code: " + task.ErrorCode.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running and the role data is available in the instance metadata: curl http://169.254.169.254/latest/meta-data/iam/security-credentials/[role name]");
         }
@@ -59,8 +57,7 @@ internal sealed class Ec2RoleCredentialSource : RefreshableCredentials
     private string FetchRoleName()
     {
         VersionFetchTask task = new VersionFetchTask((uint)this.AccountKind);
-        bool flag = !WorkerPool.TryExecute(task);
-        if (flag)
+        if (!WorkerPool.TryExecute(task))
         {
             throw new Exception("Could not fetch the role name. Error code: " + task.ErrorCode.ToString() + ". Please check that an AWS Account is attached to the instance on which the S3 Browser CLI is running.");
         }

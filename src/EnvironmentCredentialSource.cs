@@ -27,13 +27,11 @@ internal sealed class EnvironmentCredentialSource : RefreshableCredentials
     {
         this.accessKey = Environment.GetEnvironmentVariable("AWS_ACCESS_KEY_ID");
         this.secretKey = Environment.GetEnvironmentVariable("AWS_SECRET_ACCESS_KEY");
-        bool flag = string.IsNullOrEmpty(this.accessKey);
-        if (flag)
+        if (string.IsNullOrEmpty(this.accessKey))
         {
             LogWriter.LogWarning("Could not fetch the AWS_ACCESS_KEY_ID environment variable");
         }
-        bool flag2 = string.IsNullOrEmpty(this.secretKey);
-        if (flag2)
+        if (string.IsNullOrEmpty(this.secretKey))
         {
             LogWriter.LogWarning("Could not fetch the AWS_SECRET_ACCESS_KEY environment variable");
         }

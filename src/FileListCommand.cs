@@ -137,9 +137,8 @@ internal abstract class FileListCommand : ConsoleRunner
 
     private void PrintJobs(JobBase[] jobs, bool recursive)
     {
-        JobBase[] array = jobs;
         string text = ResourceLoader.LookupString(24990) + ((!recursive) ? ResourceLoader.LookupString(24698) : ResourceLoader.LookupString(24589)) + ResourceLoader.LookupString(24806);
-        this.PrintList<JobBase>(array, text, val =>
+        this.PrintList<JobBase>(jobs, text, val =>
         {
             // The cast assumes every job reported through OwnerChanged is a TransferJobBase. Any
             // other type throws InvalidCastException here.

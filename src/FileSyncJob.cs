@@ -42,8 +42,7 @@ internal sealed class FileSyncJob : JobBase
             return;
         }
         string targetPrefix = StringUtil.AppendSlash(folder);
-        string[] array = entries;
-        foreach (string sourcePath in array)
+        foreach (string sourcePath in entries)
         {
             if (IsStopping)
             {

@@ -30,8 +30,7 @@ internal static class JobDispatcher
     public static void DispatchBatch(SessionToken[] items, BucketEntry source, BucketEntry target, bool verify)
     {
         ValidationCache counter = CreateCounter();
-        SessionToken[] array = items;
-        foreach (SessionToken item in array)
+        foreach (SessionToken item in items)
         {
             // Valid items are listed and expanded under target path plus their resolved source
             // path; others are copied directly with the plain paths.

@@ -50,8 +50,7 @@ internal sealed class LogSettings
 	public static LogSettings Deserialize(string s)
 	{
 		string text = s;
-		bool flag = !string.IsNullOrEmpty(text);
-		if (flag)
+		if (!string.IsNullOrEmpty(text))
 		{
 			text = Encoding.UTF8.GetString(Convert.FromBase64String(text));
 			return JsonConvert.DeserializeObject<LogSettings>(text);
@@ -95,23 +94,19 @@ internal sealed class LogSettings
 			JToken jtoken;
 			// The names read here are looked up separately from those written in WriteJson, so
 			// both sets must stay in agreement for a round trip.
-			bool flag = jobject.TryGetValue(ResourceLoader.LookupString(37445), out jtoken);
-			if (flag)
+			if (jobject.TryGetValue(ResourceLoader.LookupString(37445), out jtoken))
 			{
 				settings.Verbosity = (LogVerbosity)((int)jtoken);
 			}
-			bool flag2 = jobject.TryGetValue(ResourceLoader.LookupString(37452), out jtoken);
-			if (flag2)
+			if (jobject.TryGetValue(ResourceLoader.LookupString(37452), out jtoken))
 			{
 				settings.FileLogEnabled = (bool)jtoken;
 			}
-			bool flag3 = jobject.TryGetValue(ResourceLoader.LookupString(37448), out jtoken);
-			if (flag3)
+			if (jobject.TryGetValue(ResourceLoader.LookupString(37448), out jtoken))
 			{
 				settings.CleanupEnabled = (bool)jtoken;
 			}
-			bool flag4 = jobject.TryGetValue(ResourceLoader.LookupString(37428), out jtoken);
-			if (flag4)
+			if (jobject.TryGetValue(ResourceLoader.LookupString(37428), out jtoken))
 			{
 				settings.RetentionDays = (int)jtoken;
 			}

@@ -118,8 +118,7 @@ internal static class LogWriter
 				object backlog = LogWriter._backlog;
 				lock (backlog)
 				{
-					bool flag3 = LogWriter._backlog.Count == 0;
-					if (flag3)
+					if (LogWriter._backlog.Count == 0)
 					{
 						continue;
 					}
@@ -228,8 +227,7 @@ internal static class LogWriter
 		lock (obj)
 		{
 			// Brief drops only summary entries (level 1). Verbose keeps everything.
-			bool flag = AppSettings.Instance.Secondary.IsBrief;
-			if (flag)
+			if (AppSettings.Instance.Secondary.IsBrief)
 			{
 				LogWriter._backlog.AddRange(from Q in lines
 				where !Q.IsSummary
@@ -237,8 +235,7 @@ internal static class LogWriter
 			}
 			else
 			{
-				bool flag2 = AppSettings.Instance.Secondary.IsWarningsAndErrors;
-				if (flag2)
+				if (AppSettings.Instance.Secondary.IsWarningsAndErrors)
 				{
 					LogWriter._backlog.AddRange(from Q in lines
 					where Q.IsWarningOrError

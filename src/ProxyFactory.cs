@@ -15,8 +15,7 @@ internal static class ProxyFactory
 			// The system proxy uses the current user's default credentials. If there is none, a
 			// warning is logged and no proxy is used.
 			IWebProxy defaultWebProxy = WebRequest.DefaultWebProxy;
-			bool flag = defaultWebProxy != null;
-			if (flag)
+			if (defaultWebProxy != null)
 			{
 				defaultWebProxy.Credentials = CredentialCache.DefaultNetworkCredentials;
 				return defaultWebProxy;
@@ -26,20 +25,17 @@ internal static class ProxyFactory
 		}
 		case ProxyMode2.Manual:
 		{
-			bool flag2 = string.IsNullOrEmpty(config.Endpoint);
-			if (flag2)
+			if (string.IsNullOrEmpty(config.Endpoint))
 			{
 				return null;
 			}
 			string text = config.Endpoint;
 			Uri uri;
-			bool flag3 = Uri.TryCreate(text, UriKind.Absolute, out uri);
-			if (flag3)
+			if (Uri.TryCreate(text, UriKind.Absolute, out uri))
 			{
 				// An http or https address is reduced to its host, because the port is passed
 				// separately.
-				bool flag4 = uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps;
-				if (flag4)
+				if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
 				{
 					text = uri.Host;
 				}
@@ -47,8 +43,7 @@ internal static class ProxyFactory
 			WebProxy webProxy = new WebProxy(text, config.Port);
 			// Credentials are set only when Enabled is true and Host is non-empty; Host, Domain
 			// and Description fill the credential's three arguments in that order.
-			bool flag6 = config.Enabled && !string.IsNullOrEmpty(config.Host);
-			if (flag6)
+			if (config.Enabled && !string.IsNullOrEmpty(config.Host))
 			{
 				webProxy.Credentials = new NetworkCredential(config.Host, config.Domain, config.Description);
 			}

@@ -45,8 +45,7 @@ internal static class RequestUrls
 		private static string _Q(string s)
 		{
 			string str = s;
-			bool flag = s == null;
-			if (flag)
+			if (s == null)
 			{
 				str = string.Empty;
 			}
@@ -65,18 +64,15 @@ internal static class RequestUrls
 			array[1] = ResourceLoader.LookupString(36137);
 			array[2] = QueryStringBuilder._Q(value);
 			array[3] = ResourceLoader.LookupString(36112);
-			string[] array2 = array;
-			int num = 4;
 			string sep = ResourceLoader.LookupString(65434);
 			// Items are joined with one separator and escaped as a single value; a null array
 			// gives an empty value.
 			string[] array3 = items;
-			bool flag = items == null;
-			if (flag)
+			if (items == null)
 			{
 				array3 = new string[0];
 			}
-			array2[num] = QueryStringBuilder._Q(string.Join(sep, array3));
+			array[4] = QueryStringBuilder._Q(string.Join(sep, array3));
 			array[5] = ResourceLoader.LookupString(65432);
 			array[6] = QueryStringBuilder._Q(extra);
 			return RequestUrls._BaseUri(type, string.Concat(array));
