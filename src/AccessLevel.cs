@@ -15,9 +15,9 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
     public static readonly AccessLevel Unchanged = new AccessLevel(-2, nameof(Unchanged));
     public static readonly AccessLevel Mixed = new AccessLevel(-3, nameof(Mixed));
 
-    public static readonly AccessLevel n = Known(StorageClass.STANDARD);
-    public static readonly AccessLevel e = Known(StorageClass.STANDARD_IA);
-    public static readonly AccessLevel g = Known(StorageClass.GLACIER);
+    public static readonly AccessLevel Standard = Known(StorageClass.STANDARD);
+    public static readonly AccessLevel StandardIA = Known(StorageClass.STANDARD_IA);
+    public static readonly AccessLevel Glacier = Known(StorageClass.GLACIER);
 
     public static readonly AccessLevel Default = new AccessLevel(100, nameof(Default));
     public static readonly AccessLevel Private = new AccessLevel(101, nameof(Private));
@@ -84,7 +84,7 @@ internal sealed class AccessLevel : IEquatable<AccessLevel>
         }
     }
 
-    public static AccessLevel b(int index)
+    public static AccessLevel FromIndex(int index)
     {
         lock (known)
         {

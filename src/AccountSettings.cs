@@ -17,7 +17,7 @@ internal sealed class AccountSettings
 	/// <summary>
 	/// True when a regional host template is set, so each region gets its own host.
 	/// </summary>
-	public bool g
+	public bool HasRegionalEndpoint
 	{
 		get
 		{
@@ -26,9 +26,9 @@ internal sealed class AccountSettings
 	}
 
 	/// <summary>
-	/// The stored form, read back by d.
+	/// The stored form, read back by FromXml.
 	/// </summary>
-	public string c()
+	public string ToXml()
 	{
 		return "<s><e>" + SecurityElement.Escape(this.RegionalEndpoint) + "</e>" + string.Concat(this.Regions.Select((CacheKey r) => "<r n=\"" + SecurityElement.Escape(r.ObjectKey) + "\">" + SecurityElement.Escape(r.BucketName) + "</r>")) + "</s>";
 	}
@@ -36,12 +36,12 @@ internal sealed class AccountSettings
 	/// <summary>
 	/// The regions as name=id pairs, the form the custom regions property takes.
 	/// </summary>
-	public string e()
+	public string FormatRegions()
 	{
 		return string.Join(",", this.Regions.Select((CacheKey r) => r.ObjectKey + "=" + r.BucketName));
 	}
 
-	public static AccountSettings d(string text)
+	public static AccountSettings FromXml(string text)
 	{
 		System.Xml.XmlElement root = XmlLoader.Parse(text).Root;
 		AccountSettings settings = new AccountSettings();

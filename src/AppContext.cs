@@ -15,7 +15,7 @@ internal sealed class AppContext
 	/// <summary>
 	/// Trims the text; null stays null.
 	/// </summary>
-	public string cie(string text)
+	public string SafeTrim(string text)
 	{
 		return (text == null) ? null : text.Trim();
 	}

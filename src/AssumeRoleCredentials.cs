@@ -44,19 +44,19 @@ sealed class AssumeRoleCredentials : DeferredAccount
         // On failure the old keys and expiry stay, so later reads keep retrying until a request
         // succeeds.
         var request = new RoleRequest(RoleArn, SessionName, Note, DurationSeconds, ExternalId) { Account = Validating, Proxy = ClientOptions, MaxRetries = 1u };
-        if (WorkerPool.TryExecute(request) && request.a != null)
+        if (WorkerPool.TryExecute(request) && request.Credentials != null)
         {
-            accessKey = request.a.e;
-            secretKey = request.a.f;
-            sessionToken = request.a.g;
-            expiration = request.a.h;
+            accessKey = request.Credentials.AccessKeyId;
+            secretKey = request.Credentials.SecretAccessKey;
+            sessionToken = request.Credentials.SessionToken;
+            expiration = request.Credentials.Expiration;
         }
         else
         {
             LogWriter.LogWarning(string.Concat(ResourceLoader.LookupString(40954), RoleArn, ResourceLoader.LookupString(40875), request.Description));
         }
         // IsActive follows the request result whether or not new keys were stored.
-        IsActive = request.hu;
+        IsActive = request.HasCredentials;
     }
 
     protected override string Serialize()

@@ -32,17 +32,17 @@ internal static class CacheFile
 
     public static string Serialize(CacheItem[] a)
     {
-        return ResourceLoader.LookupString(48981) + string.Join(null, a.Select(item => item.b())) + ResourceLoader.LookupString(48977);
+        return ResourceLoader.LookupString(48981) + string.Join(null, a.Select(item => item.ToXml())) + ResourceLoader.LookupString(48977);
     }
 
     public static CacheItem[] Parse(string a)
     {
-        return XmlLoader.Parse(a).Nodes.Select(node => CacheItem.d(node)).ToArray();
+        return XmlLoader.Parse(a).Nodes.Select(node => CacheItem.FromXml(node)).ToArray();
     }
 
     public static CacheItem[] Query(int kind, string key, string value)
     {
-        return Load().Where(item => item.azv && kind == item.ValueType && item.m_.a(key) && item.n_.a(value)).ToArray();
+        return Load().Where(item => item.Enabled && kind == item.ValueType && item.BucketPattern.IsMatch(key) && item.KeyPattern.IsMatch(value)).ToArray();
     }
 
     /// <summary>
@@ -103,6 +103,6 @@ internal static class CacheFile
     /// </summary>
     public static void Remove(string path)
     {
-        Save(Load().Where(item => !item.m_.a(path)).ToArray());
+        Save(Load().Where(item => !item.BucketPattern.IsMatch(path)).ToArray());
     }
 }

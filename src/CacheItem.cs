@@ -9,11 +9,11 @@ using System.Xml;
 /// </summary>
 internal abstract class CacheItem
 {
-    public bool azv = true;
+    public bool Enabled = true;
 
-    public Pattern m_ = new Pattern(string.Empty);
+    public Pattern BucketPattern = new Pattern(string.Empty);
 
-    public Pattern n_ = new Pattern(string.Empty);
+    public Pattern KeyPattern = new Pattern(string.Empty);
 
     public abstract int ValueType { get; }
 
@@ -23,17 +23,17 @@ internal abstract class CacheItem
 
     protected abstract void Deserialize(string data);
 
-    public string b()
+    public string ToXml()
     {
-        return string.Format("<i k=\"{0}\" e=\"{1}\" b=\"{2}\" o=\"{3}\">{4}</i>", ValueType, azv ? 1 : 0, SecurityElement.Escape(m_.Text), SecurityElement.Escape(n_.Text), SecurityElement.Escape(Serialize()));
+        return string.Format("<i k=\"{0}\" e=\"{1}\" b=\"{2}\" o=\"{3}\">{4}</i>", ValueType, Enabled ? 1 : 0, SecurityElement.Escape(BucketPattern.Text), SecurityElement.Escape(KeyPattern.Text), SecurityElement.Escape(Serialize()));
     }
 
-    public static CacheItem d(XmlNode a)
+    public static CacheItem FromXml(XmlNode a)
     {
         CacheItem item = Create(int.Parse(a.Attributes["k"].Value), a.InnerText);
-        item.azv = a.Attributes["e"] == null || a.Attributes["e"].Value != "0";
-        item.m_ = new Pattern(a.Attributes["b"] != null ? a.Attributes["b"].Value : string.Empty);
-        item.n_ = new Pattern(a.Attributes["o"] != null ? a.Attributes["o"].Value : string.Empty);
+        item.Enabled = a.Attributes["e"] == null || a.Attributes["e"].Value != "0";
+        item.BucketPattern = new Pattern(a.Attributes["b"] != null ? a.Attributes["b"].Value : string.Empty);
+        item.KeyPattern = new Pattern(a.Attributes["o"] != null ? a.Attributes["o"].Value : string.Empty);
         item.Deserialize(a.InnerText);
         return item;
     }
@@ -61,7 +61,7 @@ internal abstract class CacheItem
 
     protected virtual bool IsEqual(CacheItem other)
     {
-        return ValueType == other.ValueType && azv == other.azv && m_.Text == other.m_.Text && n_.Text == other.n_.Text && Serialize() == other.Serialize();
+        return ValueType == other.ValueType && Enabled == other.Enabled && BucketPattern.Text == other.BucketPattern.Text && KeyPattern.Text == other.KeyPattern.Text && Serialize() == other.Serialize();
     }
 
     public override bool Equals(object obj)
@@ -72,7 +72,7 @@ internal abstract class CacheItem
 
     public override int GetHashCode()
     {
-        return (ValueType * 16777619) ^ (m_.Text + n_.Text).GetHashCode();
+        return (ValueType * 16777619) ^ (BucketPattern.Text + KeyPattern.Text).GetHashCode();
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ internal abstract class CacheItem
             regex = Text.Length == 0 ? null : new GlobRegex(Text, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
 
-        public bool a(string value)
+        public bool IsMatch(string value)
         {
             return regex == null || (value != null && regex.IsMatch(value));
         }

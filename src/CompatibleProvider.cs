@@ -46,15 +46,15 @@ internal sealed class CompatibleProvider : AccountBase
     public override string CompatibleHost
     {
         get { return host; }
-        // The stored value has passed through cie, so the getter may not return exactly what was
+        // The stored value has passed through SafeTrim, so the getter may not return exactly what was
         // assigned. Deserialize also goes through this path.
-        set { host = AppContext.Current.cie(value); }
+        set { host = AppContext.Current.SafeTrim(value); }
     }
 
     public override string SigningName
     {
         get { return signingName; }
-        set { signingName = AppContext.Current.cie(value); }
+        set { signingName = AppContext.Current.SafeTrim(value); }
     }
 
     public override bool IsSecure
@@ -93,9 +93,9 @@ internal sealed class CompatibleProvider : AccountBase
 
     public override string ResolveHost(string region)
     {
-        // string.Replace swaps every occurrence of the placeholder for the region. When account.g
+        // string.Replace swaps every occurrence of the placeholder for the region. When account.HasRegionalEndpoint
         // is false, the region is ignored.
-        return account.g
+        return account.HasRegionalEndpoint
             ? account.RegionalEndpoint.Replace(ResourceLoader.DecodeString2(25246), region)
             : CompatibleHost;
     }
@@ -123,7 +123,7 @@ internal sealed class CompatibleProvider : AccountBase
         builder.AppendFormat(format, SigningNameElement, SecurityElement.Escape(SigningName));
         builder.AppendFormat(format, SignatureVersionElement, (int) SignatureVersion);
         builder.AppendFormat(format, AddressingModelElement, (int) AddressingModel);
-        builder.AppendFormat(format, SettingsElement, SecurityElement.Escape(account.c()));
+        builder.AppendFormat(format, SettingsElement, SecurityElement.Escape(account.ToXml()));
 
         // Skipped for default options (revision 0, no lines), so the element appears only once
         // something was set.
@@ -169,7 +169,7 @@ internal sealed class CompatibleProvider : AccountBase
         if (element[SettingsElement] != null)
         {
             // Replaces the whole settings object rather than merging into it.
-            account = AccountSettings.d(element[SettingsElement].InnerText);
+            account = AccountSettings.FromXml(element[SettingsElement].InnerText);
         }
 
         if (element[ResourceLoader.DecodeString2(39759)] != null)
@@ -202,7 +202,7 @@ internal sealed class CompatibleProvider : AccountBase
     {
         values[ResourceLoader.DecodeString2(37573)] = SignatureNames.Instance[SignatureVersion];
         values[ResourceLoader.DecodeString2(37140)] = AddressingModelNames.Instance[AddressingModel];
-        values[ResourceLoader.DecodeString2(37202)] = account.e();
+        values[ResourceLoader.DecodeString2(37202)] = account.FormatRegions();
         values[ResourceLoader.DecodeString2(37223)] = ErrorMessages.Default[options.Revision];
         values[ResourceLoader.DecodeString2(37125)] = options.Text;
         values[ResourceLoader.DecodeString2(37537)] = SupportsVersioning;

@@ -8,7 +8,7 @@ internal static class CompletionProbe
 {
     private static readonly HashSet<string> pending = new HashSet<string>();
 
-    public static void b(string path, int delay)
+    public static void ScheduleDelete(string path, int delay)
     {
         lock (pending)
         {
@@ -39,7 +39,7 @@ internal static class CompletionProbe
         });
     }
 
-    public static bool d()
+    public static bool HasPending()
     {
         lock (pending)
         {

@@ -57,7 +57,7 @@ abstract class ConsoleRunner : Command
         // Each wait is capped at 5 seconds (50 polls of 100 ms), so exit is never blocked
         // indefinitely by a writer that does not drain.
         WaitWhile(LogWriter.HasPendingEntries, 5);
-        WaitWhile(CompletionProbe.d, 5);
+        WaitWhile(CompletionProbe.HasPending, 5);
         return code;
     }
 
@@ -87,7 +87,7 @@ abstract class ConsoleRunner : Command
 
     private static void BeginStatus()
     {
-        if (Environment2.cu_)
+        if (Console.IsOutputRedirected)
             return;
         // Unlocked check is a fast path; the second check inside the lock makes the start
         // idempotent when two threads race.
@@ -145,7 +145,7 @@ abstract class ConsoleRunner : Command
 
     protected static void WriteStatus(String text)
     {
-        if (Environment2.cu_)
+        if (Console.IsOutputRedirected)
             return;
         BeginStatus();
         lock (syncRoot)
@@ -171,7 +171,7 @@ abstract class ConsoleRunner : Command
 
     protected static void EndStatus(Boolean keepText = false, Boolean newLine = false)
     {
-        if (Environment2.cu_)
+        if (Console.IsOutputRedirected)
             return;
         lock (syncRoot)
         {
@@ -237,7 +237,7 @@ abstract class ConsoleRunner : Command
     {
         AccountBase.Validating += OnValidating;
         AccountBase.Changed += OnAccountChanged;
-        SsoAccount.a += OnSsoStatus;
+        SsoAccount.SignInPending += OnSsoStatus;
     }
 
     private static void OnSsoStatus(Object sender, StatusEventArgs e)
@@ -399,7 +399,7 @@ abstract class ConsoleRunner : Command
 
     private static void PrintNotice()
     {
-        if (!DebugFlags.dt_)
+        if (!DebugFlags.SuppressNotice)
         {
             Console.WriteLine(ResourceLoader.LookupString(22137));
             Console.WriteLine(ResourceLoader.LookupString(22077));

@@ -7,12 +7,12 @@ internal static class DebugFlags
 
     public static readonly bool IsDebug = false;
 
-    public static readonly bool dt_ = false;
+    public static readonly bool SuppressNotice = false;
 
     /// <summary>
     /// The two texts the update check reports of this build; nothing sets them.
     /// </summary>
-    public static readonly Texts alz = new Texts();
+    public static readonly Texts BuildTexts = new Texts();
 
     internal sealed class Texts
     {

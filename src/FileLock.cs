@@ -41,6 +41,6 @@ internal sealed class FileLock : IDisposable
     catch (IOException) { }
     catch (UnauthorizedAccessException) { }
 
-    CompletionProbe.b(DirectoryPath, 1000);
+    CompletionProbe.ScheduleDelete(DirectoryPath, 1000);
   }
 }

@@ -80,8 +80,8 @@ sealed class PriceTier : CacheKey
         // that tier finds nothing.
         headers = new Dictionary<AccessLevel, Dictionary<int, float>>()
         {
-            { AccessLevel.e, new Dictionary<int, float>() { { 0, 0.039f }, { 1, 0.013f }, { 2, 0.00325f } } },
-            { AccessLevel.g, new Dictionary<int, float>() { { 1, 0.026f }, { 2, 0.00034f } } }
+            { AccessLevel.StandardIA, new Dictionary<int, float>() { { 0, 0.039f }, { 1, 0.013f }, { 2, 0.00325f } } },
+            { AccessLevel.Glacier, new Dictionary<int, float>() { { 1, 0.026f }, { 2, 0.00034f } } }
         };
     }
 }

@@ -242,7 +242,7 @@ internal sealed class HttpResponseData
 		}
 		// AccessLevel.n is the result when the header is missing, the same as the default field
 		// value.
-		return AccessLevel.n;
+		return AccessLevel.Standard;
 	}
 
 	private static string ParseETag(Dictionary<string, string> header)
@@ -313,7 +313,7 @@ internal sealed class HttpResponseData
 
 	private DateTime lastModified = DateTime.MinValue;
 
-	private AccessLevel contentEncoding = AccessLevel.n;
+	private AccessLevel contentEncoding = AccessLevel.Standard;
 
 	private ResponseCacheInfo contentInfo = new ResponseCacheInfo();
 

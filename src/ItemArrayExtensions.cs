@@ -9,6 +9,6 @@ public static class ItemArrayExtensions {
     public static BucketEntry[] RemoveNullsAndNormalize(this BucketEntry[] a) {
         var entries = a ?? new BucketEntry[0];
         // Each entry is rebuilt rather than edited.
-        return entries.Where((entry) => null != entry).Select((entry) => new BucketEntry(AppContext.Current.cie(entry.FullPath.Trim()))).ToArray();
+        return entries.Where((entry) => null != entry).Select((entry) => new BucketEntry(AppContext.Current.SafeTrim(entry.FullPath.Trim()))).ToArray();
     }
 }

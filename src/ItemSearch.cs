@@ -11,7 +11,7 @@ internal static class ItemSearch
         GlobRegex regex = new GlobRegex(name, RegexOptions.IgnoreCase);
         // An entry is kept when the pattern matches its product or its machineName equals the raw
         // pattern, ignoring case.
-        ResultRecord[] records = ItemSource.b()
+        ResultRecord[] records = ItemSource.LoadAll()
             .Where(record =>
                 regex.IsMatch(record.product)
                 || string.Equals(record.machineName, name, StringComparison.OrdinalIgnoreCase)
@@ -34,7 +34,7 @@ internal static class ItemSearch
     {
         Func<ResultRecord, bool> byName = record => string.Equals(record.machineName, name, StringComparison.OrdinalIgnoreCase);
         Func<ResultRecord, bool> byPath = record => string.Equals(record.product, name, StringComparison.OrdinalIgnoreCase);
-        ResultRecord[] records = ItemSource.b();
+        ResultRecord[] records = ItemSource.LoadAll();
 
         Func<ResultRecord, bool> filter = byName;
         ResultRecord[] byNameMatches = records.Where(filter).ToArray();

@@ -11,7 +11,7 @@ internal static class ItemSource
     /// <summary>
     /// All stored definitions; no file gives none.
     /// </summary>
-    public static ResultRecord[] b()
+    public static ResultRecord[] LoadAll()
     {
         if (!File.Exists(FilePath))
         {

@@ -7,7 +7,7 @@ using System.Linq;
 /// </summary>
 internal static class ItemSyncHelper
 {
-    public static void StartSync(string pageName, SessionToken[] tokens, AutoReleaseRefCounted tracker = null, bool isActive = false, bool isSelective = false)
+    public static void DeleteObjects(string pageName, SessionToken[] tokens, AutoReleaseRefCounted tracker = null, bool isActive = false, bool isSelective = false)
     {
         AutoReleaseRefCounted counter = tracker;
         // Without a caller tracker, a private counter is made whose release handler runs once
@@ -105,7 +105,7 @@ internal static class ItemSyncHelper
         }
     }
 
-    public static bool TryOpen(BucketEntry entry, ItemConfirmHandler filter, AutoReleaseRefCounted tracker = null)
+    public static bool TryDeleteBucket(BucketEntry entry, ItemConfirmHandler filter, AutoReleaseRefCounted tracker = null)
     {
         // A missing entry, or one with no bucket, is logged and refused without touching the
         // counter.

@@ -104,8 +104,8 @@ internal abstract class ProgressCopier : JobBase
                 {
                     long limit = BufferSize;
 
-                    if (throttled.m != limit)
-                        throttled.m = limit;
+                    if (throttled.MaxBytesPerSecond != limit)
+                        throttled.MaxBytesPerSecond = limit;
 
                     // The limit is re-read every two seconds, so a settings change takes effect
                     // mid-transfer without a check on every block.

@@ -12,7 +12,7 @@ internal sealed class ReleaseInfo
     /// <summary>
     /// How a record is written: a indented for reading, b on one line for sending.
     /// </summary>
-    public enum amy
+    public enum JsonLayout
     {
         a,
         b
@@ -22,30 +22,30 @@ internal sealed class ReleaseInfo
 
     public string cjg;
 
-    public Version cjl;
+    public Version Version;
 
-    public bool o;
+    public bool Succeeded;
 
-    public string cjh;
+    public string Message;
 
-    public string a(amy format)
+    public string ToJson(JsonLayout format)
     {
         JObject record = new JObject
         {
             [ResourceLoader.LookupString(97114)] = cjf,
             [ResourceLoader.LookupString(97115)] = cjg,
-            [ResourceLoader.LookupString(97116)] = cjl == null ? null : cjl.ToString(),
-            [ResourceLoader.LookupString(97117)] = o,
-            [ResourceLoader.LookupString(97118)] = cjh
+            [ResourceLoader.LookupString(97116)] = Version == null ? null : Version.ToString(),
+            [ResourceLoader.LookupString(97117)] = Succeeded,
+            [ResourceLoader.LookupString(97118)] = Message
         };
-        return record.ToString(format == amy.b ? Formatting.None : Formatting.Indented);
+        return record.ToString(format == JsonLayout.b ? Formatting.None : Formatting.Indented);
     }
 
     /// <summary>
     /// Reads one record from the stream; a missing field keeps its default, and a version that is
     /// not valid text throws.
     /// </summary>
-    public static ReleaseInfo e(Stream stream)
+    public static ReleaseInfo FromJson(Stream stream)
     {
         JObject record;
         using (StreamReader reader = new StreamReader(stream))
@@ -57,9 +57,9 @@ internal sealed class ReleaseInfo
         {
             cjf = (string)record[ResourceLoader.LookupString(97114)],
             cjg = (string)record[ResourceLoader.LookupString(97115)],
-            cjl = string.IsNullOrEmpty(version) ? null : Version.Parse(version),
-            o = (bool?)record[ResourceLoader.LookupString(97117)] ?? false,
-            cjh = (string)record[ResourceLoader.LookupString(97118)]
+            Version = string.IsNullOrEmpty(version) ? null : Version.Parse(version),
+            Succeeded = (bool?)record[ResourceLoader.LookupString(97117)] ?? false,
+            Message = (string)record[ResourceLoader.LookupString(97118)]
         };
     }
 }

@@ -16,9 +16,9 @@ internal sealed class ResourceData
     public DateTime Expiration = DateTime.Now;
 
     [JsonProperty("Code")]
-    public string h;
+    public string Code;
 
-    public static ResourceData d(string json)
+    public static ResourceData Parse(string json)
     {
         return JsonConvert.DeserializeObject<ResourceData>(json);
     }

@@ -32,8 +32,8 @@ internal sealed class ResourceFetchTask : ApiFetcher
 			Begin();
 			// The parsed data replaces the empty default only once both the download and the parse
 			// succeed.
-			Data = ResourceData.d(DownloadJson(resourcePath));
-			LogSummary(string.Format(ResourceLoader.LookupString(69880), Data.h));
+			Data = ResourceData.Parse(DownloadJson(resourcePath));
+			LogSummary(string.Format(ResourceLoader.LookupString(69880), Data.Code));
 		}
 	}
 }

@@ -7,15 +7,15 @@ using System;
 /// </summary>
 internal sealed class RoleRequest : JobBase
 {
-    public RoleCredentials a;
+    public RoleCredentials Credentials;
 
     private readonly string roleArn;
 
-    public bool hu
+    public bool HasCredentials
     {
         get
         {
-            return a != null;
+            return Credentials != null;
         }
     }
 
@@ -36,12 +36,12 @@ internal sealed class RoleRequest : JobBase
 
     internal sealed class RoleCredentials
     {
-        public string e;
+        public string AccessKeyId;
 
-        public string f;
+        public string SecretAccessKey;
 
-        public string g;
+        public string SessionToken;
 
-        public DateTime h;
+        public DateTime Expiration;
     }
 }

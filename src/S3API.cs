@@ -100,7 +100,7 @@ internal sealed class ListFetchCommand : JobBase { public PageResult Result { ge
         if (IsCancelled) return;
         LogSummary(string.Format(ResourceLoader.LookupString(59507), Result.Buckets.Length));
     }
-    private bool UsePerEndpointListing { get { var provider = Account as CompatibleProvider; if (provider != null) { if (Account.HasMultipleEndpoints) { if (provider.account.g) { return Account.UseTransferAcceleration; } } } return false; } }
+    private bool UsePerEndpointListing { get { var provider = Account as CompatibleProvider; if (provider != null) { if (Account.HasMultipleEndpoints) { if (provider.account.HasRegionalEndpoint) { return Account.UseTransferAcceleration; } } } return false; } }
 
     /// <summary>
     /// The returned endpoint is the one from the last page of the last bucket; entries from all
@@ -215,14 +215,14 @@ internal sealed class ObjectSyncCommand : JobBase {
     public override void Execute() {
         if (IsCancelled) return;
         Begin(); RegionCache.Instance.Store(Account, BucketName, targetKey);
-        if (options.a.LockEnabled) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
-        if (!options.b) SetHeader(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
+        if (options.ObjectLock.LockEnabled) SetHeader(ResourceLoader.LookupString(42058), ResourceLoader.LookupString(55760));
+        if (!options.SkipOwnershipHeader) SetHeader(ResourceLoader.LookupString(55739), LevelTable.Instance[2]);
         // A changed endpoint passes a value built from the target key; otherwise null is passed.
         if (Account.IsEndpointChanged(targetKey)) PutText(CreateBucketBody.Build(targetKey));else PutText(null);
         LogSummary(ResourceLoader.LookupString(55416) + BucketName + ResourceLoader.LookupString(55389) + targetKey);
         // The delete and upload follow-ups run after the main work and are queued through
         // WorkerPool, which is given each task.
-        if (!options.c) WorkerPool.TryExecute(new DeleteTask(BucketName));
-        if (options.a.LockEnabled) { if (options.a.HasDefaultRetention) { WorkerPool.TryExecute(new UploadRequest(BucketName, options.a)); } }
+        if (!options.SkipFollowUpDelete) WorkerPool.TryExecute(new DeleteTask(BucketName));
+        if (options.ObjectLock.LockEnabled) { if (options.ObjectLock.HasDefaultRetention) { WorkerPool.TryExecute(new UploadRequest(BucketName, options.ObjectLock)); } }
     }
 }

@@ -39,7 +39,7 @@ internal sealed class SearchCommand: ConsoleRunner
 
       if (entry.HasNoFolder)
       {
-         if (!ItemSyncHelper.TryOpen(entry, Confirm, counter))
+         if (!ItemSyncHelper.TryDeleteBucket(entry, Confirm, counter))
          {
             // Nothing was opened, so no release would ever arrive; setting the event here keeps
             // WaitOne from blocking forever.
@@ -73,7 +73,7 @@ internal sealed class SearchCommand: ConsoleRunner
 
       if (wildcard < 0)
       {
-         ItemSyncHelper.StartSync(entry.Bucket, new SessionToken[] { new SessionToken(entry.Key) }, counter, false, false);
+         ItemSyncHelper.DeleteObjects(entry.Bucket, new SessionToken[] { new SessionToken(entry.Key) }, counter, false, false);
          return;
       }
 
@@ -91,7 +91,7 @@ internal sealed class SearchCommand: ConsoleRunner
 
             // Found is kept across pages, so the warning comes only when no page matched.
             found |= matches.Any();
-            ItemSyncHelper.StartSync(entry.Bucket, matches, counter, false, false);
+            ItemSyncHelper.DeleteObjects(entry.Bucket, matches, counter, false, false);
          },
          Completed = delegate (object sender, EventArgs e)
          {

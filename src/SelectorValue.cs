@@ -31,6 +31,6 @@ internal sealed class SelectorValue : CacheItem
         // int.Parse throws.
         Selected = value.StartsWith(ResourceLoader.LookupString(72555), StringComparison.Ordinal)
             ? ModeConverter.ParseMode(value.Substring(ResourceLoader.LookupString(72555).Length))
-            : AccessLevel.b(int.Parse(value));
+            : AccessLevel.FromIndex(int.Parse(value));
     }
 }

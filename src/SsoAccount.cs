@@ -13,7 +13,7 @@ internal class SsoAccount : CredentialRouter
 	/// <summary>
 	/// Tells the user what to open and confirm while a sign-in waits.
 	/// </summary>
-	public static event EventHandler<StatusEventArgs> a;
+	public static event EventHandler<StatusEventArgs> SignInPending;
 
 	public string SSOStartURL;
 

@@ -126,7 +126,7 @@ internal class AmazonProvider : AccountBase
         return new Dictionary<AccessLevel, Dictionary<int, float>>
         {
             {
-                AccessLevel.e,
+                AccessLevel.StandardIA,
                 new Dictionary<int, float>
                 {
                     {0, e0},
@@ -135,7 +135,7 @@ internal class AmazonProvider : AccountBase
                 }
             },
             {
-                AccessLevel.g,
+                AccessLevel.Glacier,
                 new Dictionary<int, float>
                 {
                     {1, g1},
@@ -160,7 +160,7 @@ internal sealed class SignatureV4Profile : CacheKey
         headers = new Dictionary<AccessLevel, Dictionary<int, float>>
         {
             {
-                AccessLevel.e,
+                AccessLevel.StandardIA,
                 new Dictionary<int, float>
                 {
                     {0, .039f},
@@ -169,7 +169,7 @@ internal sealed class SignatureV4Profile : CacheKey
                 }
             },
             {
-                AccessLevel.g,
+                AccessLevel.Glacier,
                 new Dictionary<int, float>
                 {
                     {1, .012f},

@@ -4,9 +4,9 @@
 /// </summary>
 internal sealed class TaskOptions
 {
-    public ObjectLockSetting a = new ObjectLockSetting();
+    public ObjectLockSetting ObjectLock = new ObjectLockSetting();
 
-    public bool b;
+    public bool SkipOwnershipHeader;
 
-    public bool c;
+    public bool SkipFollowUpDelete;
 }

@@ -10,7 +10,7 @@ using System.Threading;
 /// </summary>
 internal sealed class ThrottledStream : Stream
 {
-    public long m;
+    public long MaxBytesPerSecond;
 
     private readonly Stream inner;
     private readonly Func<bool> isCancelled;
@@ -20,13 +20,13 @@ internal sealed class ThrottledStream : Stream
     public ThrottledStream(Stream a, long b, Func<bool> c)
     {
         this.inner = a;
-        this.m = b;
+        this.MaxBytesPerSecond = b;
         this.isCancelled = c;
     }
 
     private void Throttle(int count)
     {
-        if (this.m <= 0L)
+        if (this.MaxBytesPerSecond <= 0L)
         {
             this.counted = 0L;
             this.clock.Restart();
@@ -37,7 +37,7 @@ internal sealed class ThrottledStream : Stream
         // 100 ms so a cancel is seen soon.
         while (this.isCancelled == null || !this.isCancelled())
         {
-            long due = this.counted * 1000L / this.m - this.clock.ElapsedMilliseconds;
+            long due = this.counted * 1000L / this.MaxBytesPerSecond - this.clock.ElapsedMilliseconds;
             if (due <= 0L)
                 break;
             Thread.Sleep((int)Math.Min(due, 100L));

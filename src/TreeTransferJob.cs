@@ -180,7 +180,7 @@ internal sealed class TreeTransferJob : JobBase2
                     RefCount = 1L,
                     Released = (sender, e) => done.Set()
                 };
-                ItemSyncHelper.StartSync(remote[0].Bucket, remote.Select(Token).ToArray(), tracker);
+                ItemSyncHelper.DeleteObjects(remote[0].Bucket, remote.Select(Token).ToArray(), tracker);
                 tracker.ReleaseAndNotify();
                 done.WaitOne();
             }

@@ -25,9 +25,9 @@ internal sealed class UpdateCheckTask : FileTask
         {
             return new ReleaseInfo
             {
-                cjf = DebugFlags.alz.i,
-                cjg = DebugFlags.alz.f,
-                cjl = System.Version.Parse(ResourceLoader.LookupString(73563))
+                cjf = DebugFlags.BuildTexts.i,
+                cjg = DebugFlags.BuildTexts.f,
+                Version = System.Version.Parse(ResourceLoader.LookupString(73563))
             };
         }
     }
@@ -38,7 +38,7 @@ internal sealed class UpdateCheckTask : FileTask
         {
             // Compares the remote version against a fixed local version string. With no reply yet,
             // the remote version comes from a default ReleaseInfo.
-            return RemoteInfo.cjl > System.Version.Parse(ResourceLoader.LookupString(73687));
+            return RemoteInfo.Version > System.Version.Parse(ResourceLoader.LookupString(73687));
         }
     }
 
@@ -51,7 +51,7 @@ internal sealed class UpdateCheckTask : FileTask
 			request.Method = ResourceLoader.LookupString(73648);
 			ProxyOptions.ConfigureRequest((System.Net.HttpWebRequest)request, null, true);
 			// The current info is serialised and sent as UTF-8.
-			byte[] body = System.Text.Encoding.UTF8.GetBytes(CurrentInfo.a(ReleaseInfo.amy.b));
+			byte[] body = System.Text.Encoding.UTF8.GetBytes(CurrentInfo.ToJson(ReleaseInfo.JsonLayout.b));
 			request.ContentLength = body.Length;
 			System.IO.Stream requestStream = request.GetRequestStream();
 			try
@@ -68,7 +68,7 @@ internal sealed class UpdateCheckTask : FileTask
 			System.Net.WebResponse response = request.GetResponse();
 			try
 			{
-				RemoteInfo = ReleaseInfo.e(response.GetResponseStream());
+				RemoteInfo = ReleaseInfo.FromJson(response.GetResponseStream());
 			}
 			finally
 			{
@@ -78,14 +78,14 @@ internal sealed class UpdateCheckTask : FileTask
 				}
 			}
 			// If the reply is flagged as unsuccessful, its message is logged and then thrown.
-			if(RemoteInfo.o == false)
+			if(RemoteInfo.Succeeded == false)
 			{
-				LogSummary(RemoteInfo.cjh);
-				throw new System.Exception(RemoteInfo.cjh);
+				LogSummary(RemoteInfo.Message);
+				throw new System.Exception(RemoteInfo.Message);
 			}
 			if(IsUpdateAvailable)
 			{
-				LogSummary(string.Format(ResourceLoader.LookupString(73661), ResourceLoader.LookupString(73619), RemoteInfo.cjl));
+				LogSummary(string.Format(ResourceLoader.LookupString(73661), ResourceLoader.LookupString(73619), RemoteInfo.Version));
 			}
 		}
 	}

@@ -834,7 +834,7 @@ internal abstract class XmlRecord
 
 internal abstract class CodedRecord : XmlRecord
 {
-    public AccessLevel Code = AccessLevel.n;
+    public AccessLevel Code = AccessLevel.Standard;
 
     protected override string FormatBody()
     {
