@@ -48,7 +48,7 @@ internal sealed class FilterGroup
 
     public bool MatchesTarget(SessionToken token, string alternateName = null)
     {
-        return !token.IsValid && MatchesAll(StringUtil.GetFileName(token.Key), token.Expires, token.Kind.Name, token.Revision, token.Key, alternateName);
+        return !token.IsFolder && MatchesAll(StringUtil.GetFileName(token.Key), token.Expires, token.Kind.Name, token.Revision, token.Key, alternateName);
     }
 
     public bool MatchesName(string path)

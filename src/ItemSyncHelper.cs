@@ -22,9 +22,9 @@ internal static class ItemSyncHelper
             };
         }
 
-        // Valid tokens are first fetched page by page, and each loaded page is opened through the
+        // Folder tokens are first fetched page by page, and each loaded page is deleted through the
         // same counter.
-        EnumerableExtensions.ForEach(tokens.Where(token => token.IsValid), token =>
+        EnumerableExtensions.ForEach(tokens.Where(token => token.IsFolder), token =>
         {
             PagedFetchCommand command = new PagedFetchCommand(pageName, token.Key);
             command.PageLoaded = (sender, args) => OpenBatch(pageName, args.Target.Items, args.Source.Account, counter, isActive, isSelective);
@@ -32,10 +32,10 @@ internal static class ItemSyncHelper
             StateBindings.FourthState.Dispatch(command);
         });
 
-        // Invalid tokens are opened directly in groups of at most 1000, so 2500 tokens make three
+        // Other tokens are deleted directly in groups of at most 1000, so 2500 tokens make three
         // batches.
         EnumerableExtensions.ForEach(
-            EnumerableExtensions.Batch(tokens.Where(token => !token.IsValid), 1000),
+            EnumerableExtensions.Batch(tokens.Where(token => !token.IsFolder), 1000),
             batch => OpenBatch(pageName, batch.ToArray(), ProfileStore.ActiveItem, counter, isActive, isSelective));
 
         LogWriter.Flush();

@@ -13,9 +13,9 @@ internal static class ItemTransfer
             }
 
             string path = LongPathFile.Combine(targetFolder, token.Resolve(entry.Key));
-            // Valid tokens produce a directory check only, and a failure there is logged without
+            // Folder tokens produce a directory check only, and a failure there is logged without
             // stopping the loop.
-            if (token.IsValid)
+            if (token.IsFolder)
             {
                 try
                 {

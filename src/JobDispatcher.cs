@@ -32,9 +32,9 @@ internal static class JobDispatcher
         ValidationCache counter = CreateCounter();
         foreach (SessionToken item in items)
         {
-            // Valid items are listed and expanded under target path plus their resolved source
+            // Folder items are listed and expanded under target path plus their resolved source
             // path; others are copied directly with the plain paths.
-            if (item.IsValid)
+            if (item.IsFolder)
             {
                 QueueListing(item.Key, counter, new RequestInfo(source.Bucket, item.Key, target.Bucket, target.FolderPath + item.Resolve(source.FolderPath), verify));
             }

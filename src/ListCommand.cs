@@ -179,10 +179,10 @@ internal sealed class ListCommand : ConsoleRunner {
             sorted.Reverse();
         }
 
-        sorted = sorted.OrderBy(e => e.IsValid ? 0 : 1).ToList();
+        sorted = sorted.OrderBy(e => e.IsFolder ? 0 : 1).ToList();
 
         foreach (SessionToken entry in sorted) {
-            ConsoleColor color = entry.IsValid ? ConsoleColor.Yellow : ConsoleColor.White;
+            ConsoleColor color = entry.IsFolder ? ConsoleColor.Yellow : ConsoleColor.White;
 
             // Without the recursive flag only the child name below the prefix is shown; entries
             // with an empty child name, such as the prefix itself, are skipped.
@@ -197,9 +197,9 @@ internal sealed class ListCommand : ConsoleRunner {
                 ConsoleWriter.WriteColored(color, name.PadRight(nameWidth + 2));
             }
 
-            // Valid entries, which sort first and print in yellow, get no size, date or kind
+            // Folder entries, which sort first and print in yellow, get no size, date or kind
             // columns.
-            if (entry.IsValid) {
+            if (entry.IsFolder) {
                 Console.WriteLine();
                 continue;
             }

@@ -95,7 +95,7 @@ internal class SessionToken {
         Label = source.Label;
     }
 
-    public bool IsValid {
+    public bool IsFolder {
         get {
             return StringUtil.EndsWithLiteral(Key);
         }

@@ -129,9 +129,9 @@ internal sealed class TransferCommand: ConsoleRunner
                   {
                      // When the filter has no conditions, every item is selected.
                      SessionToken[] selected = items.Where(token => !filter.Filter.HasItems || filter.Filter.MatchesTarget(token, null)).ToArray();
-                     // Only items with IsValid false are counted and added to the size total, yet
+                     // Only items with IsFolder false are counted and added to the size total, yet
                      // all selected items are passed to TransferAll.
-                     foreach (SessionToken item in selected.Where(token => !token.IsValid))
+                     foreach (SessionToken item in selected.Where(token => !token.IsFolder))
                      {
                         count++;
                         totalSize += item.Revision;
