@@ -99,12 +99,12 @@ public class RefCounted
         }
         // The handler is copied and invoked outside SyncRoot, so a handler that re-enters this
         // object cannot deadlock on it.
-        var el = Released;
-        if (el == null)
+        var handler = Released;
+        if (handler == null)
         {
             return;
         }
-        el(this, new ReleaseEventArgs(this));
+        handler(this, new ReleaseEventArgs(this));
     }
 }
 

@@ -105,7 +105,7 @@ internal abstract class FileListCommand : ConsoleRunner
         // the pattern is matched against keys without that trailing character.
         GlobRegex pattern = new GlobRegex(source.Key.TrimEnd(new char[] { ResourceLoader.LookupString(25044)[0] }));
         bool hasMatches = false;
-        PagedFetchCommand jy = new PagedFetchCommand(source.Bucket, text, text2)
+        PagedFetchCommand listing = new PagedFetchCommand(source.Bucket, text, text2)
         {
             PageLoaded = delegate(object sender, ConnectionEventArgs e)
             {
@@ -128,9 +128,9 @@ internal abstract class FileListCommand : ConsoleRunner
             }
         };
         // When the fetch cannot be started, a warning is printed and done is set.
-        if (!WorkerPool.TryExecute(jy))
+        if (!WorkerPool.TryExecute(listing))
         {
-            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(25040) + jy.Description + ResourceLoader.LookupString(25023));
+            ConsoleWriter.WriteWarning(ResourceLoader.LookupString(25040) + listing.Description + ResourceLoader.LookupString(25023));
             done.Set();
         }
     }

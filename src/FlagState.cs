@@ -137,25 +137,25 @@ internal sealed class FlagState
         public override object ReadJson(JsonReader a, Type b, object c, JsonSerializer d)
         {
             var jObject = JObject.Load(a);
-            var v2 = new FlagState();
+            var state = new FlagState();
             JToken jToken;
             if (jObject.TryGetValue(ResourceLoader.LookupString(48778), out jToken))
             {
-                v2.isFirst = jToken.ToObject<bool>();
+                state.isFirst = jToken.ToObject<bool>();
             }
             if (jObject.TryGetValue(ResourceLoader.LookupString(48617), out jToken))
             {
-                v2.isSecond = jToken.ToObject<bool>();
+                state.isSecond = jToken.ToObject<bool>();
             }
             if (jObject.TryGetValue(ResourceLoader.LookupString(43943), out jToken))
             {
-                v2.info = RecordConverter.ReadRecord(jToken);
+                state.info = RecordConverter.ReadRecord(jToken);
             }
             if (jObject.TryGetValue(ResourceLoader.LookupString(43925), out jToken))
             {
-                v2.timestamp = jToken.ToObject<long>();
+                state.timestamp = jToken.ToObject<long>();
             }
-            return v2;
+            return state;
         }
 
         public override bool CanConvert(Type a)

@@ -112,8 +112,8 @@ sealed class LineSet
     /// </summary>
     public static LineSet FromXml(string xmlString)
     {
-        var yx = XmlLoader.Parse(xmlString);
-        var xDoc = yx.Root;
+        var doc = XmlLoader.Parse(xmlString);
+        var xDoc = doc.Root;
         var retType = int.Parse(xDoc[ResourceLoader.LookupString(40540)].InnerText);
         var result = new LineSet(retType, xDoc[DATA_LABEL].InnerText);
         return result;
