@@ -506,7 +506,7 @@ internal abstract partial class AccountBase
 
 	public static AccountBase FromXml(string xml)
 	{
-		XmlElement root = XmlLoader.Parse(xml).Root;
+		XmlElement root = XmlLoader.Parse(xml).DocumentElement;
 		XmlElement typeElement = root[ResourceLoader.LookupString(35629)];
 		// An absent type element means AccountType.Default. A present one must be an integer that
 		// Create knows, otherwise Create logs a warning and returns null.

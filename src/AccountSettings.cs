@@ -43,7 +43,7 @@ internal sealed class AccountSettings
 
 	public static AccountSettings FromXml(string text)
 	{
-		System.Xml.XmlElement root = XmlLoader.Parse(text).Root;
+		System.Xml.XmlElement root = XmlLoader.Parse(text).DocumentElement;
 		AccountSettings settings = new AccountSettings();
 		settings.RegionalEndpoint = (root["e"] == null || root["e"].InnerText.Length == 0) ? null : root["e"].InnerText;
 		CacheKey[] regions = root.GetElementsByTagName("r").Cast<System.Xml.XmlElement>().Select((System.Xml.XmlElement x) => new CacheKey { ObjectKey = x.GetAttribute("n"), BucketName = x.InnerText }).ToArray();

@@ -82,7 +82,7 @@ sealed class AssumeRoleCredentials : DeferredAccount
         }
 
         // Missing elements leave current values; a non-numeric duration throws from uint.Parse.
-        var root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).Root;
+        var root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).DocumentElement;
         if (root[RoleArnElement] != null)
         {
             RoleArn = root[RoleArnElement].InnerText;

@@ -50,7 +50,7 @@ internal sealed class AuthInfo {
     /// set.
     /// </summary>
     public static AuthInfo Load(string xml) {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         AuthInfo info = new AuthInfo();
         XmlElement section = root[ResourceLoader.LookupString(67780)];
         if (section != null) {

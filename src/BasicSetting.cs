@@ -53,7 +53,7 @@ sealed class Manifest
     public static Manifest FromXml(string xml)
     {
         XmlLoader loader = XmlLoader.Parse(xml);
-        System.Xml.XmlElement rootElem = loader.Root;
+        System.Xml.XmlElement rootElem = loader.DocumentElement;
         Manifest result = new Manifest();
         if (rootElem[ResourceLoader.LookupString(66063)] != null) result.Title = rootElem[ResourceLoader.LookupString(66063)].InnerText;
         if (rootElem[ResourceLoader.LookupString(66294)] != null) result.Summary = rootElem[ResourceLoader.LookupString(66294)].InnerText;
@@ -120,7 +120,7 @@ sealed class DisplayMode
     /// </summary>
     public static DisplayMode FromXml(string xml)
     {
-        System.Xml.XmlElement rootElem = XmlLoader.Parse(xml).Root;
+        System.Xml.XmlElement rootElem = XmlLoader.Parse(xml).DocumentElement;
         DisplayMode result = new DisplayMode();
         if (rootElem[ResourceLoader.LookupString(77382)] != null) result.Mode = ModeLabels.Instance[rootElem[ResourceLoader.LookupString(77382)].InnerText];
         if (rootElem[ResourceLoader.LookupString(75852)] != null) result.Enabled = FirstTextConverter.Instance[rootElem[ResourceLoader.LookupString(75852)].InnerText];

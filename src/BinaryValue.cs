@@ -61,7 +61,7 @@ internal sealed class BinaryValue : SettingValue
 		if (string.IsNullOrEmpty(payload))
 			return;
 
-		XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(payload))).Root;
+		XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(payload))).DocumentElement;
 
 		if (root[ResourceLoader.LookupString(70802)] != null)
 			EncodingMode = int.Parse(root[ResourceLoader.LookupString(70802)].InnerText);

@@ -14,7 +14,7 @@ internal sealed class BucketConfigPage
 
     public static BucketConfigPage Parse(string xml)
     {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         XmlElement tokenElement = root[ResourceLoader.LookupString(97111)];
         return new BucketConfigPage
         {

@@ -107,7 +107,7 @@ internal sealed class ChannelSync : LocalCopyTask
 
             // The value read from the response is kept as this part's title and later recorded
             // with the part when the job finishes.
-            Title = XmlLoader.Parse(PutText(null)).Root[ResourceLoader.LookupString(49701)].InnerText;
+            Title = XmlLoader.Parse(PutText(null)).DocumentElement[ResourceLoader.LookupString(49701)].InnerText;
 
             LogSummary(string.Format(ResourceLoader.LookupString(49661), Size, Offset) + sourceBucket + ResourceLoader.LookupString(49663) + sourceObject.Key + ResourceLoader.LookupString(49614) + BucketName + ResourceLoader.LookupString(49663) +
                ObjectKey);

@@ -6,7 +6,7 @@ internal sealed class ChoiceSetting
 {
 	public static ChoiceSetting FromXml(string a)
 	{
-		XmlElement root = XmlLoader.Parse(a).Root;
+		XmlElement root = XmlLoader.Parse(a).DocumentElement;
 		return new ChoiceSetting
 		{
 			choice = ChoiceMap.Instance[root[ResourceLoader.LookupString(50452)]?.InnerText]

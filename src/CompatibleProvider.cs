@@ -147,7 +147,7 @@ internal sealed class CompatibleProvider : AccountBase
         }
 
         // Invalid Base64 makes FromBase64String throw FormatException before any field changes.
-        XmlElement element = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).Root;
+        XmlElement element = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).DocumentElement;
 
         if (element[SigningNameElement] != null)
         {

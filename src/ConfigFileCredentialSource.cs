@@ -313,7 +313,7 @@ internal sealed class ConfigFileCredentialSource : CredentialRouter
         // Empty data leaves the current settings unchanged.
         if (!string.IsNullOrEmpty(data))
         {
-            XmlElement documentElement = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).Root;
+            XmlElement documentElement = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).DocumentElement;
             XmlElement xmlElement = documentElement["path"];
             // Setting through the properties resets the write time, so the restored source
             // reloads.

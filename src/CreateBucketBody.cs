@@ -6,7 +6,7 @@ internal static class CreateBucketBody
     public static string Build(string region)
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97135));
-        document.Root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;
+        document.DocumentElement.AppendChild(document.CreateElement(ResourceLoader.LookupString(97136))).InnerText = region;
         return document.OuterXml;
     }
 }

@@ -24,7 +24,7 @@ internal sealed class ModeSetting2
     public static ModeSetting2 FromXml(string xml)
     {
         // A missing element passes null text to ModeTable, which yields its fallback value 2.
-        var element = XmlLoader.Parse(xml).Root[ResourceLoader.LookupString(45620)];
+        var element = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(45620)];
         var table = ModeTable.Instance;
         var text = element == null ? null : element.InnerText;
         return new ModeSetting2(table[text]);
@@ -244,7 +244,7 @@ internal sealed class LevelSetting
 
     public static LevelSetting FromXml(string xml)
     {
-        var parent = XmlLoader.Parse(xml).Root[ResourceLoader.LookupString(42098)];
+        var parent = XmlLoader.Parse(xml).DocumentElement[ResourceLoader.LookupString(42098)];
         // A missing parent or child element both fall back to level 3, the same default LevelTable
         // uses for unknown text.
         var child = parent == null ? null : parent[ResourceLoader.LookupString(42104)];

@@ -27,7 +27,7 @@ public class FeatureFlags
 
     public static FeatureFlags ParseText(string text)
     {
-        return FromXmlNode(XmlLoader.Parse(text).Root);
+        return FromXmlNode(XmlLoader.Parse(text).DocumentElement);
     }
 
     /// <summary>

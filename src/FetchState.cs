@@ -26,7 +26,7 @@ internal sealed class FetchState
 
     public static FetchState Parse(string xml)
     {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         FetchState state = new FetchState();
         state.IsTruncated = root[ResourceLoader.LookupString(66237)] != null && bool.Parse(root[ResourceLoader.LookupString(66237)].InnerText);
         state.UsesContinuation = root[ResourceLoader.LookupString(42321)] != null;

@@ -127,7 +127,7 @@ abstract class RuleSet
         try {
             // The include list lives under the Local node and the exclude list under Global;
             // either may be absent, leaving that array empty.
-            XmlElement root = XmlLoader.Load(this.SETTINGS_PATH).Root, local = root[BODY], global;
+            XmlElement root = XmlLoader.Load(this.SETTINGS_PATH).DocumentElement, local = root[BODY], global;
 
             if (local != null) { 
                 // The new array is built first and swapped in under the lock, so readers see

@@ -118,7 +118,7 @@ internal sealed class ItemCollection : SyncJob {
     int ignored = 0;
     Dictionary<Tuple<string, string>,
       string> pairResult;
-    XmlElement doc = XmlLoader.Parse( map_xml ).Root;
+    XmlElement doc = XmlLoader.Parse( map_xml ).DocumentElement;
     if( doc == null || ResourceLoader.LookupString( 47934 ) != doc.LocalName ) {
       throw new Exception( ResourceLoader.LookupString( 47873 ) );
     }

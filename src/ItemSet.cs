@@ -30,7 +30,7 @@ internal sealed class ItemSet {
 
     public static ItemSet Load(string xml) {
         // The element lookups below only read direct children of this root.
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         ItemSet set = new ItemSet();
         XmlElement title = root[ResourceLoader.LookupString(68238)];
         if (title != null) {

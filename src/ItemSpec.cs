@@ -82,7 +82,7 @@ internal sealed class ItemSpec
     public static ItemSpec FromXml(string text)
     {
         var spec = new ItemSpec();
-        XmlElement root = XmlLoader.Load(text).Root;
+        XmlElement root = XmlLoader.Load(text).DocumentElement;
 
         if (root[ResourceLoader.LookupString(56391)] != null)
         {

@@ -113,7 +113,7 @@ sealed class LineSet
     public static LineSet FromXml(string xmlString)
     {
         var doc = XmlLoader.Parse(xmlString);
-        var xDoc = doc.Root;
+        var xDoc = doc.DocumentElement;
         var retType = int.Parse(xDoc[ResourceLoader.LookupString(40540)].InnerText);
         var result = new LineSet(retType, xDoc[DATA_LABEL].InnerText);
         return result;

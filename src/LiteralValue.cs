@@ -35,7 +35,7 @@ internal sealed class LiteralValue : SettingValue
 		if (string.IsNullOrEmpty(payload))
 			return;
 
-		XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(payload))).Root;
+		XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(payload))).DocumentElement;
 
 		if (root[ResourceLoader.LookupString(71073)] != null)
 			Number = int.Parse(root[ResourceLoader.LookupString(71073)].InnerText);

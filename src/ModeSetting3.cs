@@ -43,7 +43,7 @@ internal sealed class ModeSetting3
 	/// </summary>
 	public static ModeSetting3 FromXml(string a)
 	{
-		XmlElement xmlElement = XmlLoader.Parse(a).Root[ResourceLoader.LookupString(53312)];
+		XmlElement xmlElement = XmlLoader.Parse(a).DocumentElement[ResourceLoader.LookupString(53312)];
 		if (xmlElement != null)
 		{
 			// Unmatched text here falls back to the map's -1, not to 0.

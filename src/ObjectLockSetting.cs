@@ -29,7 +29,7 @@ internal sealed class ObjectLockSetting
     public string ToXml()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97101));
-        XmlElement root = document.Root;
+        XmlElement root = document.DocumentElement;
         if (LockEnabled)
         {
             root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97102))).InnerText = ResourceLoader.LookupString(97103);
@@ -55,7 +55,7 @@ internal sealed class ObjectLockSetting
 
     public static ObjectLockSetting FromXml(string xml)
     {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         ObjectLockSetting result = new ObjectLockSetting();
         XmlElement enabled = root[ResourceLoader.LookupString(97102)];
         result.LockEnabled = enabled != null && string.Equals(enabled.InnerText, ResourceLoader.LookupString(97103), StringComparison.OrdinalIgnoreCase);

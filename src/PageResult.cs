@@ -19,7 +19,7 @@ internal sealed class PageResult
 
     public static PageResult Parse(string xml)
     {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         XmlElement owner = root[ResourceLoader.LookupString(67526)];
         XmlElement marker = root[ResourceLoader.LookupString(57885)];
         return new PageResult

@@ -50,7 +50,7 @@ internal sealed class ParsedCheck : JobBase, INamedFlag
         {
             // A missing element makes the indexer return null and throw; text other than "true" or
             // "false" makes bool.Parse throw.
-            return new ParsedResult { Flagged = bool.Parse(XmlLoader.Load(text).Root[ResourceLoader.LookupString(57084)].InnerText) };
+            return new ParsedResult { Flagged = bool.Parse(XmlLoader.Load(text).DocumentElement[ResourceLoader.LookupString(57084)].InnerText) };
         }
     }
 }

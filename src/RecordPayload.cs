@@ -63,7 +63,7 @@ internal sealed class RecordPayload
 	/// </summary>
 	public static RecordPayload FromXml(string a)
 	{
-		XmlElement documentElement = XmlLoader.Parse(a).Root;
+		XmlElement documentElement = XmlLoader.Parse(a).DocumentElement;
 		return new RecordPayload
 		{
 			status = (CompressionLevel)int.Parse(documentElement[ResourceLoader.LookupString(42579)].InnerText),

@@ -13,7 +13,7 @@ internal sealed class RetentionSetting
     public string ToXml()
     {
         XmlLoader document = XmlLoader.Create(ResourceLoader.LookupString(97108));
-        XmlElement root = document.Root;
+        XmlElement root = document.DocumentElement;
         root.AppendChild(document.CreateElement(ResourceLoader.LookupString(97105))).InnerText = ResultKindTable.Instance[mode];
         // DateTime.MinValue means no date was read, so the element is left out.
         if (DateTime.MinValue != until)
@@ -25,7 +25,7 @@ internal sealed class RetentionSetting
 
     public static RetentionSetting FromXml(string xml)
     {
-        XmlElement root = XmlLoader.Parse(xml).Root;
+        XmlElement root = XmlLoader.Parse(xml).DocumentElement;
         return new RetentionSetting
         {
             mode = root.GetChildValue(ResourceLoader.LookupString(97105), text => ResultKindTable.Instance[text]),

@@ -31,7 +31,7 @@ public class SettingPair : EntryKind {
 	}
 
 	public static SettingPair ParseXmlString(string xml) {
-		return FromXmlNode(XmlLoader.Parse(xml).Root);
+		return FromXmlNode(XmlLoader.Parse(xml).DocumentElement);
 	}
 
 	public static SettingPair FromXmlNode(XmlNode xml) {

@@ -29,7 +29,7 @@ public class SettingPairSet {
 		try {
 			// Every child of the root element becomes a pair; any parse or lookup failure falls to
 			// the catch and yields an empty set.
-			var pairs = XmlLoader.Parse(xml).Document[ResourceLoader.LookupString(68278)].ChildNodes.Cast<XmlNode>().Select(x => SettingPair.FromXmlNode(x)).ToArray();
+			var pairs = XmlLoader.Parse(xml)[ResourceLoader.LookupString(68278)].ChildNodes.Cast<XmlNode>().Select(x => SettingPair.FromXmlNode(x)).ToArray();
 			return new SettingPairSet(pairs);
 		}
 		catch (Exception ex) {

@@ -58,7 +58,7 @@ internal abstract class SettingValue : CacheItem
 
 	private static XmlElement ParsePayload(string data)
 	{
-		return XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).Root;
+		return XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(data))).DocumentElement;
 	}
 
 	private static int ReadKind(string data)

@@ -25,7 +25,7 @@ internal sealed class SettingValueSerializer
 
 	public static SettingValue Read(string data)
 	{
-		XmlElement element = XmlLoader.Parse(data).Root[ResourceLoader.LookupString(78574)];
+		XmlElement element = XmlLoader.Parse(data).DocumentElement[ResourceLoader.LookupString(78574)];
 		if (element != null)
 		{
 			bool flag = false;

@@ -49,7 +49,7 @@ internal class SsoAccount : CredentialRouter
 		{
 			return;
 		}
-		System.Xml.XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).Root;
+		System.Xml.XmlElement root = XmlLoader.Parse(new UTF8Encoding().GetString(Convert.FromBase64String(value))).DocumentElement;
 		if (root["u"] != null)
 		{
 			this.SSOStartURL = root["u"].InnerText;

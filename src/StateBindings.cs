@@ -384,7 +384,7 @@ internal sealed class ConditionSet
 
 	public static ConditionSet Parse(string xml)
 	{
-		XmlElement xmlElement = XmlLoader.Parse(xml).Root;
+		XmlElement xmlElement = XmlLoader.Parse(xml).DocumentElement;
 		return new ConditionSet
 		{
 			Target = ReadTarget(xmlElement),

@@ -156,7 +156,7 @@ internal sealed class SyncSession
     /// </summary>
     public static string ReadNodeText(string a)
     {
-        return XmlLoader.Parse(a).Root[ResourceLoader.LookupString(67942)].InnerText;
+        return XmlLoader.Parse(a).DocumentElement[ResourceLoader.LookupString(67942)].InnerText;
     }
 
     public void Start()

@@ -46,7 +46,7 @@ internal sealed class TagCollection
 
 	public static TagCollection FromXml(string a)
 	{
-		XmlElement root = XmlLoader.Parse(a).Root;
+		XmlElement root = XmlLoader.Parse(a).DocumentElement;
 		TagCollection result = new TagCollection();
 		// Version stays null when the reply lacks that element.
 		if (root[ResourceLoader.LookupString(52760)] != null)

@@ -3,26 +3,10 @@ using System.Linq;
 using System.Xml;
 
 /// <summary>
-/// An XML document read from text or from a file, with its root element and the root's children.
+/// An XML document read from text or from a file, with the children of its root element.
 /// </summary>
 internal sealed class XmlLoader : XmlDocument
 {
-	public XmlElement Root
-	{
-		get
-		{
-			return this.DocumentElement;
-		}
-	}
-
-	public XmlDocument Document
-	{
-		get
-		{
-			return this;
-		}
-	}
-
 	public IEnumerable<XmlNode> Nodes
 	{
 		get
