@@ -236,7 +236,7 @@ internal abstract class AccountConfigBase: PatternLookup {
         ((AssumeRoleCredentials)account).RoleArn = value;
         break;
       case Property.ExternalId:
-        ((AssumeRoleCredentials)account).SessionName = value;
+        ((AssumeRoleCredentials)account).ExternalId = value;
         break;
       case Property.MfaSerial:
         account.Note = value;
@@ -245,7 +245,7 @@ internal abstract class AccountConfigBase: PatternLookup {
         ((RefreshableCredentials)account).DurationSeconds = UInt32.Parse(value);
         break;
       case Property.SessionName:
-        ((AssumeRoleCredentials)account).ExternalId = value;
+        ((AssumeRoleCredentials)account).SessionName = value;
         break;
       case Property.SourceAccount:
         // With no single matching account, the process exits with code 87 rather than throwing.

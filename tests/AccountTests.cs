@@ -104,6 +104,16 @@ public class AccountTests
     }
 
     [Fact]
+    public void AnAssumeRoleAccountKeepsItsExternalIdAndSessionNameApart()
+    {
+        Run(out _, Group, Add, Compatible, "roleSource", Props("h", "AK", "SK"));
+        Assert.Equal(0u, Run(out _, Group, Add, T(38220), "role", T(9084) + "=arn," + T(8769) + "=" + Id("roleSource") + "," + T(8982) + "=ext," + T(9194) + "=sess"));
+        var role = (AssumeRoleCredentials)Find("role");
+        Assert.Equal("ext", role.ExternalId);
+        Assert.Equal("sess", role.SessionName);
+    }
+
+    [Fact]
     public void UnknownTypeGives87()
     {
         Assert.Equal(87u, Run(out var output, Group, Add, "noSuchType", "x"));
