@@ -34,16 +34,16 @@ internal class ValidationCache : RefCounted {
 			}
 			if(State==0)
 			{
-				bool error=false;
+				bool applyToAll=false;
 				// Answers are cached per concatenation of scope, target and extra, so the handler
 				// runs at most once per distinct key; different splits yielding the same string
 				// share one entry.
-				int serviceResult=serviceCache.ContainsKey(scope+target+extra)?serviceCache[scope+target+extra]:ResolverChanged.Invoke(target,out error);
+				int serviceResult=serviceCache.ContainsKey(scope+target+extra)?serviceCache[scope+target+extra]:ResolverChanged.Invoke(target,out applyToAll);
 				if(!serviceCache.ContainsKey(scope+target+extra))
 					serviceCache.Add(scope+target+extra,serviceResult);
-				// A failed lookup is still cached but leaves State unchanged, so later calls with
-				// a new key consult the handler again.
-				if(!error)
+				// Only an answer for all becomes State; any other answer is cached for its key
+				// alone, so later calls with a new key consult the handler again.
+				if(applyToAll)
 					State=serviceResult;
 				if(serviceResult==2)
 				{
@@ -61,7 +61,7 @@ internal class ValidationCache : RefCounted {
 	}
 	public int State=AppSettings.Instance.RecentItemCount;
 	private readonly System.Collections.Generic.Dictionary<string,int> serviceCache=new System.Collections.Generic.Dictionary<string,int>();
-	public delegate int LookupHandler(string target,out bool failed);
+	public delegate int LookupHandler(string target,out bool applyToAll);
 }
 internal sealed class ConfigFileLoader : ProgressCopier {
 	protected override string Label()
