@@ -460,9 +460,11 @@ abstract class ConsoleRunner : Command
             do
             {
                 Console.Write(ResourceLoader.LookupString(21890) + question + ResourceLoader.LookupString(19529));
-                // ReadLine returns null at end of input, so ToLower would throw here instead of
-                // looping.
-                answer = Console.ReadLine().ToLower();
+                String line = Console.ReadLine();
+                // A null line (end of input) ends the prompt, since no answer can follow.
+                if (line == null)
+                    throw new EndOfStreamException();
+                answer = line.ToLower();
                 if (answer.Length > 0)
                 {
                     switch (answer[0])

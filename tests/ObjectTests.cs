@@ -173,6 +173,29 @@ public class ObjectTests : IDisposable
     }
 
     [Fact]
+    public void UploadAsksForEachExistingKeyUntilAnAnswerIsForAll()
+    {
+        Put("/data", "");
+        string source = Path.Combine(root, "again");
+        Directory.CreateDirectory(source);
+        string[] keys = { "/data/75254up" + T(88071) + "a.txt", "/data/75254up" + T(88071) + "b.txt" };
+        foreach (string key in keys)
+            Put(key, "old");
+        File.WriteAllText(Path.Combine(source, "a.txt"), "new");
+        File.WriteAllText(Path.Combine(source, "b.txt"), "new");
+        // sa skips this key and all that follow, so no second question is asked.
+        string output = null;
+        Assert.True(0u == WithInput("sa\n", () => Run(out output, T(19957), Path.Combine(source, "*.txt"), "data" + T(75254) + "up")), output);
+        Assert.All(keys, key => Assert.Equal("old", Get(key)));
+        // s skips only the key asked about; the next is asked about and overwritten.
+        Assert.True(0u == WithInput("s\no\n", () => Run(out output, T(19957), Path.Combine(source, "*.txt"), "data" + T(75254) + "up")), output);
+        Assert.Single(keys, key => Get(key) == "new");
+        // At the end of input no answer can follow, and the upload says so.
+        WithInput("", () => Run(out output, T(19957), Path.Combine(source, "*.txt"), "data" + T(75254) + "up"));
+        Assert.Contains(new EndOfStreamException().Message, output);
+    }
+
+    [Fact]
     public void DeletesAKey()
     {
         Put("/data", "");
