@@ -37,7 +37,15 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
     }
     private void OnFailure(string response)
     {
-        if (new JavaScriptSerializer().DeserializeObject(response) is Dictionary<string, object> dictionary)
+        object reply = null;
+        try
+        {
+            reply = new JavaScriptSerializer().DeserializeObject(response);
+        }
+        catch (ArgumentException)
+        {
+        }
+        if (reply is Dictionary<string, object> dictionary)
         {
             if (dictionary.TryGetValue(ResourceLoader.LookupString(81668), out var value))
             {
