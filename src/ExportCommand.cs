@@ -214,7 +214,12 @@ internal sealed partial class ExportCommand
         {
             ConsoleOutput.WriteLine(StringTable.Get(48233));
 
-            var answer = Console.ReadLine().ToUpper();
+            var answer = Console.ReadLine()?.ToUpper();
+
+            if (answer == null)
+            {
+                return false;
+            }
 
             if (answer == StringTable.Get(48203))
             {

@@ -345,7 +345,7 @@ internal sealed class RemoveCommand : Command {
 		string str = dx.y.am.Contains<PathArgument>(args.a) ? string.Format("Confirmed for directories named ending in /" + Environment.NewLine + "& matching {0}: ", args.a) : string.Format("Confirmed files matching {0}: ", args.a);
 		dd.b("Recursive delete " + str + " are you sure? Enter 'yes' Y/n:");
 		Console.Write("Really delete the above (y/N)?");
-		return "yes" == Console.ReadLine().Trim(new char[]
+		return "yes" == Console.ReadLine()?.Trim(new char[]
 		{
 			'\''
 		}).ToLower();

@@ -91,6 +91,6 @@ sealed class WatchCommand : CommandBase
 
         Output.WriteWarning(Localizer.GetString(8693) + message + Localizer.GetString(8981));
         Console.Write(Localizer.GetString(8623));
-        return Localizer.GetString(8991) == Console.ReadLine().Trim('\'').ToLower();
+        return Localizer.GetString(8991) == Console.ReadLine()?.Trim('\'').ToLower();
     }
 }
