@@ -17,7 +17,7 @@ internal abstract class JobBase
     /// <summary>
     /// Hex SHA-256 of an empty body, the payload hash of every request without one.
     /// </summary>
-    public static readonly string EmptyPayloadHash = HashValue.FromText(4, string.Empty).HexString;
+    public static readonly string EmptyPayloadHash = new HashValue(4, HashValue.CreateAlgorithm(4).ComputeHash(new byte[0])).HexString;
 
     private static int lastId;
 

@@ -29,6 +29,12 @@ public class RequestTests
     }
 
     [Fact]
+    public void ARequestWithoutABodySignsTheHashOfNothing()
+    {
+        Assert.Equal(HexCodec.ToHexString(System.Security.Cryptography.SHA256.Create().ComputeHash(new byte[0])), JobBase.EmptyPayloadHash);
+    }
+
+    [Fact]
     public void TheQueryIsSortedWithBareSubResources()
     {
         var job = new PagedFetchCommand("photos") { Account = Account("h.test", S3AddressingModel.Path) };
