@@ -230,7 +230,8 @@ abstract class ConsoleRunner : Command
             ProfileStore.ActiveItem.EncryptionKey = key;
         }
 
-        return ProfileStore.Activate();
+        // With no match, Activate would fall back to the last selected or the first account.
+        return ProfileStore.HasActiveItem && ProfileStore.Activate();
     }
 
     private static void SubscribeAccountEvents()

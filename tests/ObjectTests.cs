@@ -113,6 +113,8 @@ public class ObjectTests : IDisposable
         Assert.Contains("photos", buckets);
         Assert.Contains("notes", buckets);
         Assert.Equal(31u, Run(out _, T(14567), "missing"));
+        // An account that is not in the store is refused, not replaced by another one.
+        Assert.Equal(87u, Catalog(out _, T(11788), T(14567), "nobody:pass"));
     }
 
     [Fact]
