@@ -270,6 +270,13 @@ abstract class ConsoleRunner : Command
 
     private static void OnValidating(Object sender, ConfirmMessageEventArgs e)
     {
+        // Keys cannot be read from redirected input, so no passphrase can follow: the prompt is
+        // cancelled rather than read from a stream that never gives Enter.
+        if (Console.IsInputRedirected)
+        {
+            e.IsCancelled = true;
+            return;
+        }
         lock (syncRoot)
         {
             Console.Write(ResourceLoader.LookupString(11242) + ((AccountBase)sender).RegionCode + ResourceLoader.LookupString(10805));
