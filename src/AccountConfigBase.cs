@@ -463,9 +463,10 @@ internal abstract class AccountConfigBase: PatternLookup {
           ConsoleWriter.WriteWarning($"{ResourceLoader.LookupString(9281)}{PropertyNameMap[key]}{ResourceLoader.LookupString(9183)}");
           continue;
         }
-        if (propertiesdictionary.ContainsKey(Property.Password)) {
+        if (propertiesdictionary.ContainsKey(Property.Password) && (!propertiesdictionary.ContainsKey(Property.NewPassword) || !account.Validate(true))) {
           // Password is consumed only here. Its case in _Set does nothing, so it never reaches an
-          // account field through the loop.
+          // account field through the loop. Once the account validates, it no longer undoes a
+          // NewPassword set before.
           account.EncryptionKey = propertiesdictionary[Property.Password];
         }
         if (!account.Validate(true)) {

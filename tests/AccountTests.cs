@@ -82,6 +82,15 @@ public class AccountTests
     }
 
     [Fact]
+    public void ANewPassphraseHoldsWhenAKeyIsSetAfterIt()
+    {
+        Run(out _, Group, Add, Compatible, "repass", Props("h", "AK", "SK"));
+        Assert.Equal(0u, Run(out _, Group, Set, Id("repass"), T(5400) + "=pass," + T(5621) + "=new," + T(8104) + "=SK2"));
+        Assert.Equal("new", Find("repass").EncryptionKey);
+        Assert.Equal("SK2", Find("repass").SecretKey);
+    }
+
+    [Fact]
     public void RemovesOneAccount()
     {
         Run(out _, Group, Add, Compatible, "gone", Props("h", "AK", "SK"));
