@@ -22,8 +22,8 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
     private void OnSuccess(string response)
     {
         // Succeeds only when the reply is an object whose nested object holds a well-formed value;
-        // any other shape is treated as a failure.
-        if (new JavaScriptSerializer().DeserializeObject(response) is Dictionary<string, object> dictionary)
+        // any other shape, a reply that is not JSON too, is treated as a failure.
+        if (ParseReply(response) is Dictionary<string, object> dictionary)
         {
             if (dictionary.TryGetValue(ResourceLoader.LookupString(70913), out var value) && value is Dictionary<string, object> dictionary2 && dictionary2.TryGetValue(ResourceLoader.LookupString(67503), out var value2) && global::AppContext.TextNormalizer.IsWellFormed(value2.ToString()))
             {
@@ -35,17 +35,21 @@ internal sealed class AccessTokenRequest : RemoteJsonJob
         }
         OnFailure(response);
     }
-    private void OnFailure(string response)
+    private static object ParseReply(string response)
     {
-        object reply = null;
+        // A reply that is not JSON, such as an HTML error page, parses as nothing.
         try
         {
-            reply = new JavaScriptSerializer().DeserializeObject(response);
+            return new JavaScriptSerializer().DeserializeObject(response);
         }
         catch (ArgumentException)
         {
+            return null;
         }
-        if (reply is Dictionary<string, object> dictionary)
+    }
+    private void OnFailure(string response)
+    {
+        if (ParseReply(response) is Dictionary<string, object> dictionary)
         {
             if (dictionary.TryGetValue(ResourceLoader.LookupString(81668), out var value))
             {
